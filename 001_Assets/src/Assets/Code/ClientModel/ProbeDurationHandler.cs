@@ -1,0 +1,45 @@
+using System.Linq;
+using Prosper.ClientModel;
+using Starborne.Commons.Entities.Detection;
+using UnityEngine;
+
+namespace Assets.Code.ClientModel
+{
+    /// <summary>
+    /// Periodically removes probes that report themselves inactive.
+    /// </summary>
+    public class ProbeDurationHandler : MonoBehaviour
+    {
+        /// <summary>
+        /// Time.deltaTime is in seconds, so 5000 here means a sweep about every 5000 seconds, not
+        /// 5.
+        /// </summary>
+        public float Interval = 5.0f * 1000;
+
+        private float _countdown;
+
+        void Start()
+        {
+            _countdown = this.Interval;
+        }
+
+        void Update()
+        {
+            // The sweep runs on the frame after the countdown reaches zero, then the countdown
+            // resets.
+            if (this._countdown <= 0)
+            {
+                var expired = ProbeHandler.Instance.GetAll().Where(p => !p.IsActive()).ToArray();
+                if (expired.Any())
+                {
+                    ProbeHandler.Instance.RemoveProbes(expired);
+                }
+                this._countdown = this.Interval;
+            }
+            else
+            {
+                this._countdown -= Time.deltaTime;
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+[RequireComponent(typeof(TMPro.TextMeshProUGUI))]
+public class RefreshLabel : MonoBehaviour {
+
+    private TMPro.TextMeshProUGUI _label;
+
+    private void OnEnable()
+    {
+        _label = GetComponent<TMPro.TextMeshProUGUI>();
+
+        // Subscribes on every enable with no matching unsubscribe, so each enable adds one more
+        // handler.
+        SingletonSerializedMonoBehaviour<Assets.Code.Components.Interface.DisplayStateManager>.Instance.DisplayStateChanged += OnStateChanged;
+    }
+
+    public void OnStateChanged(Assets.Code.Components.Interface.DisplayLayerType layer, Assets.Code.Components.Interface.DisplayModeType mode)
+    {
+        var txt = _label.text;
+
+        _label.text = txt;
+    }
+
+}

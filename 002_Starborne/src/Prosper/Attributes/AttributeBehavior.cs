@@ -1,0 +1,9 @@
+namespace Prosper.Attributes
+{
+	public enum AttributeBehavior
+	{
+		Sum,
+		Max,
+		Min,
+	}
+}

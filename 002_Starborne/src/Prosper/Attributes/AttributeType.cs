@@ -1,0 +1,9 @@
+namespace Prosper.Attributes {
+	public enum AttributeType {
+		Double,
+		Multiplier,
+		Percentage,
+		Boolean,
+		Integer
+	}
+}

@@ -1,0 +1,9 @@
+namespace Prosper.Attributes.Cards
+{
+	public enum CardAttachmentGroup
+	{
+		None,
+		Fleet,
+		Station
+	}
+}

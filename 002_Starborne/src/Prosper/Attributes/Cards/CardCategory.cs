@@ -1,0 +1,15 @@
+namespace Prosper.Attributes.Cards
+{
+	public enum CardCategory
+	{
+        Terran,
+        Lunar,
+        Martian,
+        Relic,
+        Material,
+        Mercenary,
+        Broker,
+        Accelerant,
+        Annex
+	}
+}

@@ -1,0 +1,10 @@
+namespace Prosper.Attributes.Cards
+{
+	public enum CardDuration
+	{
+		Permanent,
+		Timed,
+		Charged,
+		Consumed
+	}
+}

@@ -1,0 +1,7 @@
+namespace Prosper.Attributes.Cards {
+	public enum CardPermanence {
+		Server,
+		Champion,
+		Account
+	}
+}

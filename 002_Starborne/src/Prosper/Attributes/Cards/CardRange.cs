@@ -1,0 +1,11 @@
+namespace Prosper.Attributes.Cards
+{
+	public enum CardRange
+	{
+		Local,
+        Armada,
+		Combat,
+		Empire,
+		Alliance
+	}
+}

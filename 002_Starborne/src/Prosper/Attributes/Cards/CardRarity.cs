@@ -1,0 +1,10 @@
+namespace Prosper.Attributes.Cards
+{
+	public enum CardRarity
+	{
+		Common,
+		Rare,
+		Epic,
+		Legendary
+	}
+}

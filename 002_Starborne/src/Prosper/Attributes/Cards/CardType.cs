@@ -1,0 +1,10 @@
+namespace Prosper.Attributes.Cards
+{
+	public enum CardType
+	{
+		Attachment,
+		Consumable,
+		Commodity,
+		Module
+	}
+}

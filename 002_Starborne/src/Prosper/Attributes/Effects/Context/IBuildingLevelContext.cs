@@ -1,0 +1,8 @@
+namespace Prosper.Attributes.Effects.Context
+{
+	
+	public interface IBuildingLevelContext : IContext
+	{
+		int GetBuildingLevel(int id);
+	}
+}

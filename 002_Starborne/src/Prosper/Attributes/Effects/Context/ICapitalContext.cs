@@ -1,0 +1,7 @@
+namespace Prosper.Attributes.Effects.Context
+{
+	public interface ICapitalContext : IContext
+	{
+		bool IsCapital{ get; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace Prosper.Attributes.Effects.Context
+{
+	
+	public interface IHazSubContext : IContext
+	{
+		IContext Context{ get; }
+	}
+}

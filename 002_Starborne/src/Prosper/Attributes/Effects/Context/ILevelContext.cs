@@ -1,0 +1,8 @@
+namespace Prosper.Attributes.Effects.Context
+{
+	
+	public interface ILevelContext : IContext
+	{
+		int Level { get; }
+	}
+}

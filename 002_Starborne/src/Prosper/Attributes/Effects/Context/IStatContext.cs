@@ -1,0 +1,8 @@
+namespace Prosper.Attributes.Effects.Context
+{
+	
+	public interface IStatContext : IContext
+	{
+		IStats Stats{get;}
+	}
+}

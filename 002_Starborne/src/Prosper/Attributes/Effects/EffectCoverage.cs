@@ -1,0 +1,11 @@
+namespace Prosper.Attributes.Effects
+{
+	public enum EffectCoverage
+	{
+		All,
+		Owner,
+		Allies,
+		Confederacy,
+        Enemies
+	}
+}

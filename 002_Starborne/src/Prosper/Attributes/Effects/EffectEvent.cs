@@ -1,0 +1,4 @@
+namespace Prosper.Attributes.Effects
+{
+	public delegate void EffectEvent(IEffective sender);
+}

@@ -1,0 +1,13 @@
+namespace Prosper.Attributes.Effects
+{
+	public enum EffectRange
+	{
+		Local,
+        Cell,
+		Supplied,
+		Combat,
+        Armada,
+		Empire,
+		Alliance
+	}
+}

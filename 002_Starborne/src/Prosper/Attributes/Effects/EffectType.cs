@@ -1,0 +1,9 @@
+namespace Prosper.Attributes.Effects
+{
+	public enum EffectType
+	{
+		Modifier,
+		Multiplier,
+		PercentageModifier
+	}
+}

@@ -1,0 +1,7 @@
+namespace Prosper.Attributes
+{
+	public interface IHazAttributes
+	{
+		IStats Stats{ get; }
+	}
+}

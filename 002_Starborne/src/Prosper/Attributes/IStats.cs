@@ -1,0 +1,7 @@
+namespace Prosper.Attributes
+{
+	public interface IStats
+	{
+		double this[Attrib attribute]{get;}
+	}
+}

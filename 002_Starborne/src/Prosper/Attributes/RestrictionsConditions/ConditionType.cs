@@ -1,0 +1,10 @@
+namespace Prosper.Attributes.RestrictionsConditions
+{
+	public enum ConditionType
+	{
+		Equal,
+		GreaterOrEqual, 
+		LessOrEqual, 
+		NotEqual
+	}
+}

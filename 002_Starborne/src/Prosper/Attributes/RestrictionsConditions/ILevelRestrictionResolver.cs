@@ -1,0 +1,8 @@
+namespace Prosper.Attributes.RestrictionsConditions
+{
+	
+	public interface ILevelRestrictionResolver : IRestrictionSolver
+	{
+		int Level { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Prosper.Attributes.RestrictionsConditions
+{
+	public interface IRestriction
+    {
+        bool IsValid(IRestrictionSolver solver);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Prosper.Attributes.RestrictionsConditions
+{
+	public interface ITraitRestrictionSolver : IRestrictionSolver
+    {
+        bool HasTrait(string trait);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Prosper.Board
+{
+	public enum ContentStarType
+    {
+        None,
+        Dwarf,
+        Star,
+        Giant
+    }
+}

@@ -1,0 +1,11 @@
+namespace Prosper.Board
+{
+	public enum ContentType
+	{
+        Void,
+        Planet,
+        Resource,
+        Moon,
+        Star
+	}
+}

@@ -1,0 +1,8 @@
+namespace Prosper.Board
+{
+    public interface IHarvester
+    {
+        HarvestValue GetHarvestValue();
+        int GetHarvestRadius();
+    }
+}

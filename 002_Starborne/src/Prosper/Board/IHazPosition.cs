@@ -1,0 +1,7 @@
+namespace Prosper.Board
+{
+	public interface IHazPosition
+	{
+        HexIndex Position { get; }
+    }
+}

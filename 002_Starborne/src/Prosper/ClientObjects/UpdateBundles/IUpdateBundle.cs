@@ -1,0 +1,7 @@
+namespace Prosper.ClientObjects.UpdateBundles
+{
+	public interface IUpdateBundle
+	{
+	    void Apply();
+	}
+}

@@ -1,0 +1,14 @@
+namespace Prosper.Commons.Entities.Claims
+{
+	public enum ClaimStatus : byte
+	{
+        None = 0,
+        Me,
+        Neutral,
+        Confederacy,
+        NAP,
+        AtWar,
+        Ally,
+        Conflict
+    }
+}

@@ -1,0 +1,11 @@
+namespace Prosper.Commons.Entities.Messages
+{
+	public enum ReconReportType
+	{
+		None,
+		Partial_3,
+		Partial_2,
+		Partial_1,
+		Full
+	}
+}

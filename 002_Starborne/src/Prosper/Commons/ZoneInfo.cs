@@ -1,0 +1,27 @@
+using MongoDB.Bson.Serialization.Attributes;
+
+namespace Prosper.Commons {
+
+    public class ZoneInfo {
+
+        [BsonElement("zId")]
+        public int ZoneId { get; set; }
+
+        [BsonElement("name")]
+        public string Name { get; set; }
+
+        [BsonElement("count")]
+        public int PlayerCount { get; set; }
+
+        [BsonElement("cap")]
+        public int PlayerCapacity { get; set; }
+
+        public bool IsFull() {
+            // Full is judged on capacity alone: a capacity of 0 or less means full, whatever
+            // PlayerCount is.
+            return PlayerCapacity <= 0;
+        }
+
+    }
+
+}

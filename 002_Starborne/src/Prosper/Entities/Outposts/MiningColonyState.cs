@@ -1,0 +1,8 @@
+namespace Prosper.Entities.Outposts
+{
+	public enum MiningColonyState : byte
+	{
+        Searching,
+        VeinFound
+    }
+}

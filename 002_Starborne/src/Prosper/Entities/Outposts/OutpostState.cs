@@ -1,0 +1,10 @@
+namespace Prosper.Entities.Outposts
+{
+	public enum OutpostState
+	{
+		Unknown,
+		Damaged,
+		Inoperational,
+		Operational
+	}
+}

@@ -1,0 +1,10 @@
+namespace Prosper
+{
+	public enum FleetLevelTermType
+	{
+	     Novice = 0,
+		 Seasoned = 1,
+		 Veteran =2,
+		 Elite =3
+	}
+}

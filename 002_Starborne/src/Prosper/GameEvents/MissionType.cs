@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+using Prosper.Entities.Stations;
+using Starborne.Players.RankingDefinitions;
+
+namespace Prosper.GameEvents
+{
+	/// <summary>
+	/// Stored as a byte with implicit values, so member order fixes the encoding.
+	/// </summary>
+	public enum MissionType : byte { Offense, Defense, Alien, Recon }
+}

@@ -1,0 +1,7 @@
+namespace Prosper
+{
+	public interface IHazName
+	{
+		string Name { get; }
+	}
+}

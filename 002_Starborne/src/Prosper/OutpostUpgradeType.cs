@@ -1,0 +1,10 @@
+namespace Prosper
+{
+	public enum OutpostUpgradeType : byte
+	{
+	    Upgrade,
+		Downgrade,
+		Recycle,
+		Repair
+	}
+}

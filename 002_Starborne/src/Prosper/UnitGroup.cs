@@ -1,0 +1,10 @@
+namespace Prosper
+{
+	public enum UnitGroup
+	{
+	    Commander,
+		Combat,
+		Recon,
+		Industry
+	}
+}

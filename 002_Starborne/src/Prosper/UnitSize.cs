@@ -1,0 +1,9 @@
+namespace Prosper
+{
+	public enum UnitSize
+	{
+		Undefined,
+		Light,
+		Heavy
+	}
+}

@@ -1,0 +1,11 @@
+namespace Prosper
+{
+	public enum ValidatorMessageType
+	{
+	    NoInputSpecified,
+		Invalid,
+		Warning,
+		Validating,
+		Valid
+	}
+}

@@ -1,0 +1,9 @@
+using Starborne.Commons;
+
+namespace Starborne.Commons.Board.Galaxy
+{
+	/// <summary>
+	/// Values run from 0 in declaration order.
+	/// </summary>
+	public enum SystemType { StartingSystem, LowYieldSystem, HighYieldSystem, Phenomenon }
+}

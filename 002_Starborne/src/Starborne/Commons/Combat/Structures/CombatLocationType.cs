@@ -1,0 +1,7 @@
+namespace Starborne.Commons.Combat.Structures
+{
+	/// <summary>
+	/// Distinguishes fights at stations from fights at outposts.
+	/// </summary>
+	public enum CombatLocationType { Station, Outpost }
+}

@@ -1,0 +1,7 @@
+namespace Starborne.Players
+{
+	/// <summary>
+	/// Byte-backed; ordered from widest to narrowest access.
+	/// </summary>
+	public enum RestrictionType : byte { Anyone, ConfederatesOnly, AlliesOnly, OnlyMe, }
+}
