@@ -4,6 +4,7 @@ using Prosper.GamePieces.Structures.Buildings;
 using Prosper.UI.Builder;
 using DravaRix;
 using DravaRix.UnityExtensions;
+using Starborne.Client;
 using Starborne.Commons.Events;
 using Starborne.GameRules.Structures;
 using System.Collections.Generic;

@@ -65,5 +65,20 @@ namespace DravaRix
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Inserts the item before the first element that sorts after it (by Comparer&lt;T&gt;.Default),
+		/// so equal items keep the order they were added in.
+		/// </summary>
+		public LinkedListNode<T> Add( T item )
+		{
+			var comparer = Comparer<T>.Default;
+			for( var node = First; node != null; node = node.Next )
+			{
+				if( comparer.Compare( node.Value, item ) > 0 )
+					return base.AddBefore( node, item );
+			}
+			return base.AddLast( item );
+		}
 	}
 }

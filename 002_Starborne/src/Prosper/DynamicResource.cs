@@ -386,6 +386,34 @@ namespace Prosper
 		}
 
 		/// <summary>
+		/// Each amount raised to zero if it is below zero.
+		/// </summary>
+		public DynamicResource AboveZero()
+		{
+			return Transformed(element => Math.Max(element, 0));
+		}
+
+		/// <summary>
+		/// Each amount lowered to the cap if it is above it.
+		/// </summary>
+		public DynamicResource LessThanOrEqualTo(double cap)
+		{
+			return Transformed((element, max) => Math.Min(element, max), cap);
+		}
+
+		/// <summary>
+		/// Each amount raised to the matching amount of the floor if it is below it.
+		/// </summary>
+		public DynamicResource ButNoLessThan(DynamicResource floor)
+		{
+			return new DynamicResource(
+				Math.Max(Deuterium, floor.Deuterium),
+				Math.Max(Metals, floor.Metals),
+				Math.Max(Gases, floor.Gases),
+				Math.Max(Crystals, floor.Crystals));
+		}
+
+		/// <summary>
 		/// Labor is always dropped. If the load is over capacity, it is scaled proportionally and
 		/// then each kind is rounded to a whole number.
 		/// </summary>

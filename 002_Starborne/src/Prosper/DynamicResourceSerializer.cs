@@ -12,78 +12,46 @@ namespace Prosper {
         #region Public Methods and Operators
 
         /// <summary>
+        /// Gets the type this serializer reads and writes.
+        /// </summary>
+        public Type ValueType {
+            get { return typeof(DynamicResource); }
+        }
+
+        /// <summary>
         /// Deserializes the specified bson reader.
         /// </summary>
-        /// <param name="bsonReader">
-        /// The bson reader.
+        /// <param name="context">
+        /// The deserialization context, holding the bson reader.
         /// </param>
-        /// <param name="nominalType">
-        /// Type of the nominal.
-        /// </param>
-        /// <param name="options">
-        /// The options.
+        /// <param name="args">
+        /// The deserialization args.
         /// </param>
         /// <returns>
         /// A deserialized version of the DynamicResource
         /// </returns>
-        public object Deserialize(BsonReader bsonReader, Type nominalType, IBsonSerializationOptions options) {
+        public object Deserialize(BsonDeserializationContext context, BsonDeserializationArgs args) {
             // The resource is stored as one BSON binary field and rebuilt from its bytes.
-            return (DynamicResource)DynamicResource.FromBytes(bsonReader.ReadBytes());
-        }
-
-        /// <summary>
-        /// Deserializes the specified bson reader.
-        /// </summary>
-        /// <param name="bsonReader">
-        /// The bson reader.
-        /// </param>
-        /// <param name="nominalType">
-        /// Type of the nominal.
-        /// </param>
-        /// <param name="actualType">
-        /// Type of the actual.
-        /// </param>
-        /// <param name="options">
-        /// The options.
-        /// </param>
-        /// <returns>
-        /// A deserialized version of the DynamicResource
-        /// </returns>
-        public object Deserialize(BsonReader bsonReader, Type nominalType, Type actualType, IBsonSerializationOptions options) {
-            // Same as the overload above; the actual type is ignored and the bytes are always read
-            // as a DynamicResource.
-            return (DynamicResource)DynamicResource.FromBytes(bsonReader.ReadBytes());
-        }
-
-        /// <summary>
-        /// Gets the default serialization options
-        /// </summary>
-        /// <returns></returns>
-        public IBsonSerializationOptions GetDefaultSerializationOptions() {
-            // No default options are needed for a single binary field.
-            return null;
+            return (DynamicResource)DynamicResource.FromBytes(context.Reader.ReadBytes());
         }
 
         /// <summary>
         /// Serializes the specified writer.
         /// </summary>
-        /// <param name="bsonWriter">
-        /// The writer.
+        /// <param name="context">
+        /// The serialization context, holding the writer.
         /// </param>
-        /// <param name="nominalType">
-        /// Type of the nominal.
+        /// <param name="args">
+        /// The serialization args.
         /// </param>
         /// <param name="value">
         /// The value.
         /// </param>
-        /// <param name="options">
-        /// The options.
-        /// </param>
-        public void Serialize(BsonWriter bsonWriter, Type nominalType, object value, IBsonSerializationOptions options) {
+        public void Serialize(BsonSerializationContext context, BsonSerializationArgs args, object value) {
             var resource = (DynamicResource)value;
             // Here ToBytes is a delegate invoked on the value; the bytes it writes must be
             // readable by FromBytes above.
-            bsonWriter.WriteBytes(DynamicResource.ToBytes.Invoke(resource));
+            context.Writer.WriteBytes(DynamicResource.ToBytes.Invoke(resource));
         }
 
         #endregion

@@ -141,5 +141,56 @@ namespace Prosper
 	AchievementsUpdated = 129,
 	NotificationRemoved = 130,
 	IdlePlayersListReceived = 131,
+
+	/// <summary>
+	/// Events the client listens for that had no code yet; new numbers, none reused.
+	/// </summary>
+	ADD_EMPIRE_TO_PRESTIGE = 132,
+	ALLIANCE_DESCRIPTION_CHANGED = 133,
+	AddedAllianceMember = 134,
+	BlackMarketPurchasesAvailableEvent = 135,
+	ClientNotification = 136,
+	MessageHeaderUpdated = 137,
+	RemovedAllianceMember = 138,
+	UpdateClientNotifications = 139,
+	UpdateProfileAchievements = 140,
+	UpdatesReceived = 141,
+
+	/// <summary>
+	/// The client's other names for events above; each is the same code as the one it names.
+	/// </summary>
+	ADMIN_MESSAGE_SENT = AdminMessageReceived,
+	AddedAllianceApplication = AllianceApplicationAdded,
+	AddedAllianceFlag = AllianceFlagPlaced,
+	AddedAlliances = AlliancesAdded,
+	AllianceMemberJoin = AllianceMemberJoined,
+	AllianceMemberLeave = AllianceMemberLeft,
+	AllianceRemoved = AllianceDisbanded,
+	AllianceRoleCreated = AllianceRoleAdded,
+	AllianceRoleDeleted = AllianceRoleRemoved,
+	AllianceRoleUpdated = AllianceRoleChanged,
+	CLAIMS_UPDATED = ClaimProvidersUpdated,
+	CacheReceivedEvent = CacheReceived,
+	EmpiresRemove = EmpireRemoved,
+	FileHeaderUpdated = JsonFilesUpdated,
+	GarrisonChanged = StationGarrisonChanged,
+	InfluenceAdded = EmpireInfluenceAdded,
+	InvitationDeclined = AllianceInvitationDeclined,
+	InvitationToAllianceReceived = AllianceInvitationReceived,
+	MARK_PLAYER_AS_RUDE = PlayerMarkedAsRude,
+	MessageRecieved = MessageReceived,
+	NEW_PLAYERS_ADDED = PlayersAdded,
+	OperativeValue = EmpireOperativeAmountUpdated,
+	OutpostLevelUp = OutpostLevelChanged,
+	PLAYER_LOGGED_OFF = PlayerLoggedOff,
+	PLAYER_LOGGED_ON = PlayerLoggedOn,
+	ProbeRemoved = ProbesRemoved,
+	ProbeStarted = ProbesStarted,
+	REMOVE_PLAYERS = PlayersRemoved,
+	RemovedAllianceApplication = AllianceApplicationRemoved,
+	RemovedAllianceFlag = AllianceFlagRemoved,
+	UpdateBundleReceived = UpdateBundle,
+	ADD_CARDS = CardReceived,
+	REMOVE_CARDS = CardRemoved,
     }
 }

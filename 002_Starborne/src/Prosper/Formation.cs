@@ -10,7 +10,6 @@ using Prosper.Attributes.Effects;
 using Prosper.Attributes.Effects.Context;
 using Prosper.Entities.Empires;
 using Prosper.GamePieces.Structures;
-using Prosper.Navigation;
 using Prosper.Serialization.CustomSerializers;
 
 using Starborne.Commons.Attributes;

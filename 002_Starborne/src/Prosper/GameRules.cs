@@ -1,6 +1,7 @@
 using Starborne.Commons.GameRules;
 using System.Collections.Generic;
 using Prosper.Attributes;
+using Starborne.GameRules.Units;
 
 namespace Prosper {
     /// <summary>

@@ -9,6 +9,7 @@ namespace Prosper
 		/// <summary>
 		/// Ally takes the implicit value 4.
 		/// </summary>
-		Ally
+		Ally,
+		None = Neutral
     }
 }

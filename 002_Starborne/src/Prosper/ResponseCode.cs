@@ -18,6 +18,24 @@ namespace Prosper {
         /// </summary>
         NotProcessed,
         ClientIsOutOfDate,
-        ServerIsFull
+        ServerIsFull,
+
+        /// <summary>
+        /// Codes the client handles that had no value yet: every station of the account is gone,
+        /// and an operation refused for now (joining or leaving alliances is disabled).
+        /// </summary>
+        AccountNeedsReset,
+        OperationDenied,
+
+        /// <summary>
+        /// The client's other names for the codes above.
+        /// </summary>
+        Ok = OK,
+        Success = OK,
+        Outdated = ClientIsOutOfDate,
+        OlderVersion = ClientIsOutOfDate,
+        CreatePlayer = PlayerHasNotChosenStartingLocation,
+        PlayerNameTaken = Display_name_is_taken,
+        HOLD = OperationDenied
     }
  }

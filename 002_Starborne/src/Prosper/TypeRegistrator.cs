@@ -4,10 +4,6 @@ namespace Prosper
     using MongoDB.Bson;
     using MongoDB.Bson.Serialization;
 
-    using WebsocketOut;
-
-    using Fleet = Prosper.GamePieces.Fleets.Fleet;
-
     /// <summary>
     /// This class sets up both MongoDB class maps and compact byte type codes for network messages.
     /// All of its state is the single static handler, so registration is process-wide.

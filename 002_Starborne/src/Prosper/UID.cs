@@ -7,27 +7,22 @@ namespace Prosper
 	using DravaRix;
 
 	public class UIDSerializer : IBsonSerializer {
-		public object Deserialize(BsonReader bsonReader, Type nominalType, IBsonSerializationOptions options)
+		public Type ValueType
 		{
-			return (UID)UID.FromBytes(bsonReader.ReadBytes());
+			get { return typeof(UID); }
 		}
 
-		public object Deserialize(BsonReader bsonReader, Type nominalType, Type actualType, IBsonSerializationOptions options)
+		public object Deserialize(BsonDeserializationContext context, BsonDeserializationArgs args)
 		{
-			return this.Deserialize(bsonReader, nominalType, options);
-		}
-
-		public IBsonSerializationOptions GetDefaultSerializationOptions()
-		{
-			return null;
+			return (UID)UID.FromBytes(context.Reader.ReadBytes());
 		}
 
 		/// <summary>
 		/// Always written as the fixed 6-byte array from UID.ToBytes.
 		/// </summary>
-		public void Serialize(BsonWriter bsonWriter, Type nominalType, object value, IBsonSerializationOptions options)
+		public void Serialize(BsonSerializationContext context, BsonSerializationArgs args, object value)
 		{
-			bsonWriter.WriteBytes(UID.ToBytes(value));
+			context.Writer.WriteBytes(UID.ToBytes(value));
 		}
 	}
 	/// <summary>

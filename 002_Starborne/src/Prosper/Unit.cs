@@ -11,7 +11,6 @@ using DravaRix;
 
 using Starborne.Commons;
 using Starborne.Commons.Entities;
-using Starborne.GameRules.Tech;
 using Starborne.GameRules.Units;
 
 namespace Prosper

@@ -12,26 +12,21 @@ namespace Prosper
 	{
 		#region IBsonSerializer Members
 
-		public object Deserialize(BsonReader bsonReader, Type nominalType, IBsonSerializationOptions options)
+		public Type ValueType
+		{
+			get { return typeof(GameTime); }
+		}
+
+		public object Deserialize(BsonDeserializationContext context, BsonDeserializationArgs args)
 		{
 			// Game time is stored as a plain 32-bit integer of ticks, matching what Serialize
 			// writes.
-			return new GameTime(bsonReader.ReadInt32());
+			return new GameTime(context.Reader.ReadInt32());
 		}
 
-		public object Deserialize(BsonReader bsonReader, Type nominalType, Type actualType, IBsonSerializationOptions options)
+		public void Serialize(BsonSerializationContext context, BsonSerializationArgs args, object value)
 		{
-			return new GameTime(bsonReader.ReadInt32());
-		}
-
-		public IBsonSerializationOptions GetDefaultSerializationOptions()
-		{
-			return null;
-		}
-
-		public void Serialize(BsonWriter bsonWriter, Type nominalType, object value, IBsonSerializationOptions options)
-		{
-			bsonWriter.WriteInt32(((GameTime)value).Ticks);
+			context.Writer.WriteInt32(((GameTime)value).Ticks);
 		}
 
 		#endregion

@@ -464,6 +464,21 @@ namespace DravaRix.UnityExtensions
 			return builder.Append("</size>");
 		}
 
+		/// <summary>
+		/// Indents the lines that follow by indent percent of the line width until EndIndent.
+		/// </summary>
+		public static StringBuilder StartIndent(this StringBuilder builder, float indent)
+		{
+			builder.Append("<indent=");
+			builder.Append(indent.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			return builder.Append("%>");
+		}
+
+		public static StringBuilder EndIndent(this StringBuilder builder)
+		{
+			return builder.Append("</indent>");
+		}
+
 		public static StringBuilder BoldStart(this StringBuilder builder)
 		{
 			return builder.Append("<b>");

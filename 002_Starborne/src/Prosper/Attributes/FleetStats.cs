@@ -6,7 +6,6 @@ using System.Linq;
 using Prosper;
 using Prosper.GamePieces.Structures;
 using Prosper.Board;
-using Assets.Scripts.Prosper.GamePieces.Structures;
 
 namespace Prosper.Attributes
 {
@@ -74,7 +73,7 @@ namespace Prosper.Attributes
         /// count, in which case 1 is used. For example 5 per unit times 4 units times 0.5 out of
         /// supply gives 10.
         /// </summary>
-        public double GetAttributeWithCount(Attrib attribute, int? countHypothetical = null, bool overrideSupplyModifier = false)
+        public double GetAttributeWithCount(Attrib attribute, int? countHypothetical = null, bool overrideSupplyMod = false)
         {
             if (!countHypothetical.HasValue)
                 countHypothetical = Context.Fleet.Count;
@@ -85,7 +84,7 @@ namespace Prosper.Attributes
             double mod = 1;
             // The out-of-supply modifier applies only to supply-dependent attributes, and can be
             // skipped with the override flag.
-            if (attribute.IsSupplyDependent() && !overrideSupplyModifier)
+            if (attribute.IsSupplyDependent() && !overrideSupplyMod)
                 mod = this.OutOfSupplyModifier;
 
             return GetAttribute(attribute) * countHypothetical.Value * mod;

@@ -6,6 +6,7 @@ namespace Prosper.Board
         Planet,
         Resource,
         Moon,
-        Star
+        Star,
+        Empty = Void
 	}
 }

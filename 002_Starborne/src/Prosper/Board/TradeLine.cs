@@ -1,11 +1,7 @@
 using System;
-using Photon.SocketServer;
-using PhotonServer.Core.Map;
 using Prosper;
 using Prosper.Attributes;
 using Prosper.ClientObjects.UpdateBundles;
-using Prosper.Cruncher.Attributes;
-using Prosper.Utilities.Console;
 
 namespace Prosper.Board
 {

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MongoDB.Bson.Serialization.Attributes;
+using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;
 using Starborne;
 using Starborne.Commons;
 using Starborne.Commons.Attributes;
 using Starborne.Commons.ClientObjects.Requests;
-using Starborne.Commons.FleetOperations;
 using Starborne.GameRules.Units;
 
 namespace Prosper.Board {

@@ -6,8 +6,6 @@ using MongoDB.Bson.Serialization.Attributes;
 
 using Prosper.Attributes;
 using Prosper.Attributes.Cards;
-using Prosper.Commons.AssetManaging;
-using Prosper.GameItems.Weapons;
 
 using Starborne.Commons;
 using Starborne.Commons.Entities.Caches;

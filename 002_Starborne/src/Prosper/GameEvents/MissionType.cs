@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Prosper.Entities.Stations;
-using Starborne.Players.RankingDefinitions;
 
 namespace Prosper.GameEvents
 {

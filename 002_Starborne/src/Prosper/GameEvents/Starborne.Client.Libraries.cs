@@ -4,6 +4,7 @@ namespace Prosper.GameEvents {
 	using System.Linq;
 	using MongoDB.Bson.Serialization.Attributes;
 	using Starborne.Commons.Entities;
+	using Starborne.GameRules.Units;
 	using MongoDB.Bson;
 	public abstract class GameEvent : AEntity<MongoDB.Bson.ObjectId> {
 		public abstract string LocalizeId { get; }
@@ -83,7 +84,6 @@ namespace Prosper.GameEvents {
 	using Prosper.GamePieces;
 	using Starborne.Players;
 	using Starborne.Commons.Entities.Caches;
-	using Starborne.Commons.Entities.Units;
 	using MongoDB.Bson.Serialization.Attributes;
 	using MongoDB.Bson;
 	using Prosper.Board;
@@ -250,6 +250,10 @@ namespace Prosper.GameEvents {
 			MinReward = minReward;
 			MaxReward = maxReward;
 		}
+		public void Apply(Player player) {
+		}
+		public void Apply(Station station) {
+		}
 		public void Apply(Formation formation) {
 		}
 		public void Apply(IGameEventPerformer performer, double modifier, int prestige = 0) {
@@ -360,10 +364,8 @@ namespace Prosper.Entities.Stations {
 	using System;
 	using System.Collections.Generic;
 	using Prosper.Entities.Empires;
-	using Starborne.Commons.Data;
 	using MongoDB.Bson.Serialization.Attributes;
 	using Starborne.Commons.Entities.Caches;
-	using Starborne.Commons.Entities.Location;
 	using MongoDB.Bson;
 	using Prosper.Board;
 	using Prosper.Attributes;

@@ -9,4 +9,13 @@ namespace Prosper.GamePieces
         void Withdraw(DynamicResource resources);
         bool Affords(DynamicResource resources);
     }
+
+    /// <summary>
+    /// A patron that pays for things of kind TType; CanHandle tells whether it can take on that
+    /// kind at all. Contravariant in TType like ISupplier.
+    /// </summary>
+    public interface IPatron<in TType> : IPatron
+    {
+        bool CanHandle(TType type);
+    }
 }

@@ -1,32 +1,5 @@
 using Prosper.Logging;
 
-namespace Prosper.Logging {
-    public interface IDebugLogger {
-
-        void Log(string message);
-
-        void Log(string message, object context);
-
-        void LogFormat(string format, params object[] args);
-
-        void LogError(string message);
-
-        void LogError(string message, object context);
-
-        void LogErrorFormat(string format, params object[] args);
-
-        void LogException(System.Exception exception);
-
-        void LogException(System.Exception exception, object context);
-
-        void LogWarning(object message);
-
-        void LogWarning(object message, object context);
-
-        void LogWarningFormat(string format, params object[] args);
-    }
-}
-
 namespace Prosper {
     /// <summary>
     /// Static front end for a single registered IDebugLogger; every call before RegisterLogger

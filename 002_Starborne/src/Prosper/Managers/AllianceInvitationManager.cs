@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Prosper.Commands;
 using Prosper.Entities.Alliances;
 using Prosper.Entities.Empires;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Prosper.Managers.Global;
 using Prosper.GameEvents;
 
 namespace Prosper.Managers

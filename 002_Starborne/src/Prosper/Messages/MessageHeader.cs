@@ -6,7 +6,6 @@ using Prosper.Commons.Entities.Messages;
 
 using Starborne.Commons;
 using Starborne.Commons.Entities;
-using Starborne.Commons.Entities.Messages;
 
 namespace Prosper.Messages
 {

@@ -14,8 +14,19 @@ namespace Prosper.Serialization
 	public class StructBsonSerializer : IBsonSerializer
 	{
 		public StructBsonSerializer() { }
-		public void Serialize(BsonWriter bsonWriter, Type nominalType, object value, IBsonSerializationOptions options)
+
+		/// <summary>
+		/// Any struct: the type to read or write comes from the args' NominalType.
+		/// </summary>
+		public Type ValueType
 		{
+			get { return typeof(System.ValueType); }
+		}
+
+		public void Serialize(BsonSerializationContext context, BsonSerializationArgs args, object value)
+		{
+			var bsonWriter = context.Writer;
+			var nominalType = args.NominalType;
 			// Serialize fields
 			var fields = nominalType.GetFields(BindingFlags.Instance | BindingFlags.Public);
 			// Read-only properties are left out because Deserialize could not set them.
@@ -44,8 +55,10 @@ namespace Prosper.Serialization
 			bsonWriter.WriteEndDocument();
 		}
 
-		public object Deserialize(BsonReader bsonReader, Type nominalType, Type actualType, IBsonSerializationOptions options)
+		public object Deserialize(BsonDeserializationContext context, BsonDeserializationArgs args)
 		{
+			var bsonReader = context.Reader;
+			var actualType = args.NominalType;
 			// actualType needs a public parameterless constructor, or it must be a struct.
 			var obj = Activator.CreateInstance(actualType);
 
@@ -76,16 +89,6 @@ namespace Prosper.Serialization
 
 			bsonReader.ReadEndDocument();
 			return obj;
-		}
-
-		public object Deserialize(BsonReader bsonReader, Type nominalType, IBsonSerializationOptions options)
-		{
-			return Deserialize(bsonReader, nominalType, nominalType, options);
-		}
-
-		public IBsonSerializationOptions GetDefaultSerializationOptions()
-		{
-			return null;
 		}
 	}
 }

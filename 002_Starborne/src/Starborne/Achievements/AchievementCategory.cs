@@ -1,9 +1,6 @@
 using System;
 using Starborne.Achievements.Actions;
-using Prosper.HashExtensions;
-using Prosper.Localization;
 using Newtonsoft.Json;
-using Starborne.Commons.Localization;
 using Prosper.Managers;
 using Starborne.Commons.Managers;
 using Starborne.Commons.Managers.Handlers;

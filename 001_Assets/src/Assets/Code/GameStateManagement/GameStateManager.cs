@@ -30,7 +30,6 @@ using Assets.UI_Resources.UI_HUD_Resources.Scripts.Free;
 using Assets.UI_Resources.UI_HUD_Resources.Scripts.Shader;
 using Assets.UI_Resources.UI_HUD_Resources.Scripts.Tutorial;
 using Movement;
-using BoardRaycaster = Assets.Code.Components.BoardRaycaster;
 using Random = UnityEngine.Random;
 
 namespace Assets.Code.GameStateManagement

@@ -7,6 +7,7 @@ using Assets.Code.MapEditor.Utilities;
 using Assets.UI_Resources.UI_Scripts.Handlers;
 using JetBrains.Annotations;
 using Prosper;
+using Prosper.Board;
 using Starborne.Client.MapEditor;
 using Starborne.Commons.Board;
 using Starborne.Commons.Board.Galaxy;

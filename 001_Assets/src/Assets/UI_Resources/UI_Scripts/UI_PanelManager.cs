@@ -27,6 +27,7 @@ using Starborne.Client.Assets.Code;
 using Starborne.Client.Assets.Code.Components.UI.Fleets;
 using Starborne.Client.Assets.Code.Components.UI.Search;
 using Starborne.Client.Assets.Code.ClientModel.Handlers;
+using Starborne.Client.Assets.Code.Systems.UI;
 using Starborne.Client.Assets.Code.WebCore;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;

@@ -73,7 +73,7 @@ namespace Starborne.Client.ContextHandling {
             context.Add($"Link ({_cell.Position.Q},{_cell.Position.R})", () => {
                 // The chat link text is "[Q,R]", e.g. "[3,-5]" for hex Q=3, R=-5.
                 var chatCommand = $"[{_cell.Position.Q},{_cell.Position.R}]";
-                SingletonMonoBehaviour<Assets.UI_Resources.UI_Scripts.Panels.ChatPanelPresenter>.Instance.AppendToInputField(chatCommand, true);
+                SingletonMonoBehaviour<global::Assets.UI_Resources.UI_Scripts.Panels.ChatPanelPresenter>.Instance.AppendToInputField(chatCommand, true);
             });
         }
 

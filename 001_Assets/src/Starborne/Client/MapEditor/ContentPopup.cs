@@ -77,7 +77,7 @@ namespace Starborne.Client.MapEditor
                 _currentBody.Radius = input;
 
                 // Saves on every accepted edit, before listeners are told of the change.
-                Assets.Code.MapEditor.Templates.SystemTemplateManager.SaveTemplates();
+                global::Assets.Code.MapEditor.Templates.SystemTemplateManager.SaveTemplates();
                 ContentUpdated?.Invoke();
             }
             catch (Exception)

@@ -5,6 +5,7 @@ namespace Prosper.Attributes.Cards
 		Permanent,
 		Timed,
 		Charged,
-		Consumed
+		Consumed,
+		None = Permanent
 	}
 }

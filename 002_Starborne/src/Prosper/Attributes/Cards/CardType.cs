@@ -5,6 +5,7 @@ namespace Prosper.Attributes.Cards
 		Attachment,
 		Consumable,
 		Commodity,
-		Module
+		Module,
+		Attachable = Attachment
 	}
 }

@@ -6,14 +6,12 @@ using Prosper.GamePieces.Structures;
 using Starborne.Commons;
 using Starborne.Commons.Events;
 using Starborne.GameRules.Structures;
-using Starborne.GameRules.Structures.Buildings;
 using Prosper.Attributes;
 using Prosper.Attributes.Cards;
 using Prosper.Attributes.Effects;
 using Prosper.GamePieces.Structures.Buildings;
 using Starborne.Shared.Commons.Entities.Events;
-using Attrib = Starborne.Attributes.Attrib;
-using Prosper.Items;
+using Attrib = Prosper.Attrib;
 
 namespace Prosper.ClientObjects.Requests
 {

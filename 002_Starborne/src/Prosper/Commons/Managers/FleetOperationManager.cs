@@ -2,7 +2,6 @@ using System;
 using Starborne.Commons.Events.Movers;
 using Prosper.Managers;
 using Starborne.Commons;
-using Starborne.Commons.FleetOperations;
 using Starborne.Commons.Managers;
 
 

@@ -6,7 +6,6 @@ using Prosper.Board;
 using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;
 using DravaRix;
-using Starborne.Map;
 
 namespace Prosper.Entities.Outposts
 {

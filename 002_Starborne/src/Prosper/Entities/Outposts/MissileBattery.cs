@@ -4,7 +4,6 @@ using Prosper.Board;
 using Prosper.Commons;
 using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;
-using Prosper.Timer;
 
 
 namespace Prosper.Entities.Outposts

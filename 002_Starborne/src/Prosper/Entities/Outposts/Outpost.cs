@@ -12,7 +12,6 @@ using Prosper.GamePieces.Structures;
 using Prosper.Managers;
 using Starborne.Commons.Entities;
 using Starborne.GameRules.Structures;
-using Starborne.Map;
 using Starborne.Players;
 
 namespace Prosper.Entities.Outposts

@@ -1,5 +1,3 @@
-using Starborne.Attributes;
-using Starborne.Entities;
 using Prosper.Entities.Stations;
 using MongoDB.Bson.Serialization.Attributes;
 using Starborne.GameRules.Structures;

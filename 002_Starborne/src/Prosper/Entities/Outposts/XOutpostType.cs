@@ -2,6 +2,7 @@ using MongoDB.Bson.Serialization.Attributes;
 using Prosper.Attributes;
 using Prosper.Attributes.Effects;
 using Prosper.Board;
+using Prosper.GamePieces.Structures;
 
 namespace Prosper.Entities.Outposts
 {

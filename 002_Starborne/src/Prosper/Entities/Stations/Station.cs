@@ -11,8 +11,6 @@ using Prosper.ClientObjects.Requests;
 using Prosper.Commons.Entities;
 using Prosper.Entities.Empires;
 using Prosper.Entities.Outposts;
-using Prosper.GameModes.Mechanics.TechHandler;
-using Prosper.GameModes.MGame;
 using Prosper.GamePieces;
 using Prosper.GamePieces.Structures;
 using Prosper.GamePieces.Structures.Buildings;

@@ -46,5 +46,6 @@ namespace Prosper.GamePieces.Structures
 		StationVersion1,
 		StationVersion2,
 		StationVersion3,
+		Station = StationVersion0,
 	}
 }

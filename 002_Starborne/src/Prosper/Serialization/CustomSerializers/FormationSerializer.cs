@@ -13,8 +13,14 @@ namespace Prosper.Serialization.CustomSerializers
 	{
 		#region IBsonSerializer Members
 
-		public object Deserialize(BsonReader bsonReader, Type nominalType, IBsonSerializationOptions options)
+		public Type ValueType
 		{
+			get { return typeof(Formation); }
+		}
+
+		public object Deserialize(BsonDeserializationContext context, BsonDeserializationArgs args)
+		{
+			var bsonReader = context.Reader;
 			bsonReader.ReadStartDocument();
 			// The name is only read when the reader is positioned on one, so the "_f" wrapper
 			// stays optional.
@@ -37,34 +43,9 @@ namespace Prosper.Serialization.CustomSerializers
 			return new Formation(ids); 
 		}
 
-		public object Deserialize(BsonReader bsonReader, Type nominalType, Type actualType, IBsonSerializationOptions options)
+		public void Serialize(BsonSerializationContext context, BsonSerializationArgs args, object value)
 		{
-			bsonReader.ReadStartDocument();
-			if(bsonReader.State == BsonReaderState.Name)
-				bsonReader.ReadName();
-
-			bsonReader.ReadStartArray();
-			
-			var ids = new List<int>();
-			while(bsonReader.ReadBsonType() != BsonType.EndOfDocument)
-			{
-				int id = BsonSerializer.Deserialize<int>(bsonReader);
-				ids.Add(id);
-			}
-
-			bsonReader.ReadEndArray();
-			bsonReader.ReadEndDocument();
-
-			return new Formation(ids); 
-		}
-
-		public IBsonSerializationOptions GetDefaultSerializationOptions()
-		{
-			return null;
-		}
-
-		public void Serialize(BsonWriter bsonWriter, Type nominalType, object value, IBsonSerializationOptions options)
-		{
+			var bsonWriter = context.Writer;
 			bsonWriter.WriteStartDocument();
 			// The array is named only when the writer expects a name, i.e. when the formation is
 			// written as a sub-document.
@@ -76,7 +57,7 @@ namespace Prosper.Serialization.CustomSerializers
 			// A value that is not a Formation makes form null, and enumerating it throws.
 			foreach(Fleet f in form)
 			{
-				BsonSerializer.Serialize(bsonWriter, typeof(UID), f.Id, options);
+				BsonSerializer.Serialize(bsonWriter, typeof(UID), f.Id);
 			}
 			bsonWriter.WriteEndArray();
 			bsonWriter.WriteEndDocument();

@@ -156,7 +156,7 @@ namespace Starborne.Commons.Attributes {
         /// </summary>
         public double GetModifiedValueIfApplicable(Attrib attribute, double attributeValue) {
             if (attribute == Attrib.UNIT_SPD || attribute == Attrib.UNIT_SPD_RETURN) {
-                attributeValue *= GameRules.UnitSpeedModifier;
+                attributeValue *= Prosper.GameRules.UnitSpeedModifier;
             }
             return attributeValue;
         }

@@ -49,14 +49,14 @@ namespace Starborne.Commons.Attributes {
                 GetAttribute(Attrib.COST_MTL),
                 GetAttribute(Attrib.COST_GAS),
                 GetAttribute(Attrib.COST_CRS)
-            ) * GameRules.UnitCostModifier;
+            ) * Prosper.GameRules.UnitCostModifier;
         }
 
         /// <summary>
         /// Base production time scaled by the global production speed rule.
         /// </summary>
         public double GetProductionTime() {
-            return GetAttribute(Attrib.COST_TIME) * GameRules.UnitProductionSpeedModifier;
+            return GetAttribute(Attrib.COST_TIME) * Prosper.GameRules.UnitProductionSpeedModifier;
         }
     }
 }

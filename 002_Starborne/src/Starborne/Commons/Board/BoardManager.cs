@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Prosper;
 using Starborne.Commons.Board.Galaxy;
 
 namespace Starborne.Commons.Board {

@@ -1,6 +1,5 @@
 using Prosper;
 using Prosper.Board;
-using Starborne.Entities.Detection;
 
 namespace Starborne.Commons.Detection
 {
@@ -8,7 +7,7 @@ namespace Starborne.Commons.Detection
     /// Ordered from nothing seen to everything seen.
     /// </summary>
     public enum Visibility       { None, Partial, Full }
-    public enum VisionLayer      { Structures, Missions, Movement, NeighborhoodWatch }
+    public enum VisionLayer      { Structures, Missions, Movement, NeighborhoodWatch, System = Structures }
 
     /// <summary>
     /// A source of vision with a radius and scan strength per layer.

@@ -34,8 +34,8 @@ namespace Starborne.Commons.Entities
                     // This is LevelToXP(1): the XP at which the curve starts, below which levels
                     // are linear.
                     return _xpRequiredForOneLevel = (
-                        Math.Pow((1 - GameRules.StarpointFunctionOffset), 1/GameRules.StarpointFunctionPowerbase) *
-                        (1/GameRules.ExpansionPointYieldModifier));
+                        Math.Pow((1 - Prosper.GameRules.StarpointFunctionOffset), 1/Prosper.GameRules.StarpointFunctionPowerbase) *
+                        (1/Prosper.GameRules.ExpansionPointYieldModifier));
                 }
                 else
                 {
@@ -158,8 +158,8 @@ namespace Starborne.Commons.Entities
             {
                 // Inverse of LevelToXP's upper branch; the two must stay in step or level and XP
                 // round trips drift.
-                return Math.Pow((xp*GameRules.ExpansionPointYieldModifier), GameRules.StarpointFunctionPowerbase) +
-                       GameRules.StarpointFunctionOffset;
+                return Math.Pow((xp*Prosper.GameRules.ExpansionPointYieldModifier), Prosper.GameRules.StarpointFunctionPowerbase) +
+                       Prosper.GameRules.StarpointFunctionOffset;
             }
         }
 
@@ -174,8 +174,8 @@ namespace Starborne.Commons.Entities
             else
             {
                 return
-                    Math.Pow((level - GameRules.StarpointFunctionOffset), 1/GameRules.StarpointFunctionPowerbase)*
-                    (1/GameRules.ExpansionPointYieldModifier);
+                    Math.Pow((level - Prosper.GameRules.StarpointFunctionOffset), 1/Prosper.GameRules.StarpointFunctionPowerbase)*
+                    (1/Prosper.GameRules.ExpansionPointYieldModifier);
             }
         }
     }

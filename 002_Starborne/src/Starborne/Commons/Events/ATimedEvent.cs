@@ -2,16 +2,11 @@ using MongoDB.Bson.Serialization.Attributes;
 using Newtonsoft.Json.Linq;
 using Prosper;
 using Prosper.Board;
-using Prosper.Commons.Chat;
 using Prosper.Entities.Outposts;
 using Prosper.Entities.Stations;
-using Prosper.Entities.Terrains;
 using Prosper.GameEvents;
 using Prosper.Messages;
-using Prosper.Newtonsoft.Extensions;
 using Starborne.Commons.Events.Movers;
-using Starborne.Commons.Managers.Routines;
-using Starborne.Commons.Modals;
 using System;
 
 namespace Starborne.Commons.Events

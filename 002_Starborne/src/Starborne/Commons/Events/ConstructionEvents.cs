@@ -6,7 +6,9 @@ namespace Starborne.Commons.Events
 	public enum ConstructionType : byte
 	{
 		Upgrade = 0,
-		Downgrade
+		Downgrade,
+		Build = Upgrade,
+		UPGRADE_LEVEL = Upgrade
 	}
 
 	/// <summary>

@@ -1,6 +1,5 @@
 using System;
 using Starborne.Commons.Events.Movers;
-using Starborne.Commons.Extensions;
 
 namespace Starborne.Commons.Events
 {
@@ -58,7 +57,11 @@ namespace Starborne.Commons.Events
 		/// <summary>
 		/// Return | Sabotage is 16 | 12, which is 28.
 		/// </summary>
-		ReturnFromSpy              = Return | Sabotage
+		ReturnFromSpy              = Return | Sabotage,
+		/// <summary>
+		/// A flag bit of its own above Return, so System | T matches no other member.
+		/// </summary>
+		System                     = Return << 1
 	}
 
 	/// <summary>
@@ -143,6 +146,7 @@ namespace Starborne.Commons.Events
 		CannotAttackOtherPlayersWhileESAProtected,
 		EventIsAlreadyBeingCompleted,
 		ScoutsRequiredToPerformOperation,
-		CannotSabotageOwnOutpost
+		CannotSabotageOwnOutpost,
+		Ok = Valid
 	}
 }

@@ -1,14 +1,11 @@
 using MongoDB.Bson.Serialization.Attributes;
 using Prosper;
 using Prosper.Board;
-using Prosper.Commons.Chat;
 using Prosper.Entities.Outposts;
 using Prosper.Entities.Stations;
-using Prosper.Entities.Terrains;
 using Prosper.GameEvents;
 using Prosper.Messages;
 using Starborne.Commons.Events.Movers;
-using Starborne.Commons.Modals;
 using Starborne.Shared.Commons.Entities;
 using Starborne.Shared.Commons.Entities.Events;
 using System;

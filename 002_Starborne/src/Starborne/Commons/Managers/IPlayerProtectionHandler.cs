@@ -1,4 +1,3 @@
-using Starborne.Data;
 
 namespace Starborne.Commons.Managers
 {

@@ -28,6 +28,29 @@ namespace Starborne.Commons.Managers
 		GlobalInventoryItems,
 		GAME_EVENT_DEFINITIONS,
 		LOCALIZATION_CARDS,
-		LOCALIZATION_OUTPOSTS
+		LOCALIZATION_OUTPOSTS,
+
+		/// <summary>
+		/// The client's names for the files above.
+		/// </summary>
+		AttributeDefinitions = ATTRIBUTE_DEFINITIONS,
+		BuildingRules = BUILDING_DEFINITIONS,
+		OutpostRules = OUTPOST_DEFINITIONS,
+		UnitRules = UNIT_DEFINITIONS,
+		Achievements = ACHIEVEMENT_DEFINITIONS,
+		Cards = CARDS,
+		CellContent = CELL_DEFINITIONS,
+		GameRules = GAME_RULES,
+		StationRules = STATION_DEFINITIONS,
+		GameEvents = GAME_EVENT_DEFINITIONS,
+		Factions = LOCALIZATION_FACTION_TERMS,
+		ShipLocalization = LOCALIZATION_SHIPS,
+		FleetEvents = LOCALIZATION_FLEETEVENTS,
+		MissionReports = LOCALIZATION_MISSIONS_OFFENSE,
+		Effects = LOCALIZATION_EFFECTS,
+		Buildings = LOCALIZATION_BUILDINGS,
+		Outposts = LOCALIZATION_OUTPOSTS,
+		NotificationInfos = LOCALIZATION_NOTIFICATIONS,
+		Attributes = LOCALIZATION_ATTRIBUTES
 	}
 }

@@ -1,5 +1,4 @@
 using Starborne.Commons.Events;
-using Starborne.Config;
 
 namespace Starborne.GameRules.Units
 {

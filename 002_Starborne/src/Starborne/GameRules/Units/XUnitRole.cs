@@ -1,3 +1,4 @@
+using Prosper;
 using Prosper.Attributes.Effects;
 
 namespace Starborne.GameRules.Units

@@ -1,4 +1,5 @@
 using DravaRix;
+using Prosper;
 
 namespace Starborne.GameRules.Units
 {

@@ -8,7 +8,6 @@ using Assets.Code.Components.Object_Pools;
 using Assets.Code.GameStateManagement;
 using Assets.UI_Resources.UI_Scripts;
 using ExitGames.Client.Photon;
-using MongoDB.Driver.Linq;
 using Prosper.Board;
 using Prosper.Client.Handlers;
 using Prosper.ClientModel;
@@ -1028,7 +1027,7 @@ namespace Assets.Code.Components.Renderers
 		{
 			var strategicHexes = Starborne.Commons.Board.BoardManager.GetMap().GetStrategicHexes().Select( x => x.Position );
 			// The group is rebuilt only when a changed claim touches a strategic hex.
-			if( strategicHexes.ContainsAny( changed ) ) SetupStrategicHexesGroup();
+			if( strategicHexes.Intersect( changed ).Any() ) SetupStrategicHexesGroup();
 		}
 
 		private void OnStrategicHexesChanged( Alliance alliance, Alliance otherAlliance )

@@ -8,6 +8,7 @@ using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;
 using Prosper.HUD;
 using Prosper.HUD.Panels;
+using Starborne.Client.Assets.Code.Systems.UI;
 using Starborne.Client.Handlers;
 using Starborne.Client.UI;
 using UnityEngine;

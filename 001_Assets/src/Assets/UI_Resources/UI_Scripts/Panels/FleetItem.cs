@@ -172,7 +172,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             var homeStation = _fleet.Station;
             // A fleet counts as at home when its supplying station is the station on the cell it
             // stands on; the count is then underlined.
-            var fleetIsAtHome = _fleet.Station == Board.Cell.At(_fleet.Position).Station;
+            var fleetIsAtHome = _fleet.Station == Prosper.Board.Cell.At(_fleet.Position).Station;
             // Supply status only applies to the player's own fleets; visitors are never marked out
             // of supply.
             var outOfSupply = !_isVisitor && homeStation.IsOutOfSupply;

@@ -4,6 +4,7 @@ using System.Linq;
 using Prosper.Pooling;
 using DravaRix;
 using Starborne.Client.Handlers;
+using Starborne.GameRules.Units;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

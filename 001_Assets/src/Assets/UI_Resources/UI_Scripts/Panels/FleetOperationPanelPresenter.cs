@@ -122,7 +122,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             }
         }
 
-        private void SetupOperationDetails(Board.Cell cell, Formation formation, MovementType type, bool grounded)
+        private void SetupOperationDetails(Prosper.Board.Cell cell, Formation formation, MovementType type, bool grounded)
         {
 
             List<string> details = new List<string>();

@@ -47,11 +47,11 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             UnitSelectionHandler.ClearSelection();
         }
         
-        private Board.Cell _cell;
+        private Prosper.Board.Cell _cell;
         
         private const string _topInfoFormat = "{0} <size=17><font=\"Agency-Regular SDF\"> {1}</font></size>";
 
-        public void Setup(Board.Cell cell)
+        public void Setup(Prosper.Board.Cell cell)
         {
             View.Clear();
 

@@ -40,7 +40,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
             var isOutOfSupply = _garrison.Station.IsOutOfSupply;
 
-            var st = Localization.Localize.ShipClass(_garrison.Type);
+            var st = Prosper.Localization.Localize.ShipClass(_garrison.Type);
 
             // Class name is wrapped in red rich-text tags only while the unit's station is out of
             // supply.
@@ -77,15 +77,15 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             var format = "{0}: {1}";
             var sb = new StringBuilder();
 
-            var defName = Localization.Localize.GetAttributeName(Attrib.DefenseFirepower);
-            var bmbName = Localization.Localize.GetAttributeName(Attrib.BombardmentFirepower);
-            var capName = Localization.Localize.GetAttributeName(Attrib.CapitalFirepower);
-            var supName = Localization.Localize.GetAttributeName(Attrib.SuppressionFirepower);
+            var defName = Prosper.Localization.Localize.GetAttributeName(Attrib.DefenseFirepower);
+            var bmbName = Prosper.Localization.Localize.GetAttributeName(Attrib.BombardmentFirepower);
+            var capName = Prosper.Localization.Localize.GetAttributeName(Attrib.CapitalFirepower);
+            var supName = Prosper.Localization.Localize.GetAttributeName(Attrib.SuppressionFirepower);
 
             // Shown as a percentage: a penalty of 0.25 prints as 75.00 % with the "P" format.
             var masteryPenalty = 1 - _garrison.GarrisonDefensePenalty;
 
-            var st = Localization.Localize.ShipClass(_garrison.Type);
+            var st = Prosper.Localization.Localize.ShipClass(_garrison.Type);
 
 
             sb.AppendLine(string.Format("{0}x {1} Stats", _garrison.Count, st.ClassName));

@@ -78,10 +78,10 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             var format = "{0}: {1}";
             var sb = new StringBuilder();
 
-            var defName = Localization.Localize.GetAttributeName(Attrib.DefenseFirepower);
-            var bmbName = Localization.Localize.GetAttributeName(Attrib.BombardmentFirepower);
-            var capName = Localization.Localize.GetAttributeName(Attrib.CapitalFirepower);
-            var supName = Localization.Localize.GetAttributeName(Attrib.SuppressionFirepower);
+            var defName = Prosper.Localization.Localize.GetAttributeName(Attrib.DefenseFirepower);
+            var bmbName = Prosper.Localization.Localize.GetAttributeName(Attrib.BombardmentFirepower);
+            var capName = Prosper.Localization.Localize.GetAttributeName(Attrib.CapitalFirepower);
+            var supName = Prosper.Localization.Localize.GetAttributeName(Attrib.SuppressionFirepower);
 
             // Takes the penalty from the first unit only, treating it as shared by the whole
             // garrison.

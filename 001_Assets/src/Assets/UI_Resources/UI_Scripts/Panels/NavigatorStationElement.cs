@@ -1,3 +1,4 @@
+using Assets.Code.Components.Interface;
 using Assets.UI_Resources.UI_Scripts.Handlers;
 using DG.Tweening;
 using Prosper;

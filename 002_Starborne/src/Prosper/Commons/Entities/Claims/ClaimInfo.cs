@@ -1,4 +1,3 @@
-using Assets.Scripts.Prosper.GamePieces.Claims;
 using Prosper;
 using Prosper.Commons.Entities;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Prosper.AssetManager;
 using Prosper.Attributes.Cards;
 using Prosper.Attributes.Effects;
 using Prosper.ClientObjects.Requests;
@@ -12,7 +11,6 @@ using Starborne.Commons.Events;
 using Starborne.GameRules.Structures;
 using Starborne.Shared.Commons.Entities.Events;
 
-using UnityEngine;
 
 namespace Prosper.GamePieces.Structures.Buildings
 {

@@ -3,8 +3,6 @@ using Prosper.ClientObjects.Requests;
 using Prosper.Entities.Stations;
 using Starborne.Commons;
 using Starborne.Commons.Events;
-using Starborne.Commons.Extensions;
-using Starborne.GameRules.Harvesting;
 using Starborne.GameRules.Structures;
 
 namespace Prosper.GamePieces.Structures.Buildings

@@ -6,7 +6,6 @@ using Prosper.Managers;
 using Starborne.Commons.Events;
 using Starborne.Commons.Events.Movers;
 using Starborne.GameRules.Structures;
-using Starborne.Shared.Commons.Attributes.Calculators;
 using Util = Starborne.Shared.Commons.Utility.Util;
 
 namespace Starborne.Commons.Attributes.Calculators

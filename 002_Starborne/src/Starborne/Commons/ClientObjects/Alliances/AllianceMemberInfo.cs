@@ -1,7 +1,6 @@
 using MongoDB.Bson.Serialization.Attributes;
 using Prosper;
 using Prosper.Commons.Managers;
-using Starborne.Commons.Resources;
 using System;
 
 namespace Starborne.Commons.ClientObjects.Alliances {

@@ -1,5 +1,3 @@
-using Prosper.HashExtensions;
-using Starborne.Commons.Localization;
 using Starborne.GameRules.Units;
 
 namespace Starborne.Commons.ClientObjects.Rankings

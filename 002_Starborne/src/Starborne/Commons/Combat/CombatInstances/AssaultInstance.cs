@@ -8,6 +8,7 @@ using Starborne.Commons.Combat.CombatStates;
 using Starborne.Commons.Combat.Phases;
 using Starborne.Commons.Combat.Structures;
 using Starborne.Commons.Combat.Units;
+using Starborne.GameRules.Units;
 using Starborne.Commons.Events;
 
 namespace Starborne.Commons.Combat.CombatInstances

@@ -7,6 +7,7 @@ using Prosper.Entities.Outposts;
 using Starborne.Commons.Combat.CombatStates.Deltas;
 using Starborne.Commons.Combat.Structures;
 using Starborne.Commons.Combat.Units;
+using Starborne.GameRules.Units;
 
 namespace Starborne.Commons.Combat.CombatStates
 {

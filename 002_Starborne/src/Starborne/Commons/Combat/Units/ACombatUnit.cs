@@ -1,6 +1,7 @@
 using System;
 using MongoDB.Bson.Serialization.Attributes;
 using Prosper;
+using Starborne.GameRules.Units;
 namespace Starborne.Commons.Combat.Units {
     /// <summary>
     /// Persisted combat unit state. Losses and suppression come from accumulated damage and base

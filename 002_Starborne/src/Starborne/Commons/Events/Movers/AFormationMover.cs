@@ -2,11 +2,8 @@ using MongoDB.Bson.Serialization.Attributes;
 using Prosper;
 using Prosper.Attributes.Effects.Context;
 using Prosper.Board;
-using Prosper.Collections;
-using Prosper.Maths;
 using Starborne.Commons.Attributes;
 using Starborne.Commons.Managers.Events;
-using Starborne.Utility.Extensions;
 using System;
 using System.Linq;
 

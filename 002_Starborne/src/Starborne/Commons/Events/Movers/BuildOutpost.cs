@@ -8,7 +8,6 @@ using Prosper.Entities.Outposts;
 using Prosper.Entities.Stations;
 using Prosper.GameEvents;
 using Prosper.GamePieces.Structures;
-using Starborne.Commons.Events.Reports;
 using Starborne.Commons.Managers.Events;
 using System;
 using System.Linq;

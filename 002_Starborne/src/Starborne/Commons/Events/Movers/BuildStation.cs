@@ -3,7 +3,6 @@ using Prosper;
 using Prosper.Commons.Managers;
 using Prosper.GameEvents;
 using Prosper.GamePieces.Structures;
-using Starborne.Commons.Events.Reports;
 using Starborne.Commons.Managers.Events;
 using Starborne.GameRules.Structures;
 using System;

@@ -5,7 +5,6 @@ using Prosper.Commons.Managers;
 using Prosper.Entities.Outposts;
 using Prosper.Entities.Stations;
 using Prosper.Messages;
-using Starborne.Commons.Events.Reports;
 using Starborne.Commons.Managers;
 using Starborne.Commons.Managers.Events;
 using System;

@@ -11,7 +11,6 @@ using Prosper.Board;
 using Prosper.GamePieces.Structures;
 using Prosper.Managers;
 using Starborne.Commons.Events.Movers;
-using Starborne.Events;
 using Starborne.Commons.Managers.Events;
 
 namespace Starborne.Commons.Events.Movers

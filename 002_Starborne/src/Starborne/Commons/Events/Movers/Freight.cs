@@ -126,14 +126,14 @@ namespace Starborne.Commons.Events.Movers
             // Count is set before reading speed and signal interference so those stats fit the
             // real number of freighters.
             unitContext.Count = unitsNeeded;
-            var speed = attribs.GetAttribute(Attrib.UNIT_SPD) * GameRules.UnitSpeedModifier;
+            var speed = attribs.GetAttribute(Attrib.UNIT_SPD) * Prosper.GameRules.UnitSpeedModifier;
             var signalInterference = attribs.GetAttribute(Attrib.UNIT_SIGINT);
             // Switched to the return movement type so the next speed reading uses return
             // modifiers.
             unitContext.MovementType = MovementType.ReturnFromFreight;
 
             // return
-            var returnSpeed = attribs.GetAttribute(Attrib.UNIT_SPD) * GameRules.UnitSpeedModifier;
+            var returnSpeed = attribs.GetAttribute(Attrib.UNIT_SPD) * Prosper.GameRules.UnitSpeedModifier;
 
             return new Freight
             {

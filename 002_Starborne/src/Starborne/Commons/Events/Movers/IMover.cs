@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Prosper;
 using Prosper.Board;
-using Starborne.Data;
 
 namespace Starborne.Commons.Events.Movers
 {

@@ -3,18 +3,11 @@ using MongoDB.Bson.Serialization.Attributes;
 using Prosper;
 using Prosper.Attributes.Effects.Context;
 using Prosper.Board;
-using Prosper.Commons.Interfaces;
 using Prosper.Commons.Managers;
 using Prosper.Entities;
-using Prosper.Entities.Buildings;
 using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;
-using Prosper.Levels;
-using Prosper.Loot;
 using Starborne.Commons.Attributes;
-using Starborne.Commons.Events.Reports;
-using Starborne.Core.Exceptions;
-using Starborne.Databases;
 
 namespace Starborne.Commons.Events.Movers
 {

@@ -1,9 +1,6 @@
 using Prosper;
 using Prosper.GamePieces.Structures;
-using Starborne.Entities.Detection;
-using Starborne.Entities.GamePieces.Units;
 using Starborne.Players;
-using Starborne.Players.RankingDefinitions;
 
 namespace Starborne.Commons.GamePieces.Units
 {

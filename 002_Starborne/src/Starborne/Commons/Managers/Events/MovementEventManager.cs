@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Starborne.Commons.Events;
-using Starborne.Commons.Logging;
 using Starborne.Commons.Managers.Handlers;
 using Prosper;
 

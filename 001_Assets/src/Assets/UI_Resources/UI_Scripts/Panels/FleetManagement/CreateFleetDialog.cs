@@ -4,6 +4,7 @@ using Prosper;
 using Prosper.Board;
 using Prosper.Entities.Stations;
 using Prosper.Localization;
+using Prosper.UI;
 using DravaRix;
 using Starborne.Client.Assets.Code.Components.Network;
 using Starborne.Client.Handlers;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Assets.Code.Components.Interface.Controls.ListView;
+using Assets.Code.Components.Interface.ScriptableObjects;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Controls;
 using Assets.UI_Resources.UI_Scripts.Handlers;

@@ -13,8 +13,6 @@ using Starborne.WebCore.Common.ResponseModels;
 using Assets.UI_Resources.UI_Scripts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Logger = Prosper.Logger;
-using UI_Camera = Assets.UI_Resources.Scripts.UI_Camera;
 
 namespace Starborne.Client.Assets.Code.WebCore
 {

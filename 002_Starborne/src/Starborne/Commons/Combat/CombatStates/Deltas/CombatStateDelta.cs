@@ -4,6 +4,7 @@ using Prosper;
 using Starborne.Commons.Combat.CombatStates;
 using Starborne.Commons.Combat.Structures;
 using Starborne.Commons.Combat.Units;
+using LocationType = Starborne.Commons.Combat.Structures.CombatLocationType;
 
 namespace Starborne.Commons.Combat.CombatStates.Deltas
 {

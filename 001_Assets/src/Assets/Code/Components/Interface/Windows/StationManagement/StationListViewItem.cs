@@ -370,7 +370,7 @@ namespace Assets.Code.Components.Interface.Windows.StationManagement
 		public void SelectStation()
 		{
 			RtsCameraControl.Instance.GoToStation(_station);
-			CellSelector.SelectCell(Board.Cell.At(_station.Position));
+			CellSelector.SelectCell(Prosper.Board.Cell.At(_station.Position));
 		}
 
 		public void ExtraContentToggle() { ExtraContentToggle(!_extraContentIsToggled); }

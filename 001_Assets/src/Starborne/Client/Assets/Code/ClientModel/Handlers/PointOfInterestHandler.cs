@@ -591,7 +591,7 @@ namespace Starborne.Client.Assets.Code.ClientModel.Handlers
 
         private void OnGetPointOfInterestResponse(OperationResponse response)
         {
-            if (response.ReturnCode != (int)Prosper.Commons.Entities.ReturnCode.Success)
+            if (response.ReturnCode != (int)ReturnCode.Success)
                 return;
 
             // The cast assumes the parameter is an APointOfInterest array. A missing parameter
@@ -603,7 +603,7 @@ namespace Starborne.Client.Assets.Code.ClientModel.Handlers
 
         private void OnGetRecentPointsOfInterest(OperationResponse response)
         {
-            if (response.ReturnCode != (int) Prosper.Commons.Entities.ReturnCode.Success)
+            if (response.ReturnCode != (int) ReturnCode.Success)
                 return;
 
             var recentDestroyedStations = (APointOfInterest[])response.Parameters.Get(ParameterCode.RecentDestroyedStations);

@@ -49,8 +49,8 @@ namespace Starborne.Client.Assets.Code.Components.Network
         {
             EventListenersByAction.Clear();
             EventListenersByCode.Clear();
-            //pre-add all codes in order to avoid missing key errors on index access
-            Enum.GetValues(typeof(EventCode)).Cast<EventCode>().ToList().ForEach(x => EventListenersByCode.Add(x, null));
+            //pre-add all codes in order to avoid missing key errors on index access (Distinct: alias names repeat a value)
+            Enum.GetValues(typeof(EventCode)).Cast<EventCode>().Distinct().ToList().ForEach(x => EventListenersByCode.Add(x, null));
         }
 
         public void AddListener<TResponse>(Action<TResponse> action)

@@ -41,7 +41,8 @@ namespace Starborne.Client.Assets.Code.Components.Network
         {
             OperationListenersByAction.Clear();
             OperationListenersByCode.Clear();
-            ((OperationCode[])Enum.GetValues(typeof (OperationCode))).Cast<OperationCode>().ToList()
+            // Distinct: the enum's alias names repeat a value, which would be added twice.
+            ((OperationCode[])Enum.GetValues(typeof (OperationCode))).Cast<OperationCode>().Distinct().ToList()
                 .ForEach(x => OperationListenersByCode.Add(x, null));
         }
 

@@ -5,7 +5,7 @@ namespace Starborne.Client.Assets.Code.Systems.UI
     using System.Linq;
     using Assets.Code.Systems.Core;
     using Client.Assets.Code.Components.Network;
-    using Code.Components.Interface;
+    using global::Assets.Code.Components.Interface;
     using Commons.Entities;
     using Commons.Maps.Nodes;
     using Commons.Networking;

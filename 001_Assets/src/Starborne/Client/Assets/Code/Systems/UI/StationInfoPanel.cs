@@ -2,7 +2,7 @@ namespace Starborne.Client.Assets.Code.Systems.UI
 {
     using System.Linq;
     using System.Text;
-    using Code.Components.Interface;
+    using global::Assets.Code.Components.Interface;
     using Handlers;
     using Prosper;
     using Prosper.Attributes;

@@ -304,6 +304,13 @@ namespace Starborne.WebCore.Common.ResponseModels
 		Server = 6,
 		LoadTester = 7,
 		Website = 8,
+
+		/// <summary>
+		/// The client's names for the roles above.
+		/// </summary>
+		GAME_MASTER = GameMaster,
+		PLAYER = User,
+		player = User,
 	}
 
 	public enum ServerStatus : byte
@@ -312,6 +319,11 @@ namespace Starborne.WebCore.Common.ResponseModels
 		Up = 1,
 		Down = 2,
 		UnderMaintainance = 3,
+
+		/// <summary>
+		/// The client's name for Up.
+		/// </summary>
+		Online = Up,
 	}
 
 }

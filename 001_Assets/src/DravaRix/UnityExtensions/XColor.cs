@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace DravaRix.UnityExtensions
+{
+	/// <summary>
+	/// Colours as the hexadecimal text rich-text colour tags take.
+	/// </summary>
+	public static class XColor
+	{
+		/// <summary>
+		/// "RRGGBBAA" with no "#", each channel rounded to 0..255: opaque red gives "FF0000FF".
+		/// </summary>
+		public static string ToStringHexRGBA(this Color color)
+		{
+			return Channel(color.r) + Channel(color.g) + Channel(color.b) + Channel(color.a);
+		}
+
+		/// <summary>
+		/// "#RRGGBBAA", ready for a colour tag.
+		/// </summary>
+		public static string ToHexRGBA(this Color color)
+		{
+			return "#" + ToStringHexRGBA(color);
+		}
+
+		private static string Channel(float value)
+		{
+			return Mathf.RoundToInt(Mathf.Clamp01(value) * 255f).ToString("X2");
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Prosper
+{
+    /// <summary>
+    /// The result codes of an operation response under this name; the values are ResponseCode's.
+    /// </summary>
+    public static class SuccessCode
+    {
+        public const short OK = (short)ResponseCode.OK;
+    }
+}

@@ -1,0 +1,48 @@
+namespace UnityEngine.UI
+{
+    /// <summary>
+    /// Toggle that belongs to a ToggleGroupCustom: setting group registers it there, and the
+    /// group hears each time it is switched.
+    /// </summary>
+    public class ToggleCustom : Toggle
+    {
+        private ToggleGroupCustom _group;
+        private bool _listening;
+
+        public new ToggleGroupCustom group
+        {
+            get { return _group; }
+            set
+            {
+                if (_group == value)
+                    return;
+
+                if (_group != null)
+                    _group.UnregisterToggle(this);
+
+                _group = value;
+
+                if (_group != null)
+                    _group.RegisterToggle(this);
+            }
+        }
+
+        /// <summary>
+        /// Makes the group hear every switch of this toggle; adding the listener twice is skipped.
+        /// </summary>
+        internal void ListenToValue()
+        {
+            if (_listening)
+                return;
+
+            _listening = true;
+            onValueChanged.AddListener(OnValueSwitched);
+        }
+
+        private void OnValueSwitched(bool state)
+        {
+            if (_group != null)
+                _group.OnToggleSwitched(this, state);
+        }
+    }
+}

@@ -1,0 +1,71 @@
+// Stand-in for the engine's event-system handler interfaces (UnityEngine.EventSystems): a
+// component implementing one receives that pointer, drag, scroll or selection event.
+namespace UnityEngine.EventSystems
+{
+	/// <summary>
+	/// The mark of every event handler interface.
+	/// </summary>
+	public interface IEventSystemHandler
+	{
+	}
+
+	public interface IPointerEnterHandler : IEventSystemHandler
+	{
+		void OnPointerEnter(PointerEventData eventData);
+	}
+
+	public interface IPointerExitHandler : IEventSystemHandler
+	{
+		void OnPointerExit(PointerEventData eventData);
+	}
+
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
+	public interface IPointerUpHandler : IEventSystemHandler
+	{
+		void OnPointerUp(PointerEventData eventData);
+	}
+
+	public interface IPointerClickHandler : IEventSystemHandler
+	{
+		void OnPointerClick(PointerEventData eventData);
+	}
+
+	public interface IBeginDragHandler : IEventSystemHandler
+	{
+		void OnBeginDrag(PointerEventData eventData);
+	}
+
+	public interface IDragHandler : IEventSystemHandler
+	{
+		void OnDrag(PointerEventData eventData);
+	}
+
+	public interface IEndDragHandler : IEventSystemHandler
+	{
+		void OnEndDrag(PointerEventData eventData);
+	}
+
+	public interface IDropHandler : IEventSystemHandler
+	{
+		void OnDrop(PointerEventData eventData);
+	}
+
+	public interface IScrollHandler : IEventSystemHandler
+	{
+		void OnScroll(PointerEventData eventData);
+	}
+
+	public interface ISelectHandler : IEventSystemHandler
+	{
+		void OnSelect(BaseEventData eventData);
+	}
+
+	public interface IDeselectHandler : IEventSystemHandler
+	{
+		void OnDeselect(BaseEventData eventData);
+	}
+}

@@ -1,0 +1,314 @@
+// Part of the game-server stand-in: the small world it answers from, built with the library's
+// own types. One human account that has no commander until it creates one (AddPlayer), and, once
+// it has, its empire, a capital station and a fleet on the map; beside it one sector with two
+// zones and the avatars on offer. It answers the login (EnterGame, AddPlayer, JoinGame), the seven
+// requests the join sends and WorldLoadComplete, and a few of the panels' requests; every other
+// operation comes back NotProcessed, since the stand-in keeps no game rules.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MongoDB.Bson;
+using MongoDB.Bson.Serialization;
+using Prosper;
+using Prosper.Attributes;
+using Prosper.Board;
+using Prosper.Commons;
+using Prosper.Commons.Entities;
+using Prosper.Entities.Alliances;
+using Prosper.Entities.Empires;
+using Prosper.Entities.Outposts;
+using Prosper.Entities.Stations;
+using Prosper.GamePieces.Structures;
+using Starborne.Commons.ClientObjects.Players;
+using Starborne.Commons.Entities.Caches;
+using Starborne.Commons.Networking;
+using Starborne.Players;
+using Starborne.Shared.Commons.Entities.Events;
+
+namespace GameServerStandIn
+{
+	/// <summary>
+	/// One response the world gives: the operation it answers, its result and its parameters.
+	/// </summary>
+	public class Answer
+	{
+		public Answer(OperationCode code, ResponseCode responseCode = ResponseCode.OK, string debugMessage = null)
+		{
+			Code = code;
+			ResponseCode = responseCode;
+			DebugMessage = debugMessage;
+			Parameters = new Dictionary<byte, object>();
+		}
+
+		public OperationCode Code { get; private set; }
+
+		public ResponseCode ResponseCode { get; private set; }
+
+		public string DebugMessage { get; private set; }
+
+		public Dictionary<byte, object> Parameters { get; private set; }
+
+		public Answer With(ParameterCode code, object value)
+		{
+			Parameters[(byte)code] = value;
+			return this;
+		}
+
+		public Answer With(byte code, object value)
+		{
+			Parameters[code] = value;
+			return this;
+		}
+	}
+
+	/// <summary>
+	/// The world the stand-in serves. Each answer builds fresh objects, so the client never holds
+	/// the world's own.
+	/// </summary>
+	public class World
+	{
+		public const short PlayerId = 1;
+		public const int EmpireId = 1;
+		public const int StationId = 1;
+		public const int FleetId = 1;
+
+		/// <summary>
+		/// EnterGameResponse's parameter codes for the sector and the avatars on offer.
+		/// </summary>
+		private const byte SectorInfoCode = 0;
+		private const byte AvatarGroupsCode = 21;
+
+		/// <summary>
+		/// The names already taken on this server.
+		/// </summary>
+		public readonly List<string> TakenNames = new List<string> { "Administrator" };
+
+		public readonly Dictionary<string, string> AvatarGroupIdByAssetId = new Dictionary<string, string>
+		{
+			{ "avatar_01", "default" },
+			{ "avatar_02", "default" },
+		};
+
+		public World()
+		{
+			StationPosition = new HexIndex(0, 0);
+		}
+
+		/// <summary>
+		/// The account's commander name; null until it has created one.
+		/// </summary>
+		public string PlayerName { get; set; }
+
+		public string AvatarImageId { get; set; }
+
+		public int ZoneId { get; set; }
+
+		public HexIndex StationPosition { get; set; }
+
+		public bool HasPlayer
+		{
+			get { return PlayerName != null; }
+		}
+
+		/// <summary>
+		/// Gives the account a commander, as AddPlayer does.
+		/// </summary>
+		public void CreatePlayer(string name, int zoneId = 1, string avatarImageId = "avatar_01")
+		{
+			PlayerName = name;
+			ZoneId = zoneId;
+			AvatarImageId = avatarImageId;
+		}
+
+		public SectorInfo Sector()
+		{
+			return new SectorInfo
+			{
+				Zones = new[]
+				{
+					new ZoneInfo { ZoneId = 1, Name = "Inner Rim", PlayerCount = 1, PlayerCapacity = 100 },
+					new ZoneInfo { ZoneId = 2, Name = "Outer Rim", PlayerCount = 0, PlayerCapacity = 100 },
+				}
+			};
+		}
+
+		public IEnumerable<Answer> Answer(Session session, OperationCode code, Dictionary<byte, object> parameters)
+		{
+			switch (code)
+			{
+				case OperationCode.EnterGame:
+					return new[] { EnterGame(session) };
+				case OperationCode.AddPlayer:
+					return new[] { AddPlayer(session, parameters) };
+				case OperationCode.LeaveStation:
+					// After a commander is created the client leaves the creation screen; the
+					// server then lets it in as it does at EnterGame.
+					return session.Entered || !HasPlayer
+						? new[] { new Answer(code) }
+						: new[] { new Answer(code), EnterGame(session) };
+				case OperationCode.JoinGame:
+					return new[] { JoinGame(session) };
+				case OperationCode.GetAvatarImagesPermitted:
+					return new[] { new Answer(code).With(AvatarGroupsCode, new Dictionary<string, string>(AvatarGroupIdByAssetId)) };
+				case OperationCode.RequestStartOperationData:
+				case OperationCode.RequestFormationData:
+				case OperationCode.RequestOwnUnitData:
+				case OperationCode.RequestSpawnpackage:
+				case OperationCode.RequestBattleInfo:
+				case OperationCode.RequestTradeInformation:
+				case OperationCode.RequestLeaderbordData:
+				case OperationCode.WorldLoadComplete:
+					return new[] { session.Joined ? WorldData(code) : new Answer(code, ResponseCode.PlayerHasNotJoined, "Join the game first.") };
+				case OperationCode.GetCacheCount:
+					return new[] { new Answer(code).With(ParameterCode.Total, 0) };
+				case OperationCode.GetCaches:
+					return new[] { new Answer(code).With(ParameterCode.Caches, new ACache[0]) };
+				case OperationCode.SavePlayerPreferences:
+				case OperationCode.RequestCurrentTime:
+					return new[] { new Answer(code) };
+				default:
+					return new[] { new Answer(code, ResponseCode.NotProcessed, "The stand-in server does not keep " + code + ".") };
+			}
+		}
+
+		private Answer EnterGame(Session session)
+		{
+			if (!HasPlayer)
+			{
+				return new Answer(OperationCode.EnterGame, ResponseCode.CreatePlayer)
+					.With(SectorInfoCode, Sector())
+					.With(AvatarGroupsCode, new Dictionary<string, string>(AvatarGroupIdByAssetId));
+			}
+			session.Entered = true;
+			session.PlayerId = PlayerId;
+			return new Answer(OperationCode.EnterGame);
+		}
+
+		private Answer AddPlayer(Session session, Dictionary<byte, object> parameters)
+		{
+			object value;
+			parameters.TryGetValue((byte)ParameterCode.DisplayName, out value);
+			var name = value as string;
+			parameters.TryGetValue((byte)ParameterCode.ZoneId, out value);
+			var zoneId = value is int ? (int)value : 0;
+			parameters.TryGetValue((byte)ParameterCode.ProfileImageId, out value);
+			var avatar = value as string;
+
+			if (HasPlayer)
+			{
+				return new Answer(OperationCode.AddPlayer, ResponseCode.Failure, "This account already has a commander.");
+			}
+			if (name == null || name.Length < 3 || name.Length > 15)
+			{
+				return new Answer(OperationCode.AddPlayer, ResponseCode.Display_name_invalid_length, "A name has 3 to 15 characters.");
+			}
+			if (TakenNames.Any(taken => string.Equals(taken, name, StringComparison.OrdinalIgnoreCase)))
+			{
+				return new Answer(OperationCode.AddPlayer, ResponseCode.PlayerNameTaken, "Display name is taken.");
+			}
+			if (Sector().Zones.All(zone => zone.ZoneId != zoneId))
+			{
+				return new Answer(OperationCode.AddPlayer, ResponseCode.Failure, "No such zone.");
+			}
+			if (avatar != null && !AvatarGroupIdByAssetId.ContainsKey(avatar))
+			{
+				return new Answer(OperationCode.AddPlayer, ResponseCode.Display_picture_invalid, "No such avatar.");
+			}
+
+			CreatePlayer(name, zoneId, avatar ?? AvatarGroupIdByAssetId.Keys.First());
+			TakenNames.Add(name);
+			return new Answer(OperationCode.AddPlayer);
+		}
+
+		private Answer JoinGame(Session session)
+		{
+			if (!session.Entered)
+			{
+				return new Answer(OperationCode.JoinGame, ResponseCode.PlayerHasNotJoined, "Enter the game first.");
+			}
+			session.Joined = true;
+			return new Answer(OperationCode.JoinGame)
+				.With(ParameterCode.MY_PLAYER_ID, PlayerId)
+				.With(ParameterCode.PLAYER_PREFERENCES_PARAM, new PlayerPreferences(PlayerId));
+		}
+
+		/// <summary>
+		/// The join's data, a part per request; each key comes once in the whole join.
+		/// </summary>
+		private Answer WorldData(OperationCode code)
+		{
+			var answer = new Answer(code);
+			switch (code)
+			{
+				case OperationCode.RequestStartOperationData:
+					var player = NewPlayer();
+					return answer
+						.With(ParameterCode.PlayerData, player)
+						.With(ParameterCode.PlayersDatabase, new[] { player })
+						.With(ParameterCode.EmpiresDatabase, new[] { NewEmpire() });
+				case OperationCode.RequestFormationData:
+					return answer.With(ParameterCode.FleetDeployData, new int[0]);
+				case OperationCode.RequestOwnUnitData:
+					var fleets = new[] { NewFleet() };
+					return answer
+						.With(ParameterCode.Fleet, fleets)
+						.With(ParameterCode.FleetsDatabase, new[] { NewFleet() });
+				case OperationCode.RequestSpawnpackage:
+					return answer
+						.With(ParameterCode.IntermediateDataPackage, true)
+						.With(ParameterCode.OutpostsDatabase, new[] { NewStation() })
+						.With(ParameterCode.BuildingEvents, new BuildingEvent[0])
+						.With(ParameterCode.UnaffliatedOutposts, new Outpost[0])
+						.With(ParameterCode.ClaimsDatabase, new ClaimProvider[0])
+						.With(ParameterCode.AlliancesDatabase, new Alliance[0]);
+				case OperationCode.RequestBattleInfo:
+					return answer.With(ParameterCode.Conflicts, new int[0]);
+				case OperationCode.RequestTradeInformation:
+					return answer.With(ParameterCode.Trades, new int[0]);
+				case OperationCode.RequestLeaderbordData:
+					return answer.With(ParameterCode.LeaderboardData, new int[0]);
+				default:
+					return answer;
+			}
+		}
+
+		public Player NewPlayer()
+		{
+			return new Player(Guid.Empty, PlayerName, false, AvatarImageId) { Id = PlayerId };
+		}
+
+		public Empire NewEmpire()
+		{
+			var empire = new Empire(PlayerId) { Id = EmpireId };
+			empire.SetCapital(NewStation());
+			return empire;
+		}
+
+		public Station NewStation()
+		{
+			return new Station(StationId, EmpireId, StationPosition, PlayerName + "'s Capital", RestrictionType.AlliesOnly,
+				new StatModifiers(), new UnitProducer(), 1,
+				new ResourceHandler(new DynamicResource(1000, 1000, 1000, 1000), new DynamicResource(100, 100, 100, 100), 10000));
+		}
+
+		/// <summary>
+		/// A fleet of ten light assault ships docked at the capital. Read from a document, as the
+		/// server's store gives it, since the fleet constructor looks its owner up in the managers
+		/// the client fills.
+		/// </summary>
+		public Fleet NewFleet()
+		{
+			var document = new BsonDocument
+			{
+				{ "_id", FleetId },
+				{ "type", (int)UnitType.LightAssault },
+				{ "_sId", StationId },
+				{ "count", 10 },
+				{ "_n", "First Fleet" },
+				{ "pId", (int)PlayerId },
+				{ "pos", HexIndex.Pack(StationPosition) },
+			};
+			return BsonSerializer.Deserialize<Fleet>(document);
+		}
+	}
+}

@@ -1,0 +1,131 @@
+// Stand-in for the engine's UnityEngine.MonoBehaviour: a script component whose messages (Awake,
+// OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy) the player loop sends, with coroutines
+// and delayed invokes.
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		public bool useGUILayout { get; set; } = true;
+
+		public bool runInEditMode { get; set; }
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (routine == null)
+			{
+				throw new System.NullReferenceException("routine is null");
+			}
+			if (owner == null || !owner.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			return EnginePlayer.StartCoroutine(this, routine, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName)
+		{
+			return StartCoroutine(methodName, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			IEnumerator routine = EnginePlayer.SendMessage(this, methodName, value) as IEnumerator;
+			if (routine == null || owner == null || !owner.activeInHierarchy)
+			{
+				return null;
+			}
+			return EnginePlayer.StartCoroutine(this, routine, methodName);
+		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			EnginePlayer.StopCoroutines(this, c => c == routine);
+		}
+
+		public void StopCoroutine(IEnumerator routine)
+		{
+			EnginePlayer.StopCoroutines(this, c => c.Routine == routine);
+		}
+
+		public void StopCoroutine(string methodName)
+		{
+			EnginePlayer.StopCoroutines(this, c => c.MethodName == methodName);
+		}
+
+		public void StopAllCoroutines()
+		{
+			EnginePlayer.StopCoroutines(this, c => true);
+		}
+
+		public void Invoke(string methodName, float time)
+		{
+			EnginePlayer.AddInvoke(this, methodName, time, -1f);
+		}
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			EnginePlayer.AddInvoke(this, methodName, time, repeatRate);
+		}
+
+		public void CancelInvoke()
+		{
+			EnginePlayer.CancelInvokes(this, null);
+		}
+
+		public void CancelInvoke(string methodName)
+		{
+			EnginePlayer.CancelInvokes(this, methodName);
+		}
+
+		public bool IsInvoking(string methodName)
+		{
+			return EnginePlayer.IsInvoking(this, methodName);
+		}
+
+		public bool IsInvoking()
+		{
+			return EnginePlayer.IsInvoking(this, null);
+		}
+
+		public static void print(object message)
+		{
+			Debug.Log(message);
+		}
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			return (T)CreateInstance(typeof(T));
+		}
+
+		public static ScriptableObject CreateInstance(System.Type type)
+		{
+			ScriptableObject so = (ScriptableObject)System.Activator.CreateInstance(type, true);
+			so.name = string.Empty;
+			scriptableObjects.Add(so);
+			EnginePlayer.SendMessage(so, "Awake");
+			EnginePlayer.SendMessage(so, "OnEnable");
+			return so;
+		}
+
+		public static ScriptableObject CreateInstance(string className)
+		{
+			foreach (System.Reflection.Assembly assembly in System.AppDomain.CurrentDomain.GetAssemblies())
+			{
+				foreach (System.Type type in assembly.GetTypes())
+				{
+					if (type.Name == className && typeof(ScriptableObject).IsAssignableFrom(type))
+					{
+						return CreateInstance(type);
+					}
+				}
+			}
+			return null;
+		}
+	}
+}

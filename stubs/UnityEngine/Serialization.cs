@@ -1,0 +1,17 @@
+// Stand-in for the engine's UnityEngine.Serialization.FormerlySerializedAsAttribute: the old name
+// of a serialized field.
+using System;
+
+namespace UnityEngine.Serialization
+{
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
+	public class FormerlySerializedAsAttribute : Attribute
+	{
+		public FormerlySerializedAsAttribute(string oldName)
+		{
+			this.oldName = oldName;
+		}
+
+		public string oldName { get; }
+	}
+}
