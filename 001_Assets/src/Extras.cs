@@ -3,9 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Rich-text helpers: wrap a text in one of the style sheet's colour styles (primary, secondary,
-/// ternary, positive, negative), in a fixed character width or in a size, and set the alpha of
-/// sprites and images. UI_Manager's formatters of the same names point here.
+/// Rich-text helpers, as extension methods: wrap a text in one of the style sheet's colour styles
+/// (primary, secondary, ternary, positive, negative), in a fixed character width or in a size,
+/// and set the alpha of sprites and images. UI_Manager's formatters of the same names point here.
 /// </summary>
 public static class Extras
 {
@@ -65,14 +65,14 @@ public static class Extras
         return "<size=" + size + ">" + text + "</size>";
     }
 
-    public static void Alpha(SpriteRenderer sprite, float alpha)
+    public static void Alpha(this SpriteRenderer sprite, float alpha)
     {
         var color = sprite.color;
         color.a = alpha;
         sprite.color = color;
     }
 
-    public static void Alpha(Image image, float alpha)
+    public static void Alpha(this Image image, float alpha)
     {
         var color = image.color;
         color.a = alpha;

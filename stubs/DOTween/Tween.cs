@@ -372,16 +372,30 @@ namespace DG.Tweening
 		{
 			foreach (var tween in active.ToArray())
 			{
+				if (!tween.killed && tween.target is UnityEngine.Object target && target == null)
+				{
+					// The target was destroyed: the tween stops without reaching its end.
+					tween.KillNow(false);
+				}
 				if (tween.killed)
 				{
 					active.Remove(tween);
 					continue;
 				}
 				tween.elapsed += tween.ignoreTimeScale ? unscaledDeltaTime : deltaTime;
-				tween.Goto(tween.elapsed);
-				if (tween.complete)
+				try
 				{
-					tween.KillNow(false);
+					tween.Goto(tween.elapsed);
+					if (tween.complete)
+					{
+						tween.KillNow(false);
+					}
+				}
+				catch (Exception e)
+				{
+					// A failing callback stops its own tween, not the others of the frame.
+					Debug.LogException(e);
+					tween.killed = true;
 				}
 				if (tween.killed)
 				{

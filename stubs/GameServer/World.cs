@@ -165,6 +165,9 @@ namespace GameServerStandIn
 					return new[] { new Answer(code).With(ParameterCode.Caches, new ACache[0]) };
 				case OperationCode.SavePlayerPreferences:
 				case OperationCode.RequestCurrentTime:
+				case OperationCode.GetCommanderPackUsed:
+				case OperationCode.CHAT_MESSAGE:
+				case OperationCode.ChatMessage:
 					return new[] { new Answer(code) };
 				default:
 					return new[] { new Answer(code, ResponseCode.NotProcessed, "The stand-in server does not keep " + code + ".") };

@@ -76,14 +76,6 @@ namespace Sirenix.OdinInspector
 	}
 
 	/// <summary>
-	/// Shows the member without letting it be changed.
-	/// </summary>
-	[AttributeUsage(AttributeTargets.All)]
-	public class ReadOnlyAttribute : Attribute
-	{
-	}
-
-	/// <summary>
 	/// Shows a button in the inspector that calls the method.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Method)]

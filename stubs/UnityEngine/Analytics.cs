@@ -4,32 +4,12 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult
-	{
-		Ok,
-		NotInitialized,
-		AnalyticsDisabled,
-		TooManyItems,
-		SizeLimitReached,
-		TooManyRequests,
-		InvalidData,
-		UnsupportedPlatform
-	}
-
 	public static class Analytics
 	{
-		public static bool enabled { get; set; } = true;
-
-		public static AnalyticsResult CustomEvent(string customEventName)
-		{
-			return CustomEvent(customEventName, null);
-		}
-
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
 			string data = eventData == null ? string.Empty : string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value));
 			Debug.Log("Analytics event " + customEventName + " {" + data + "}");
-			return AnalyticsResult.Ok;
 		}
 	}
 }

@@ -10,30 +10,6 @@ namespace UnityEngine.Events
 
 	public delegate void UnityAction<T0>(T0 arg0);
 
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-
-	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
-
-	public enum PersistentListenerMode
-	{
-		EventDefined,
-		Void,
-		Object,
-		Int,
-		Float,
-		String,
-		Bool
-	}
-
-	public enum UnityEventCallState
-	{
-		Off,
-		EditorAndRuntime,
-		RuntimeOnly
-	}
-
 	[Serializable]
 	public abstract class UnityEventBase
 	{
@@ -48,20 +24,6 @@ namespace UnityEngine.Events
 		public int GetPersistentEventCount()
 		{
 			return 0;
-		}
-
-		public string GetPersistentMethodName(int index)
-		{
-			return string.Empty;
-		}
-
-		public Object GetPersistentTarget(int index)
-		{
-			return null;
-		}
-
-		public void SetPersistentListenerState(int index, UnityEventCallState state)
-		{
 		}
 
 		public void RemoveAllListeners()
@@ -120,54 +82,6 @@ namespace UnityEngine.Events
 			foreach (UnityAction<T0> call in Calls<UnityAction<T0>>())
 			{
 				call(arg0);
-			}
-		}
-	}
-
-	[Serializable]
-	public abstract class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-
-		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-
-		public void Invoke(T0 arg0, T1 arg1)
-		{
-			foreach (UnityAction<T0, T1> call in Calls<UnityAction<T0, T1>>())
-			{
-				call(arg0, arg1);
-			}
-		}
-	}
-
-	[Serializable]
-	public abstract class UnityEvent<T0, T1, T2> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
-
-		public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
-
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-		{
-			foreach (UnityAction<T0, T1, T2> call in Calls<UnityAction<T0, T1, T2>>())
-			{
-				call(arg0, arg1, arg2);
-			}
-		}
-	}
-
-	[Serializable]
-	public abstract class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2, T3> call) { Add(call); }
-
-		public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { Remove(call); }
-
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-		{
-			foreach (UnityAction<T0, T1, T2, T3> call in Calls<UnityAction<T0, T1, T2, T3>>())
-			{
-				call(arg0, arg1, arg2, arg3);
 			}
 		}
 	}

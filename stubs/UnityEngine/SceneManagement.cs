@@ -52,17 +52,6 @@ namespace UnityEngine.SceneManagement
 		public string name
 		{
 			get { return names.TryGetValue(handleValue, out string n) ? n : null; }
-			set { names[handleValue] = value; }
-		}
-
-		public string path
-		{
-			get { return "Assets/Scenes/" + name + ".unity"; }
-		}
-
-		public int buildIndex
-		{
-			get { return EnginePlayer.SceneBuilders.Keys.ToList().IndexOf(name); }
 		}
 
 		public bool isLoaded
@@ -70,20 +59,9 @@ namespace UnityEngine.SceneManagement
 			get { return loadedHandles.Contains(handleValue); }
 		}
 
-		public int rootCount
-		{
-			get { return GetRootGameObjects().Length; }
-		}
-
 		public bool IsValid()
 		{
 			return handleValue != 0;
-		}
-
-		public GameObject[] GetRootGameObjects()
-		{
-			Scene self = this;
-			return GameObject.all.Where(g => !g.destroyed && g.transform.parent == null && g.scene == self).ToArray();
 		}
 
 		public static bool operator ==(Scene lhs, Scene rhs)
@@ -151,20 +129,6 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		public static int sceneCount
-		{
-			get
-			{
-				EnsureStarted();
-				return loaded.Count;
-			}
-		}
-
-		public static int sceneCountInBuildSettings
-		{
-			get { return EnginePlayer.SceneBuilders.Count; }
-		}
-
 		public static Scene GetActiveScene()
 		{
 			EnsureStarted();
@@ -187,28 +151,10 @@ namespace UnityEngine.SceneManagement
 			return true;
 		}
 
-		public static Scene GetSceneAt(int index)
-		{
-			EnsureStarted();
-			return loaded[index];
-		}
-
 		public static Scene GetSceneByName(string name)
 		{
 			EnsureStarted();
 			return loaded.FirstOrDefault(s => s.name == name);
-		}
-
-		public static Scene GetSceneByBuildIndex(int buildIndex)
-		{
-			EnsureStarted();
-			return loaded.FirstOrDefault(s => s.buildIndex == buildIndex);
-		}
-
-		static string NameOf(int sceneBuildIndex)
-		{
-			List<string> names = EnginePlayer.SceneBuilders.Keys.ToList();
-			return sceneBuildIndex >= 0 && sceneBuildIndex < names.Count ? names[sceneBuildIndex] : "Scene" + sceneBuildIndex;
 		}
 
 		public static void LoadScene(string sceneName)
@@ -222,29 +168,9 @@ namespace UnityEngine.SceneManagement
 			EnginePlayer.Later(() => Load(sceneName, mode));
 		}
 
-		public static void LoadScene(int sceneBuildIndex)
-		{
-			LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-		}
-
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			LoadScene(NameOf(sceneBuildIndex), mode);
-		}
-
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-		{
-			return LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			return LoadSceneAsync(NameOf(sceneBuildIndex), mode);
 		}
 
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -269,16 +195,6 @@ namespace UnityEngine.SceneManagement
 				}
 			});
 			return op;
-		}
-
-		public static AsyncOperation UnloadSceneAsync(string sceneName)
-		{
-			return UnloadSceneAsync(GetSceneByName(sceneName));
-		}
-
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-		{
-			return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
 		}
 
 		public static AsyncOperation UnloadSceneAsync(Scene scene)
@@ -330,7 +246,6 @@ namespace UnityEngine.SceneManagement
 				}
 				active = scene;
 				activeSceneChanged?.Invoke(old, scene);
-				Time.LevelLoaded();
 			}
 			loading = scene;
 			try

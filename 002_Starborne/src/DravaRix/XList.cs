@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace DravaRix
@@ -27,6 +28,49 @@ namespace DravaRix
 					return;
 				list[startIndex++] = value;
 			}
+		}
+
+		/// <summary>
+		/// Adds value unless the list already contains it by the default equality comparer.
+		/// </summary>
+		public static void AddIfMissing<T>(this List<T> list, T value)
+		{
+			if (!list.Contains(value))
+				list.Add(value);
+		}
+
+		/// <summary>
+		/// The first item for which predicate(item, param) holds, or default(T) when none does; the
+		/// extra parameters let callers pass state without a capturing lambda.
+		/// </summary>
+		public static T Find<T, TParam>(this List<T> list, Func<T, TParam, bool> predicate, TParam param)
+		{
+			foreach (var item in list)
+			{
+				if (predicate(item, param))
+					return item;
+			}
+			return default(T);
+		}
+
+		public static T Find<T, TParam1, TParam2>(this List<T> list, Func<T, TParam1, TParam2, bool> predicate, TParam1 param1, TParam2 param2)
+		{
+			foreach (var item in list)
+			{
+				if (predicate(item, param1, param2))
+					return item;
+			}
+			return default(T);
+		}
+
+		public static T Find<T, TParam1, TParam2, TParam3>(this List<T> list, Func<T, TParam1, TParam2, TParam3, bool> predicate, TParam1 param1, TParam2 param2, TParam3 param3)
+		{
+			foreach (var item in list)
+			{
+				if (predicate(item, param1, param2, param3))
+					return item;
+			}
+			return default(T);
 		}
 	}
 }

@@ -34,7 +34,9 @@ namespace Prosper
 				// The gzip stream must be disposed before ToArray so that its final block is
 				// flushed into memoryStream.
 				using (var gzipStream = new GZipStream(memoryStream, CompressionMode.Compress)) {
-					using (var bsonStream = new MemoryStream(inputObject.ToBson())) {
+					// AObject as the nominal type writes the concrete type's discriminator, which
+					// FromBytes reads back.
+					using (var bsonStream = new MemoryStream(inputObject.ToBson(typeof(AObject)))) {
 						bsonStream.WriteTo(gzipStream);
 					}
 				}

@@ -361,7 +361,7 @@ namespace Prosper
         /// </summary>
         public static byte[] ToBytes(object obj)
         {
-            return obj.ToBson();
+            return obj.ToBson(typeof(Formation));
         }
         public static object FromBytes(byte[] bytes)
         {

@@ -195,7 +195,7 @@ namespace Prosper {
 			if (a1 == Unknown || a2 == Unknown || b1 == Unknown || b2 == Unknown) return false;
 			if (a1 == a2) return b1 == b2 ? a1 == b1 : LineOverlaps(b1, b2, a1);
 			if (b1 == b2) return LineOverlaps(a1, a2, b1);
-			var da = (a1 - a2).NormalizedDirection;
+			var da = (a2 - a1).NormalizedDirection;
 			var db = (b1 - b2).NormalizedDirection;
 			if (da != db && da != -db) return false;
 			if (Dot(da, b1 - a1) >= 0)

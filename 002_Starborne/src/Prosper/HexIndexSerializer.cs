@@ -3,7 +3,11 @@ using MongoDB.Bson.Serialization;
 
 namespace Prosper
 {
-	public class HexIndexSerializer : IBsonSerializer
+	/// <summary>
+	/// Also the typed IBsonSerializer&lt;HexIndex&gt;, which the served driver's collection serializers
+	/// (e.g. Player's List&lt;HexIndex&gt; of dropped hexes) require of their item serializer.
+	/// </summary>
+	public class HexIndexSerializer : IBsonSerializer<HexIndex>
 	{
 		public System.Type ValueType
 		{
@@ -22,6 +26,16 @@ namespace Prosper
 		{
 			var hexIndex = (HexIndex) value;
 			context.Writer.WriteInt32(HexIndex.Pack(hexIndex));
+		}
+
+		HexIndex IBsonSerializer<HexIndex>.Deserialize(BsonDeserializationContext context, BsonDeserializationArgs args)
+		{
+			return (HexIndex) Deserialize(context, args);
+		}
+
+		void IBsonSerializer<HexIndex>.Serialize(BsonSerializationContext context, BsonSerializationArgs args, HexIndex value)
+		{
+			Serialize(context, args, (object) value);
 		}
 	}
 }

@@ -32,6 +32,15 @@ namespace Prosper
 			return this.Sequence;
 		}
 
+		/// <summary>
+		/// The served MongoDB driver writes any collection as a BSON array, which cannot stand at
+		/// the root; the class map keeps the document with its Sequence element.
+		/// </summary>
+		static ObjectSequence()
+		{
+			BsonSerializer.RegisterSerializer(typeof(ObjectSequence), new BsonClassMapSerializer<ObjectSequence>(BsonClassMap.LookupClassMap(typeof(ObjectSequence))));
+		}
+
 		[BsonConstructor]
 		public ObjectSequence()
 		{
@@ -58,7 +67,7 @@ namespace Prosper
 		public static byte[] ToBytes(object mongoEntity)
 		{
 			// Plain BSON, with no compression or length prefix, unlike AObject.ToBytes.
-			return mongoEntity.ToBson();
+			return mongoEntity.ToBson(typeof(ObjectSequence));
 		}
 
 		public static object FromBytes(byte[] bytes)

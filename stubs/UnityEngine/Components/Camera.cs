@@ -22,22 +22,7 @@ namespace UnityEngine
 
 		public static Camera main
 		{
-			get { return Live().FirstOrDefault(c => c.CompareTag("MainCamera")); }
-		}
-
-		public static Camera current
-		{
-			get { return main; }
-		}
-
-		public static Camera[] allCameras
-		{
-			get { return Live().ToArray(); }
-		}
-
-		public static int allCamerasCount
-		{
-			get { return allCameras.Length; }
+			get { return Live().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); }
 		}
 
 		public bool orthographic { get; set; }
@@ -48,39 +33,13 @@ namespace UnityEngine
 
 		public float nearClipPlane { get; set; } = 0.3f;
 
-		public float farClipPlane { get; set; } = 1000f;
-
-		public float depth { get; set; }
-
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-
-		public int cullingMask { get; set; } = -1;
-
-		public RenderTexture targetTexture { get; set; }
-
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-
-		public bool allowHDR { get; set; }
-
-		public bool allowMSAA { get; set; }
-
-		public DepthTextureMode depthTextureMode { get; set; }
 
 		public Rect pixelRect
 		{
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
-		}
-
-		public int pixelWidth
-		{
-			get { return (int)pixelRect.width; }
-		}
-
-		public int pixelHeight
-		{
-			get { return (int)pixelRect.height; }
 		}
 
 		public float aspect
@@ -96,19 +55,6 @@ namespace UnityEngine
 		public Matrix4x4 cameraToWorldMatrix
 		{
 			get { return worldToCameraMatrix.inverse; }
-		}
-
-		public Matrix4x4 projectionMatrix
-		{
-			get
-			{
-				if (orthographic)
-				{
-					float halfWidth = orthographicSize * aspect;
-					return Matrix4x4.Ortho(-halfWidth, halfWidth, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane);
-				}
-				return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
-			}
 		}
 
 		public Vector3 WorldToViewportPoint(Vector3 position)
@@ -186,31 +132,5 @@ namespace UnityEngine
 		public void ResetReplacementShader()
 		{
 		}
-
-		public void Render()
-		{
-		}
-
-		public void ResetAspect()
-		{
-		}
-	}
-
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
-
-	[System.Flags]
-	public enum DepthTextureMode
-	{
-		None = 0,
-		Depth = 1,
-		DepthNormals = 2,
-		MotionVectors = 4
 	}
 }

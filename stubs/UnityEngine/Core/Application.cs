@@ -24,7 +24,7 @@ namespace UnityEngine
 				if (persistentDataPathValue == null)
 				{
 					string root = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-					persistentDataPathValue = Path.Combine(string.IsNullOrEmpty(root) ? Path.GetTempPath() : root, companyName, productName);
+					persistentDataPathValue = Path.Combine(string.IsNullOrEmpty(root) ? Path.GetTempPath() : root, "Starborne");
 				}
 				Directory.CreateDirectory(persistentDataPathValue);
 				return persistentDataPathValue;
@@ -63,24 +63,6 @@ namespace UnityEngine
 			get { return PersistentDataPathSetting; }
 		}
 
-		public static string temporaryCachePath
-		{
-			get { return Path.Combine(Path.GetTempPath(), companyName, productName); }
-		}
-
-		public static string companyName { get; set; } = "DefaultCompany";
-
-		public static string productName { get; set; } = "Starborne";
-
-		public static string version { get; set; } = "1.0";
-
-		public static string unityVersion
-		{
-			get { return "2018.4.0f1"; }
-		}
-
-		public static string identifier { get; set; } = "com.DefaultCompany.Starborne";
-
 		public static RuntimePlatform platform
 		{
 			get
@@ -103,38 +85,7 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		public static bool isMobilePlatform
-		{
-			get { return false; }
-		}
-
-		public static bool isFocused
-		{
-			get { return true; }
-		}
-
 		public static bool runInBackground { get; set; }
-
-		public static int targetFrameRate { get; set; } = -1;
-
-		public static SystemLanguage systemLanguage
-		{
-			get { return SystemLanguage.English; }
-		}
-
-		public static NetworkReachability internetReachability
-		{
-			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
-		}
-
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-		public static event LogCallback logMessageReceived;
-
-		internal static void RaiseLog(string condition, string stackTrace, LogType type)
-		{
-			logMessageReceived?.Invoke(condition, stackTrace, type);
-		}
 
 		public static void OpenURL(string url)
 		{
@@ -145,16 +96,7 @@ namespace UnityEngine
 		{
 		}
 
-		public static void CaptureScreenshot(string filename, int superSize)
-		{
-		}
-
 		public static void Quit()
-		{
-			EnginePlayer.QuitRequested = true;
-		}
-
-		public static void Quit(int exitCode)
 		{
 			EnginePlayer.QuitRequested = true;
 		}
@@ -162,30 +104,8 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
 		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-		WebGLPlayer = 17
-	}
-
-	public enum NetworkReachability
-	{
-		NotReachable,
-		ReachableViaCarrierDataNetwork,
-		ReachableViaLocalAreaNetwork
-	}
-
-	public enum SystemLanguage
-	{
-		English = 10,
-		French = 14,
-		German = 15,
-		Spanish = 34,
-		Unknown = 42
+		LinuxPlayer = 13
 	}
 }

@@ -73,17 +73,6 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public sealed class MinAttribute : PropertyAttribute
-	{
-		public readonly float min;
-
-		public MinAttribute(float min)
-		{
-			this.min = min;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public sealed class MultilineAttribute : PropertyAttribute
 	{
 		public readonly int lines;
@@ -96,26 +85,6 @@ namespace UnityEngine
 		public MultilineAttribute(int lines)
 		{
 			this.lines = lines;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public sealed class TextAreaAttribute : PropertyAttribute
-	{
-		public readonly int minLines;
-
-		public readonly int maxLines;
-
-		public TextAreaAttribute()
-		{
-			minLines = 3;
-			maxLines = 3;
-		}
-
-		public TextAreaAttribute(int minLines, int maxLines)
-		{
-			this.minLines = minLines;
-			this.maxLines = maxLines;
 		}
 	}
 
@@ -147,18 +116,8 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
-	public sealed class DisallowMultipleComponent : Attribute
-	{
-	}
-
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteAlways : Attribute
 	{
 	}
 
@@ -167,18 +126,11 @@ namespace UnityEngine
 	{
 		public AddComponentMenu(string menuName)
 		{
-			componentMenu = menuName;
 		}
 
 		public AddComponentMenu(string menuName, int order)
 		{
-			componentMenu = menuName;
-			componentOrder = order;
 		}
-
-		public string componentMenu { get; }
-
-		public int componentOrder { get; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
@@ -194,49 +146,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute
 	{
-		public readonly string menuItem;
-
-		public readonly bool validate;
-
-		public readonly int priority;
-
-		public ContextMenu(string itemName) : this(itemName, false)
+		public ContextMenu(string itemName)
 		{
 		}
-
-		public ContextMenu(string itemName, bool isValidateFunction) : this(itemName, isValidateFunction, 1000000)
-		{
-		}
-
-		public ContextMenu(string itemName, bool isValidateFunction, int priority)
-		{
-			menuItem = itemName;
-			validate = isValidateFunction;
-			this.priority = priority;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public sealed class ContextMenuItemAttribute : PropertyAttribute
-	{
-		public readonly string name;
-
-		public readonly string function;
-
-		public ContextMenuItemAttribute(string name, string function)
-		{
-			this.name = name;
-			this.function = function;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class SelectionBaseAttribute : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Method)]
-	public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
-	{
 	}
 }

@@ -40,11 +40,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return owner.tag == tag;
-		}
-
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
@@ -58,11 +53,6 @@ namespace UnityEngine
 		public Component GetComponent(string type)
 		{
 			return owner.GetComponent(type);
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			return owner.TryGetComponent(out component);
 		}
 
 		public T[] GetComponents<T>()
@@ -125,11 +115,6 @@ namespace UnityEngine
 			return owner.GetComponentInParent<T>();
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			return owner.GetComponentsInParent<T>(includeInactive);
-		}
-
 		public void SendMessage(string methodName)
 		{
 			owner.SendMessage(methodName);
@@ -138,11 +123,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value)
 		{
 			owner.SendMessage(methodName, value);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter = null)
-		{
-			owner.BroadcastMessage(methodName, parameter);
 		}
 
 		internal override void DestroyNow()

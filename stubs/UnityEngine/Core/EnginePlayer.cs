@@ -308,23 +308,16 @@ namespace UnityEngine
 			internal string Method;
 
 			internal float Time;
-
-			internal float Repeat;
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeatRate)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = UnityEngine.Time.time + time, Repeat = repeatRate });
+			invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = UnityEngine.Time.time + time });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
 		{
 			invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Any(i => i.Owner == (object)owner && (method == null || i.Method == method));
 		}
 
 		static void RunInvokes()
@@ -335,20 +328,8 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (entry.Repeat > 0f)
-				{
-					entry.Time += entry.Repeat;
-				}
-				else
-				{
-					invokes.Remove(entry);
-				}
-				if (entry.Owner.destroyed)
-				{
-					invokes.Remove(entry);
-					continue;
-				}
-				if (entry.Owner.isActiveAndEnabled || entry.Repeat <= 0f)
+				invokes.Remove(entry);
+				if (!entry.Owner.destroyed)
 				{
 					SendMessage(entry.Owner, entry.Method);
 				}

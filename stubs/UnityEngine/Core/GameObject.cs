@@ -54,8 +54,6 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
-		public bool isStatic { get; set; }
-
 		public Scene scene
 		{
 			get
@@ -101,11 +99,6 @@ namespace UnityEngine
 		internal void SetActiveQuietly(bool value)
 		{
 			activeSelfValue = value;
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -170,12 +163,6 @@ namespace UnityEngine
 		public Component GetComponent(string type)
 		{
 			return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
 		}
 
 		public T[] GetComponents<T>()
@@ -255,7 +242,7 @@ namespace UnityEngine
 			return GetComponentsInParent<T>(false).FirstOrDefault();
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
+		T[] GetComponentsInParent<T>(bool includeInactive)
 		{
 			List<T> result = new List<T>();
 			for (Transform t = transform; t != null; t = t.parent)
@@ -284,19 +271,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			SendMessage(methodName, value);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter = null)
-		{
-			foreach (GameObject go in GetComponentsInChildren<Transform>().Select(t => t.gameObject))
-			{
-				go.SendMessage(methodName, parameter);
-			}
-		}
-
 		public static GameObject Find(string name)
 		{
 			if (name.Contains("/"))
@@ -316,27 +290,9 @@ namespace UnityEngine
 			return all.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindGameObjectsWithTag(tag).FirstOrDefault();
-		}
-
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return all.Where(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>();
-			return go;
 		}
 
 		internal override void DestroyNow()
@@ -361,21 +317,5 @@ namespace UnityEngine
 			destroyed = true;
 			all.Remove(this);
 		}
-	}
-
-	public enum SendMessageOptions
-	{
-		RequireReceiver,
-		DontRequireReceiver
-	}
-
-	public enum PrimitiveType
-	{
-		Sphere,
-		Capsule,
-		Cylinder,
-		Cube,
-		Plane,
-		Quad
 	}
 }

@@ -7,10 +7,6 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
-
-		public bool runInEditMode { get; set; }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null)
@@ -62,32 +58,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			EnginePlayer.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EnginePlayer.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			EnginePlayer.CancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			EnginePlayer.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EnginePlayer.IsInvoking(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return EnginePlayer.IsInvoking(this, null);
+			EnginePlayer.AddInvoke(this, methodName, time);
 		}
 
 		public static void print(object message)
@@ -111,21 +82,6 @@ namespace UnityEngine
 			EnginePlayer.SendMessage(so, "Awake");
 			EnginePlayer.SendMessage(so, "OnEnable");
 			return so;
-		}
-
-		public static ScriptableObject CreateInstance(string className)
-		{
-			foreach (System.Reflection.Assembly assembly in System.AppDomain.CurrentDomain.GetAssemblies())
-			{
-				foreach (System.Type type in assembly.GetTypes())
-				{
-					if (type.Name == className && typeof(ScriptableObject).IsAssignableFrom(type))
-					{
-						return CreateInstance(type);
-					}
-				}
-			}
-			return null;
 		}
 	}
 }

@@ -36,14 +36,7 @@ namespace UnityEngine
 			nameValue = value;
 		}
 
-		public HideFlags hideFlags { get; set; }
-
 		internal static readonly List<ScriptableObject> scriptableObjects = new List<ScriptableObject>();
-
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
 
 		public override string ToString()
 		{
@@ -278,19 +271,5 @@ namespace UnityEngine
 				}
 			}
 		}
-	}
-
-	[Flags]
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
 	}
 }

@@ -13,20 +13,6 @@ namespace UnityEngine
 
 		public static float smoothDeltaTime { get; private set; } = 1f / 60f;
 
-		public static float timeSinceLevelLoad
-		{
-			get { return time - levelLoadTime; }
-		}
-
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-
-		public static float fixedTime
-		{
-			get { return time; }
-		}
-
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
-
 		public static float timeScale { get; set; } = 1f;
 
 		public static int frameCount { get; private set; }
@@ -36,24 +22,12 @@ namespace UnityEngine
 			get { return (float)EnginePlayer.clock.Elapsed.TotalSeconds; }
 		}
 
-		public static bool inFixedTimeStep
-		{
-			get { return false; }
-		}
-
-		static float levelLoadTime;
-
-		internal static void LevelLoaded()
-		{
-			levelLoadTime = time;
-		}
-
 		internal static void Advance(float realDelta)
 		{
 			frameCount++;
 			unscaledDeltaTime = realDelta;
 			unscaledTime += realDelta;
-			deltaTime = System.Math.Min(realDelta, maximumDeltaTime) * timeScale;
+			deltaTime = System.Math.Min(realDelta, 1f / 3f) * timeScale;
 			time += deltaTime;
 			smoothDeltaTime = smoothDeltaTime * 0.8f + deltaTime * 0.2f;
 		}

@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		Vector3 localScaleValue = Vector3.one;
 
-		public bool hasChanged { get; set; }
-
 		internal void TakeOver(Transform old)
 		{
 			parentValue = old.parentValue;
@@ -101,7 +99,6 @@ namespace UnityEngine
 				Vector3 parentScale = p != null ? p.lossyScale : Vector3.one;
 				localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
 			}
-			hasChanged = true;
 			bool nowActive = gameObject.activeInHierarchy;
 			if (wasActive != nowActive)
 			{
@@ -130,14 +127,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToList())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
 		public Transform GetChild(int index)
 		{
 			if (index < 0 || index >= children.Count)
@@ -159,23 +148,6 @@ namespace UnityEngine
 				}
 			}
 			return current;
-		}
-
-		public Transform FindChild(string n)
-		{
-			return Find(n);
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentValue)
-			{
-				if (t == p)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		public int GetSiblingIndex()
@@ -212,19 +184,19 @@ namespace UnityEngine
 		public Vector3 localPosition
 		{
 			get { return localPositionValue; }
-			set { localPositionValue = value; hasChanged = true; }
+			set { localPositionValue = value; }
 		}
 
 		public Quaternion localRotation
 		{
 			get { return localRotationValue; }
-			set { localRotationValue = value; hasChanged = true; }
+			set { localRotationValue = value; }
 		}
 
 		public Vector3 localScale
 		{
 			get { return localScaleValue; }
-			set { localScaleValue = value; hasChanged = true; }
+			set { localScaleValue = value; }
 		}
 
 		public Vector3 localEulerAngles
@@ -288,12 +260,6 @@ namespace UnityEngine
 			get { return localToWorldMatrix.inverse; }
 		}
 
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
-		}
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			return localToWorldMatrix.MultiplyPoint3x4(point);
@@ -309,39 +275,9 @@ namespace UnityEngine
 			return worldToLocalMatrix.MultiplyPoint3x4(point);
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		public Vector3 TransformVector(Vector3 vector)
 		{
 			return localToWorldMatrix.MultiplyVector(vector);
-		}
-
-		public Vector3 InverseTransformVector(Vector3 vector)
-		{
-			return worldToLocalMatrix.MultiplyVector(vector);
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z), Space.Self);
 		}
 
 		public void Rotate(Vector3 eulers)
@@ -385,13 +321,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);
@@ -420,20 +349,6 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public enum Axis
-		{
-			Horizontal,
-			Vertical
-		}
-
-		public enum Edge
-		{
-			Left,
-			Right,
-			Top,
-			Bottom
-		}
-
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
@@ -446,34 +361,6 @@ namespace UnityEngine
 		{
 			get { return localPosition; }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		}
-
-		public Vector3 anchoredPosition3D
-		{
-			get { return localPosition; }
-			set { localPosition = value; }
-		}
-
-		public Vector2 offsetMin
-		{
-			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
-			set
-			{
-				Vector2 offset = value - offsetMin;
-				sizeDelta -= offset;
-				anchoredPosition += Vector2.Scale(offset, Vector2.one - pivot);
-			}
-		}
-
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
-			set
-			{
-				Vector2 offset = value - offsetMax;
-				sizeDelta += offset;
-				anchoredPosition += Vector2.Scale(offset, pivot);
-			}
 		}
 
 		public Rect rect
@@ -489,56 +376,6 @@ namespace UnityEngine
 				}
 				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
 			}
-		}
-
-		public void GetLocalCorners(Vector3[] fourCornersArray)
-		{
-			Rect r = rect;
-			fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-			fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-			fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-			fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-		}
-
-		public void GetWorldCorners(Vector3[] fourCornersArray)
-		{
-			GetLocalCorners(fourCornersArray);
-			for (int i = 0; i < 4; i++)
-			{
-				fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-			}
-		}
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Vector2 delta = sizeDelta;
-			RectTransform parentRect = parent as RectTransform;
-			Vector2 parentSize = parentRect != null ? parentRect.rect.size : Vector2.zero;
-			int i = (int)axis;
-			delta[i] = size - parentSize[i] * (anchorMax[i] - anchorMin[i]);
-			sizeDelta = delta;
-		}
-
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-			bool end = edge == Edge.Top || edge == Edge.Right;
-			Vector2 min = anchorMin;
-			Vector2 max = anchorMax;
-			min[axis] = end ? 1f : 0f;
-			max[axis] = min[axis];
-			anchorMin = min;
-			anchorMax = max;
-			Vector2 delta = sizeDelta;
-			delta[axis] = size;
-			sizeDelta = delta;
-			Vector2 position = anchoredPosition;
-			position[axis] = end ? -inset - size * (1f - pivot[axis]) : inset + size * pivot[axis];
-			anchoredPosition = position;
-		}
-
-		public void ForceUpdateRectTransforms()
-		{
 		}
 	}
 }

@@ -61,11 +61,6 @@ namespace UnityEngine
 			get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); }
 		}
 
-		public static Color cyan
-		{
-			get { return new Color(0f, 1f, 1f, 1f); }
-		}
-
 		public static Color magenta
 		{
 			get { return new Color(1f, 0f, 1f, 1f); }
@@ -74,114 +69,6 @@ namespace UnityEngine
 		public static Color gray
 		{
 			get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-		}
-
-		public static Color grey
-		{
-			get { return gray; }
-		}
-
-		public static Color clear
-		{
-			get { return new Color(0f, 0f, 0f, 0f); }
-		}
-
-		public float grayscale
-		{
-			get { return 0.299f * r + 0.587f * g + 0.114f * b; }
-		}
-
-		public float maxColorComponent
-		{
-			get { return Math.Max(Math.Max(r, g), b); }
-		}
-
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return r;
-					case 1: return g;
-					case 2: return b;
-					case 3: return a;
-					default: throw new IndexOutOfRangeException("Invalid Color index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: r = value; break;
-					case 1: g = value; break;
-					case 2: b = value; break;
-					case 3: a = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Color index!");
-				}
-			}
-		}
-
-		public static Color Lerp(Color a, Color b, float t)
-		{
-			return LerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
-		public static Color LerpUnclamped(Color a, Color b, float t)
-		{
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-
-		public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
-		{
-			float max = rgbColor.maxColorComponent;
-			float min = Math.Min(Math.Min(rgbColor.r, rgbColor.g), rgbColor.b);
-			float delta = max - min;
-			V = max;
-			S = max > 0f ? delta / max : 0f;
-			if (delta <= 0f)
-			{
-				H = 0f;
-				return;
-			}
-			float h;
-			if (max == rgbColor.r)
-			{
-				h = (rgbColor.g - rgbColor.b) / delta;
-			}
-			else if (max == rgbColor.g)
-			{
-				h = 2f + (rgbColor.b - rgbColor.r) / delta;
-			}
-			else
-			{
-				h = 4f + (rgbColor.r - rgbColor.g) / delta;
-			}
-			h /= 6f;
-			H = h < 0f ? h + 1f : h;
-		}
-
-		public static Color HSVToRGB(float H, float S, float V)
-		{
-			if (S <= 0f)
-			{
-				return new Color(V, V, V, 1f);
-			}
-			float h = (H - (float)Math.Floor(H)) * 6f;
-			int sector = (int)Math.Floor(h);
-			float f = h - sector;
-			float p = V * (1f - S);
-			float q = V * (1f - S * f);
-			float t = V * (1f - S * (1f - f));
-			switch (sector)
-			{
-				case 0: return new Color(V, t, p, 1f);
-				case 1: return new Color(q, V, p, 1f);
-				case 2: return new Color(p, V, t, 1f);
-				case 3: return new Color(p, q, V, 1f);
-				case 4: return new Color(t, p, V, 1f);
-				default: return new Color(V, p, q, 1f);
-			}
 		}
 
 		public static Color operator +(Color a, Color b)
@@ -287,12 +174,6 @@ namespace UnityEngine
 		static byte ToByte(float f)
 		{
 			return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
-		}
-
-		public static Color32 Lerp(Color32 a, Color32 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color32((byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
 		}
 
 		public override string ToString()

@@ -33,16 +33,6 @@ namespace UnityEngine
 		public float outTangent { get; set; }
 	}
 
-	public enum WrapMode
-	{
-		Once = 1,
-		Loop = 2,
-		PingPong = 4,
-		Default = 0,
-		ClampForever = 8,
-		Clamp = 1
-	}
-
 	[Serializable]
 	public class AnimationCurve
 	{
@@ -51,41 +41,6 @@ namespace UnityEngine
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			keysValue = (keys ?? new Keyframe[0]).OrderBy(k => k.time).ToArray();
-		}
-
-		public AnimationCurve() : this(new Keyframe[0])
-		{
-		}
-
-		public Keyframe[] keys
-		{
-			get { return (Keyframe[])keysValue.Clone(); }
-			set { keysValue = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToArray(); }
-		}
-
-		public int length
-		{
-			get { return keysValue.Length; }
-		}
-
-		public Keyframe this[int index]
-		{
-			get { return keysValue[index]; }
-		}
-
-		public WrapMode preWrapMode { get; set; }
-
-		public WrapMode postWrapMode { get; set; }
-
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			keysValue = keysValue.Concat(new[] { key }).OrderBy(k => k.time).ToArray();
-			return Array.IndexOf(keysValue, key);
 		}
 
 		public float Evaluate(float time)
@@ -132,16 +87,6 @@ namespace UnityEngine
 			float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
 		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
-		}
 	}
 
 	[Serializable]
@@ -172,26 +117,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum GradientMode
-	{
-		Blend,
-		Fixed
-	}
-
 	[Serializable]
 	public class Gradient
 	{
 		public GradientColorKey[] colorKeys { get; set; } = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
 
 		public GradientAlphaKey[] alphaKeys { get; set; } = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-		public GradientMode mode { get; set; }
-
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-		{
-			this.colorKeys = colorKeys;
-			this.alphaKeys = alphaKeys;
-		}
 
 		public Color Evaluate(float time)
 		{
@@ -215,10 +146,6 @@ namespace UnityEngine
 			{
 				if (time <= keys[i + 1].time)
 				{
-					if (mode == GradientMode.Fixed)
-					{
-						return keys[i + 1].value;
-					}
 					float span = keys[i + 1].time - keys[i].time;
 					float t = span > 0f ? (time - keys[i].time) / span : 1f;
 					return Vector4.Lerp(keys[i].value, keys[i + 1].value, t);

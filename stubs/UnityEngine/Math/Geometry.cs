@@ -64,36 +64,11 @@ namespace UnityEngine
 			Encapsulate(bounds.max);
 		}
 
-		public void Expand(float amount)
-		{
-			extentsValue += new Vector3(amount, amount, amount) * 0.5f;
-		}
-
-		public void Expand(Vector3 amount)
-		{
-			extentsValue += amount * 0.5f;
-		}
-
 		public bool Contains(Vector3 point)
 		{
 			Vector3 lo = min;
 			Vector3 hi = max;
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		public bool Intersects(Bounds bounds)
-		{
-			return min.x <= bounds.max.x && max.x >= bounds.min.x && min.y <= bounds.max.y && max.y >= bounds.min.y && min.z <= bounds.max.z && max.z >= bounds.min.z;
-		}
-
-		public Vector3 ClosestPoint(Vector3 point)
-		{
-			return Vector3.Max(min, Vector3.Min(max, point));
-		}
-
-		public float SqrDistance(Vector3 point)
-		{
-			return (ClosestPoint(point) - point).sqrMagnitude;
 		}
 
 		public override string ToString()
@@ -157,12 +132,6 @@ namespace UnityEngine
 			distanceValue = d;
 		}
 
-		public Plane(Vector3 a, Vector3 b, Vector3 c)
-		{
-			normalValue = Vector3.Normalize(Vector3.Cross(b - a, c - a));
-			distanceValue = -Vector3.Dot(normalValue, a);
-		}
-
 		public Vector3 normal
 		{
 			get { return normalValue; }
@@ -175,28 +144,6 @@ namespace UnityEngine
 			set { distanceValue = value; }
 		}
 
-		public Plane flipped
-		{
-			get { return new Plane(-normalValue, -distanceValue); }
-		}
-
-		public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint)
-		{
-			normalValue = inNormal.normalized;
-			distanceValue = -Vector3.Dot(normalValue, inPoint);
-		}
-
-		public void Set3Points(Vector3 a, Vector3 b, Vector3 c)
-		{
-			this = new Plane(a, b, c);
-		}
-
-		public void Flip()
-		{
-			normalValue = -normalValue;
-			distanceValue = -distanceValue;
-		}
-
 		public float GetDistanceToPoint(Vector3 point)
 		{
 			return Vector3.Dot(normalValue, point) + distanceValue;
@@ -205,16 +152,6 @@ namespace UnityEngine
 		public bool GetSide(Vector3 point)
 		{
 			return GetDistanceToPoint(point) > 0f;
-		}
-
-		public bool SameSide(Vector3 inPt0, Vector3 inPt1)
-		{
-			return GetSide(inPt0) == GetSide(inPt1);
-		}
-
-		public Vector3 ClosestPointOnPlane(Vector3 point)
-		{
-			return point - normalValue * GetDistanceToPoint(point);
 		}
 
 		public bool Raycast(Ray ray, out float enter)

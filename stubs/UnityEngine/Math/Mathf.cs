@@ -7,10 +7,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 
-		public const float Infinity = float.PositiveInfinity;
-
-		public const float NegativeInfinity = float.NegativeInfinity;
-
 		public const float Deg2Rad = PI / 180f;
 
 		public const float Rad2Deg = 180f / PI;
@@ -23,14 +19,6 @@ namespace UnityEngine
 
 		public static float Tan(float f) { return (float)Math.Tan(f); }
 
-		public static float Asin(float f) { return (float)Math.Asin(f); }
-
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-
-		public static float Atan(float f) { return (float)Math.Atan(f); }
-
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 
 		public static float Abs(float f) { return Math.Abs(f); }
@@ -39,77 +27,13 @@ namespace UnityEngine
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
 
-		public static float Min(params float[] values)
-		{
-			if (values.Length == 0)
-			{
-				return 0f;
-			}
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				m = values[i] < m ? values[i] : m;
-			}
-			return m;
-		}
-
 		public static int Min(int a, int b) { return a < b ? a : b; }
-
-		public static int Min(params int[] values)
-		{
-			if (values.Length == 0)
-			{
-				return 0;
-			}
-			int m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				m = values[i] < m ? values[i] : m;
-			}
-			return m;
-		}
 
 		public static float Max(float a, float b) { return a > b ? a : b; }
 
-		public static float Max(params float[] values)
-		{
-			if (values.Length == 0)
-			{
-				return 0f;
-			}
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				m = values[i] > m ? values[i] : m;
-			}
-			return m;
-		}
-
 		public static int Max(int a, int b) { return a > b ? a : b; }
 
-		public static int Max(params int[] values)
-		{
-			if (values.Length == 0)
-			{
-				return 0;
-			}
-			int m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				m = values[i] > m ? values[i] : m;
-			}
-			return m;
-		}
-
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-
-		public static float Exp(float power) { return (float)Math.Exp(power); }
-
-		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
-
-		public static float Log(float f) { return (float)Math.Log(f); }
-
-		public static float Log10(float f) { return (float)Math.Log10(f); }
 
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 
@@ -118,8 +42,6 @@ namespace UnityEngine
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 
@@ -145,36 +67,9 @@ namespace UnityEngine
 			return a + (b - a) * Clamp01(t);
 		}
 
-		public static float LerpUnclamped(float a, float b, float t)
-		{
-			return a + (b - a) * t;
-		}
-
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float delta = Repeat(b - a, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return a + delta * Clamp01(t);
-		}
-
 		public static float InverseLerp(float a, float b, float value)
 		{
 			return a != b ? Clamp01((value - a) / (b - a)) : 0f;
-		}
-
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-		}
-
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
 		}
 
 		public static bool Approximately(float a, float b)
@@ -187,13 +82,7 @@ namespace UnityEngine
 			return Clamp(t - Floor(t / length) * length, 0f, length);
 		}
 
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Math.Abs(t - length);
-		}
-
-		public static float DeltaAngle(float current, float target)
+		static float DeltaAngle(float current, float target)
 		{
 			float delta = Repeat(target - current, 360f);
 			return delta > 180f ? delta - 360f : delta;
@@ -236,30 +125,10 @@ namespace UnityEngine
 			return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, float.PositiveInfinity, Time.deltaTime);
 		}
 
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
 		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			target = current + DeltaAngle(current, target);
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
-		}
-
-		public static bool IsPowerOfTwo(int value)
-		{
-			return value > 0 && (value & (value - 1)) == 0;
-		}
-
-		public static int NextPowerOfTwo(int value)
-		{
-			int p = 1;
-			while (p < value)
-			{
-				p <<= 1;
-			}
-			return p;
 		}
 	}
 }

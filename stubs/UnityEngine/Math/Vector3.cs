@@ -7,8 +7,6 @@ namespace UnityEngine
 	[Serializable]
 	public struct Vector3 : IEquatable<Vector3>
 	{
-		public const float kEpsilon = 1E-05f;
-
 		public float x;
 
 		public float y;
@@ -93,16 +91,6 @@ namespace UnityEngine
 			get { return new Vector3(1f, 0f, 0f); }
 		}
 
-		public static Vector3 positiveInfinity
-		{
-			get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); }
-		}
-
-		public static Vector3 negativeInfinity
-		{
-			get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); }
-		}
-
 		public float magnitude
 		{
 			get { return (float)Math.Sqrt(x * x + y * y + z * z); }
@@ -140,17 +128,12 @@ namespace UnityEngine
 		public static Vector3 Normalize(Vector3 value)
 		{
 			float m = value.magnitude;
-			return m > kEpsilon ? value / m : zero;
+			return m > 1E-05f ? value / m : zero;
 		}
 
 		public static float Magnitude(Vector3 vector)
 		{
 			return vector.magnitude;
-		}
-
-		public static float SqrMagnitude(Vector3 vector)
-		{
-			return vector.sqrMagnitude;
 		}
 
 		public static float Dot(Vector3 lhs, Vector3 rhs)
@@ -184,12 +167,6 @@ namespace UnityEngine
 			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
 		}
 
-		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-		{
-			float angle = Angle(from, to);
-			return Dot(axis, Cross(from, to)) < 0f ? -angle : angle;
-		}
-
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
 			return LerpUnclamped(a, b, Mathf.Clamp01(t));
@@ -198,39 +175,6 @@ namespace UnityEngine
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
 		{
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float ma = a.magnitude;
-			float mb = b.magnitude;
-			if (ma < kEpsilon || mb < kEpsilon)
-			{
-				return LerpUnclamped(a, b, t);
-			}
-			Vector3 na = a / ma;
-			Vector3 nb = b / mb;
-			float angle = (float)Math.Acos(Mathf.Clamp(Dot(na, nb), -1f, 1f));
-			float length = ma + (mb - ma) * t;
-			if (angle < kEpsilon)
-			{
-				return LerpUnclamped(na, nb, t).normalized * length;
-			}
-			float s = (float)Math.Sin(angle);
-			Vector3 direction = na * ((float)Math.Sin((1f - t) * angle) / s) + nb * ((float)Math.Sin(t * angle) / s);
-			return direction * length;
-		}
-
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			if (m <= maxDistanceDelta || m == 0f)
-			{
-				return target;
-			}
-			return current + d / m * maxDistanceDelta;
 		}
 
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
@@ -254,27 +198,6 @@ namespace UnityEngine
 				Mathf.SmoothDamp(current.z, target.z, ref vz, smoothTime, maxSpeed, deltaTime));
 			currentVelocity = new Vector3(vx, vy, vz);
 			return result;
-		}
-
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-		{
-			return vector.sqrMagnitude > maxLength * maxLength ? vector.normalized * maxLength : vector;
-		}
-
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float sqr = Dot(onNormal, onNormal);
-			return sqr < Mathf.Epsilon ? zero : onNormal * (Dot(vector, onNormal) / sqr);
-		}
-
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-		{
-			return vector - Project(vector, planeNormal);
-		}
-
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-		{
-			return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
 		}
 
 		public static Vector3 Min(Vector3 a, Vector3 b)

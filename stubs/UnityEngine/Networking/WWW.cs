@@ -102,11 +102,6 @@ namespace UnityEngine
 			get { return done ? 1f : 0f; }
 		}
 
-		public float uploadProgress
-		{
-			get { return done ? 1f : 0f; }
-		}
-
 		public string error { get; private set; }
 
 		public Dictionary<string, string> responseHeaders { get; private set; }
@@ -114,11 +109,6 @@ namespace UnityEngine
 		public byte[] bytes
 		{
 			get { return done ? responseBytes : new byte[0]; }
-		}
-
-		public int bytesDownloaded
-		{
-			get { return bytes.Length; }
 		}
 
 		public string text
@@ -144,16 +134,6 @@ namespace UnityEngine
 		public override bool keepWaiting
 		{
 			get { return !done; }
-		}
-
-		public static string EscapeURL(string s)
-		{
-			return Uri.EscapeDataString(s ?? string.Empty);
-		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return Uri.UnescapeDataString(s ?? string.Empty);
 		}
 
 		public void Dispose()

@@ -68,39 +68,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			string directory = Path.Combine(Root, path);
-			if (!Directory.Exists(directory))
-			{
-				return new T[0];
-			}
-			return Directory.GetFiles(directory)
-				.Where(f => !f.EndsWith(".meta", StringComparison.Ordinal))
-				.Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f))))
-				.Where(o => o != null)
-				.ToArray();
-		}
-
 		public static Object[] FindObjectsOfTypeAll(Type type)
 		{
 			return Object.FindAll(type, true).ToArray();
-		}
-
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object
-		{
-			return Object.FindAll(typeof(T), true).Cast<T>().ToArray();
-		}
-
-		public static void UnloadAsset(Object assetToUnload)
-		{
-		}
-
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.Complete();
-			return op;
 		}
 	}
 }

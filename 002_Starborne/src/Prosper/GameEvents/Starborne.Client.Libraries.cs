@@ -87,6 +87,7 @@ namespace Prosper.GameEvents {
 	using MongoDB.Bson.Serialization.Attributes;
 	using MongoDB.Bson;
 	using Prosper.Board;
+	using Starborne.Commons.Entities.Detection;
 	public class Mission : GameEvent, IDetectable, IHazPosition {
 		[BsonElement("name")] private String _name;
 		[BsonElement("missionType")] public MissionType MissionType { get; private set; }
@@ -293,6 +294,7 @@ namespace Prosper.GameEvents {
 	using MongoDB.Bson.Serialization.Attributes;
 	using MongoDB.Bson;
 	using Prosper.Board;
+	using Starborne.Commons.Entities.Detection;
 	public class StarMission : ATimedGameEvent, IDetectable, IHazPosition {
 		[BsonElement("timerEnd")] public System.DateTime TimerEnd { get; set; } 	// The DateTime at which the timer will end and this StarMission will complete. If the mission is not started, this value is DateTime.MinValue.
 		[BsonElement("res")] public ResourceRangeReward RewardRange { get; set; } 	// The range of resources that this star mission awards. The player can get a percent of the difference between the min and max Rewards depending on how efficient their harvesting ships are.

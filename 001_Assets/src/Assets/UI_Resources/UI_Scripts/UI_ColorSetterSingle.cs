@@ -22,6 +22,8 @@ namespace Assets.UI_Resources.UI_Scripts
             NeutralBlur,
             ColoredBlur,
             Tinted,
+            // Another name for NeutralBlur, the border of a card without a duration.
+            Neutral = NeutralBlur,
         }
 
         public enum TargetType

@@ -11,7 +11,6 @@ using Prosper.Attributes.Cards;
 using Prosper.Board;
 using Prosper.Entities.Empires;
 using Prosper.Entities.Outposts;
-using Prosper.Localization;
 using Starborne.GameRules.Structures;
 using TMPro;
 using UnityEngine;
@@ -401,8 +400,8 @@ namespace Assets.UI_Resources.UI_Scripts
 			var builder = new StringBuilder();
 			foreach (var entry in load)
 			{
-				var info = Localize.Card(entry.Key);
-				builder.Append('\n').Append(entry.Value).Append("x ").Append(info != null ? info.Name : entry.Key.ToString());
+				var card = CardHandler.GetCardWithId(entry.Key);
+				builder.Append('\n').Append(entry.Value).Append("x ").Append(card != null ? card.Name : entry.Key.ToString());
 			}
 
 			return builder.Length > 0 ? builder.ToString(1, builder.Length - 1) : string.Empty;

@@ -30,7 +30,7 @@ namespace Prosper.Serialization.CustomSerializers
 			bsonReader.ReadStartArray();
 			
 			var ids = new List<int>();
-			// Ids are read as int, while Serialize writes each with the UID serializer.
+			// Ids are read as int, as Serialize writes them.
 			while(bsonReader.ReadBsonType() != BsonType.EndOfDocument)
 			{
 				int id = BsonSerializer.Deserialize<int>(bsonReader);
@@ -57,7 +57,7 @@ namespace Prosper.Serialization.CustomSerializers
 			// A value that is not a Formation makes form null, and enumerating it throws.
 			foreach(Fleet f in form)
 			{
-				BsonSerializer.Serialize(bsonWriter, typeof(UID), f.Id);
+				BsonSerializer.Serialize(bsonWriter, typeof(int), f.Id);
 			}
 			bsonWriter.WriteEndArray();
 			bsonWriter.WriteEndDocument();

@@ -21,7 +21,6 @@ using Prosper.Entities.Stations;
 using Prosper.GameEvents;
 using Prosper.GamePieces.Structures;
 using Prosper.Handlers;
-using Sirenix.Utilities;
 using DravaRix;
 using Starborne.Client.Assets.Code.ClientModel.Handlers;
 using Starborne.Client.Assets.Graphics.Scripts.BillboardGroups;

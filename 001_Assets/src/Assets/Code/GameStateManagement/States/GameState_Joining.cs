@@ -16,7 +16,6 @@ using Starborne.Commons.Networking;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using Vectrosity;
 using Assets.Code.Components;
 using Assets.Code.ClientModel.Handlers;
 

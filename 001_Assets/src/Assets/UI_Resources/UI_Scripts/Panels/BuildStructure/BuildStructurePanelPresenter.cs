@@ -21,7 +21,6 @@ using Starborne.GameRules.Structures;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Attribute = Prosper.Attributes.Attribute;
 
 namespace Assets.UI_Resources.UI_Scripts.Panels.BuildStructure
 {

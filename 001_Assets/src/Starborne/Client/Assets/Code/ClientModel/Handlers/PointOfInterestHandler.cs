@@ -371,7 +371,7 @@ namespace Starborne.Client.Assets.Code.ClientModel.Handlers
             var stringBuilder = new StringBuilder();
             // This one window decides both the "ago" and the dated format for all battles,
             // including all-time ones.
-            var timeFrame = GameRules.NumMinutesForTopRecentBattles;
+            var timeFrame = Prosper.GameRules.NumMinutesForTopRecentBattles;
             var battleIdsAlreadyAdded = new HashSet<int>();
             var numPoisAdded = 0;
 
@@ -559,7 +559,7 @@ namespace Starborne.Client.Assets.Code.ClientModel.Handlers
 
             stringBuilder.AppendLine(Extras.Primary("Recently destroyed station"));
 
-            if (dateCreatedDifference.TotalMinutes > GameRules.NumMinutesForDestroyedStations)
+            if (dateCreatedDifference.TotalMinutes > Prosper.GameRules.NumMinutesForDestroyedStations)
                 stringBuilder.AppendLine(string.Format("On {0}", destroyedStation.DateCreated.ToShortDateString()));
             else
                 stringBuilder.AppendLine(string.Format("{0} ago", dateCreatedDifference.ToHoursAndMinutesString()));

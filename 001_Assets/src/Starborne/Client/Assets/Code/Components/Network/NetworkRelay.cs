@@ -23,6 +23,11 @@ namespace Prosper
         private PhotonPeer _peer;
 
         /// <summary>
+        /// The role the connection enters the game as.
+        /// </summary>
+        private RoleType _role;
+
+        /// <summary>
         /// Raised when the peer connects, and when it drops or fails to connect. A disconnect the
         /// client asks for (DisconnectPeer) is not raised.
         /// </summary>
@@ -56,10 +61,6 @@ namespace Prosper
         /// </summary>
         public ServerModel Server { get; private set; }
 
-        /// <summary>
-        /// The role the last connection was started as.
-        /// </summary>
-        public RoleType Role { get; private set; }
 
         protected void Update()
         {
@@ -83,7 +84,7 @@ namespace Prosper
             {
                 throw new InvalidOperationException("No server to connect to.");
             }
-            Role = role;
+            _role = role;
 
             DisconnectPeer();
             _peer = new PhotonPeer(this, ConnectionProtocol.Udp);
@@ -185,7 +186,7 @@ namespace Prosper
                     {
                         Connected();
                     }
-                    SendOperation(OperationCode.EnterGame);
+                    SendOperation(OperationCode.EnterGame, new ParameterPair(ParameterCode.PlayerIsAdmin, _role == RoleType.GAME_MASTER));
                     break;
                 case StatusCode.Disconnect:
                 case StatusCode.DisconnectByServer:

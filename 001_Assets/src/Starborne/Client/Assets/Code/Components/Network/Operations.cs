@@ -12,13 +12,13 @@ namespace Starborne.Client.Assets.Code.Components.Network
 {
     public class Operations : ANetworkManager
     {
-        protected readonly Dictionary<ActionEntry, OperationListener> OperationListenersByAction;
-        public readonly Dictionary<OperationCode, OperationListener> OperationListenersByCode;
+        // Initialized here, not in the constructor body: the base constructor runs Reset, which
+        // fills them, before that body would run.
+        protected readonly Dictionary<ActionEntry, OperationListener> OperationListenersByAction = new Dictionary<ActionEntry, OperationListener>();
+        public readonly Dictionary<OperationCode, OperationListener> OperationListenersByCode = new Dictionary<OperationCode, OperationListener>();
         
         public Operations()
         {
-            OperationListenersByAction = new Dictionary<ActionEntry, OperationListener>();
-            OperationListenersByCode = new Dictionary<OperationCode, OperationListener>();
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ using Prosper.Commons.Entities.Claims;
 using Prosper.Entities.Empires;
 using Starborne.Commons.Managers.Handlers;
 
-namespace Prosper.Handlers
+namespace Prosper.Commons.Managers.Handlers
 {
     /// <summary>
     /// Keeps the claim providers of the game, one per origin hex, and the providers covering each

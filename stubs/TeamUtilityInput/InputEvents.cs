@@ -1,0 +1,86 @@
+// Stand-in for TeamUtility's input events (TeamUtility.IO InputEvent, InputEventType,
+// InputEventManager), which no registry serves: named actions raised when their key goes down.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace TeamUtility.IO
+{
+	public enum InputEventType
+	{
+		Key,
+	}
+
+	/// <summary>
+	/// A named action raised when its key goes down.
+	/// </summary>
+	[Serializable]
+	public class InputEvent
+	{
+		[Serializable]
+		public class ActionEvent : UnityEvent
+		{
+		}
+
+		public string name;
+
+		public InputEventType eventType;
+
+		public KeyCode keyCode;
+
+		public ActionEvent onAction;
+
+		public InputEvent(string name)
+		{
+			this.name = name;
+			onAction = new ActionEvent();
+		}
+	}
+
+	/// <summary>
+	/// Holds the input events in force and raises each one whose key went down this frame.
+	/// </summary>
+	public class InputEventManager : MonoBehaviour
+	{
+		List<InputEvent> events = new List<InputEvent>();
+
+		public List<InputEvent> InputEvents
+		{
+			get { return events; }
+		}
+
+		/// <summary>
+		/// Puts the given events in force: in place of the current ones, or, merging, added to
+		/// them with an event of the same name replaced.
+		/// </summary>
+		public void Set(List<InputEvent> inputEvents, bool merge)
+		{
+			if (!merge)
+			{
+				events = inputEvents == null ? new List<InputEvent>() : new List<InputEvent>(inputEvents);
+				return;
+			}
+			if (inputEvents == null)
+			{
+				return;
+			}
+			foreach (var inputEvent in inputEvents)
+			{
+				events.RemoveAll(e => e.name == inputEvent.name);
+				events.Add(inputEvent);
+			}
+		}
+
+		void Update()
+		{
+			foreach (var inputEvent in events.ToArray())
+			{
+				if (inputEvent.eventType == InputEventType.Key && InputManager.GetKeyDown(inputEvent.keyCode))
+				{
+					inputEvent.onAction?.Invoke();
+				}
+			}
+		}
+	}
+}
