@@ -12,7 +12,6 @@ using Prosper.Localization;
 using Prosper.UI.Builder;
 using Starborne.GameRules.Structures;
 using TMPro;
-using UI_Resources.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 using XColor = DravaRix.UnityExtensions.XColor;

@@ -1,4 +1,3 @@
-using Koerperschaft;
 using Prosper;
 using Prosper.GamePieces.Structures.Buildings;
 using Prosper.UI.Builder;

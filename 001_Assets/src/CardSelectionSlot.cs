@@ -1,12 +1,10 @@
 using Prosper;
 using Prosper.Attributes.Cards;
 using Starborne.Client;
-using Starborne.Client.Assets.UI_Resources.UI_Scripts.Cards;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Starborne.Shared.Commons.Attributes.Slots;
 using Image = UnityEngine.UI.Image;
 using TMPro;
 

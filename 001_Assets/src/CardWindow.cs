@@ -21,12 +21,9 @@ using Starborne.Client.Assets.Code.Components.Network;
 using Starborne.Client.Handlers;
 using Starborne.Commons.Attributes.Cards;
 using Starborne.Commons.Networking;
-using Starborne.Commons.Timing;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using _Game_Scripts.Starborne_Scripts.Client.Components.Gui;
-using Game.Input;
 
 /// <summary>
 /// Detail panel for one card: shows its text and restrictions, and offers craft, breakdown, disband

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prosper.Client.Actions;
 using Starborne.Client.Handlers;
 using Prosper.Entities.Stations;
 

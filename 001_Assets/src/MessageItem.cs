@@ -4,9 +4,7 @@ using System;
 using TMPro;
 using Assets.UI_Resources.UI_Scripts;
 using Starborne.Commons.Networking;
-using Prosper.NetworkClasses;
 using Prosper.Messages;
-using Prosper.Table;
 
 /// <summary>
 /// One row in the message list, showing subject, sender, date and read state.

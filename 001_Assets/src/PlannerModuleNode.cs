@@ -1,6 +1,5 @@
 using Assets.Code.Components.Interface;
 using Assets.UI_Resources.UI_Scripts;
-using Assets.UI_Resources.UI_Scripts.Panels.IngameDialog;
 using Prosper.Attributes.Cards;
 using Prosper.Client.Localization;
 using Prosper.Entities.Stations;

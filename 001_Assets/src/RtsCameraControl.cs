@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Commons.Extensions;
 using DG.Tweening;
 using Prosper;
 using Prosper.Board;

@@ -12,13 +12,11 @@ using Prosper.UI;
 
 using Starborne.Commons.Attributes;
 using Starborne.Commons.Events;
-using Starborne.Commons.Environment.Maps;
 using Starborne.Commons.Events.Movers;
 using Prosper.Attributes;
 using Prosper.Attributes.Cards;
 using Prosper.Attributes.Effects;
 using Prosper.Attributes.Effects.Context;
-using Starborne.Commons.Diplomacy.Relation;
 using Starborne.Commons.Attributes.Calculators;
 using Starborne.GameRules.Structures;
 
@@ -27,11 +25,9 @@ using Prosper.Entities.Stations;
 using Prosper.Entities.Outposts;
 using Prosper.Entities.Empires;
 using Prosper.ClientObjects.Requests;
-using Prosper.HUD.GalaxyStrategic;
 using Prosper.Attributes.RestrictionsConditions;
 
 using Assets.UI_Resources.UI_Scripts;
-using Prosper.Entities.FleetFolders;
 using Prosper.Client.Localization;
 using Prosper.Localization;
 using Starborne.Commons.Entities.Caches;

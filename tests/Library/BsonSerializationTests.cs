@@ -20,6 +20,12 @@ namespace Tests.Library
 		public DynamicResource Cost { get; set; }
 	}
 
+	[System.Obsolete("GameTime is marked Do not use; this holder only carries it through its serializer.")]
+	public class TimedValues : AObject
+	{
+		public GameTime At { get; set; }
+	}
+
 	public struct PlainPoint
 	{
 		public int X;
@@ -81,6 +87,15 @@ namespace Tests.Library
 			Assert.Equal(9, back.Key.B);
 			Assert.Equal(new UID(123456, 3), back.Id);
 			Assert.Equal(new[] { 1, 20.5, 300, 4000 }, new[] { back.Cost.Deuterium, back.Cost.Metals, back.Cost.Gases, back.Cost.Crystals });
+		}
+
+		[Fact]
+		[System.Obsolete("GameTime is marked Do not use; this only checks its ported serializer.")]
+		public void GameTimeIsStoredAsItsTicks()
+		{
+			var back = Assert.IsType<TimedValues>(AObject.FromBytes(AObject.ToBytes(new TimedValues { At = new GameTime(4321) })));
+
+			Assert.Equal(4321, back.At.Ticks);
 		}
 
 		[Fact]

@@ -7,6 +7,7 @@ using Prosper;
 using Prosper.Attributes;
 using Prosper.Attributes.Cards;
 using Prosper.Attributes.Effects;
+using Prosper.Attributes.Effects.Context;
 using Prosper.Attributes.RestrictionsConditions;
 using Prosper.Commons.Entities;
 using Prosper.Commons.Managers;
@@ -14,9 +15,12 @@ using Prosper.Commons.Managers.Handlers;
 using Prosper.Entities.Empires;
 using Prosper.Entities.Outposts;
 using Prosper.Entities.Stations;
+using Prosper.GamePieces.Structures;
 using Prosper.Managers;
 using Prosper.Serialization;
+using Starborne.Commons.Events;
 using Starborne.GameRules.Structures;
+using Starborne.GameRules.Units;
 using Starborne.Shared.Commons.Attributes.Cards.Slots;
 using Starborne.Shared.Commons.Managers.Handlers;
 using Xunit;
@@ -50,7 +54,11 @@ namespace Tests.Library
 				  ""Conditions"": [ { ""$type"": ""LevelCondition"", ""Type"": ""GreaterOrEqual"", ""Level"": 1 } ] } ] },
 			{ ""ID"": 8, ""Type"": ""Module"", ""DurationTime"": ""00:00:00.001"",
 			  ""Restrictions"": [ { ""$type"": ""MinimumLevel"", ""Level"": 2 } ] },
-			{ ""ID"": 9, ""Type"": ""Commodity"", ""Breakdown"": { ""$type"": ""PrestigeGiver"", ""Prestige"": 30 } }
+			{ ""ID"": 9, ""Type"": ""Commodity"", ""Breakdown"": { ""$type"": ""PrestigeGiver"", ""Prestige"": 30 } },
+			{ ""ID"": 10, ""Type"": ""Attachment"",
+			  ""Effects"": [
+				{ ""Type"": ""Modifier"", ""TargetAttribute"": ""UNIT_SPD"", ""Modifier"": 5,
+				  ""Conditions"": [ { ""$type"": ""OperationCondition"", ""AcceptedTypes"": [ ""Raid"" ] } ] } ] }
 		]";
 
 		public CardAndStationRulesTests()
@@ -58,6 +66,7 @@ namespace Tests.Library
 			GameAttributes.Initialize(new List<AttributeDefinition>());
 			GameRules.StructureCostModifier = 1;
 			OutpostManager.AssignHandler(new NoOutposts());
+			StationManager.AssignHandler(new NoStations());
 			EmpireManager.AssignHandler(new NoEmpires());
 
 			var stationSettings = new JsonSerializerSettings
@@ -147,6 +156,28 @@ namespace Tests.Library
 		}
 
 		[Fact]
+		public void AFleetCardsOperationEffectAppliesOnlyOnThatOperationOrCombat()
+		{
+			UnitRules.Initialize(new UnitRuleDefinitions
+			{
+				Units = new List<UnitDefinition> { new UnitDefinition { Stats = new Dictionary<Attrib, double> { { Attrib.UNIT_SPD, 10 } } } },
+				StatProgression = new List<LevelledEffect>(),
+				CardSlotConfiguration = new ICardSlot[0]
+			});
+			var fleet = new Fleet();
+			fleet.AttachedCardsBySlot.Add(CardSlotIndex.Engineering, new AttachedCard(10, TimeSpan.Zero, (int)CardSlotIndex.Engineering));
+			var stats = new FleetStats(fleet);
+
+			Assert.Equal(10, stats[Attrib.UNIT_SPD]);
+			stats.Context.MovementContext = new MovementContext(MovementType.Raid);
+			Assert.Equal(15, stats[Attrib.UNIT_SPD]);
+			stats.Context.MovementContext = new MovementContext(MovementType.Assault);
+			Assert.Equal(10, stats[Attrib.UNIT_SPD]);
+			stats.Context.MovementContext = new CombatContext(CombatType.Raid);
+			Assert.Equal(15, stats[Attrib.UNIT_SPD]);
+		}
+
+		[Fact]
 		public void BreakingDownACardGivesItsPrestigeOncePerCopy()
 		{
 			var player = new Player();
@@ -220,6 +251,14 @@ namespace Tests.Library
 			public Outpost At(HexIndex pos) { return null; }
 			public IEnumerable<T> All<T>() where T : Outpost { return Enumerable.Empty<T>(); }
 			public IEnumerable<Outpost> For(Station station) { return Enumerable.Empty<Outpost>(); }
+		}
+
+		private class NoStations : IStationHandler
+		{
+			public IEnumerable<Station> GetStations() { return Enumerable.Empty<Station>(); }
+			public IEnumerable<Station> GetRuledBy(int empireId) { return Enumerable.Empty<Station>(); }
+			public Station GetStation(int id) { return null; }
+			public Station At(HexIndex position) { return null; }
 		}
 
 		private class NoEmpires : IEmpireHandler

@@ -86,7 +86,7 @@ namespace Tests.Library
 			}
 		}
 
-		private static UnitDefinition Unit(UnitType type, double offense, double defense, double bombardment, double hitPoints, double metal)
+		private static UnitDefinition Unit(UnitType type, double offense, double defense, double bombardment, double hitPoints, double metal, double suppression = 0, double cargo = 0)
 		{
 			return new UnitDefinition
 			{
@@ -100,7 +100,9 @@ namespace Tests.Library
 					{ Attrib.UNIT_HP, hitPoints },
 					{ Attrib.COST_MTL, metal },
 					{ Attrib.COST_GAS, 0 },
-					{ Attrib.COST_CRS, 0 }
+					{ Attrib.COST_CRS, 0 },
+					{ Attrib.UNIT_SUPPRESSION_FIREPOWER, suppression },
+					{ Attrib.UNIT_CARGO, cargo }
 				}
 			};
 		}
@@ -118,7 +120,8 @@ namespace Tests.Library
 			{
 				Units = new List<UnitDefinition>
 				{
-					Unit(UnitType.HeavyAssault, 10, 0, 20, 10, 100),
+					Unit(UnitType.HeavyAssault, 10, 0, 20, 10, 100, cargo: 30),
+					Unit(UnitType.LightAssault, 0, 0, 0, 10, 50, suppression: 100),
 					Unit(UnitType.LightDefense, 0, 10, 0, 10, 30)
 				},
 				StatProgression = new List<LevelledEffect>(),
@@ -154,18 +157,18 @@ namespace Tests.Library
 		}
 
 		/// <summary>
-		/// Sets up and runs an assault the way CombatProcessor.Process does, on a station with no
+		/// Sets up and runs a battle the way CombatProcessor.Process does, on a station with no
 		/// outposts around it.
 		/// </summary>
-		private static ACombatInstance Assault(Station target, Formation formation)
+		private static ACombatInstance Fight(CombatType type, Station target, Formation formation)
 		{
 			var processor = new CombatProcessor();
-			var context = new CombatContext(CombatType.Assault);
+			var context = new CombatContext(type);
 			var state = new CombatState(processor.GetCombatStructure(target),
 				processor.GetAttackCombatUnits(formation, context),
 				processor.GetDefenseCombatUnits(target, context),
 				new List<MissileBattery>(), new List<NavyBase>(), new List<Fortress>());
-			var combat = processor.GetCombatInstance(CombatType.Assault, target.Position, state, AttackerId, DefenderId, new short[0]);
+			var combat = processor.GetCombatInstance(type, target.Position, state, AttackerId, DefenderId, new short[0]);
 			combat.Start();
 			return combat;
 		}
@@ -177,7 +180,7 @@ namespace Tests.Library
 			var fleet = new Fleet(home, UnitType.HeavyAssault, 10) { Id = 5 };
 			world.Fleets.Add(fleet);
 
-			var combat = Assault(target, new Formation(fleet));
+			var combat = Fight(CombatType.Assault, target, new Formation(fleet));
 
 			var attacker = Assert.Single(combat.State.Attackers);
 			var garrison = Assert.Single(combat.State.Defenders);
@@ -204,7 +207,7 @@ namespace Tests.Library
 			var fleet = new Fleet(home, UnitType.HeavyAssault, 2) { Id = 6 };
 			world.Fleets.Add(fleet);
 
-			var combat = Assault(target, new Formation(fleet));
+			var combat = Fight(CombatType.Assault, target, new Formation(fleet));
 
 			var attacker = Assert.Single(combat.State.Attackers);
 			Assert.True(attacker.IsDestroyed);
@@ -227,7 +230,7 @@ namespace Tests.Library
 			var world = CreateWorld(out var target, out var home);
 			var fleet = new Fleet(home, UnitType.HeavyAssault, 10) { Id = 5 };
 			world.Fleets.Add(fleet);
-			var report = new CombatReportMessage(Assault(target, new Formation(fleet)), DefenderId) { Id = 77 };
+			var report = new CombatReportMessage(Fight(CombatType.Assault, target, new Formation(fleet)), DefenderId) { Id = 77 };
 
 			var received = Assert.IsType<CombatReportMessage>(AObject.FromBytes(AObject.ToBytes(report)));
 
@@ -242,6 +245,44 @@ namespace Tests.Library
 			Assert.Equal(0, engagement.Result.Defenders.Single().CountRemaining);
 			Assert.Equal(PlayerCombatRole.Defender, received.GetRoleOf(DefenderId));
 			Assert.Equal("Assault : Station destroyed", received.GetStringHeader());
+		}
+
+		[Fact]
+		public void SuppressedDefendersHoldTheirFire()
+		{
+			var world = CreateWorld(out var target, out var home);
+			var suppressors = new Fleet(home, UnitType.LightAssault, 1) { Id = 7 };
+			var fleet = new Fleet(home, UnitType.HeavyAssault, 10) { Id = 5 };
+			world.Fleets.AddRange(new[] { suppressors, fleet });
+
+			var combat = Fight(CombatType.Assault, target, new Formation(suppressors, fleet));
+
+			var firstRound = combat.CombatHistory[0];
+			Assert.Equal(CombatPhaseType.Suppression, firstRound[0].Type);
+			Assert.Equal(3, firstRound[1].Beginning.Defenders.Single().CountSuppressed);
+			Assert.Equal(3, combat.State.Defenders.Single().CountDestroyed);
+			Assert.All(combat.State.Attackers, unit => Assert.Equal(0, unit.TotalDamageReceived));
+		}
+
+		[Fact]
+		public void RaidOnAnUndefendedStationLootsWhatTheFleetCarries()
+		{
+			var world = CreateWorld(out var target, out var home);
+			target.SetGarrisonUnitCount(UnitType.LightDefense, 0);
+			var fleet = new Fleet(home, UnitType.HeavyAssault, 10) { Id = 5 };
+			world.Fleets.Add(fleet);
+
+			var raid = Assert.IsType<RaidInstance>(Fight(CombatType.Raid, target, new Formation(fleet)));
+			raid.UpdateLoot();
+
+			Assert.Empty(raid.CombatHistory);
+			Assert.Equal(CombatResultType.AttackerVictory, raid.Result);
+			Assert.Equal(0, raid.ResourcesLooted.Deuterium);
+			Assert.Equal(300, raid.ResourcesLooted.Total);
+			Assert.True(raid.ResourcesLooted.Metals > raid.ResourcesLooted.Crystals);
+			Assert.Null(raid.CacheLooted);
+			Assert.Equal("Raid : Victory", raid.GetStringHeaderFor(AttackerId));
+			Assert.Equal("Raid : Total defeat", raid.GetStringHeaderFor(DefenderId));
 		}
 	}
 }

@@ -136,6 +136,15 @@ namespace DravaRix
 		}
 
 		/// <summary>
+		/// Gets this value if it's at least one, otherwise returns one, e.g. as a divisor that
+		/// must not be zero.
+		/// </summary>
+		public static int OrAtLeast1(this int thisValue)
+		{
+			return thisValue > 1 ? thisValue : 1;
+		}
+
+		/// <summary>
 		/// <para>value = value &gt; N ? N : value;</para>
 		/// </summary>
 		public static int OrAtMost(this int thisValue, int upperBound)

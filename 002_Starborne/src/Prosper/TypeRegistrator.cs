@@ -35,10 +35,14 @@ namespace Prosper
             BsonClassMap.RegisterClassMap<Starborne.Commons.Entities.Detection.NavigationalBeacon>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Fleet>(cm => cm.AutoMap());
 
-            BsonClassMap.RegisterClassMap<Starborne.Players.Profile.PlayerProfile>(cm => cm.AutoMap());
+            // A class with a BsonDictionaryOptions member looks up the class map of its dictionary
+            // values while it is mapped, so those value classes (PlayerAchievement, AllianceRole)
+            // are registered before it; registering them afterwards would throw.
             BsonClassMap.RegisterClassMap<Starborne.Achievements.PlayerAchievement>(cm => cm.AutoMap());
+            BsonClassMap.RegisterClassMap<Starborne.Players.Profile.PlayerProfile>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Starborne.Commons.ClientObjects.Players.PlayerPreferences>(cm => cm.AutoMap());
             
+            BsonClassMap.RegisterClassMap<Starborne.Shared.Commons.Entities.Alliances.AllianceRole>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Prosper.Entities.Alliances.Alliance>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Prosper.ClientObjects.Alliances.AllianceInfo>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Prosper.Entities.Alliances.NpcAlliance>(cm => cm.AutoMap());
@@ -47,7 +51,6 @@ namespace Prosper
             BsonClassMap.RegisterClassMap<Prosper.ClientObjects.Alliances.AllianceInvitePacket>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Prosper.Commons.ClientObjects.Alliances.LeavingAlliancePacket>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Starborne.Commons.ClientObjects.Alliances.AllianceMemberInfo>(cm => cm.AutoMap());
-            BsonClassMap.RegisterClassMap<Starborne.Shared.Commons.Entities.Alliances.AllianceRole>(cm => cm.AutoMap());
             
             BsonClassMap.RegisterClassMap<Prosper.Entities.Outposts.ObservedOutpost>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Prosper.Entities.Outposts.Fortress>(cm => cm.AutoMap());

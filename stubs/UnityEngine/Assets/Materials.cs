@@ -93,10 +93,6 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { properties[Shader.PropertyToID(name)] = value; }
 
-		public void SetFloat(int nameID, float value) { properties[nameID] = value; }
-
 		public void SetColor(string name, Color value) { properties[Shader.PropertyToID(name)] = value; }
-
-		public void SetColor(int nameID, Color value) { properties[nameID] = value; }
 	}
 }

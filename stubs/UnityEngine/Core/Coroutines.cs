@@ -1,5 +1,5 @@
 // Stand-in for the engine's coroutine types: Coroutine and the yield instructions a coroutine can
-// wait on (WaitForSeconds, WaitForSecondsRealtime, WaitForEndOfFrame, WaitForFixedUpdate, WaitUntil,
+// wait on (WaitForSeconds, WaitForSecondsRealtime, WaitForEndOfFrame, WaitUntil,
 // WaitWhile, CustomYieldInstruction, AsyncOperation).
 using System;
 using System.Collections;
@@ -18,8 +18,6 @@ namespace UnityEngine
 		internal MonoBehaviour Owner;
 
 		internal IEnumerator Routine;
-
-		internal string MethodName;
 
 		internal object waitingOn;
 

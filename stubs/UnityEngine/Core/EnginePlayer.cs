@@ -66,7 +66,7 @@ namespace UnityEngine
 					b.started = true;
 					if (SendMessage(b, "Start") is IEnumerator routine && b.gameObject.activeInHierarchy)
 					{
-						StartCoroutine(b, routine, "Start");
+						StartCoroutine(b, routine);
 					}
 				}
 			}
@@ -148,41 +148,37 @@ namespace UnityEngine
 			}
 		}
 
-		static MethodInfo Find(Type type, string name, bool withValue)
+		static MethodInfo Find(Type type, string name)
 		{
 			lock (methods)
 			{
-				if (methods.TryGetValue((type, name + (withValue ? "/1" : "/0")), out MethodInfo found))
+				if (methods.TryGetValue((type, name), out MethodInfo found))
 				{
 					return found;
 				}
 				for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(Object); t = t.BaseType)
 				{
-					found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.Where(m => m.Name == name && (m.GetParameters().Length == 0 || (withValue && m.GetParameters().Length == 1)) && !m.IsGenericMethodDefinition)
-						.OrderBy(m => withValue ? -m.GetParameters().Length : m.GetParameters().Length)
-						.FirstOrDefault();
+					found = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
 					if (found != null)
 					{
 						break;
 					}
 				}
-				methods[(type, name + (withValue ? "/1" : "/0"))] = found;
+				methods[(type, name)] = found;
 				return found;
 			}
 		}
 
-		internal static object SendMessage(Object target, string name, object value = null)
+		internal static object SendMessage(Object target, string name)
 		{
-			MethodInfo method = Find(target.GetType(), name, value != null);
+			MethodInfo method = Find(target.GetType(), name);
 			if (method == null)
 			{
 				return null;
 			}
-			object[] args = method.GetParameters().Length == 0 ? null : new[] { value };
 			try
 			{
-				return method.Invoke(target, args);
+				return method.Invoke(target, null);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -191,9 +187,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { Owner = owner, Routine = routine, MethodName = methodName };
+			Coroutine c = new Coroutine { Owner = owner, Routine = routine };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Advance(c);

@@ -160,11 +160,6 @@ namespace UnityEngine
 			return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 		}
 
-		public Component GetComponent(string type)
-		{
-			return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return components.Where(c => !c.destroyed).OfType<T>().ToArray();
@@ -176,11 +171,6 @@ namespace UnityEngine
 			results.AddRange(GetComponents<T>());
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return GetComponentInChildren<T>(false);
@@ -189,11 +179,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false).FirstOrDefault();
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -217,11 +202,6 @@ namespace UnityEngine
 		{
 			results.Clear();
 			Collect(this, includeInactive, results);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return GetComponentsInChildren<Component>(includeInactive).Where(type.IsInstanceOfType).ToArray();
 		}
 
 		static void Collect<T>(GameObject go, bool includeInactive, List<T> result)
@@ -253,22 +233,6 @@ namespace UnityEngine
 				}
 			}
 			return result.ToArray();
-		}
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			foreach (Component c in components.ToList())
-			{
-				if (c is MonoBehaviour)
-				{
-					EnginePlayer.SendMessage(c, methodName, value);
-				}
-			}
 		}
 
 		public static GameObject Find(string name)

@@ -18,22 +18,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			return EnginePlayer.StartCoroutine(this, routine, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			IEnumerator routine = EnginePlayer.SendMessage(this, methodName, value) as IEnumerator;
-			if (routine == null || owner == null || !owner.activeInHierarchy)
-			{
-				return null;
-			}
-			return EnginePlayer.StartCoroutine(this, routine, methodName);
+			return EnginePlayer.StartCoroutine(this, routine);
 		}
 
 		public void StopCoroutine(Coroutine routine)
@@ -44,11 +29,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine)
 		{
 			EnginePlayer.StopCoroutines(this, c => c.Routine == routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			EnginePlayer.StopCoroutines(this, c => c.MethodName == methodName);
 		}
 
 		public void StopAllCoroutines()

@@ -99,11 +99,6 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj)
 		{
-			DestroyImmediate(obj, false);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
 			if (IsAlive(obj))
 			{
 				obj.DestroyNow();

@@ -138,6 +138,27 @@ namespace UnityEngine
 				}
 				return listCopy;
 			}
+			if (value is IDictionary dictionary && type.GetConstructor(Type.EmptyTypes) != null)
+			{
+				IDictionary dictionaryCopy = (IDictionary)Activator.CreateInstance(type);
+				map[value] = dictionaryCopy;
+				foreach (DictionaryEntry entry in dictionary)
+				{
+					dictionaryCopy[CopyValue(entry.Key, map, standIn)] = CopyValue(entry.Value, map, standIn);
+				}
+				return dictionaryCopy;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(HashSet<>))
+			{
+				object setCopy = Activator.CreateInstance(type);
+				map[value] = setCopy;
+				MethodInfo add = type.GetMethod("Add");
+				foreach (object item in (IEnumerable)value)
+				{
+					add.Invoke(setCopy, new[] { CopyValue(item, map, standIn) });
+				}
+				return setCopy;
+			}
 			if (!standIn && !type.IsSerializable && !IsStandIn(type))
 			{
 				return value;

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient();
 
@@ -22,17 +22,8 @@ namespace UnityEngine
 		{
 		}
 
-		public WWW(string url, WWWForm form) : this(url, form?.data, form?.headers)
-		{
-		}
-
-		public WWW(string url, byte[] postData) : this(url, postData, null)
-		{
-		}
-
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			responseHeaders = new Dictionary<string, string>();
 			Task.Run(() => Send(url, postData, headers));
 		}
@@ -90,16 +81,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get; }
-
 		public bool isDone
 		{
 			get { return done; }
-		}
-
-		public float progress
-		{
-			get { return done ? 1f : 0f; }
 		}
 
 		public string error { get; private set; }
@@ -121,23 +105,9 @@ namespace UnityEngine
 			}
 		}
 
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(2, 2);
-				t.LoadImage(bytes);
-				return t;
-			}
-		}
-
 		public override bool keepWaiting
 		{
 			get { return !done; }
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 
@@ -148,16 +118,6 @@ namespace UnityEngine
 		public void AddField(string fieldName, string value)
 		{
 			fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
-		}
-
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-		}
-
-		public Dictionary<string, string> headers
-		{
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
 		}
 
 		public byte[] data

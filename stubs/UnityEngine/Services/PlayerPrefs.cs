@@ -70,27 +70,12 @@ namespace UnityEngine
 
 		public static int GetInt(string key)
 		{
-			return GetInt(key, 0);
-		}
-
-		public static int GetInt(string key, int defaultValue)
-		{
-			return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+			return Values.TryGetValue(key, out object v) && v is int i ? i : 0;
 		}
 
 		public static void SetFloat(string key, float value)
 		{
 			Values[key] = value;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		}
 
 		public static void SetString(string key, string value)
@@ -100,12 +85,7 @@ namespace UnityEngine
 
 		public static string GetString(string key)
 		{
-			return GetString(key, string.Empty);
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
-			return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+			return Values.TryGetValue(key, out object v) && v is string s ? s : string.Empty;
 		}
 
 		public static void Save()

@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Code.General_Scripts;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.SceneManagement;

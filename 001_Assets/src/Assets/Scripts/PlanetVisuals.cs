@@ -1,17 +1,10 @@
 using System;
 using Assets.Code;
 using Assets.Code.Components.Renderers;
-using Assets.Code.Framework.Composites;
-using Assets.Code.Framework.GameUI;
-using Assets.Code.Verse.HumanUnit;
 using Assets.Scripts;
-using Photon.Pun;
 using Prosper.Board;
-using Prosper.Utilities.Debugging;
 using Sirenix.OdinInspector;
 using Starborne.Commons.Board.Galaxy;
-using Starborne.Serializable;
-using Starborne.Serializable.Server.Board.MapData;
 using UnityEngine;
 
 namespace Assets.Scripts

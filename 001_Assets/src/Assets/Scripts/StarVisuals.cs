@@ -1,14 +1,8 @@
 using System;
 using Assets.Code;
 using Assets.Code.Components.Renderers;
-using Assets.Code.Framework.Composites;
-using Assets.Code.Framework.GameUI;
-using Assets.Code.Verse.HumanUnit;
-using Photon.Pun;
 using Prosper.Board;
 using Starborne.Commons.Board.Galaxy;
-using Starborne.Serializable;
-using Starborne.Serializable.Server.Board.MapData;
 using UnityEngine;
 
 namespace Assets.Scripts

@@ -7,10 +7,8 @@ using Prosper.ClientObjects.Notifications;
 using Prosper.ClientObjects.UpdateBundles;
 using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Assets.Code.Components.Network;
-using Starborne.Commons.Extensibility.Entities;
 using Starborne.Commons.Managers.Handlers;
 using Starborne.Commons.Networking;
-using Starborne.Shared.Commons.Networking.Responses;
 
 namespace Prosper.ClientModel
 {

@@ -9,8 +9,6 @@ using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Assets.Code.Components.Network;
 using Starborne.Client.Handlers;
 using Starborne.Commons.Detection;
-using Starborne.Commons.Factories;
-using Starborne.Commons.Masters;
 using Starborne.Commons.Networking;
 using UnityEngine;
 

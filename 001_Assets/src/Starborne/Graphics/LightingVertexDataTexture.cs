@@ -6,7 +6,6 @@ using Assets.Code.Components.Interface.ScriptableObjects;
 using Assets.Scripts;
 using Prosper;
 using Prosper.Board;
-using Prosper.Board.TypeExtension;
 using Sirenix.OdinInspector;
 using Starborne.Commons.Board;
 using Starborne.Commons.Board.Galaxy;

@@ -12,7 +12,6 @@ using Prosper.Handlers;
 using Starborne.Commons.ClientObjects.Requests;
 using Prosper.Localization;
 using Prosper.Messages;
-using Reacher;
 using Starborne.GameRules.Structures;
 
 namespace Assets.Code.Components

@@ -6,7 +6,6 @@ using Starborne.Commons.Board.Galaxy;
 using UnityEngine;
 using System.Linq;
 using Starborne.Commons.Board.NPCs;
-using Starborne.Commons.Board.Galaxy.Bodies;
 
 namespace Assets.Code.MapEditor
 {

@@ -1,4 +1,3 @@
-using Assets.Code.Client.MapEditor;
 using Assets.Code.Components.Renderers.CellColor;
 using Prosper;
 using Starborne.Client.MapEditor;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Assets.Code.Components.Interface;
-using Starborne.Commons.Entities.Achievements;
 using Starborne.Client.Assets.Code.Components.Network;
-using Starborne.Commons.DataTransferObjects;
 using Starborne.Commons.Networking;
 using Prosper.ClientModel;
 using Prosper.ClientObjects.Notifications;

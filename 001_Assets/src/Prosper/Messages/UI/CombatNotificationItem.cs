@@ -2,7 +2,6 @@ using Prosper.ClientModel;
 using Prosper.ClientObjects.Notifications;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Assets.Code.Playback;
 using Assets.UI_Resources.UI_Scripts;
 using DravaRix;
 using TMPro;

@@ -3,8 +3,6 @@ using Prosper.ClientModel;
 using Prosper.ClientObjects.Notifications;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Starborne.Commons.Entities.Achievements;
-using Starborne.Commons.DataTransferObjects;
 using Starborne.Commons.Networking;
 using UnityEngine.UI;
 using TMPro;

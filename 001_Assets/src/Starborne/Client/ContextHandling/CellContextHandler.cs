@@ -7,7 +7,6 @@ using UnityEngine;
 using Prosper.Entities.Stations;
 using Starborne.Client.Handlers;
 using Prosper.Commons.Managers;
-using Assets.Code.UI_Scripts.Panels;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels;
 

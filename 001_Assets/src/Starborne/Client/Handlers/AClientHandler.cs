@@ -5,7 +5,6 @@ using Prosper;
 using Prosper.Entities;
 using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Assets.Code.Components.Network;
-using Starborne.Commons.Extensibility.Entities;
 using Starborne.Commons.Managers.Handlers;
 using Starborne.Shared.Commons.Responses.Operations;
 using MongoDB.Bson;

@@ -4,7 +4,6 @@ using System.Linq;
 using ExitGames.Client.Photon;
 using Prosper;
 using Prosper.Client.UI;
-using Prosper.Client.UI.Dialog.Popup;
 using Prosper.Entities.Alliances;
 using Prosper.Entities.Empires;
 using Prosper.Managers;

@@ -6,7 +6,6 @@ using Prosper.Managers;
 using Starborne.Client.Assets.Code.Components.Network;
 using Starborne.Commons.Networking;
 using Starborne.Commons.Responses.Outposts;
-using Starborne.Shared.Assets.Code.Networking;
 using Starborne.Shared.Commons.Managers.Handlers;
 using System.Collections.Generic;
 using System.Linq;

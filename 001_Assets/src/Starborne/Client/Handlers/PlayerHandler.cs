@@ -7,22 +7,14 @@ using Prosper;
 using Prosper.Attributes.Cards;
 using Prosper.Attributes.RestrictionsConditions;
 using Prosper.Entities.Stations;
-using Starborne.Client.Assets.Code.Components.Handlers;
 using Starborne.Client.Assets.Code.Components.Helpers;
-using Starborne.Client.Assets.Code.Components.Interface;
 using Starborne.Client.Assets.Code.Components.Network;
 using Starborne.Client.Assets.Code.ClientModel.Handlers;
 using Starborne.Commons.Networking;
 using Starborne.Shared.Commons.Responses;
-using Starborne.Shared.Commons.ServerRequests.Data;
-using Starborne.Shared.Commons.Events;
 using Starborne.Commons.ClientObjects.Players;
 using Assets.UI_Resources.UI_Scripts.Handlers;
 using Assets.UI_Resources.UI_Scripts.Panels;
-using Starborne.Client.Assets.Code.Components.Helpers.GraphicalHelpers.Animation;
-using Starborne.Client.Assets.Code.Components.Handlers.Internal;
-using Starborne.Client.Assets.Code.Components.Chat;
-using Starborne.Client.Assets.Code.Components.Extensions;
 
 namespace Starborne.Client.Handlers
 {

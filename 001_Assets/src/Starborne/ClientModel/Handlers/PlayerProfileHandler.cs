@@ -4,15 +4,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Starborne.Achievements;
-using Starborne.ClientModel.CMS;
 using Starborne.Client.Assets.Code;
 using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Assets.Code.Components.Network;
 using Assets.Code.GameStateManagement;
 using Starborne.Commons.Managers.Handlers;
 using Starborne.Commons.Networking;
-using Starborne.Factions;
-using Starborne.Commons.Assets.Code.Components.Networking;
 using Starborne.Players.Profile;
 
 

@@ -4,7 +4,6 @@ using Assets.UI_Resources.UI_Scripts.Panels;
 using Prosper;
 using Prosper.Board;
 using System.Text;
-using UI_Scripts.Handlers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,10 +1,8 @@
 using DG.Tweening;
 using Assets.Code.Components.Object_Pools;
 using UnityEngine;
-using Assets.Code.Components.Audio;
 using Assets.UI_Resources.UI_Scripts.Panels;
 using UnityEngine.UI.Extensions;
-using Assets.Code.Components.Utility;
 
 namespace Assets.Code.Components.Interface {
     [RequireComponent(typeof(CellResourcePresenter))]

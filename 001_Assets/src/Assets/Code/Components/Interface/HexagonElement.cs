@@ -1,8 +1,6 @@
 using Assets.Code.Components.Interface;
-using Assets.UI_Resources.Objects.Enums;
 using Assets.UI_Resources.UI_Scripts.Widgets;
 using DG.Tweening;
-using Starborne.Misc_Scripts;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -3,20 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
-using Starborne.Client.Behaviours;
-using Starborne.Client.Extras;
 using Starborne.Client.Handlers;
 using Assets.Code;
-using Assets.UI_Resources.UI_Scripts.Components.EventWindow;
 using Starborne.Commons.Events;
 using Starborne.Commons.Events.Movers;
-using Starborne.Commons.Events.Objectives;
 using Starborne.Commons.Attributes;
 using Starborne.Commons.Attributes.Calculators;
-using Starborne.Commons.Colors;
-using Starborne.Commons.Structures;
 using Starborne.GameRules.Structures;
-using Starborne.Models.Extensions;
 using Prosper;
 using Prosper.Board;
 using Prosper.Entities.Outposts;
@@ -24,7 +17,6 @@ using Prosper.Entities.Stations;
 using Prosper.GameEvents;
 using Prosper.GamePieces.Structures;
 using DravaRix;
-using UnityCode;
 using UnityEngine;
 
 namespace Assets.UI_Resources.UI_Scripts.Handlers

@@ -1,4 +1,3 @@
-using Starborne.Client.Extras;
 using Starborne.Client.Handlers;
 using Starborne.Commons.Events;
 using Prosper;

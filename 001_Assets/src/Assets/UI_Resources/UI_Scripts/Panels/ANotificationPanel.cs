@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Collections;
-using Assets.Code.Components.Presentation;
 
 namespace Assets.UI_Resources.UI_Scripts.Panels
 {

@@ -1,6 +1,5 @@
 using Assets.Code.Components.Interface;
 using Assets.Code.GameStateManagement;
-using Assets.UI_Resources.UI_Scripts.General;
 using Prosper.ClientModel;
 using Prosper.ClientObjects.Notifications;
 using Starborne.Achievements;

@@ -1,4 +1,3 @@
-using Prosper.Entities.Ships;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

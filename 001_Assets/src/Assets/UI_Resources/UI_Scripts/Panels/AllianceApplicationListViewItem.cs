@@ -2,7 +2,6 @@ using Assets.Code.Components.Interface.Controls.ListView;
 using Assets.Code.Components.Interface.ScriptableObjects;
 using Assets.UI_Resources.UI_Scripts.Text;
 using Prosper.Entities.Alliances;
-using Prosper.Entities.School;
 using Starborne.Client.Handlers;
 using Starborne.Commons.Entities;
 using System;

@@ -1,16 +1,8 @@
 using System.Linq;
 using Assets.Code.Components.Interface.Controls;
-using Assets.Code.Components.Network;
-using Assets.Tools.HybridInstancingShaders.Scripts;
-using Assets.UI_Resources.UI_Scripts.Alliances;
-using Assets.UI_Resources.UI_Scripts.School;
 using Prosper;
 using Prosper.ClientObjects.Alliances;
 using Prosper.Entities.Alliances;
-using Prosper.Entities.School;
-using Prosper.Level;
-using Prosper.Level.CityLevel;
-using Prosper.Level.SpaceLevel;
 using Starborne.Client.Handlers;
 using Starborne.Commons.Entities;
 using Starborne.Commons.Networking;

@@ -3,7 +3,6 @@ using Assets.Code.Components.Interface.ScriptableObjects;
 using Assets.UI_Resources.UI_Scripts.Handlers;
 using Assets.UI_Resources.UI_Scripts.Text;
 using Starborne.Client.Handlers;
-using Starborne.Client.Managers;
 using Prosper;
 using Prosper.Entities.Alliances;
 using DravaRix;

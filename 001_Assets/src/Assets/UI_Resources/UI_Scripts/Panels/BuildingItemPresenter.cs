@@ -3,9 +3,7 @@ using Starborne.Client.Handlers;
 using UnityEngine;
 using UnityEngine.UI;
 using Starborne.Client;
-using Starborne.Client.Networking;
 using Starborne.Commons.Events;
-using Starborne.Commons.Events.Stations;
 using TMPro;
 
 namespace Assets.UI_Resources.UI_Scripts.Panels

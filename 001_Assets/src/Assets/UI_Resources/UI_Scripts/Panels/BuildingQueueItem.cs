@@ -1,4 +1,3 @@
-using Assets.Code.Components.Interface.Components.Assets.Code.Components.Interface.Narrative.Implementations;
 using Prosper;
 using Prosper.Attributes.Cards;
 using Prosper.Attributes.Effects;
@@ -6,7 +5,6 @@ using Prosper.ClientObjects.Requests;
 using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;
 using Prosper.GamePieces.Structures.Buildings;
-using Prosper.GamePieces.Structures.Buildings.Management;
 using DravaRix;
 using Starborne.Client.Handlers;
 using System;

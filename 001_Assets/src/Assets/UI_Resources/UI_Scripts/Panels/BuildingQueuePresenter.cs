@@ -4,7 +4,6 @@ using Prosper.ClientObjects.Requests;
 using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;
 using Prosper.GamePieces.Structures.Buildings;
-using Prosper.GamePieces.Structures.Buildings.Management;
 using Starborne.Client.Handlers;
 using System.Collections.Generic;
 using System.Linq;

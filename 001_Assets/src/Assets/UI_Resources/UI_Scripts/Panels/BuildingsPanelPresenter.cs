@@ -2,9 +2,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Starborne.Client.Handlers;
 using UnityEngine;
-using Starborne.Client.Networking;
 using Starborne.Commons.Events;
-using Starborne.Commons.Events.Stations;
 using TMPro;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
 

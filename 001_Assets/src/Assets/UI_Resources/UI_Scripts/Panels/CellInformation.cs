@@ -1,5 +1,4 @@
 using Assets.Code.Components.Interface;
-using Assets.Code.Components.Visual;
 using Newtonsoft.Json;
 using Sirenix.OdinInspector;
 using Starborne.Client.Assets.Code.ClientModel.Handlers;

@@ -1,14 +1,9 @@
 using System;
 using System.Linq;
 using Assets.Code.Components.Interface;
-using Starborne.Client.GameObjects.Colliders;
 using Starborne.Client.Handlers;
-using Starborne.Client.Utils.Helpers;
 using Prosper;
 using Prosper.Board;
-using Prosper.Entities.Fleets;
-using Prosper.Entities.Helpers;
-using Starborne.Client.Components.Interface.HUD_Components;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

@@ -1,5 +1,4 @@
 using Assets.Code.Components.Interface;
-using Assets.Code.Controller.GameController.Systems;
 using Assets.UI_Resources.UI_Scripts.Panels.Chat;
 using Starborne.Client.Assets.Code.ClientModel.Handlers;
 using TMPro;

@@ -20,7 +20,6 @@ using Prosper.Messages;
 using Prosper.UI;
 using Starborne.Client.Handlers;
 using Starborne.Commons.Entities;
-using Starborne.Commons.Entities.Cards;
 using Starborne.Commons.GameMessages.Chat;
 using Starborne.Commons.Networking;
 using Starborne.Commons.Responses.Stations;

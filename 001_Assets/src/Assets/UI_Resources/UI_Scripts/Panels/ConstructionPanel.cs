@@ -1,7 +1,5 @@
 using Assets.Code.Components.Interface;
 using Assets.UI_Resources.UI_Scripts.Controls;
-using Components.Interface.UI_Entities;
-using Entities.Stations;
 using UnityEngine;
 
 

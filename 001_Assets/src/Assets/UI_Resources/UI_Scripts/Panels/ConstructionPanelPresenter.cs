@@ -1,6 +1,5 @@
 using System.Collections;
 using Prosper.UI;
-using Prosper.UI.Layout;
 using UnityEngine;
 
 namespace Assets.UI_Resources.UI_Scripts.Panels

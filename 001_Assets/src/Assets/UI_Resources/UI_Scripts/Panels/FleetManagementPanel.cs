@@ -3,8 +3,6 @@ using Assets.Code.Components.Interface.Controls.ListView;
 using Assets.Code.Components.Interface.ScriptableObjects;
 using Assets.UI_Resources.UI_Scripts.Panels.FleetManagement;
 using Prosper;
-using Prosper.Localization.Extensions;
-using Starborne.Utility;
 using TMPro;
 using UnityEngine;
 

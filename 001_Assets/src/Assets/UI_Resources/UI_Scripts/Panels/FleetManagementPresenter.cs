@@ -1,7 +1,6 @@
 using Prosper;
 using System;
 using System.Linq;
-using Prosper.Pooling;
 using DravaRix;
 using Starborne.Client.Handlers;
 using Starborne.GameRules.Units;

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using Assets.UI_Resources.UI_Scripts.Panels.FleetOperations;
 using Prosper;
-using Prosper.Board.Pathing;
 using Prosper.Entities.Empires;
 using Prosper.Entities.Stations;
 using Prosper.UI;
 using System.Linq;
 using Assets.Code;
-using Assets.Code.Enums;
 using Assets.UI_Resources.UI_Scripts.Handlers;
 using Starborne.Client.Handlers;
 using Starborne.Commons.Events;

@@ -1,7 +1,6 @@
 using Prosper;
 using Prosper.Board;
 using Prosper.Entities.Stations;
-using Starborne.Client.Components.Network.RequestCodes;
 using Starborne.Client.Handlers;
 using System.Linq;
 using System.Text;

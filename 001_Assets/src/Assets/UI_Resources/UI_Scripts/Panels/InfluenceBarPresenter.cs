@@ -1,5 +1,4 @@
 using Prosper.Entities.Stations;
-using Starborne.Client.Components.Timers;
 using UnityEngine;
 
 namespace Assets.UI_Resources.UI_Scripts.Panels

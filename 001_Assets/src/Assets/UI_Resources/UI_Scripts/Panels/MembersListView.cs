@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Code.Components.Interface.Controls.ListView;
 using Assets.Code.Components.Interface.ScriptableObjects;
-using Assets.UI_Resources.UI_Scripts.Leaderboards;
 using Starborne.Commons.Entities;
-using Starborne.Commons.Extensions;
 
 namespace Assets.UI_Resources.UI_Scripts.Panels
 {

@@ -1,16 +1,12 @@
 using Assets.Code.Components.Interface;
-using Assets.Code.Entities.Outposts;
 using DarkTonic.MasterAudio;
 using Prosper;
 using Prosper.Attributes.Cards;
 using Prosper.Entities.Outposts;
 using Prosper.UI;
-using Prosper.Utils.Observers;
 using Starborne.Achievements;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Controls.Cards;
-using Starborne.Commons.Achievements;
-using Starborne.Commons.Entities.Stations;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using System.Linq;
 using Assets.Code.Components.Interface;
 using Assets.Code.Components.Object_Pools;
 using Assets.UI_Resources.UI_Scripts.Panels;
-using Assets.UI_Resources.UI_Scripts.UI_Element;
 using Newtonsoft.Json;
 using Prosper.Entities.Outposts;
 using Prosper.Entities.Stations;

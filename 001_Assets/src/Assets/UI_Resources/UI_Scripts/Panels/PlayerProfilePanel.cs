@@ -3,8 +3,6 @@ using Assets.UI_Resources.UI_Scripts.Text;
 using Prosper;
 using Prosper.Entities.Alliances;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
-using Starborne.Client.Interface.Components.Proximity;
-using Starborne.Entities.Beacons;
 using TMPro;
 using UnityEngine;
 

@@ -8,7 +8,6 @@ using Starborne.Client.Assets.Code.Components.Network;
 using Starborne.Client.Handlers;
 using Starborne.Commons;
 using Starborne.Commons.ClientObjects.Requests;
-using Starborne.Commons.Entities.Stations;
 using Starborne.Commons.Networking;
 using UnityEngine;
 

@@ -1,10 +1,6 @@
 using System;
 using Assets.Code.Components.Interface;
 using Assets.UI_Resources.UI_Scripts.Panels;
-using Assets.UI_Resources.UI_Scripts.Panels.ArmadaSilos;
-using Assets.UI_Resources.UI_Scripts.Panels.ArmadasBuilder;
-using Assets.UI_Resources.UI_Scripts.Panels.ShipyardS.ButtonList;
-using Starborne.Commons.Utilities.Attributes;
 using Prosper.Entities.Stations;
 
 namespace Assets.UI_Resources.UI_Scripts.Widgets {

@@ -1,7 +1,5 @@
 using Assets.Code.Components.Object_Pools;
 using Assets.UI_Resources.UI_Scripts.Panels;
-using Assets.UI_Resources.UI_Scripts.Panels.Combat;
-using Assets.UI_Resources.UI_Scripts.Widgets.Mission;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

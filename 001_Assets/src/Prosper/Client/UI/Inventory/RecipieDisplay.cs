@@ -1,5 +1,4 @@
 using System.Text;
-using _Game_Scripts.Resources;
 using UnityEngine;
 using Prosper;
 using Prosper.Localization;

@@ -8,15 +8,12 @@ using ExitGames.Client.Photon;
 using Assets.Code.Components.Interface;
 using Assets.UI_Resources.UI_Scripts;
 using Starborne.Client;
-using Starborne.Client.Assets.Code.Components.Interface;
 using Starborne.Client.Assets.Code.Components.Network;
 using Starborne.Client.Handlers;
 using Starborne.Commons.Networking;
 using UnityEngine.Assertions;
 using Prosper.Commons.Entities.Messages;
-using Prosper.NetworkClasses;
 using Prosper.Messages;
-using Prosper.Table;
 using DravaRix;
 
 namespace Prosper.Client.UI.Messages

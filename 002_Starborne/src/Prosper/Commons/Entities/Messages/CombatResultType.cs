@@ -4,6 +4,8 @@ namespace Prosper.Commons.Entities.Messages
 	{
 		Inconclusive = 0,
 		DefenderVictory = 1,
-		AttackerVictory = 2
+		AttackerVictory = 2,
+		DefenderWin = DefenderVictory,
+		AttackerWin = AttackerVictory
     }
 }

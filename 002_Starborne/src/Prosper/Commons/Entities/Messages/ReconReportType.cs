@@ -6,6 +6,10 @@ namespace Prosper.Commons.Entities.Messages
 		Partial_3,
 		Partial_2,
 		Partial_1,
-		Full
+		Full,
+		Existence = Partial_3,
+		CompletionStatus = Partial_2,
+		FleetReport = Partial_1,
+		FullRecon = Full
 	}
 }

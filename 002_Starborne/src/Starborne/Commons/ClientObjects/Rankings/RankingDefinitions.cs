@@ -13,7 +13,19 @@ namespace Starborne.Commons.ClientObjects.Rankings
         Claim,
         AttackUnitCost,
         DefenseUnitCost,
-        StrategicPoints
+        StrategicPoints,
+        POINTS = Points,
+        LOOT = Loot,
+        Loots = Loot,
+        MISSIONS = Missions,
+        CLAIMS = Claim,
+        Claims = Claim,
+        ATTACK = AttackUnitCost,
+        Wars = AttackUnitCost,
+        DEFENCE = DefenseUnitCost,
+        Defenses = DefenseUnitCost,
+        STRATEGIC_POINTS = StrategicPoints,
+        Pmis = StrategicPoints
     }
 
     /// <summary>
@@ -35,6 +47,16 @@ namespace Starborne.Commons.ClientObjects.Rankings
         EmpiresTotal,
         EmpiresWeekly,
         AlliancesTotal,
-        AlliancesWeekly
+        AlliancesWeekly,
+        INVALID_TYPE = None,
+        Points = EmpiresTotal,
+        PLAYER_TOTAL = EmpiresTotal,
+        Total_Empires = EmpiresTotal,
+        PLAYER_WEEKLY = EmpiresWeekly,
+        Weekly_Empires = EmpiresWeekly,
+        ALLIANCE_TOTAL = AlliancesTotal,
+        Total_Alliances = AlliancesTotal,
+        ALLIANCE_WEEKLY = AlliancesWeekly,
+        Weekly_Alliances = AlliancesWeekly
     }
 }

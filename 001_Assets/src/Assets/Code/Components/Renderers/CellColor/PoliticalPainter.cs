@@ -1,7 +1,6 @@
 using System;
 using Assets.Code.Components.Interface;
 using Prosper;
-using Prosper.Client.Managers;
 using Prosper.Commons.Managers;
 using Prosper.Entities.Alliances;
 using Prosper.Entities.Detection;

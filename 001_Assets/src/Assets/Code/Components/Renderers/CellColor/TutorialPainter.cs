@@ -1,6 +1,5 @@
 using Prosper;
 using Prosper.Board;
-using Prosper.Commons.Inspector;
 using Prosper.GamePieces.Structures;
 using System.Collections.Generic;
 using DG.Tweening;

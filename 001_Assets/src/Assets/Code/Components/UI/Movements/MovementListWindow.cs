@@ -12,7 +12,6 @@ using Starborne.Commons.Entities;
 using Starborne.Commons.Events;
 using Starborne.Commons.Managers.Events;
 using Starborne.Commons.Networking;
-using Starborne.Shared.Commons.Networking;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.Chat
 {
     using System;
     using Assets.UI_Resources.UI_Scripts.Handlers;
-    using Starborne.Client.Assets.Code.Components.Interface.InputControl;
     using TMPro;
     using UnityEngine;
 

@@ -13,7 +13,6 @@ using Starborne.Commons.ClientObjects.Requests;
 using Starborne.Commons.Entities;
 using Starborne.Commons.GamePieces.Units;
 using Starborne.Commons.Networking;
-using Starborne.GameRules.Attributes;
 using Starborne.GameRules.Units;
 using System;
 using System.Collections.Generic;

@@ -14,7 +14,6 @@ using Prosper;
 using Prosper.Attributes.Cards;
 using Prosper.Entities.Stations;
 using Prosper.Localization;
-using Prosper.Localization.Extensions;
 using DravaRix;
 using Starborne.Client;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Utility;

@@ -1,6 +1,5 @@
 using Starborne.Commons.Events;
 using Assets.Code.Components.Interface;
-using Assets.Code.Enums;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

@@ -4,7 +4,6 @@ using Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.CardsPanel;
 using Prosper;
 using Starborne.Client.Assets.Code.ClientModel.Handlers;
 using Starborne.Client.Assets.Code.Components.Network;
-using Starborne.Client.Assets.UI_Resources.Components;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.GlobalInventoryPanel;
 using Starborne.Client.Handlers;

@@ -7,7 +7,6 @@ using Starborne.Shared.WebCore.BindingModels;
 using Starborne.Shared.WebCore.Data;
 using Starborne.Shared.WebCore.Models.Response;
 using Starborne.Shared.WebCore.ResponseModels;
-using Starborne.Shared.WebCore.ResponseModels.Abstract;
 using Starborne.WebCore.Common.BindingModels;
 using Starborne.WebCore.Common.ResponseModels;
 using Assets.UI_Resources.UI_Scripts;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Code.Components.Interface.Controls.ListView;
-using Assets.Utilities;
 using Prosper.Entities.Stations;
 using Starborne.Commons.ClientObjects.Requests;
 using UnityEngine;

@@ -10,7 +10,6 @@ using Prosper.ClientObjects.Requests;
 using Prosper.Commons.Managers;
 using Prosper.Entities;
 using Prosper.Entities.Stations;
-using Prosper.Events;
 using Prosper.UI;
 using DravaRix;
 using Starborne.Client;

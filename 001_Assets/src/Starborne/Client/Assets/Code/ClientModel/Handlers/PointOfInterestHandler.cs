@@ -10,7 +10,6 @@ using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Assets.Code.Components.Network;
 using Starborne.Client.Assets.Graphics.Scripts;
 using Starborne.Client.Assets.Graphics.Scripts.BillboardGroups;
-using Starborne.Client.Assets.UI.Scripts.Pages.Map;
 using Starborne.Client.Handlers;
 using Starborne.Commons;
 using Starborne.Commons.Entities.PointsOfInterest;

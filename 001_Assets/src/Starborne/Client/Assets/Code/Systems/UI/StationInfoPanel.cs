@@ -12,7 +12,6 @@ namespace Starborne.Client.Assets.Code.Systems.UI
     using Prosper.UI;
     using Sirenix.OdinInspector;
     using DravaRix.UnityExtensions;
-    using Starborne.Assets.UI_Resources.UI_Scripts.Handlers;
     using TMPro;
     using UI;
     using UnityEngine;

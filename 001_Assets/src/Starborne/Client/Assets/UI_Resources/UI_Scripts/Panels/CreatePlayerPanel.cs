@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Assets.UI_Resources.UI_Scripts.Panels.PlayerSummary;
 #if !FREE
-using Assets.Code.Components.Network.Extensions;
-using Assets.Code.Components.Network.Extensions.Events;
 using ExitGames.Client.Photon;
 using System.Linq;
 using Prosper;

@@ -1,16 +1,13 @@
 using System.Linq;
 using System.Text;
-using Assets.Code.Components.Presentation;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Handlers;
 using Assets.UI_Resources.UI_Scripts.Panels;
 using Starborne.Client.Assets.Code.WebCore;
-using Starborne.Client.Assets.UI_Resources.UI_Scripts.Audio;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Utility;
 using Starborne.WebCore.Common.ResponseModels;
 using TeamUtility.IO;
 using UnityEngine;
-using UnityEngine.Experimental.UIElements;
 using UnityEngine.UI;
 
 namespace Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels

@@ -2,6 +2,7 @@ using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels;
 using Starborne.Client.Assets.Code.WebCore;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Utility;
+using Starborne.WebCore.Common.ResponseModels;
 using TeamUtility.IO;
 using UnityEngine;
 
@@ -25,6 +26,13 @@ namespace Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels
             View.UsernameField.Select();
 
             View.ConfirmButton.interactable = true;
+
+            WebCoreService.PlayerRegistered += OnPlayerRegistered;
+        }
+
+        public void OnDisable()
+        {
+            WebCoreService.PlayerRegistered -= OnPlayerRegistered;
         }
 
         public void Setup()
@@ -56,6 +64,25 @@ namespace Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels
             WebCoreService.Instance.Register(_email, _password, confirmPassword);
 
             LoadingDialogHelper.ShowCreatingPlayer();
+        }
+
+        /// <summary>
+        /// A registered account goes back to the login panel to sign in; a refused one shows the
+        /// service's reasons and stays on this panel.
+        /// </summary>
+        private void OnPlayerRegistered(WebCoreResponse<UserResponseModel> response)
+        {
+            if (response.IsSuccess)
+            {
+                LoadingDialogHelper.Complete();
+                UI_PanelManager.Instance.ToggleLoginPanel();
+                UI_PanelManager.Instance.Show<GenericInfo>().Setup(string.Format("The account {0} is registered. You can now log in.", response.Content.Email));
+            }
+            else
+            {
+                LoadingDialogHelper.Fail(string.Empty);
+                UI_PanelManager.Instance.Show<GenericInfo>().Setup(string.Join("\n", response.Errors));
+            }
         }
 
         public void Cancel()

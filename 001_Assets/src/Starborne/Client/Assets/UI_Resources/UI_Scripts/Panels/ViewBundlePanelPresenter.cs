@@ -6,7 +6,6 @@ using Prosper;
 using Prosper.Attributes.Cards;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.ViewBundle.BundleItems;
 using Starborne.Client.Assets.Code.ClientModel.Handlers;
-using Starborne.Client.Assets.Code.Common;
 using Starborne.Client.Assets.Code.Components.Network;
 using Starborne.Commons.Entities.Caches;
 using Starborne.Commons.Entities.GlobalInventory;

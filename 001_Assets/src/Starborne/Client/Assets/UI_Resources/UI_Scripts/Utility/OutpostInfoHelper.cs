@@ -13,7 +13,6 @@ using Prosper.GamePieces.Structures;
 
 using Starborne.Commons;
 
-using Starborne.Media;
 
 using System;
 

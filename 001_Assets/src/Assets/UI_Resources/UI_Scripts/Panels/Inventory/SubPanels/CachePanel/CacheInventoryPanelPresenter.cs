@@ -4,7 +4,6 @@ using ExitGames.Client.Photon;
 using Prosper;
 using Starborne.Client.Assets.Code.ClientModel.Handlers;
 using Starborne.Client.Assets.Code.Components.Network;
-using Starborne.Client.Assets.Code.Components.Utilities;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
 using Starborne.Commons;

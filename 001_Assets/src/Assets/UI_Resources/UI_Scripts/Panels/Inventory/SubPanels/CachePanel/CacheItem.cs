@@ -1,9 +1,7 @@
 using Assets.Code.Components.Interface;
-using Assets.Code.Components.Interface.AspectAccessors;
 using Assets.UI_Resources.UI_Scripts;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.OpenCachePanel;
 using Starborne.Commons.Entities.Caches;
-using Starborne.Commons.Godkeys;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,7 +7,6 @@ using Assets.UI_Resources.UI_Scripts;
 using UnityEngine;
 using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Assets.Code.Components.Network;
-using Starborne.Client.Components.Network.RequestCodes;
 using Starborne.Client.Components.Network.ResponseCodes;
 using Starborne.Commons;
 using DravaRix;

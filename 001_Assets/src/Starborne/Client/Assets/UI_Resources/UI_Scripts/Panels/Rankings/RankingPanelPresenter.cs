@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.Code.Components.Interface.Controls.ListView;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels;
-using Assets.UI_Resources.UI_Scripts.Panels.Prestige;
 using ExitGames.Client.Photon;
 using Prosper;
 using Prosper.ClientObjects.Rankings;

@@ -1,4 +1,3 @@
-using Assets.Code.Dialogs.Tooltips;
 using Assets.Code.Components.Interface;
 using Assets.UI_Resources.UI_Scripts.Panels.ToolTip;
 using DG.Tweening;

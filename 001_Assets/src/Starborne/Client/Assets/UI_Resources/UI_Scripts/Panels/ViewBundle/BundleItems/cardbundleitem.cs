@@ -1,5 +1,4 @@
 using System.Text;
-using Assets.Code.Dialogs.Tooltips;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels.ToolTip;
 using Prosper.Attributes.Cards;

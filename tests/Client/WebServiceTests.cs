@@ -1,0 +1,191 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using GameServerStandIn;
+using Prosper;
+using Starborne.Client.Assets.Code;
+using Starborne.Client.Assets.Code.WebCore;
+using Starborne.Shared.Commons.Responses.Operations;
+using Starborne.Shared.WebCore.ResponseModels;
+using Starborne.WebCore.Common;
+using Starborne.WebCore.Common.ResponseModels;
+using UnityEngine;
+using UnityStandardAssets.ImageEffects;
+using WebServiceStandIn;
+using Xunit;
+
+namespace Tests.Client
+{
+	/// <summary>
+	/// The client's web calls (WebCoreService over the engine's WWW) against the web-service
+	/// stand-in at ClientConfig.ApiUrl, frames run by the engine stand-in.
+	/// </summary>
+	[Collection("Engine")]
+	public class WebServiceTests : IDisposable
+	{
+		private const string Email = "vega@example.com";
+		private const string Password = "secret-1";
+
+		private static int _nextGamePort = 6300;
+
+		private readonly GameServer _gameServer;
+		private readonly WebService _service;
+		private readonly GameObject _root;
+		private readonly WebCoreService _web;
+
+		public WebServiceTests()
+		{
+			var gameAddress = "127.0.0.1:" + Interlocked.Increment(ref _nextGamePort);
+			_gameServer = new GameServer(new World(), gameAddress);
+			_gameServer.Start();
+			_service = new WebService(ClientConfig.ApiUrl, gameAddress);
+			_service.Start();
+			_root = new GameObject("Services");
+			_root.AddComponent<NetworkRelay>();
+			_web = _root.AddComponent<WebCoreService>();
+			EnginePlayer.Frame(0.02f);
+		}
+
+		public void Dispose()
+		{
+			NetworkRelay.Instance.DisconnectPeer();
+			UnityEngine.Object.DestroyImmediate(_root);
+			_service.Stop();
+			_gameServer.Stop();
+		}
+
+		/// <summary>
+		/// Runs frames until done holds; the answers come over HTTP on other threads.
+		/// </summary>
+		private static void FramesUntil(Func<bool> done)
+		{
+			var clock = Stopwatch.StartNew();
+			while (!done() && clock.Elapsed < TimeSpan.FromSeconds(10))
+			{
+				EnginePlayer.Frame(0.02f);
+				Thread.Sleep(5);
+			}
+			Assert.True(done());
+		}
+
+		/// <summary>
+		/// Makes a call and waits for the answer on the event the client listens to.
+		/// </summary>
+		private static WebCoreResponse<T> Call<T>(Action<Action<WebCoreResponse<T>>> listen, Action<Action<WebCoreResponse<T>>> stopListening, Action call)
+		{
+			WebCoreResponse<T> answer = null;
+			Action<WebCoreResponse<T>> handler = response => answer = response;
+			listen(handler);
+			try
+			{
+				call();
+				FramesUntil(() => answer != null);
+			}
+			finally
+			{
+				stopListening(handler);
+			}
+			return answer;
+		}
+
+		private WebCoreResponse<TokenResponseModel> RegisterAndLogin(string password)
+		{
+			var registered = Call<UserResponseModel>(h => WebCoreService.PlayerRegistered += h, h => WebCoreService.PlayerRegistered -= h,
+				() => _web.Register(Email, Password, Password));
+			Assert.True(registered.IsSuccess);
+			return Call<TokenResponseModel>(h => WebCoreService.LoggedIn += h, h => WebCoreService.LoggedIn -= h,
+				() => _web.Login(Email, password));
+		}
+
+		[Fact]
+		public void ARegisteredAccountLogsInWithItsRoles()
+		{
+			var loggedIn = RegisterAndLogin(Password);
+
+			Assert.True(loggedIn.IsSuccess);
+			Assert.True(_web.IsConnected);
+			Assert.Equal(new[] { RoleType.PLAYER }, NetworkRelay.Instance.RolesSupported);
+		}
+
+		[Fact]
+		public void AWrongPasswordIsRefused()
+		{
+			var loggedIn = RegisterAndLogin("not-the-password");
+
+			Assert.False(loggedIn.IsSuccess);
+			Assert.Contains("The user name or password is incorrect.", loggedIn.Errors);
+			Assert.False(_web.IsConnected);
+		}
+
+		[Fact]
+		public void AnAcceptedEulaIsReportedAccepted()
+		{
+			RegisterAndLogin(Password);
+			Func<EulaInformationResponseModel> eula = () => Call<EulaInformationResponseModel>(h => WebCoreService.EulaInformationReceived += h, h => WebCoreService.EulaInformationReceived -= h,
+				_web.GetEulaInformation).Content;
+			var before = eula();
+
+			var accepted = false;
+			Action onAccepted = () => accepted = true;
+			WebCoreService.EulaAccepted += onAccepted;
+			_web.AcceptEula(before.EulaId);
+			FramesUntil(() => accepted);
+			WebCoreService.EulaAccepted -= onAccepted;
+
+			Assert.False(before.HasAccepted);
+			Assert.True(eula().HasAccepted);
+		}
+
+		[Fact]
+		public void AServerFromTheListIsEnteredThroughNetworkRelay()
+		{
+			RegisterAndLogin(Password);
+			var servers = Call<ServerListResponseModel>(h => WebCoreService.ServerListReceived += h, h => WebCoreService.ServerListReceived -= h,
+				_web.GetServerList).Content.Servers;
+
+			EnterGameResponse entered = null;
+			NetworkRelay.AddOnce<EnterGameResponse>(response => entered = response);
+			NetworkRelay.Instance.StartConnectionProcess(servers.Single(), RoleType.PLAYER);
+			FramesUntil(() => entered != null);
+
+			// The stand-in's world has no commander yet, so the server asks for one.
+			Assert.Equal(ResponseCode.CreatePlayer, entered.ResponseCode);
+		}
+
+		[Fact]
+		public void APurchaseStaysUnpaidUntilPaid()
+		{
+			// The payment page opens in the browser with bloom off on the interface camera.
+			var camera = new GameObject("UI Camera");
+			camera.AddComponent<Camera>();
+			camera.AddComponent<UI_Camera>();
+			camera.AddComponent<BloomOptimized>();
+			try
+			{
+				RegisterAndLogin(Password);
+				var offer = Call<OffersResponseModel>(h => WebCoreService.OffersReceived += h, h => WebCoreService.OffersReceived -= h,
+					_web.GetOffers).Content.BundleOffers.First();
+
+				_web.CreateOfferTransaction(offer.OfferId);
+				FramesUntil(() => _service.Transactions.Any());
+				// Back from the browser, the client reads its packs again.
+				var packs = Call<PacksResponseModel>(h => WebCoreService.AvailablePacksReceived += h, h => WebCoreService.AvailablePacksReceived -= h,
+					() => _web.OnApplicationFocus(true)).Content.Packs;
+
+				Assert.Empty(packs);
+				Assert.Equal(TransactionState.Pending, _service.Transactions.Single().State);
+
+				_service.MarkPaid(_service.Transactions.Single().Id);
+				packs = Call<PacksResponseModel>(h => WebCoreService.AvailablePacksReceived += h, h => WebCoreService.AvailablePacksReceived -= h,
+					_web.GetPacksAvailable).Content.Packs;
+
+				Assert.Equal(offer.AmountOfBundles, packs.Count);
+			}
+			finally
+			{
+				UnityEngine.Object.DestroyImmediate(camera);
+			}
+		}
+	}
+}
