@@ -7,7 +7,6 @@ using Starborne.ClientModel.Handlers;
 using Starborne.Commons.Events;
 using Starborne.Unity.View.Utilities;
 using UnityEngine;
-using _XGamePieces;
 using Prosper;
 using Prosper.Board;
 using Prosper.Entities.Outposts;

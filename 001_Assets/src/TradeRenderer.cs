@@ -8,7 +8,6 @@ using Assets.UI_Resources.UI_Scripts.Widgets;
 using Starborne.Client.Handlers;
 using Starborne.Unity.View.Utilities;
 using UnityEngine;
-using _XGamePieces;
 
 /// <summary>
 /// Shows trade nodes on our trade outposts and one line per trade link, with color and width scaled

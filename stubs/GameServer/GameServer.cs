@@ -1,6 +1,7 @@
 // Stand-in for the game server (a game's server is not rebuilt here): a plain server in this
 // process that the Photon client stand-in connects to at its address. It keeps one Session per
-// connection, hands each operation to its World for the answer, sends events, and can drop a peer.
+// connection, hands each operation to its World for the answer, sends events (those an answer
+// raises follow its response), and can drop a peer.
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
@@ -137,6 +138,10 @@ namespace GameServerStandIn
 					DebugMessage = answer.DebugMessage,
 					Parameters = answer.Parameters.ToDictionary(pair => pair.Key, pair => pair.Value)
 				});
+				foreach (var raised in answer.Events)
+				{
+					peer.SendEvent(raised);
+				}
 			}
 		}
 	}

@@ -2,13 +2,16 @@
 // own types. One human account that has no commander until it creates one (AddPlayer), and, once
 // it has, its empire, a capital station and a fleet on the map; beside it one sector with two
 // zones and the avatars on offer. It answers the login (EnterGame, AddPlayer, JoinGame), the seven
-// requests the join sends and WorldLoadComplete, and a few of the panels' requests; every other
-// operation comes back NotProcessed, since the stand-in keeps no game rules.
+// requests the join sends and WorldLoadComplete, and a few of the panels' requests; the panels'
+// fleet, station, shipyard, freight and notification requests are answered in WorldPanels.cs.
+// Every other operation comes back NotProcessed, since the stand-in keeps no game rules.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ExitGames.Client.Photon;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization;
+using Photon.SocketServer.Rpc;
 using Prosper;
 using Prosper.Attributes;
 using Prosper.Board;
@@ -22,8 +25,10 @@ using Prosper.GamePieces.Structures;
 using Starborne.Commons.ClientObjects.Players;
 using Starborne.Commons.Entities.Caches;
 using Starborne.Commons.Networking;
+using Starborne.Commons.Responses;
 using Starborne.Players;
 using Starborne.Shared.Commons.Entities.Events;
+using Starborne.Shared.Commons.Responses.Attributes;
 
 namespace GameServerStandIn
 {
@@ -59,13 +64,49 @@ namespace GameServerStandIn
 			Parameters[code] = value;
 			return this;
 		}
+
+		/// <summary>
+		/// The events the answer raises, sent after its response.
+		/// </summary>
+		public List<EventData> Events { get; } = new List<EventData>();
+
+		public Answer Raise(EventCode code, Dictionary<ParameterCode, object> parameters)
+		{
+			Events.Add(new EventData
+			{
+				Code = (byte)code,
+				Parameters = parameters.ToDictionary(pair => (byte)pair.Key, pair => pair.Value)
+			});
+			return this;
+		}
+
+		/// <summary>
+		/// Raises a typed event: its code from the class's EventCode attribute, a parameter per
+		/// property marked with DataMember.
+		/// </summary>
+		public Answer Raise(AEventResponse response)
+		{
+			var type = response.GetType();
+			var code = (EventCodeAttribute)Attribute.GetCustomAttribute(type, typeof(EventCodeAttribute));
+			var parameters = new Dictionary<byte, object>();
+			foreach (var property in type.GetProperties())
+			{
+				var member = (DataMemberAttribute)Attribute.GetCustomAttribute(property, typeof(DataMemberAttribute));
+				if (member != null)
+				{
+					parameters[member.Code] = property.GetValue(response);
+				}
+			}
+			Events.Add(new EventData { Code = code.Code, Parameters = parameters });
+			return this;
+		}
 	}
 
 	/// <summary>
 	/// The world the stand-in serves. Each answer builds fresh objects, so the client never holds
 	/// the world's own.
 	/// </summary>
-	public class World
+	public partial class World
 	{
 		public const short PlayerId = 1;
 		public const int EmpireId = 1;
@@ -92,6 +133,7 @@ namespace GameServerStandIn
 		public World()
 		{
 			StationPosition = new HexIndex(0, 0);
+			StationResources = new DynamicResource(1000, 1000, 1000, 1000);
 		}
 
 		/// <summary>
@@ -170,7 +212,8 @@ namespace GameServerStandIn
 				case OperationCode.ChatMessage:
 					return new[] { new Answer(code) };
 				default:
-					return new[] { new Answer(code, ResponseCode.NotProcessed, "The stand-in server does not keep " + code + ".") };
+					return AnswerPanel(session, code, parameters)
+						?? new[] { new Answer(code, ResponseCode.NotProcessed, "The stand-in server does not keep " + code + ".") };
 			}
 		}
 
@@ -289,9 +332,9 @@ namespace GameServerStandIn
 
 		public Station NewStation()
 		{
-			return new Station(StationId, EmpireId, StationPosition, PlayerName + "'s Capital", RestrictionType.AlliesOnly,
+			return new Station(StationId, EmpireId, StationPosition, StationName ?? PlayerName + "'s Capital", RestrictionType.AlliesOnly,
 				new StatModifiers(), new UnitProducer(), 1,
-				new ResourceHandler(new DynamicResource(1000, 1000, 1000, 1000), new DynamicResource(100, 100, 100, 100), 10000));
+				new ResourceHandler(StationResources, new DynamicResource(100, 100, 100, 100), 10000));
 		}
 
 		/// <summary>
@@ -301,13 +344,18 @@ namespace GameServerStandIn
 		/// </summary>
 		public Fleet NewFleet()
 		{
+			return NewFleet(FleetId, UnitType.LightAssault, 10, "First Fleet");
+		}
+
+		public Fleet NewFleet(int id, UnitType type, int count, string name)
+		{
 			var document = new BsonDocument
 			{
-				{ "_id", FleetId },
-				{ "type", (int)UnitType.LightAssault },
+				{ "_id", id },
+				{ "type", (int)type },
 				{ "_sId", StationId },
-				{ "count", 10 },
-				{ "_n", "First Fleet" },
+				{ "count", count },
+				{ "_n", name },
 				{ "pId", (int)PlayerId },
 				{ "pos", HexIndex.Pack(StationPosition) },
 			};

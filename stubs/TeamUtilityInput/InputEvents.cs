@@ -1,5 +1,6 @@
 // Stand-in for TeamUtility's input events (TeamUtility.IO InputEvent, InputEventType,
-// InputEventManager), which no registry serves: named actions raised when their key goes down.
+// InputEventManager), which no registry serves: named actions raised when their key goes down,
+// and named axes whose value is handed on while it is off zero.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,10 +11,11 @@ namespace TeamUtility.IO
 	public enum InputEventType
 	{
 		Key,
+		Axis,
 	}
 
 	/// <summary>
-	/// A named action raised when its key goes down.
+	/// A named action raised when its key goes down, or a named axis handed its value.
 	/// </summary>
 	[Serializable]
 	public class InputEvent
@@ -23,13 +25,22 @@ namespace TeamUtility.IO
 		{
 		}
 
+		[Serializable]
+		public class AxisEvent : UnityEvent<float>
+		{
+		}
+
 		public string name;
 
 		public InputEventType eventType;
 
 		public KeyCode keyCode;
 
+		public string axisName;
+
 		public ActionEvent onAction;
+
+		public AxisEvent onAxis;
 
 		public InputEvent(string name)
 		{
@@ -39,7 +50,8 @@ namespace TeamUtility.IO
 	}
 
 	/// <summary>
-	/// Holds the input events in force and raises each one whose key went down this frame.
+	/// Holds the input events in force and raises, each frame, those whose key went down and
+	/// those of an axis that is off zero, with the axis value.
 	/// </summary>
 	public class InputEventManager : MonoBehaviour
 	{
@@ -79,6 +91,14 @@ namespace TeamUtility.IO
 				if (inputEvent.eventType == InputEventType.Key && InputManager.GetKeyDown(inputEvent.keyCode))
 				{
 					inputEvent.onAction?.Invoke();
+				}
+				else if (inputEvent.eventType == InputEventType.Axis)
+				{
+					var value = InputManager.GetAxis(inputEvent.axisName);
+					if (value != 0f)
+					{
+						inputEvent.onAxis?.Invoke(value);
+					}
 				}
 			}
 		}

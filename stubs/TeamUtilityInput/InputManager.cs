@@ -1,11 +1,11 @@
 // Stand-in for TeamUtility's input manager (TeamUtility.IO InputManager), which no registry serves.
-// It passes the key and pointer questions to the engine stand-in's Input, which reads no device.
+// It passes the key, axis and pointer questions to the engine stand-in's Input, which reads no device.
 using UnityEngine;
 
 namespace TeamUtility.IO
 {
 	/// <summary>
-	/// Keys and the pointer position, as the engine's Input reports them.
+	/// Keys, axes and the pointer position, as the engine's Input reports them.
 	/// </summary>
 	public static class InputManager
 	{
@@ -27,6 +27,11 @@ namespace TeamUtility.IO
 		public static bool GetKeyUp(KeyCode key)
 		{
 			return Input.GetKeyUp(key);
+		}
+
+		public static float GetAxis(string name)
+		{
+			return Input.GetAxis(name);
 		}
 	}
 }

@@ -160,7 +160,7 @@ namespace Tests.Client
 			var camera = new GameObject("UI Camera");
 			camera.AddComponent<Camera>();
 			camera.AddComponent<UI_Camera>();
-			camera.AddComponent<BloomOptimized>();
+			var bloom = camera.AddComponent<BloomOptimized>();
 			try
 			{
 				RegisterAndLogin(Password);
@@ -168,7 +168,7 @@ namespace Tests.Client
 					_web.GetOffers).Content.BundleOffers.First();
 
 				_web.CreateOfferTransaction(offer.OfferId);
-				FramesUntil(() => _service.Transactions.Any());
+				FramesUntil(() => !bloom.enabled);
 				// Back from the browser, the client reads its packs again.
 				var packs = Call<PacksResponseModel>(h => WebCoreService.AvailablePacksReceived += h, h => WebCoreService.AvailablePacksReceived -= h,
 					() => _web.OnApplicationFocus(true)).Content.Packs;

@@ -28,6 +28,15 @@ using Xunit;
 
 namespace Tests.Library
 {
+	/// <summary>
+	/// The combat tests set up the managers and the process-wide rules, as other test classes do,
+	/// so they run apart from every other test.
+	/// </summary>
+	[CollectionDefinition("Game rules", DisableParallelization = true)]
+	public class GameRulesCollection
+	{
+	}
+
 	[Collection("Game rules")]
 	public class CombatTests
 	{

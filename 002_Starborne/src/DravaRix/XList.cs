@@ -40,6 +40,31 @@ namespace DravaRix
 		}
 
 		/// <summary>
+		/// Runs action on every item, then empties the list.
+		/// </summary>
+		public static void Clear<T>(this List<T> list, Action<T> action)
+		{
+			foreach (var item in list)
+				action(item);
+			list.Clear();
+		}
+
+		/// <summary>
+		/// Removes every item that match holds for, running action on each one as it is removed;
+		/// returns how many were removed.
+		/// </summary>
+		public static int RemoveAll<T>(this List<T> list, Predicate<T> match, Action<T> action)
+		{
+			return list.RemoveAll(item =>
+			{
+				if (!match(item))
+					return false;
+				action(item);
+				return true;
+			});
+		}
+
+		/// <summary>
 		/// The first item for which predicate(item, param) holds, or default(T) when none does; the
 		/// extra parameters let callers pass state without a capturing lambda.
 		/// </summary>

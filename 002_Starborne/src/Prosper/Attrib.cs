@@ -703,8 +703,58 @@ namespace Prosper
 
 
       /// <summary>
-      /// EMPIRE_XP_YIELD is the highest real attribute, below only the placeholder at 999.
+      /// EMPIRE_XP_YIELD is the highest of the original attributes; the names the client reads follow
+      /// it from 801, all below the placeholder at 999.
       /// </summary>
-      EMPIRE_XP_YIELD = 800
+      EMPIRE_XP_YIELD = 800,
+      ActivationDuration = 801,
+      AsteroidDeposit = 802,
+      BombDamage = 803,
+      BombardmentFirepower = 804,
+      COST_MULTIPLIER = 805,
+      CapitalFirepower = 806,
+      CargoSpace = 807,
+      ColonyWorkerBonus = 808,
+      ConvertsCrystalsFromLabor = 809,
+      ConvertsDeuteriumFromLabor = 810,
+      ConvertsGasesFromLabor = 811,
+      ConvertsMetalsFromLabor = 812,
+      DefenderHpBonusMultiplier = 813,
+      DefenseFirepower = 814,
+      EventRiskRewardMultiplier = 815,
+      FortressDamageReduction = 816,
+      Freight_Capacity = 817,
+      HARVESTING_PRIM = 818,
+      HitPoints = 819,
+      InfluenceRadius = 820,
+      MaxHP = 821,
+      Max_Trade_Amount_For_Free = 822,
+      MiningFacilityGainModifier = 823,
+      MissionDurationCostMultiplier = 824,
+      MovementModifier = 825,
+      MovementSpeed = 826,
+      MovementSpeedBonus = 827,
+      OffenseFirepower = 828,
+      OutpostSpawnDistanceMax = 829,
+      OutpostSpawnDistanceMin = 830,
+      PRODUCTION_QUEUE_SIZE = 831,
+      ReconDeployment = 832,
+      ReconScanStrength = 833,
+      ReconStrength = 834,
+      RefiningEfficiency = 835,
+      ResourceFromStars = 836,
+      ResourceMax = 837,
+      SabotageFirepower = 838,
+      ScanResolution = 839,
+      ScanStrength = 840,
+      SignalInterference = 841,
+      Speed = 842,
+      SuppressionDamage = 843,
+      SuppressionFirepower = 844,
+      SuppressionLethalMultiplier = 845,
+      Trading_Ratio = 846,
+      Upkeep = 847,
+      mStationConstructionQueue = 848,
+      xConstructionTime = 849
    }
 }

@@ -5,6 +5,8 @@ namespace Prosper
 	     Novice = 0,
 		 Seasoned = 1,
 		 Veteran =2,
-		 Elite =3
+		 Elite =3,
+		 Initiate = 4,
+		 Cadet = 5
 	}
 }

@@ -5,6 +5,9 @@ namespace Prosper
 	    Upgrade,
 		Downgrade,
 		Recycle,
-		Repair
+		Repair,
+		Build,
+		Demolish,
+		UnBuild
 	}
 }

@@ -4,6 +4,7 @@ namespace Prosper
 	{
 		Undefined,
 		Light,
-		Heavy
+		Heavy,
+		None = Undefined
 	}
 }

@@ -234,18 +234,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.LookRotation(value); }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		}
-
 		public Matrix4x4 localToWorldMatrix
 		{
 			get
@@ -265,11 +253,6 @@ namespace UnityEngine
 			return localToWorldMatrix.MultiplyPoint3x4(point);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
-		}
-
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			return worldToLocalMatrix.MultiplyPoint3x4(point);
@@ -280,71 +263,14 @@ namespace UnityEngine
 			return localToWorldMatrix.MultiplyVector(vector);
 		}
 
-		public void Rotate(Vector3 eulers)
-		{
-			Rotate(eulers, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-			{
-				localRotation = localRotationValue * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Rotate(Vector3 axis, float angle)
-		{
-			Rotate(axis, angle, Space.Self);
-		}
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self)
-			{
-				localRotation = localRotationValue * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
-		}
-
 		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			Vector3 direction = worldPosition - position;
 			if (direction != Vector3.zero)
 			{
-				rotation = Quaternion.LookRotation(direction, worldUp);
+				rotation = Quaternion.LookRotation(direction, Vector3.up);
 			}
 		}
-	}
-
-	public enum Space
-	{
-		World,
-		Self
 	}
 
 	public class RectTransform : Transform

@@ -63,5 +63,21 @@ namespace DravaRix.UnityExtensions
 		{
 			return Quaternion.Inverse(localSpace.rotation) * v;
 		}
+
+		/// <summary>
+		/// v dropped onto the ground plane (y = 0).
+		/// </summary>
+		public static Vector3 Flatten(this Vector3 v)
+		{
+			return new Vector3(v.x, 0f, v.z);
+		}
+
+		/// <summary>
+		/// Straight-line distance between the two points.
+		/// </summary>
+		public static float DistanceTo(this Vector3 v, Vector3 other)
+		{
+			return Vector3.Distance(v, other);
+		}
 	}
 }

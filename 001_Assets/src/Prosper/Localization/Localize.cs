@@ -52,7 +52,7 @@ namespace Prosper.Localization
             return _displayStrings.EffectTargetDisplays[(int)effectTarget];
         }
 
-        public static string GetAttributeName(Attrib attrib)
+        public static string GetAttributeName(this Attrib attrib)
         {
             // Unknown attributes fall back to the enum name instead of throwing, unlike
             // GetAttributeDescription.
@@ -81,7 +81,7 @@ namespace Prosper.Localization
             return _instance.ShipRoles[role];
         }
 
-        public static ShipClass ShipClass(UnitType type)
+        public static ShipClass ShipClass(this UnitType type)
         {
             // Checked explicitly so the exception names the missing unit type.
             if (!_instance.ShipClasses.ContainsKey(type))

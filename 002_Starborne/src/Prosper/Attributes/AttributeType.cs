@@ -4,6 +4,7 @@ namespace Prosper.Attributes {
 		Multiplier,
 		Percentage,
 		Boolean,
-		Integer
+		Integer,
+		Constant
 	}
 }

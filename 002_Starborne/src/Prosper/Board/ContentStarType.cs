@@ -5,6 +5,7 @@ namespace Prosper.Board
         None,
         Dwarf,
         Star,
-        Giant
+        Giant,
+        Regular = Star
     }
 }

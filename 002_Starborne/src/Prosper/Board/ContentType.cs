@@ -7,6 +7,17 @@ namespace Prosper.Board
         Resource,
         Moon,
         Star,
-        Empty = Void
+        Empty = Void,
+        None = Void,
+        PLANET = Planet,
+        Terrain = Planet,
+        RESOURCE = Resource,
+        Field = Resource,
+        Belt = Resource,
+        Station = 5,
+        Pirate = 6,
+        DANGER = 7,
+        COP = 8,
+        NC = 9
 	}
 }

@@ -14,7 +14,10 @@ namespace Prosper.GameEvents
 	{
 		FleetEvent = 1,
 		Mission = 3,
-		StarMission = 4
+		StarMission = 4,
+		Fleet = FleetEvent,
+		SolarFlare = StarMission,
+		MercenaryEvent = FleetEvent
 	}
 
 	/// <summary>
@@ -28,6 +31,8 @@ namespace Prosper.GameEvents
 		Unspawned = 1,
 		Pending = 2,
 		Active = 3,
-		Discarded = 4
+		Discarded = 4,
+		Completable = 5,
+		Complete = 6
 	}
 }

@@ -11,5 +11,6 @@ namespace Starborne.Achievements
     /// Serializable enum; saved data stores the ordinal, so members must not be reordered.
     /// </summary>
     [Serializable]
-    public enum AchievementCategory { General, Social, Tutorial, Exploration, Expansion, Fleet, Conflict }
+    public enum AchievementCategory { General, Social, Tutorial, Exploration, Expansion, Fleet, Conflict,
+ Deficient }
 }

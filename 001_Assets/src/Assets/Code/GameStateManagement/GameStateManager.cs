@@ -1,15 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Code.WarBoard;
-using Assets.Code.WarBoard.States;
 using Assets.UI_Resources.UI_Scripts;
 using DarkTonic.MasterAudio;
 using ExitGames.Client.Photon;
 using Prosper;
 using Prosper.ClientModel;
 using Prosper.Localization;
-using Reacher;
 using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Assets.Code.WebCore;
 using Starborne.ClientModel.Handlers;
@@ -21,15 +18,8 @@ using UnityEngine.UI;
 using Assets.Code.Components;
 using Assets.Code.Components.Interface;
 using Assets.Code.Components.Renderers;
-using Assets.Code.Components.Units;
-using Assets.Code.Components.Units.Renders;
 using Assets.Code.ClientModel.Handlers;
 using Assets.Code.GameStateManagement.States;
-using Assets.Plugins.Prosper.Scripts.ProsModel;
-using Assets.UI_Resources.UI_HUD_Resources.Scripts.Free;
-using Assets.UI_Resources.UI_HUD_Resources.Scripts.Shader;
-using Assets.UI_Resources.UI_HUD_Resources.Scripts.Tutorial;
-using Movement;
 using Random = UnityEngine.Random;
 
 namespace Assets.Code.GameStateManagement

@@ -21,7 +21,7 @@ namespace Assets.Code.MapEditor
         {
             var path = Path
                 .Combine(Application.streamingAssetsPath,
-                    $"Map\\{EDITOR_MAP}.bytes");
+                    "Map", $"{EDITOR_MAP}.bytes");
             try
             {
                 var data = File.ReadAllBytes(path);
@@ -51,7 +51,7 @@ namespace Assets.Code.MapEditor
             var data = map.ToBson();
 
             var path = Path
-                .Combine(Application.streamingAssetsPath, "Map\\");
+                .Combine(Application.streamingAssetsPath, "Map");
 
             if (!Directory.Exists(path))
                 Directory.CreateDirectory(path);

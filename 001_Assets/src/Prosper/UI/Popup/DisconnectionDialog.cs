@@ -91,7 +91,7 @@ namespace Prosper.UI.Popup
             if (response.ReturnCode == (int) ResponseCode.Ok)
             {
                 UI_PanelManager.Instance.ToggleDisconnectionDialog();
-                UI_PanelManager.Instance.DismissMaskDialogState();
+                UI_PanelManager.Instance.DismissMaskDialogState(true);
                 GameStateManager.Instance.SetState(GameState.Joining);
             }
         }

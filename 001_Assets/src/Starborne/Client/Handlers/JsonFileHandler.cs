@@ -170,7 +170,7 @@ namespace Starborne.Client.Handlers
             string localPath = null;
             if (CurrentHeader != null)
             {
-                localPath = Path.Combine(GetLocalPath(CurrentHeader.ServerId), string.Format("{0}.json", type));
+                localPath = Path.Combine(GetLocalPath(CurrentHeader.ServerId), JsonFileManager.FileNameOf(type));
             }
             
             return localPath;

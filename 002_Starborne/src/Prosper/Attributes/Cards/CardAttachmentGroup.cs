@@ -4,6 +4,8 @@ namespace Prosper.Attributes.Cards
 	{
 		None,
 		Fleet,
-		Station
+		Station,
+		PlayerStation = Station,
+		Core = 3
 	}
 }

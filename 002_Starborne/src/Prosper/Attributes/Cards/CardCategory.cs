@@ -10,6 +10,12 @@ namespace Prosper.Attributes.Cards
         Mercenary,
         Broker,
         Accelerant,
-        Annex
+        Annex,
+        Builder,
+        Charge,
+        ConstructionTime,
+        Quest,
+        Reward,
+        Trader
 	}
 }

@@ -6,6 +6,12 @@ namespace Prosper.Attributes.Cards
 		Timed,
 		Charged,
 		Consumed,
-		None = Permanent
+		None = Permanent,
+		Duration = Timed,
+		Limited = Timed,
+		Infinite = Permanent,
+		Immediate = 4,
+		Pending = 5,
+		Pulse = 6
 	}
 }

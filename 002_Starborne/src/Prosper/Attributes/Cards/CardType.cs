@@ -6,6 +6,13 @@ namespace Prosper.Attributes.Cards
 		Consumable,
 		Commodity,
 		Module,
-		Attachable = Attachment
+		Attachable = Attachment,
+		COMMODITY = Commodity,
+		MODULE = Module,
+		Ability = 4,
+		Passive = 5,
+		Quest = 6,
+		Ship = 7,
+		Spellship = 8
 	}
 }

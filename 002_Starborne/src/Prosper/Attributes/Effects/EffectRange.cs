@@ -8,6 +8,7 @@ namespace Prosper.Attributes.Effects
 		Combat,
         Armada,
 		Empire,
-		Alliance
+		Alliance,
+		Self = Local
 	}
 }

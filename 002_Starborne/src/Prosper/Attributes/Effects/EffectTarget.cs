@@ -40,5 +40,9 @@ namespace Prosper.Attributes.Effects
         CombatShips = 26,
         CapitalShips = 27,
         NonCombatShips = 28,
+        Self = 31,
+        Owned = 32,
+        Blockade = 33,
+        Freightmgmt_Panel = 34
 	}
 }

@@ -4,6 +4,9 @@ namespace Prosper.Attributes.Effects
 	{
 		Modifier,
 		Multiplier,
-		PercentageModifier
+		PercentageModifier,
+		Add = Modifier,
+		Multiply = Multiplier,
+		Percentage = PercentageModifier
 	}
 }

@@ -19,6 +19,27 @@ namespace Prosper.Entities.Alliances
 		RecruitMembers,
 		ExpelMembers,
 		ManageRoles,
-		FlagPlacement
+		FlagPlacement,
+		Full = 10,
+		Message = Chat,
+		CanSpeakInGroupChat = Chat,
+		AcceptAlliancePlayer = RecruitMembers,
+		DeclineAlliancePlayer = RecruitMembers,
+		InviteToAlliance = RecruitMembers,
+		INVITE_TO_ALLIANCE = RecruitMembers,
+		InvitePlayers = RecruitMembers,
+		RevokeInvitation = RecruitMembers,
+		KickPlayer = ExpelMembers,
+		CanKickPlayers = ExpelMembers,
+		WhichPlayersCanKickOtherMembers = ExpelMembers,
+		Promote = ManageRoles,
+		ManageRanks = ManageRoles,
+		IsAllowedToSetRoles = ManageRoles,
+		SetDiplomaticRelationships = SetRivalry,
+		SetOtherAllianceRelations = SetRivalry,
+		EditRelationships = SetRivalry,
+		ManageAlliances = SetRivalry,
+		SetTargetAllianceColor = ColorAlliances,
+		SetOtherAllianceColor = ColorAlliances
     }
 }

@@ -6,6 +6,15 @@ namespace Prosper.Entities.Alliances
 		Confederacy = 1,
 		NonAggressionPact = 2,
 		AtWar = 3,
-		Alliance = 4
+		Alliance = 4,
+		Confederation = Confederacy,
+		War = AtWar,
+		Rival = AtWar,
+		Ally = Alliance,
+		DefaultRelations = Neutral,
+		Unavailable = 5,
+		Hidden = 6,
+		DeclaredRelations = 7,
+		WarTarget = 8
 	}
 }

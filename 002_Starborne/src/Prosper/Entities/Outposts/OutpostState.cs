@@ -5,6 +5,9 @@ namespace Prosper.Entities.Outposts
 		Unknown,
 		Damaged,
 		Inoperational,
-		Operational
+		Operational,
+		Disabled = Inoperational,
+		Healthy = Operational,
+		Upgrading = 4
 	}
 }

@@ -22,6 +22,16 @@ namespace Prosper.Entities.Outposts
         /// matter.
         /// </summary>
         CapitalShipAssembly = 0xD,
-		HabitationDome = 0xC
+		HabitationDome = 0xC,
+		Trade = 142,
+		Outpost = 133,
+		Capital = 134,
+		Crucible = 135,
+		DeadSpace = 136,
+		Drilling = 137,
+		ExileCitadel = 138,
+		Nexus = 139,
+		Purification = 140,
+		Refiner = 141
 	}
 }

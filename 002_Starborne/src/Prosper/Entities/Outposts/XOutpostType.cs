@@ -40,6 +40,16 @@ namespace Prosper.Entities.Outposts
         }
 
         /// <summary>
+        /// Station versions share StructureType's numbering (StationVersion0 to StationVersion3), so a
+        /// structure type cast to OutpostType can be asked whether it is a station.
+        /// </summary>
+        public static bool IsStation(this OutpostType type)
+        {
+            var structureType = (StructureType)type;
+            return structureType >= StructureType.StationVersion0 && structureType <= StructureType.StationVersion3;
+        }
+
+        /// <summary>
         /// Only the heavy ship and capital ship assembly types are limited to one per player.
         /// </summary>
         public static bool IsUniquePerPlayer(this OutpostType type)

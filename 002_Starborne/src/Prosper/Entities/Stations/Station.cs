@@ -31,6 +31,8 @@ namespace Prosper.Entities.Stations
     public class Station : AEntity<int>, IPatron<UnitType>, IOutpostSupplier, IClaimProvider, IVisionProvider, IHarvestStructure, IHazPosition, IHarvester
     {
         public const double OvercrowdingPenaltyPerFleetBeyondLimit = 0.10;
+        public const int StationNameMinLength = StringValidationRules.MIN_STATION_NAME_LENGTH;
+        public const int StationNameMaxLength = StringValidationRules.MAX_STATION_NAME_LENGTH;
         [BsonIgnore]
         private StatModifiers _baseModifiers;
         [BsonIgnore]
@@ -367,6 +369,15 @@ namespace Prosper.Entities.Stations
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Structure types share OutpostType's numbering, so this asks the same as the OutpostType
+        /// form.
+        /// </summary>
+        public bool CanBuild(StructureType type)
+        {
+            return CanBuild((OutpostType)type);
         }
 
         public bool CanBuild(OutpostType type)

@@ -47,5 +47,12 @@ namespace Prosper.GamePieces.Structures
 		StationVersion2,
 		StationVersion3,
 		Station = StationVersion0,
+		Dome = HabitationDome,
+		ForceField = InterdictionSphere,
+		Trade = TradePost,
+		TradingPost = TradePost,
+		MiningFacility = MiningOutpost,
+		Headquarters = 132,
+		Outpost = 133
 	}
 }

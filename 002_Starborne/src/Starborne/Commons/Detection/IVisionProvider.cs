@@ -6,8 +6,16 @@ namespace Starborne.Commons.Detection
     /// <summary>
     /// Ordered from nothing seen to everything seen.
     /// </summary>
-    public enum Visibility       { None, Partial, Full }
-    public enum VisionLayer      { Structures, Missions, Movement, NeighborhoodWatch, System = Structures }
+    public enum Visibility       { None, Partial, Full,
+ Undiscovered = None }
+    public enum VisionLayer      { Structures, Missions, Movement, NeighborhoodWatch, System = Structures,
+ Structure = Structures,
+ Fleet = Movement,
+ Cloaked = 4,
+ Normal = 5,
+ Hidden = 6,
+ LongRange = 7,
+ Prospecting = 8 }
 
     /// <summary>
     /// A source of vision with a radius and scan strength per layer.

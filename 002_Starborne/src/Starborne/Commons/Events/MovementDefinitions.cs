@@ -61,7 +61,44 @@ namespace Starborne.Commons.Events
 		/// <summary>
 		/// A flag bit of its own above Return, so System | T matches no other member.
 		/// </summary>
-		System                     = Return << 1
+		System                     = Return << 1,
+		Attack = Assault,
+		Deploy = Deployment,
+		Event = CompleteEvent,
+		GameEvent = CompleteEvent,
+		Science = Scan,
+		InitializeOutpost = BuildOutpost,
+		InitializeStation = BuildStation,
+		UpgradeOrDowngradeOutpost = UpgradeOutpost,
+		ReturnToBase = Return,
+		ReturnFromReconnassaince = ReturnFromRecon,
+		ReturnFromOutpostUpgrade = ReturnFromUpgradeOutpost,
+		FromAssault = ReturnFromAttack,
+		FromBuild = ReturnFromBuildOutpost,
+		FromDeployment = Return | Deployment,
+		FromFreight = ReturnFromFreight,
+		FromTrade = ReturnFromTrade,
+		FromUpgrade = ReturnFromUpgradeOutpost,
+		FromPillage = ReturnFromRaid,
+		Donate = Freight,
+		Explore = 65,
+		FleetEvent = CompleteEvent,
+		FromAttackedOutpost = 67,
+		FromConflict = 68,
+		FromCounterAssault = 69,
+		FromOutpostAssistance = 70,
+		FromSiege = 71,
+		FromSpawn = 72,
+		FromVictory = 73,
+		Move = 74,
+		MoveDeployment = 75,
+		NoOp = 76,
+		SolarFlare = CompleteStarMission,
+		Stargate = 78,
+		Supply = 79,
+		ReturnFromSupply = 80,
+		Survey = Recon,
+		RepairFleet = 128
 	}
 
 	/// <summary>
@@ -147,6 +184,16 @@ namespace Starborne.Commons.Events
 		EventIsAlreadyBeingCompleted,
 		ScoutsRequiredToPerformOperation,
 		CannotSabotageOwnOutpost,
-		Ok = Valid
+		Ok = Valid,
+		Success = Valid,
+		VALID = Valid,
+		EVENT_ALREADY_BEING_COMPLETED = EventIsAlreadyBeingCompleted,
+		AlreadyEmbarked = 78,
+		MaxLevelReached = 79,
+		NeedsVerification = 80,
+		NoMovementRequired = 81,
+		OutpostAlreadyBeingUpgraded = 82,
+		OutpostGrowthNotStopped = 83,
+		ReconRequired = 84
 	}
 }

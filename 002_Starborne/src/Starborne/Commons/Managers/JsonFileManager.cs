@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using Starborne.Commons.Managers.Handlers;
 
 namespace Starborne.Commons.Managers
@@ -22,6 +24,20 @@ namespace Starborne.Commons.Managers
         public static string GetContentOf(JsonFileType type)
         {
             return _handler.GetContentOf(type);
+        }
+
+        /// <summary>
+        /// The name of the type's file: the first name JsonFileType declares for the value and
+        /// ".json", e.g. "CARDS.json" for Cards. The client's aliases share their value with the
+        /// first name, so ToString may give either; this always gives the first.
+        /// </summary>
+        public static string FileNameOf(JsonFileType type)
+        {
+            var name = typeof(JsonFileType).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .OrderBy(field => field.MetadataToken)
+                .First(field => (JsonFileType)field.GetValue(null) == type)
+                .Name;
+            return name + ".json";
         }
 
         /// <summary>

@@ -5,7 +5,8 @@ namespace Starborne.GameRules.Structures {
   public class BuildingRequirement  {
     public enum NodeRequirementType {
       Building,
-      Module
+      Module,
+      Card
     }
     public NodeRequirementType RequirementType; 
 

@@ -92,7 +92,7 @@ namespace Starborne.GameRules.Units
         /// Pluralizes by appending "s" to the split name, e.g. LightAssault becomes "Light
         /// Assaults".
         /// </summary>
-        public static string ToStringSharp(this UnitType type, bool plural)
+        public static string ToStringSharp(this UnitType type, bool plural = false)
         {
             return (type.ToString()).SplitCamelCase() + (plural ? "s" : "");
         }

@@ -9,11 +9,11 @@ namespace Assets.Code.ClientModel.Handlers
     public static class MapLoader
     {
         /// <summary>
-        /// The default map ships in StreamingAssets as BSON, using a backslash path separator.
+        /// The default map ships in StreamingAssets as BSON, at Map/Map.bytes.
         /// </summary>
         public static void Load()
         {
-            var mapPath = Path.Combine(Application.streamingAssetsPath,@"Map\Map.bytes");
+            var mapPath = Path.Combine(Application.streamingAssetsPath, "Map", "Map.bytes");
             Load(mapPath);
         }
 

@@ -34,7 +34,6 @@ using Starborne.Commons.Entities.PointsOfInterest;
 using Starborne.Commons.Events;
 using Starborne.Commons.Networking;
 using Starborne.Commons.Rankings;
-using Starborne.Commons.World.Actions;
 using Starborne.ClientModel.Handlers;
 using TMPro;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Code.WarBoard;
 using Assets.UI_Resources.UI_Scripts;
 using DarkTonic.MasterAudio;
 using ExitGames.Client.Photon;

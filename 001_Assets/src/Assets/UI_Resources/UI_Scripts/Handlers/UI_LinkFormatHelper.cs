@@ -64,7 +64,7 @@ namespace Assets.UI_Resources.UI_Scripts.Handlers
             return string.Format(BaseLinkFormat, string.Format(AllianceProfileFormat, allianceId), alliance.Name);
         }
 
-        public static string GetGotoHexString(HexIndex pos, string linkText, bool forceMode = false, DisplayModeType mode = DisplayModeType.StandardMode)
+        public static string GetGotoHexString(this HexIndex pos, string linkText, bool forceMode = false, DisplayModeType mode = DisplayModeType.StandardMode)
         {
             // Example: pos Q=3, R=-2 with forceMode false gives link id "hex(3,-2,-1)".
             return string.Format(BaseLinkFormat, string.Format(GotoHexFormat, pos.Q, pos.R, forceMode ? (int)mode : -1), linkText);
@@ -81,7 +81,7 @@ namespace Assets.UI_Resources.UI_Scripts.Handlers
             return string.Format(BaseLinkFormat, string.Format(ViewCardFormat, cardId), cardInfo.Name);
         }
 
-        public static string GetAttributeTooltipString(Attrib attrib)
+        public static string GetAttributeTooltipString(this Attrib attrib)
         {
             string attributeName = Localize.GetAttributeName(attrib);
 

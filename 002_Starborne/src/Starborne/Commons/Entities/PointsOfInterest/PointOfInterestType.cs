@@ -9,6 +9,16 @@ namespace Starborne.Commons.Entities.PointsOfInterest
 		TopBattle,
 		TopRecentBattle,
 		TopPlayer,
-		RecentActivity
+		RecentActivity,
+		RecentDestroyedStations = DestroyedStructure,
+		DestroyedStation = DestroyedStructure,
+		MostDevastatingBattles = TopBattle,
+		MostDevastatedBattles = TopRecentBattle,
+		PlayerRankings = TopPlayer,
+		Rankings = TopPlayer,
+		MostRecentActivity = RecentActivity,
+		Battle = 5,
+		Heritage = 6,
+		War = 7
 	}
 }

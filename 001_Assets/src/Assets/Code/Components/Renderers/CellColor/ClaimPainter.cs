@@ -29,7 +29,7 @@ namespace Assets.Code.Components.Renderers.CellColor
         protected void OnEnable()
         {
             GameStateManagement.GameStateManager.InitComplete += GameStateManager_InitComplete;
-            Assets.Code.AdminHandler.AdminTakesOverPlayer += OnAdminTakesOverPlayer;
+            Prosper.AdminHandler.AdminTakesOverPlayer += OnAdminTakesOverPlayer;
             Prosper.Client.Handlers.ClaimHandler.ClaimProviderChanged += OnClaimChanged;
             Starborne.Client.Handlers.AllianceHandler.AlliancesAdded += OnAlliancesChanged;
             Starborne.Client.Handlers.AllianceHandler.AllianceRelationChanged += OnAllianceRelationChanged;
@@ -44,7 +44,7 @@ namespace Assets.Code.Components.Renderers.CellColor
         protected void OnDisable()
         {
             GameStateManagement.GameStateManager.InitComplete -= GameStateManager_InitComplete;
-            Assets.Code.AdminHandler.AdminTakesOverPlayer -= OnAdminTakesOverPlayer;
+            Prosper.AdminHandler.AdminTakesOverPlayer -= OnAdminTakesOverPlayer;
             Prosper.Client.Handlers.ClaimHandler.ClaimProviderChanged -= OnClaimChanged;
             Starborne.Client.Handlers.AllianceHandler.AlliancesAdded -= OnAlliancesChanged;
             Starborne.Client.Handlers.AllianceHandler.AllianceRelationChanged -= OnAllianceRelationChanged;

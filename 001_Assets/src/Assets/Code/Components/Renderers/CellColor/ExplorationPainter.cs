@@ -1,4 +1,5 @@
 using System.Linq;
+using DravaRix;
 using Starborne.Commons.Board;
 using Starborne.Commons.Detection;
 using Starborne.Commons.Entities.Detection;

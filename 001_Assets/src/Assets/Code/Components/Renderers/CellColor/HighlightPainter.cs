@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Prosper;
 using Prosper.Board;
-using Prosper.Entities.Detection;
+using Starborne.Commons.Entities.Detection;
 using Prosper.Entities.Outposts;
 using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;

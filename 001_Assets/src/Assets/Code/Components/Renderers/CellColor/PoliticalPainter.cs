@@ -3,7 +3,7 @@ using Assets.Code.Components.Interface;
 using Prosper;
 using Prosper.Commons.Managers;
 using Prosper.Entities.Alliances;
-using Prosper.Entities.Detection;
+using Starborne.Commons.Entities.Detection;
 using Prosper.Entities.Stations;
 using Starborne.Client.Handlers;
 using UnityEngine;

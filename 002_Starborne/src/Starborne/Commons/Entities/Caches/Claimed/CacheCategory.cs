@@ -3,5 +3,6 @@ namespace Starborne.Commons.Entities.Caches.Claimed
 	/// <summary>
 	/// Where a claimed cache came from.
 	/// </summary>
-	public enum CacheCategory { Achievement, Inventory }
+	public enum CacheCategory { Achievement, Inventory,
+ Unclaimed }
 }

@@ -3,6 +3,7 @@ namespace Starborne.Client.Assets.Code.Systems.UI
     using System.Linq;
     using System.Text;
     using global::Assets.Code.Components.Interface;
+    using global::Assets.UI_Resources.UI_Scripts.Handlers;
     using Handlers;
     using Prosper;
     using Prosper.Attributes;
@@ -14,6 +15,7 @@ namespace Starborne.Client.Assets.Code.Systems.UI
     using DravaRix.UnityExtensions;
     using TMPro;
     using UI;
+    using UI_Resources.UI_Scripts.Utility;
     using UnityEngine;
     using UnityEngine.UI;
 

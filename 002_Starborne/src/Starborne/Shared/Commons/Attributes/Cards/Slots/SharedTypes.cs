@@ -42,6 +42,7 @@ namespace Starborne.Shared.Commons.Attributes.Cards.Slots
 		StationModule_7 = 60,
 		StationModule_8 = 70,
 		StationModule_9 = 80,
+		NONE = Undefined
 	}
 
 	public interface ICardSlot

@@ -1,0 +1,188 @@
+using System;
+using System.Linq;
+using GameServerStandIn;
+using Prosper;
+using Prosper.ClientModel;
+using Prosper.Entities.Stations;
+using Starborne.Client.Assets.Code.Components.Helpers;
+using Starborne.Client.Handlers;
+using Starborne.ClientModel.Handlers;
+using Starborne.Commons.Events;
+using Starborne.Commons.Networking;
+using Starborne.WebCore.Common.ResponseModels;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Client
+{
+	/// <summary>
+	/// The requests of the fleet, station, shipyard, freight and notification panels, sent as the
+	/// panels send them, answered by the game-server stand-in and heard by the client's handlers
+	/// (joined through ClientServices as the game does), frames run by the engine stand-in.
+	/// </summary>
+	[Collection("Engine")]
+	public class PanelRequestTests : IDisposable
+	{
+		private static int _nextPort = 6500;
+
+		private readonly World _world = new World();
+		private readonly GameServer _server;
+		private readonly GameObject _root;
+
+		public PanelRequestTests()
+		{
+			var port = System.Threading.Interlocked.Increment(ref _nextPort);
+			_server = new GameServer(_world, "127.0.0.1:" + port);
+			_server.Start();
+			_world.CreatePlayer("Vega");
+			_root = new GameObject("NetworkRelay");
+			_root.AddComponent<NetworkRelay>();
+			NetworkRelay.Instance.StartConnectionProcess(
+				new ServerModel { IpAddress = "127.0.0.1", Port = port, ServerName = "Test", ServerStatus = ServerStatus.Online },
+				RoleType.PLAYER);
+			Frames();
+			ClientServices.InitializeHandlers();
+			StationHandler.Instance.AddStations(_world.NewStation());
+		}
+
+		public void Dispose()
+		{
+			ClientServices.ClearState();
+			// Clearing leaves the notification listeners on this test's relay; the game keeps one
+			// relay, a test makes a new one.
+			GameStateHandler.Instance.Shutdown();
+			NetworkRelay.Instance.DisconnectPeer();
+			UnityEngine.Object.DestroyImmediate(_root);
+			_server.Stop();
+		}
+
+		private static void Frames(int count = 3)
+		{
+			for (var i = 0; i < count; i++)
+			{
+				EnginePlayer.Frame(0.02f);
+			}
+		}
+
+		private Station Capital
+		{
+			get { return StationHandler.Instance.GetStation(World.StationId); }
+		}
+
+		[Fact]
+		public void ADeploymentSentIsListedUntilItIsCancelled()
+		{
+			var target = new HexIndex(2, 1);
+
+			// As UnitSelectionHandler.SendMoveRequest sends it.
+			NetworkRelay.SendOperation(OperationCode.RequestDeployment,
+				new ParameterPair(ParameterCode.Position, target),
+				new ParameterPair(ParameterCode.Fleets, new Formation(_world.NewFleet())));
+			Frames();
+			var movement = MovementEventHandler.Instance.GetMovementEventsTo(target).Single();
+			MovementEventHandler.Instance.CancelMovement(movement);
+			Frames();
+
+			Assert.Equal(MovementType.Deployment, movement.Type);
+			Assert.Empty(MovementEventHandler.Instance.GetAllMovements());
+			Assert.Empty(_world.Movements);
+		}
+
+		[Fact]
+		public void AFleetCreatedAtTheStationCanBeDisbanded()
+		{
+			// As CreateFleetDialog sends it.
+			NetworkRelay.SendOperation(OperationCode.CreateFleet,
+				new ParameterPair(ParameterCode.StationId, World.StationId),
+				new ParameterPair(ParameterCode.UnitType, (byte)UnitType.LightAssault),
+				new ParameterPair(ParameterCode.FleetName, "Second Fleet"),
+				new ParameterPair(ParameterCode.UnitCount, 5));
+			Frames();
+			var created = FleetHandler.Instance.GetAll().Single(fleet => fleet.Name == "Second Fleet");
+			// As FleetListViewItem sends it.
+			NetworkRelay.SendOperation(OperationCode.DisbandFleet, new ParameterPair(ParameterCode.Target, created.Id));
+			Frames();
+
+			Assert.Equal(5, created.Count);
+			Assert.Null(FleetHandler.Instance.WithId(created.Id));
+			Assert.DoesNotContain(created.Id, _world.FleetIds);
+		}
+
+		[Fact]
+		public void AQueuedBuildingIsFinishedWhenRushed()
+		{
+			const int buildingTypeId = 1;
+			var completedLevels = new System.Collections.Generic.List<int>();
+			Action<Station, System.Collections.Generic.IDictionary<int, int>> record = (station, levels) => completedLevels.Add(levels[buildingTypeId]);
+			StationHandler.StationBuildingLevelsUpdated += record;
+			try
+			{
+				new NodePlayerOperations().Upgrade(Capital, buildingTypeId);
+				Frames();
+				var queued = Capital.BuildingHandler.ConstructionQueue.Single();
+				NetworkRelay.SendOperation(OperationCode.RushConstruction, new ParameterPair(ParameterCode.StationId, queued.StationId));
+				Frames();
+
+				Assert.Equal(buildingTypeId, queued.BuildingTypeId);
+				Assert.Empty(Capital.BuildingHandler.ConstructionQueue);
+				Assert.Equal(new[] { 1 }, completedLevels);
+			}
+			finally
+			{
+				StationHandler.StationBuildingLevelsUpdated -= record;
+			}
+		}
+
+		[Fact]
+		public void ProducedShipsAreDeliveredToTheGarrison()
+		{
+			// As ProducableUnitDetailModule.ProduceUnit sends it.
+			NetworkRelay.SendOperation(OperationCode.ProduceUnit,
+				new ParameterPair(ParameterCode.StationId, World.StationId),
+				new ParameterPair(ParameterCode.UnitType, UnitType.LightAssault),
+				new ParameterPair(ParameterCode.UnitStats, 4));
+			Frames();
+
+			Assert.Equal(4, Capital.Garrison.GetUnit(UnitType.LightAssault).Count);
+			Assert.Empty(Capital.Garrison.ProductionQueue);
+		}
+
+		[Fact]
+		public void ResourcesAreExchangedAtTheRatioAndATraderCardTradesOneToOne()
+		{
+			// As FreightManagementPanelPresenter.InputExchangeRequest sends it.
+			Action<double, int> exchange = (amount, cardId) => NetworkRelay.SendOperation(OperationCode.ExchangeResources,
+				new ParameterPair(ParameterCode.StationID, World.StationId),
+				new ParameterPair(ParameterCode.SellResources, ResourceType.Metal),
+				new ParameterPair(ParameterCode.GetResources, ResourceType.Gas),
+				new ParameterPair(ParameterCode.TradeAmount, amount),
+				new ParameterPair(ParameterCode.CardId, cardId));
+
+			exchange(300, -1);
+			Frames();
+			var afterRatio = Capital.ResourceHandler.ResourcesLastUpdated;
+			exchange(100, 7);
+			exchange(5000, -1);
+			Frames();
+
+			Assert.Equal(new[] { 700d, 1100d }, new[] { afterRatio[ResourceType.Metal], afterRatio[ResourceType.Gas] });
+			Assert.Equal(new[] { 600d, 1200d }, new[] { Capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal], Capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Gas] });
+		}
+
+		[Fact]
+		public void ANotificationReceivedIsGoneOnceMarkedRead()
+		{
+			var left = _world.AddNotification("Cache", "A card cache arrived.");
+			NetworkRelay.SendOperation(OperationCode.GetNotifications);
+			Frames();
+			var received = NotificationRelay.GetNotifications().Single();
+			NotificationRelay.MarkAsRead(received);
+			Frames();
+
+			Assert.Equal(left.Id, received.Id);
+			Assert.Equal("A card cache arrived.", received.Message);
+			Assert.Empty(NotificationRelay.GetNotifications());
+			Assert.Empty(_world.Notifications);
+		}
+	}
+}
