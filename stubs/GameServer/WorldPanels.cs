@@ -1,11 +1,11 @@
 // Part of the game-server stand-in: the panels' requests its World answers, for the one player's
-// capital station and fleets. The station and fleets are renamed; fleets are sent off (deployment, assault, raid, scan, recon) and
-// their movements listed and cancelled; fleets are created and disbanded; buildings are queued and
-// finished at once when rushed (the stand-in runs no clock); ships are produced and delivered at
-// once; resources are exchanged at a fixed ratio; notifications are listed and dismissed. Each
-// answer raises the events the client's handlers keep their lists from. Movements and
-// notifications go out as copies; a queued construction goes out as the world's own request,
-// whose request time the client matches it by and cannot change.
+// capital station and fleets. The station and fleets are renamed; fleets are sent off
+// (deployment, assault, raid, scan, recon) and their movements listed and cancelled; fleets are
+// created and disbanded; buildings are queued and finished at once when rushed (the stand-in runs
+// no clock); ships are produced and delivered at once; resources are exchanged at a fixed ratio;
+// notifications are listed and dismissed. Each answer raises the events the client's handlers
+// keep their lists from. Movements and notifications go out as copies; a queued construction goes
+// out as the world's own request, whose request time the client matches it by and cannot change.
 using System;
 using System.Collections.Generic;
 using System.Linq;
