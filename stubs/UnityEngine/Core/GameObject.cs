@@ -133,6 +133,7 @@ namespace UnityEngine
 				}
 			}
 			Component component = (Component)Activator.CreateInstance(componentType, true);
+			Lifecycle.FillSerializedFields(component);
 			component.owner = this;
 			components.Add(component);
 			if (activeInHierarchy)

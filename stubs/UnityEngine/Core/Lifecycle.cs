@@ -6,6 +6,36 @@ namespace UnityEngine
 {
 	internal static class Lifecycle
 	{
+		/// <summary>
+		/// As the engine's serializer does for a new component or asset: a serialized list, array or
+		/// string field left null starts empty.
+		/// </summary>
+		internal static void FillSerializedFields(object o)
+		{
+			for (System.Type t = o.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+			{
+				foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(o) != null)
+					{
+						continue;
+					}
+					if (f.FieldType == typeof(string))
+					{
+						f.SetValue(o, "");
+					}
+					else if (f.FieldType.IsArray)
+					{
+						f.SetValue(o, System.Array.CreateInstance(f.FieldType.GetElementType(), 0));
+					}
+					else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+					{
+						f.SetValue(o, System.Activator.CreateInstance(f.FieldType));
+					}
+				}
+			}
+		}
+
 		internal static void Awake(Component c)
 		{
 			if (c.awoken || c.destroyed)

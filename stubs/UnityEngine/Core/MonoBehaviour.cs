@@ -57,6 +57,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(System.Type type)
 		{
 			ScriptableObject so = (ScriptableObject)System.Activator.CreateInstance(type, true);
+			Lifecycle.FillSerializedFields(so);
 			so.name = string.Empty;
 			scriptableObjects.Add(so);
 			EnginePlayer.SendMessage(so, "Awake");

@@ -24,6 +24,13 @@ namespace Prosper.Messages.UI
 		/// own notification type.
 		/// </summary>
 		public override Type Handles => typeof(T);
+
+		public override GameObject InitializeItem(object data)
+		{
+			var item = Instantiate(Prefab).GetComponent<TModule>();
+			item.Initialize((T)data);
+			return item.gameObject;
+		}
 	}
 
 }

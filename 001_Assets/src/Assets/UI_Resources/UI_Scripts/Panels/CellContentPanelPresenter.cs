@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
-using Assets.Code.Components.Visual;
 using DG.Tweening;
 using Prosper;
 using Prosper.Board;
 using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;
-using Prosper.HUD;
-using Prosper.HUD.Panels;
 using Starborne.Client.Assets.Code.Systems.UI;
 using Starborne.Client.Handlers;
 using Starborne.Client.UI;

@@ -7,7 +7,6 @@ using Prosper.Attributes;
 using Prosper.Entities.Stations;
 using Starborne.Commons.GamePieces.Units;
 using UnityEngine;
-using SubtypeData = Starborne.Commons.GamePieces.Subtypes.Data;
 
 
 namespace Starborne.Client.Assets.UI_Resources.UI_Scripts.Utility {

@@ -1,6 +1,5 @@
 using Assets.Code.Components.Interface;
 using Assets.Code.Components.Object_Pools;
-using Starborne.Client.Assets.Code.Components.Cards;
 using TMPro;
 using UnityEngine;
 
