@@ -225,7 +225,7 @@ public class CreateMailWindow : ViewElementFade
         // another try.
         if (response.ReturnCode == 0)
         {
-            UI_PanelManager.Instance.ToggleCreateMailDialog(null);
+            UI_PanelManager.Instance.ToggleCreateMailDialog((MailMessage)null);
         }
     }
 }

@@ -1,11 +1,14 @@
 using System.Globalization;
+using Assets.UI_Resources.UI_Scripts;
+using Prosper;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// Rich-text helpers, as extension methods: wrap a text in one of the style sheet's colour styles
 /// (primary, secondary, ternary, positive, negative), in a fixed character width or in a size,
-/// and set the alpha of sprites and images. UI_Manager's formatters of the same names point here.
+/// and set the alpha of sprites and images; also UI_Manager's resource and tooltip formatters
+/// as extension methods. UI_Manager's formatters of the same names point here.
 /// </summary>
 public static class Extras
 {
@@ -36,9 +39,9 @@ public static class Extras
 
     /// <summary>
     /// Gives every character the same advance of width em, so numbers keep their columns: 2.5
-    /// gives "&lt;mspace=2.5em&gt;text&lt;/mspace&gt;".
+    /// gives "&lt;mspace=2.5em&gt;text&lt;/mspace&gt;", the width used when none is given.
     /// </summary>
-    public static string Monospace(this string text, float width)
+    public static string Monospace(this string text, float width = 2.5f)
     {
         return "<mspace=" + width.ToString(CultureInfo.InvariantCulture) + "em>" + text + "</mspace>";
     }
@@ -65,6 +68,15 @@ public static class Extras
         return "<size=" + size + ">" + text + "</size>";
     }
 
+    /// <summary>
+    /// The text at opacity alpha, from 0 to 1, through the rich text alpha tag: 0.2 gives
+    /// "&lt;alpha=#33&gt;text".
+    /// </summary>
+    public static string Alpha(string text, float alpha)
+    {
+        return "<alpha=#" + ((int)(alpha * 255)).ToString("X2") + ">" + text;
+    }
+
     public static void Alpha(this SpriteRenderer sprite, float alpha)
     {
         var color = sprite.color;
@@ -77,6 +89,47 @@ public static class Extras
         var color = image.color;
         color.a = alpha;
         image.color = color;
+    }
+
+    /// <summary>
+    /// The value in the positive style when it is larger than than, plain otherwise, so only
+    /// non-empty counts stand out.
+    /// </summary>
+    public static string ColorLarger(this int value, int than)
+    {
+        return value > than ? Positive(value.ToString()) : value.ToString();
+    }
+
+    /// <summary>
+    /// Wraps text in a colour tag; hexColor is "RRGGBB" or "RRGGBBAA" without the "#".
+    /// </summary>
+    public static string Color(this string text, string hexColor)
+    {
+        return "<#" + hexColor + ">" + text + "</color>";
+    }
+
+    /// <summary>
+    /// The icon of the unit type from the ship type sprite sheet.
+    /// </summary>
+    public static string GetShipTypeIcon(this UnitType type)
+    {
+        return "<sprite=\"ShipTypeIcons\" name=\"" + type + "\">";
+    }
+
+    public static string AddTooltip(this string text, string tooltip)
+    {
+        return UI_Manager.AddTooltip(text, tooltip);
+    }
+
+    public static string Mat(this DynamicResource res, string separator = " ", float[] materialsIndents = null)
+    {
+        return UI_Manager.Mat(res, separator, materialsIndents);
+    }
+
+    public static string MatState(this DynamicResource res, DynamicResource compareTo, UI_Manager.CompareOp compareOp = UI_Manager.CompareOp.Less,
+        string separator = " ", float[] materialsIndents = null, string open = "", string overrideOpen = "<style=\"negative\">", string label = "")
+    {
+        return UI_Manager.MatState(res, compareTo, compareOp, separator, materialsIndents, open, overrideOpen, label);
     }
 
     private static string Style(string style, string text)

@@ -34,7 +34,7 @@ public class ProducableUnitModule : ViewElementFade, IModule<UnitType>
             if (value.Equals(UnitType.NoShip))
                 return;
 
-            ShipChassis chassis = Localize.ShipChassis(type: _type);
+            ShipChassis chassis = Localize.ShipChassis(0, type: _type);
             ShipClass shipClass = Localize.ShipClass(_type);
             TypeName.text = $"<size=-4>{chassis.ChassisName}</size>\n{shipClass.ClassName}";
             ColorScheme colorScheme = UI_ColorSetter.GetColorScheme();

@@ -56,14 +56,14 @@ public class Reports
     #region Generic
     private static Dictionary<int, string> _combatType = new Dictionary<int, string>
     {
-        {(int)Combat.Types.Assault, " assaulted "},
-        {(int)Combat.Types.Raid, " raided "}
+        {(int)Starborne.Commons.Events.CombatType.Assault, " assaulted "},
+        {(int)Starborne.Commons.Events.CombatType.Raid, " raided "}
     };
     private static Dictionary<int, string> _combatResult = new Dictionary<int, string>
     {
-        {(int)Combat.CombatResult.NobodyPrevailed, " and nobody prevailed"},
-        {(int)Combat.CombatResult.Defeated, " and was defeated"},
-        {(int)Combat.CombatResult.Victorious, " and was victorious"},
+        {(int)CombatResultType.Inconclusive, " and nobody prevailed"},
+        {(int)CombatResultType.DefenderVictory, " and was defeated"},
+        {(int)CombatResultType.AttackerVictory, " and was victorious"},
     };
     const int _resourcesFontSize = 12;
     private const string _indentOpen = "<indent=4em>";

@@ -41,6 +41,15 @@ public partial class UI_ColorSetter
     }
 
     /// <summary>
+    /// The scheme of the current display layer and mode from the interface's master schemes, for
+    /// code that colours without a setter of its own.
+    /// </summary>
+    public static ColorScheme GetColorScheme()
+    {
+        return CurrentScheme(null);
+    }
+
+    /// <summary>
     /// The scheme of the current display layer and mode in schemes, or in UI_Manager's master
     /// schemes when schemes is null; UI_Manager's default scheme when that has none or no display
     /// state exists; null without a UI_Manager.

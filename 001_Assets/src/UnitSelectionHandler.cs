@@ -274,6 +274,43 @@ public partial class UnitSelectionHandler
             operationContext.Add(outpostContext);
     }
 
+    /// <summary>
+    /// Offers a station and, when the fleets leave from a station that supplies them, every
+    /// outpost type on an empty cell; an order that is not valid now is shown disabled with the
+    /// tooltip that tells what is missing.
+    /// </summary>
+    private static void AddActionsNewStructures(Cell target, Cell sourceCell, ContextObject operationContext)
+    {
+        var buildContext = new ContextObject {Name = "Build"};
+
+        AddBuildAction(buildContext, "Station", BuildStation.Create(Formation, target.Position), target, StructureType.Station);
+
+        if (sourceCell.HasStation)
+        {
+            var station = StationHandler.Instance.At(Formation.Position);
+            foreach (var definition in OutpostRules.Current.Definitions.Values.Where(d => !d.Type.IsStation()))
+            {
+                var mover = BuildOutpost.Create(Formation, definition.Type, target.Position, station);
+                AddBuildAction(buildContext, definition.Name, mover, target, (StructureType)definition.Type);
+            }
+        }
+
+        if (buildContext.Actions.Any())
+            operationContext.Add(buildContext);
+    }
+
+    private static void AddBuildAction(ContextObject buildContext, string name, ACargoMover mover, Cell target, StructureType type)
+    {
+        if (mover == null)
+            return;
+
+        var toolTip = TooltipObjectHelper.GetTooltipObject<ACargoMover>(TooltipHelper.BuildStructureTooltip, mover);
+        if (mover.IsValid() == MovementValidity.Success)
+            buildContext.Add(name, toolTip, UnitMoveHelper.GetMoveAction(Construct, target, type));
+        else
+            buildContext.AddDisabled(UI_Manager.Negative(name), toolTip);
+    }
+
     private static void AddActionsStructures(Cell target, ContextObject operationContext)
     {
         if (!target.HasStructure)
@@ -426,7 +463,7 @@ public partial class UnitSelectionHandler
                 // Values above Station are rejected with a log message rather than built.
                 if (type < StructureType.Station)
                 {
-                    ConstructOutpost(target, type);
+                    ConstructOutpost(target, (OutpostType)type);
                 }
                 else
                 {

@@ -413,6 +413,14 @@ namespace DravaRix.UnityExtensions
 			return body;
 		}
 
+		/// <summary>
+		/// First component on the object that implements the interface T, or null when none does.
+		/// </summary>
+		public static T GetComponentByInterface<T>(this Component comp) where T : class
+		{
+			return GetComponentByType<T>(list => comp.GetComponents(list));
+		}
+
 		public static T TryGet<T>(this Component comp) where T : Component
 		{
 			return comp ? comp.GetComponent<T>() : null;

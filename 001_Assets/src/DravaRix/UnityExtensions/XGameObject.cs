@@ -24,6 +24,16 @@ namespace DravaRix.UnityExtensions
 		}
 
 		/// <summary>
+		/// The object's components that pass the predicate, in their order on the object.
+		/// </summary>
+		public static Component[] GetComponents(this GameObject obj, Predicate<Component> predicate)
+		{
+			XComponent.AppendComponentListToTemp(list => obj.GetComponents(list), predicate);
+
+			return XComponent.GetArrayFromTemp();
+		}
+
+		/// <summary>
 		/// Same format tokens as the component path, except that @ is not handled and is copied
 		/// literally.
 		/// </summary>

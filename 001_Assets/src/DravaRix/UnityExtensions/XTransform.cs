@@ -16,5 +16,13 @@ namespace DravaRix.UnityExtensions
 			for (var ancestor = transform.parent; ancestor != null; ancestor = ancestor.parent)
 				yield return ancestor;
 		}
+
+		/// <summary>
+		/// The world position of the middle of the rectangle, whatever its pivot.
+		/// </summary>
+		public static Vector3 Center(this RectTransform rectTransform)
+		{
+			return rectTransform.TransformPoint(rectTransform.rect.center);
+		}
 	}
 }

@@ -199,7 +199,7 @@ namespace Prosper.Localization
             return _instance.Effects.Get(string.Format("{0}-{1}", attrib, target));
         }
 
-        public static CardInfo Card(Card card)
+        public static CardInfo Card(this Card card)
         {
             return _instance.Cards[card.ID];
         }

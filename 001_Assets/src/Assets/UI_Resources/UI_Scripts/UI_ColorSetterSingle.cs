@@ -24,6 +24,23 @@ namespace Assets.UI_Resources.UI_Scripts
             Tinted,
             // Another name for NeutralBlur, the border of a card without a duration.
             Neutral = NeutralBlur,
+            // Card icons: a timed card like a running progress, a core card like the card border
+            // without a duration.
+            CardTimed = Positive,
+            CardCore = Neutral,
+            // A station icon core: the own empire, or a warning.
+            Empire = Primary,
+            Warning = Negative,
+            // Message status: unread text stands out, read text is plain content.
+            UI_Text_Readable = Primary,
+            UI_Content = Secondary,
+            // Control states: a disabled control is dimmed.
+            DEFAULT = Primary,
+            DISABLED = Ternary,
+            // Claim buttons mirror their label: generic when nothing can be claimed (negative),
+            // behaviour style otherwise (positive).
+            Generic = Negative,
+            BehaviorStyle = Positive,
         }
 
         public enum TargetType

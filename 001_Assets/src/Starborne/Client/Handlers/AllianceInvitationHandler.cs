@@ -163,7 +163,7 @@ namespace Starborne.Client.Handlers
 			{
 				// Denial means joining or leaving is disabled right now; the invitation stays in
 				// memory.
-				DialogManager.ShowConfirmationDialog("Unavailable", "Entering or leaving Alliances has been temporarily disabled");
+				DialogManager.ShowConfirmationDialog("Unavailable", "Entering or leaving Alliances has been temporarily disabled", null);
 			}
 		}
 
@@ -195,7 +195,7 @@ namespace Starborne.Client.Handlers
             // events.
             if (response.ReturnCode == ReturnCode.OperationDenied)
             {
-                DialogManager.ShowConfirmationDialog("Unavailable", "Entering or leaving Alliances has been temporarily disabled");
+                DialogManager.ShowConfirmationDialog("Unavailable", "Entering or leaving Alliances has been temporarily disabled", null);
             }
         }
 

@@ -36,6 +36,7 @@ namespace Assets.Code.Components.Interface
     public RectTransform RectTransform
     {
       get { return _rectTransform ?? (_rectTransform = GetComponent<RectTransform>()); }
+      set { _rectTransform = value; }
     }
 
     public abstract void Show(int index = 0);

@@ -10,6 +10,7 @@ using UnityEngine.UI.Extensions;
 using Assets.UI_Resources.UI_Scripts.Panels.ToolTip;
 using DG.Tweening;
 using Prosper.Attributes.Cards;
+using DravaRix.UnityExtensions;
 
 namespace Assets.Code.Components.Interface
 {

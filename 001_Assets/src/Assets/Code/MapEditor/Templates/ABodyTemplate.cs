@@ -32,6 +32,15 @@ namespace Assets.Code.MapEditor.Templates
 		public int Radius { get; set; }
 		public List<OrbitingBody> Bodies { get; set; }
 
+		/// <summary>
+		/// Adds a child body; adding the same body twice is ignored, as on the body itself.
+		/// </summary>
+		public void AddBody(OrbitingBody body)
+		{
+			if (!Bodies.Contains(body))
+				Bodies.Add(body);
+		}
+
 		public virtual void PopulateMap(Dictionary<HexIndex, int> map)
 		{
 			// This body is written before its children, so a child on the same hex overwrites this

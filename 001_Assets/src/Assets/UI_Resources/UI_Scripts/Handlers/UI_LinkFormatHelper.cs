@@ -44,7 +44,7 @@ namespace Assets.UI_Resources.UI_Scripts.Handlers
             return string.Format(BaseLinkFormat, string.Format(TellFormat, playerName), playerName);
         }
 
-        public static string GetPlayerProfileString(string playerName)
+        public static string GetPlayerProfileString(this string playerName)
         {
             return string.Format(BaseLinkFormat, string.Format(PlayerProfileFormat, playerName), playerName);
         }

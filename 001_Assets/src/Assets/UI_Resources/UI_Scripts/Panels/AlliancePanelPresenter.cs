@@ -149,7 +149,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                     break;
                 default:
                     SingletonMonoBehaviour<UI_PanelManager>.Instance.ToggleGenericDialog()
-                                                           .Setup(response.DebugMessage, "OK");
+                                                           .Setup(response.DebugMessage, "OK", string.Empty, null, null, true, false);
                     break;
             }
         }

@@ -90,7 +90,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
         // This is a special case to support the "..." link indicating something has
         // been stripped out of the linked text.
-        _leaderLabel.AddIfMissing();
+        UI_TMPLinkHelper.AddIfMissing(_leaderLabel);
 
         // Counts every empire whose AllianceId matches, which walks all empires once per row on
         // each refresh.

@@ -86,7 +86,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             // The selected station's icon is drawn at half white and every other one at quarter
             // white; this is only recomputed when Setup runs again.
             StationIcon.color = Station != CellSelector.SelectedCell.Station ?
-                Color.white * 0.25f : Color.white * 0.5f;
+                UnityEngine.Color.white * 0.25f : UnityEngine.Color.white * 0.5f;
 
             var primaryColor = UI_Manager.Primary("•");
             var ternaryColor = UI_Manager.Ternary("•");

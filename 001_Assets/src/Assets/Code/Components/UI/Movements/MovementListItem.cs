@@ -185,6 +185,14 @@ namespace Assets.Code.Components.UI.Movements
 			}
 		}
 
+		/// <summary>
+		/// The cargo the movement carries; a mover without a hold carries an empty one.
+		/// </summary>
+		private Cargo GetCargo()
+		{
+			return (_movement.Mover as ACargoMover)?.Cargo ?? new Cargo();
+		}
+
 		private string GetFromString()
 		{
 			string from = string.Empty;

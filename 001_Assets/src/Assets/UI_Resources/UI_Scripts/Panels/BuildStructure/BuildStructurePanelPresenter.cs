@@ -253,6 +253,20 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.BuildStructure
       }
     }
 
+    /// <summary>
+    /// Shows the localized description of the structure type; a structure type shares its
+    /// value with the outpost type.
+    /// </summary>
+    private void SetDescription( StructureType type )
+    {
+      SetDescription( (OutpostType)type );
+    }
+
+    private void SetDescription( OutpostType type )
+    {
+      View.StructureDescriptionLabel.text = Prosper.Localization.Localize.OutpostDescription( type );
+    }
+
     private void SetupNewOutpost( OutpostType type )
     {
       View.StatusHeaderPanel.SetActive( false );

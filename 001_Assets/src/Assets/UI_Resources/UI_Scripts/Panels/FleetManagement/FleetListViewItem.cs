@@ -139,7 +139,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.FleetManagement {
         #region LAYOUTING
         public void UpdateShipTransferValues(bool forceToCurrentCount = true)
         {
-            UnitCountSlider.maxValue = Fleet.MaxCount;
+            UnitCountSlider.maxValue = (float)Fleet.MaxCount;
             if (forceToCurrentCount) { UnitCountSlider.value = _fleet.Count; }
             // The bracketed figure is what the garrison keeps after the transfer: garrison plus
             // fleet minus target, e.g. garrison 10, fleet 5, target 8 gives 7.

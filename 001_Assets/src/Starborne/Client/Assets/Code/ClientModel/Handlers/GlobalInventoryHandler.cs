@@ -165,12 +165,12 @@ namespace Starborne.Client.Assets.Code.ClientModel.Handlers
             var loadingDialog = UI_PanelManager.Instance.ToggleGenericLoadingDialog();
 
             loadingDialog.Setup(
-                    message: string.Format("Confirming {0} claim...", CommanderPackUsed.CommanderPack.Name),
-                    completeMessage: "Loading Complete",
-                    minimumTimeSeconds: 0f,
-                    failureMessage: "Loading Error !",
-                    failureMinimumTimeSeconds: 0f,
-                    onComplete: null);
+                    string.Format("Confirming {0} claim...", CommanderPackUsed.CommanderPack.Name),
+                    "Loading Complete",
+                    0f,
+                    "Loading Error !",
+                    0f,
+                    null);
 
             // Kept so the purchase response can close or fail this same dialog.
             _loadingDialog = loadingDialog;

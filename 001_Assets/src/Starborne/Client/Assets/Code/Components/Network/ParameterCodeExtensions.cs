@@ -18,6 +18,14 @@ namespace Starborne.Commons.Networking
         }
 
         /// <summary>
+        /// True when the parameters hold a value under the code.
+        /// </summary>
+        public static bool ContainsKey(this Dictionary<byte, object> parameters, ParameterCode code)
+        {
+            return parameters.ContainsKey((byte)code);
+        }
+
+        /// <summary>
         /// The value under the code as T; throws InvalidCastException when it is missing and T is
         /// a value type, or when it is of another type.
         /// </summary>

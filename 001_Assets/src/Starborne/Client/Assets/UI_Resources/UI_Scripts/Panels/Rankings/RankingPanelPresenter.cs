@@ -135,6 +135,26 @@ namespace Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.Rankings
             }
         }
 
+        /// <summary>
+        /// The categories the list of type shows a column for, as its rows fill them; none for an
+        /// unknown type.
+        /// </summary>
+        private static RankingCategory[] GetCategoriesValidFor(RankingType type)
+        {
+            switch (type)
+            {
+                case RankingType.PLAYER_TOTAL:
+                    return new[] { RankingCategory.CLAIMS, RankingCategory.MISSIONS, RankingCategory.LOOT, RankingCategory.POINTS };
+                case RankingType.PLAYER_WEEKLY:
+                    return new[] { RankingCategory.LOOT, RankingCategory.MISSIONS, RankingCategory.ATTACK, RankingCategory.DEFENCE };
+                case RankingType.ALLIANCE_TOTAL:
+                case RankingType.ALLIANCE_WEEKLY:
+                    return new[] { RankingCategory.CLAIMS, RankingCategory.POINTS, RankingCategory.STRATEGIC_POINTS };
+                default:
+                    return new RankingCategory[0];
+            }
+        }
+
         private void ShowFor(RankingType type, RankingCategory category, int page = 1)
         {
             // Category combinations invalid for the type are ignored without sending a request.
