@@ -1,5 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using Assets.Code.Components.Interface;
+using Assets.Code.GameStateManagement;
 using GameServerStandIn;
 using Prosper;
 using Prosper.ClientModel;
@@ -7,7 +11,10 @@ using Prosper.Entities.Stations;
 using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
+using Starborne.Commons.Entities;
 using Starborne.Commons.Events;
+using Starborne.Commons.Managers;
+using Starborne.GameRules;
 using Starborne.Commons.Networking;
 using Starborne.WebCore.Common.ResponseModels;
 using UnityEngine;
@@ -28,6 +35,7 @@ namespace Tests.Client
 		private readonly World _world = new World();
 		private readonly GameServer _server;
 		private readonly GameObject _root;
+		private readonly Guid _serverId = Guid.NewGuid();
 
 		public PanelRequestTests()
 		{
@@ -37,6 +45,9 @@ namespace Tests.Client
 			_world.CreatePlayer("Vega");
 			_root = new GameObject("NetworkRelay");
 			_root.AddComponent<NetworkRelay>();
+			_root.AddComponent<JsonFileHandler>();
+			_root.AddComponent<DisplayStateManager>();
+			LoadShippedRules();
 			NetworkRelay.Instance.StartConnectionProcess(
 				new ServerModel { IpAddress = "127.0.0.1", Port = port, ServerName = "Test", ServerStatus = ServerStatus.Online },
 				RoleType.PLAYER);
@@ -54,6 +65,31 @@ namespace Tests.Client
 			NetworkRelay.Instance.DisconnectPeer();
 			UnityEngine.Object.DestroyImmediate(_root);
 			_server.Stop();
+			Directory.Delete(Path.Combine(Application.dataPath, "..", "TempServerData", _serverId.ToString()), true);
+		}
+
+		/// <summary>
+		/// The shipped rules files stand for the server's copies (their hashes match, so nothing is
+		/// downloaded), loaded as the join loads them.
+		/// </summary>
+		private void LoadShippedRules()
+		{
+			var header = new RulesetHeader(_serverId);
+			var folder = Path.Combine(Application.dataPath, "..", "TempServerData", _serverId.ToString());
+			Directory.CreateDirectory(folder);
+			foreach (var shipped in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "Rules"), "*.json"))
+			{
+				var type = (JsonFileType)Enum.Parse(typeof(JsonFileType), Path.GetFileNameWithoutExtension(shipped));
+				File.Copy(shipped, Path.Combine(folder, Path.GetFileName(shipped)));
+				using (var md5 = MD5.Create())
+				using (var stream = File.OpenRead(shipped))
+				{
+					var hash = BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "").ToLower();
+					header.Files[type] = new JsonFileInfo(type, "http://127.0.0.1:9/" + Path.GetFileName(shipped), hash);
+				}
+			}
+			JsonFileHandler.Instance.LoadRuleset(header);
+			GameStateManager.LoadEssentials();
 		}
 
 		private static void Frames(int count = 3)
