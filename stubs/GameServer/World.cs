@@ -332,9 +332,12 @@ namespace GameServerStandIn
 
 		public Station NewStation()
 		{
-			return new Station(StationId, EmpireId, StationPosition, StationName ?? PlayerName + "'s Capital", RestrictionType.AlliesOnly,
-				new StatModifiers(), new UnitProducer(), 1,
+			var station = new Station(StationId, EmpireId, StationPosition, StationName ?? PlayerName + "'s Capital", RestrictionType.AlliesOnly,
+				new StatModifiers(), null, 1,
 				new ResourceHandler(StationResources, new DynamicResource(100, 100, 100, 100), 10000));
+			// The garrison names its station, as a new game's garrison does.
+			station.SetGarrison(new UnitProducer(station));
+			return station;
 		}
 
 		/// <summary>

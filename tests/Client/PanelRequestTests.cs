@@ -14,8 +14,8 @@ using Starborne.ClientModel.Handlers;
 using Starborne.Commons.Entities;
 using Starborne.Commons.Events;
 using Starborne.Commons.Managers;
-using Starborne.GameRules;
 using Starborne.Commons.Networking;
+using Starborne.GameRules;
 using Starborne.WebCore.Common.ResponseModels;
 using UnityEngine;
 using Xunit;
@@ -52,8 +52,11 @@ namespace Tests.Client
 				new ServerModel { IpAddress = "127.0.0.1", Port = port, ServerName = "Test", ServerStatus = ServerStatus.Online },
 				RoleType.PLAYER);
 			Frames();
-			ClientServices.InitializeHandlers();
+			// The loading state's order: players, empires and stations, then the handlers.
+			PlayerHandler.Instance.AddRange(new[] { _world.NewPlayer() });
+			EmpireHandler.Instance.AddRange(new[] { _world.NewEmpire() });
 			StationHandler.Instance.AddStations(_world.NewStation());
+			ClientServices.InitializeHandlers();
 		}
 
 		public void Dispose()
