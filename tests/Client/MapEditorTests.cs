@@ -27,27 +27,38 @@ namespace Tests.Client
 		private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "MapEditorTests", Guid.NewGuid().ToString());
 		private readonly string _oldDataPath = EnginePlayer.DataPath;
 
+		private readonly GameObject _root;
+
 		public MapEditorTests()
 		{
-			// Saves go to a folder of the test's own, not to the shipped map.
-			Directory.CreateDirectory(_dataPath);
+			// Saves go to a folder of the test's own, not to the shipped map; the editor's content
+			// types and system templates (one starting, one low-yield star) are the shipped ones.
+			var folder = Path.Combine(_dataPath, "StreamingAssets", "Map");
+			Directory.CreateDirectory(folder);
+			foreach (var file in new[] { "CellContentTypes.json", "SystemTemplates.bytes" })
+				File.Copy(Path.Combine(Application.streamingAssetsPath, "Map", file), Path.Combine(folder, file));
 			EnginePlayer.DataPath = _dataPath;
+			_root = new GameObject("Map editor");
+			_root.AddComponent<SystemTemplateManager>();
 		}
 
 		public void Dispose()
 		{
+			UnityEngine.Object.DestroyImmediate(_root);
 			EnginePlayer.DataPath = _oldDataPath;
 			Directory.Delete(_dataPath, true);
 		}
 
-		private static ASystemTemplate StartingTemplate()
+		/// <summary>
+		/// Waits for a job through its coroutine, as the generator does.
+		/// </summary>
+		private static void Run(ThreadedJob job)
 		{
-			return new SolarSystemTemplate(0, "Start")
-			{
-				Type = SystemType.Starting,
-				Weight = 1,
-				Star = new Star { ContentId = 409, Position = HexIndex.Zero, Radius = 1 }
-			};
+			job.Start();
+			var wait = job.WaitFor();
+			var deadline = DateTime.UtcNow.AddSeconds(60);
+			while (wait.MoveNext() && DateTime.UtcNow < deadline)
+				Thread.Sleep(1);
 		}
 
 		/// <summary>
@@ -61,28 +72,40 @@ namespace Tests.Client
 			var max = HexIndex.GetSurfaceArea(290);
 			var centroids = Enumerable.Range(0, sectors).Select(i => new HexIndex(r.Next(min, max))).ToList();
 			Map result = null;
-			var job = new GenerateStartingSystemsJob(new[] { StartingTemplate() }, centroids, sectors * perSector, seed, map => result = map, status => { });
-			job.Start();
-			var wait = job.WaitFor();
-			var deadline = DateTime.UtcNow.AddSeconds(60);
-			while (wait.MoveNext() && DateTime.UtcNow < deadline)
-				Thread.Sleep(1);
+			Run(new GenerateStartingSystemsJob(SystemTemplateManager.GetTemplates().Where(t => t.Type == SystemType.Starting), centroids, sectors * perSector, seed, map => result = map, status => { }));
 			Assert.NotNull(result);
 			result.Initialize();
+			return result;
+		}
+
+		/// <summary>
+		/// The whole chain the generator runs: starting systems, the heatmap over them, then the
+		/// other systems placed by it.
+		/// </summary>
+		private static Map Generate(int seed, int sectors, int perSector, int others)
+		{
+			var map = GenerateStartingSystems(seed, sectors, perSector);
+			Heatmap heatmap = null;
+			Run(new GenerateHeatmapJob(map, h => heatmap = h, status => { }));
+			Assert.NotNull(heatmap);
+			Map result = null;
+			Run(new GenerateMapJob(SystemTemplateManager.GetTemplates().Where(t => t.Type != SystemType.Starting), map, heatmap, others, seed, m => result = m, status => { }));
+			Assert.NotNull(result);
 			return result;
 		}
 
 		[Fact]
 		public void TheSameSeedGivesTheSameGalaxyWithTheSectorsAndStartingSystemsAskedFor()
 		{
-			var map = GenerateStartingSystems(80085, 4, 3);
+			var map = Generate(80085, 4, 3, 5);
 
 			Assert.Equal(4, map.Sectors.Count);
-			Assert.Equal(12, map.Systems.Count);
-			Assert.All(map.Systems.Values, s => Assert.Equal(SystemType.Starting, s.Type));
-			Assert.Equal(new[] { 0, 1, 2, 3 }, map.Systems.Values.Select(s => s.SectorId).Distinct().OrderBy(i => i));
-			Assert.Equal(map.ToBson(), GenerateStartingSystems(80085, 4, 3).ToBson());
-			Assert.NotEqual(map.ToBson(), GenerateStartingSystems(4242, 4, 3).ToBson());
+			var starting = map.Systems.Values.Where(s => s.Type == SystemType.Starting).ToList();
+			Assert.Equal(12, starting.Count);
+			Assert.Equal(new[] { 0, 1, 2, 3 }, starting.Select(s => s.SectorId).Distinct().OrderBy(i => i));
+			Assert.Equal(5, map.Systems.Values.Count(s => s.Type == SystemType.LowYield));
+			Assert.Equal(map.ToBson(), Generate(80085, 4, 3, 5).ToBson());
+			Assert.NotEqual(map.ToBson(), Generate(4242, 4, 3, 5).ToBson());
 		}
 
 		[Fact]

@@ -30,6 +30,8 @@ namespace Tests.Client
 
 		public PainterTests()
 		{
+			// The relay the handlers leave when the state is cleared.
+			_root.AddComponent<NetworkRelay>();
 			ClientServices.PopulateHandlers();
 			// A handler of this test's own, so its hints don't stay for other tests.
 			_previousHints = ClientServices.Replace(new MissionDetectionHandler());
@@ -59,7 +61,7 @@ namespace Tests.Client
 		/// </summary>
 		private static Alliance Join(short id, HexIndex position)
 		{
-			var player = new Player { Id = id, Name = "Player " + id };
+			var player = new Player { Id = id };
 			PlayerHandler.Instance.Add(player);
 			var alliance = new Alliance("Alliance " + id) { Id = id };
 			alliance.AddMember(new AllianceMember(player));
@@ -75,9 +77,21 @@ namespace Tests.Client
 		{
 			var layer = new GameObject(name);
 			layer.transform.SetParent(_root.transform);
-			layer.AddComponent<MeshRenderer>().material = new Material(new Material((Material)null));
+			layer.AddComponent<MeshRenderer>().material = new Material(MaterialAsset());
 			layer.AddComponent<StateActivatorMaterial>();
 			return layer.AddComponent<CellPainter>();
+		}
+
+		/// <summary>
+		/// The layer's material asset; the engine stand-in only copies materials, so the asset is
+		/// made empty here.
+		/// </summary>
+		private static Material MaterialAsset()
+		{
+			var asset = (Material)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(Material));
+			typeof(Material).GetField("properties", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(asset, new System.Collections.Generic.Dictionary<int, object>());
+			typeof(Material).GetField("keywords", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(asset, new System.Collections.Generic.HashSet<string>());
+			return asset;
 		}
 
 		private static ColorSwatch Swatch(Color color)

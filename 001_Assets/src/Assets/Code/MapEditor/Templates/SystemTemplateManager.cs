@@ -29,10 +29,10 @@ namespace Assets.Code.MapEditor.Templates
 		{
 			// Content types are registered before templates load, because ABodyTemplate.Content
 			// looks them up through CellContentProperties.
-			string contentsJSON = Path.Combine(Application.streamingAssetsPath, @"Map\CellContentTypes.json");
+			string contentsJSON = Path.Combine(Application.streamingAssetsPath, "Map", "CellContentTypes.json");
 			var contents = JsonConvert.DeserializeObject<List<CellContentType>>(File.ReadAllText(contentsJSON));
 			CellContentProperties.Init(contents);
-			string loadLocation = Path.Combine(Application.streamingAssetsPath, @"Map\SystemTemplates.bytes");
+			string loadLocation = Path.Combine(Application.streamingAssetsPath, "Map", "SystemTemplates.bytes");
 			try
 			{
 				byte[] bytes = File.ReadAllBytes(loadLocation);
@@ -96,7 +96,7 @@ namespace Assets.Code.MapEditor.Templates
 		{
 			// Every change rewrites the whole file from the current dictionary.
 			byte[] bytes = new BsonSystemTemplates(_templates.Values).ToBson();
-			string saveLocation = Path.Combine(Application.streamingAssetsPath, @"Map\");
+			string saveLocation = Path.Combine(Application.streamingAssetsPath, "Map");
 			if (!Directory.Exists(saveLocation))
 			{
 				Directory.CreateDirectory(saveLocation);
