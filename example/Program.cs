@@ -6,7 +6,6 @@ using System;
 using System.Globalization;
 using Assets.Code;
 using Assets.Code.GameStateManagement;
-using Assets.UI_Resources.UI_Scripts;
 using GameServerStandIn;
 using Prosper;
 using Starborne.Client.Assets.Code.WebCore;
@@ -30,13 +29,7 @@ namespace Example
 			var webService = new WebService(WebService.DefaultUrl, GameServer.DefaultAddress);
 			webService.Start();
 
-			// The Login scene's root objects, as its scene file would hold them.
-			EnginePlayer.SceneBuilders["Login"] = () =>
-			{
-				new GameObject("UI_PanelManager").AddComponent<UI_PanelManager>();
-				new GameObject("UI_ScenePanels").AddComponent<UI_ScenePanels>();
-				new GameObject("MainMenu").AddComponent<MainMenu>();
-			};
+			Scenes.Register();
 
 			// The boot scene: services that live for the whole run.
 			new GameObject("NetworkRelay").AddComponent<NetworkRelay>();

@@ -1,0 +1,86 @@
+// Part of the engine stand-in: blank placeholders for the prefab assets (the panels, widgets and
+// scene objects the editor would have made) that are not in the tree. A placeholder carries the
+// project's components, and each serialized reference they hold to another object is a blank
+// child object carrying the referenced component; no art, no layout.
+using System;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class PlaceholderPrefab
+	{
+		/// <summary>How deep blank children are made for the references of blank children.</summary>
+		private const int Depth = 3;
+
+		private static GameObject assets;
+
+		/// <summary>
+		/// A prefab asset: an object under an inactive holder that lives for the whole run, so its
+		/// components do not wake until a copy of it is instantiated.
+		/// </summary>
+		public static GameObject Create(string name, params Type[] components)
+		{
+			if (assets == null)
+			{
+				assets = new GameObject("Prefab assets");
+				assets.SetActive(false);
+				Object.DontDestroyOnLoad(assets);
+			}
+			GameObject prefab = new GameObject(name);
+			prefab.transform.SetParent(assets.transform, false);
+			foreach (Type type in components)
+			{
+				prefab.AddComponent(type);
+			}
+			FillReferences(prefab, Depth);
+			return prefab;
+		}
+
+		private static void FillReferences(GameObject owner, int depth)
+		{
+			if (depth == 0)
+			{
+				return;
+			}
+			foreach (Component component in owner.GetComponents<Component>())
+			{
+				for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				{
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(component) != null)
+						{
+							continue;
+						}
+						if (f.FieldType == typeof(GameObject))
+						{
+							// A prefab field named after a component of the project (NewsListItemPrefab) carries it.
+							GameObject child = Child(owner, f.Name);
+							Type named = t.Assembly.GetTypes().FirstOrDefault(c => typeof(Component).IsAssignableFrom(c) && !c.IsAbstract && c.Name == f.Name.Replace("Prefab", ""));
+							if (named != null)
+							{
+								child.AddComponent(named);
+								FillReferences(child, depth - 1);
+							}
+							f.SetValue(component, child);
+						}
+						else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+						{
+							GameObject child = Child(owner, f.Name);
+							f.SetValue(component, child.GetComponent(f.FieldType) ?? child.AddComponent(f.FieldType));
+							FillReferences(child, depth - 1);
+						}
+					}
+				}
+			}
+		}
+
+		private static GameObject Child(GameObject owner, string name)
+		{
+			GameObject child = new GameObject(name, typeof(RectTransform));
+			child.transform.SetParent(owner.transform, false);
+			return child;
+		}
+	}
+}
