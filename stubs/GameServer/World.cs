@@ -213,6 +213,8 @@ namespace GameServerStandIn
 					return new[] { new Answer(code) };
 				default:
 					return AnswerPanel(session, code, parameters)
+						?? AnswerSocial(session, code, parameters)
+						?? AnswerInventory(session, code, parameters)
 						?? new[] { new Answer(code, ResponseCode.NotProcessed, "The stand-in server does not keep " + code + ".") };
 			}
 		}
