@@ -1,13 +1,16 @@
 // The start: does the engine's part and no more. It starts the stand-in servers, creates the
-// persistent root objects of the boot scene (the ones that survive scene loads), builds the Login
-// scene's root objects when the client loads it, and runs frames. Everything printed comes from
-// the client's own logger.
+// persistent root objects of the boot scene (the ones that survive scene loads), builds each
+// scene's root objects when the client loads it, and runs frames. The user's part (User.cs) signs
+// in, picks the server and plays; with "drop" after the seconds, the server then drops the client
+// and the user reconnects. Everything printed comes from the client's own logger.
 using System;
 using System.Globalization;
 using Assets.Code;
 using Assets.Code.GameStateManagement;
+using Assets.UI_Resources.UI_Scripts;
 using GameServerStandIn;
 using Prosper;
+using Starborne.Client.Assets.Code;
 using Starborne.Client.Assets.Code.WebCore;
 using Starborne.Client.Handlers;
 using UnityEngine;
@@ -18,33 +21,79 @@ namespace Example
 	public static class Program
 	{
 		/// <summary>
-		/// Runs the client for the given number of seconds (default 30).
+		/// Runs the client for the given number of seconds (default 30). With "drop" after them,
+		/// the game server drops the client once it plays, and the user reconnects. With "editor"
+		/// and a seed, runs the map editor instead.
 		/// </summary>
 		public static int Main(string[] args)
 		{
+			// "editor SEED": the map editor's scene instead, generating a galaxy from the seed and
+			// saving it as the game's map.
+			if (args.Length > 1 && args[0] == "editor")
+			{
+				MapEditorScene.Register();
+				MapEditorScene.Open();
+				return MapEditorScene.GenerateGalaxy(int.Parse(args[1], CultureInfo.InvariantCulture)) != null ? 0 : 1;
+			}
 			var seconds = args.Length > 0 ? double.Parse(args[0], CultureInfo.InvariantCulture) : 30;
+			var drop = args.Length > 1 && args[1] == "drop";
 
-			var gameServer = new GameServer(new World());
-			gameServer.Start();
-			var webService = new WebService(WebService.DefaultUrl, GameServer.DefaultAddress);
-			webService.Start();
-
+			// The account already has a commander on this server.
+			var world = new World();
+			world.CreatePlayer("Vega");
+			var gameServer = new GameServer(world);
+			var webService = StartServers(gameServer);
 			Scenes.Register();
+			Boot();
 
-			// The boot scene: services that live for the whole run.
-			new GameObject("NetworkRelay").AddComponent<NetworkRelay>();
-			new GameObject("WebCoreService").AddComponent<WebCoreService>();
-			new GameObject("JsonFileHandler").AddComponent<JsonFileHandler>();
-			new GameObject("AssetBundleLoader").AddComponent<AssetBundleLoader>();
-			new GameObject("GameStateManager").AddComponent<GameStateManager>();
-			new GameObject("SceneManagement").AddComponent<SceneManagement>();
-
+			var user = new User(User.SignUpSignInAndJoin("vega@example.com", "secret-1"));
 			var end = DateTime.UtcNow.AddSeconds(seconds);
-			EnginePlayer.Run(() => DateTime.UtcNow >= end);
+			EnginePlayer.Run(() =>
+			{
+				user.Act();
+				if (drop && user.Done)
+				{
+					drop = false;
+					gameServer.DropAll();
+					user = new User(User.Reconnect());
+				}
+				return DateTime.UtcNow >= end;
+			});
 
 			webService.Stop();
 			gameServer.Stop();
 			return 0;
+		}
+
+		/// <summary>
+		/// Starts the game server and the web service that lists it, at the client's web address.
+		/// </summary>
+		public static WebService StartServers(GameServer gameServer)
+		{
+			gameServer.Start();
+			var webService = new WebService(ClientConfig.ApiUrl, gameServer.Address);
+			webService.Start();
+			return webService;
+		}
+
+		/// <summary>
+		/// The boot scene: services that live for the whole run. The panel manager and the UI
+		/// manager are among them: each scene hands its panels to the one panel manager as it
+		/// loads, while the scene before it is still there.
+		/// </summary>
+		public static GameObject[] Boot()
+		{
+			return new[]
+			{
+				Scenes.Root("UI_Manager", typeof(UI_Manager)),
+				new GameObject("UI_PanelManager", typeof(UI_PanelManager)),
+				new GameObject("NetworkRelay", typeof(NetworkRelay)),
+				new GameObject("WebCoreService", typeof(WebCoreService)),
+				new GameObject("JsonFileHandler", typeof(JsonFileHandler)),
+				new GameObject("AssetBundleLoader", typeof(AssetBundleLoader)),
+				new GameObject("GameStateManager", typeof(GameStateManager)),
+				new GameObject("SceneManagement", typeof(SceneManagement)),
+			};
 		}
 	}
 }

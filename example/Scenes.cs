@@ -1,21 +1,34 @@
-// The engine's part of a scene load: the root objects each scene file would hold, built when the
-// client loads the scene. The scene files and panel prefabs are not in the tree: each scene offers
-// every panel of the client as a blank placeholder (the panel's view and presenters and blank
-// widgets, PlaceholderPrefab), on its sorting layer, imported when the client first asks for it.
+// The engine's part of a scene load: the root objects each scene file would hold (Login, Game),
+// built when the client loads the scene. The scene files and panel prefabs are not in the tree:
+// each scene offers every panel of the client as a blank placeholder (the panel's view and
+// presenters and blank widgets, PlaceholderPrefab), on its sorting layer, imported when the client
+// first asks for it; scene objects are blank placeholders of their components too. No map
+// renderer: it draws with art (celestial prefabs, pools) that is not in the tree.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Code.Components.Interface;
+using Assets.Code.Components.Interface.InputControl;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels;
+using Prosper.UI;
+using Prosper.UI.Popup;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Utility;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Example
 {
 	public static class Scenes
 	{
 		private static UI_Prefab[] _panels;
+
+		private static GameObject _headerPrefab;
+
+		private static readonly Dictionary<string, GameObject> _roots = new Dictionary<string, GameObject>();
 
 		/// <summary>
 		/// Registers the scenes' builders with the engine stand-in.
@@ -24,17 +37,45 @@ namespace Example
 		{
 			EnginePlayer.SceneBuilders["Login"] = () =>
 			{
-				new GameObject("UI_PanelManager").AddComponent<UI_PanelManager>();
-				ScenePanels();
+				Root("InputController", typeof(InputController));
+				// The main layer holds one panel at a time: login, registration, EULA, server list.
+				ScenePanels(UI_Manager.SortingLayers.Main);
 				new GameObject("MainMenu").AddComponent<MainMenu>();
+			};
+			// The game scene: the views the loading and playing states and the handlers use. The
+			// disconnection dialog is there from the start, hidden, so it hears the peer drop.
+			EnginePlayer.SceneBuilders["Game"] = () =>
+			{
+				Root("InputController", typeof(InputController));
+				ScenePanels(UI_Manager.SortingLayers.Main, typeof(DisconnectionDialog));
+				Root("DisplayStateManager", typeof(DisplayStateManager));
+				Root("Main Camera", typeof(RtsCamera));
+				Root("CellSelectionHandler", typeof(CellSelectionHandler));
+				Root("UI_ButtonHelper", typeof(UI_ButtonHelper));
 			};
 		}
 
 		/// <summary>
-		/// The scene's UI_ScenePanels with one layer root per sorting layer and every panel,
-		/// its fields set before it wakes, as the engine sets a scene object's fields.
+		/// A scene root object with the components, its references filled with blank objects.
 		/// </summary>
-		public static UI_ScenePanels ScenePanels()
+		public static GameObject Root(string name, params Type[] components)
+		{
+			GameObject prefab;
+			if (!_roots.TryGetValue(name, out prefab))
+			{
+				prefab = _roots[name] = PlaceholderPrefab.Create(name, components);
+			}
+			var root = UnityEngine.Object.Instantiate(prefab);
+			root.name = name;
+			return root;
+		}
+
+		/// <summary>
+		/// The scene's UI_ScenePanels with one layer root per sorting layer and every panel,
+		/// its fields set before it wakes, as the engine sets a scene object's fields; the solo
+		/// layer given gets its dismiss mask, and the views given are made when the scene loads.
+		/// </summary>
+		public static UI_ScenePanels ScenePanels(UI_Manager.SortingLayers? soloLayer = null, params Type[] onAtLoad)
 		{
 			var canvas = new GameObject("Canvas", typeof(RectTransform));
 			var layers = new List<UI_LayerTransform>();
@@ -51,7 +92,16 @@ namespace Example
 			holder.SetActive(false);
 			var scenePanels = holder.AddComponent<UI_ScenePanels>();
 			scenePanels.SortingLayerTransforms = layers.ToArray();
-			scenePanels.PanelPrefabs = Panels();
+			scenePanels.PanelPrefabs = Panels()
+				.Select(panel => new UI_Prefab { Prefab = panel.Prefab, Layer = panel.Layer, IsOn = onAtLoad.Any(view => panel.Prefab.GetComponent(view)) })
+				.ToArray();
+			if (soloLayer.HasValue)
+			{
+				var mask = new GameObject("DismissMask", typeof(RectTransform));
+				mask.transform.SetParent(layers.Single(l => l.LayerTransformType == soloLayer.Value).transform, false);
+				mask.SetActive(false);
+				scenePanels.LayerMasks = new[] { new UI_ScenePanels.DismissMask { Layer = soloLayer.Value, Mask = mask } };
+			}
 			holder.SetActive(true);
 			return scenePanels;
 		}
@@ -71,11 +121,50 @@ namespace Example
 				.Where(t => typeof(AViewElement).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType)
 				.Select(view => new UI_Prefab
 				{
-					Prefab = PlaceholderPrefab.Create(view.Name, new[] { view }.Concat(types.Where(p => IsPresenterOf(p, view))).ToArray()),
+					Prefab = Furnish(PlaceholderPrefab.Create(view.Name, new[] { view }.Concat(types.Where(p => IsPresenterOf(p, view))).ToArray())),
 					Layer = view.Name.Contains("Dialog") || view.Name.StartsWith("Generic") ? UI_Manager.SortingLayers.Dialog : UI_Manager.SortingLayers.Main
 				})
 				.ToArray();
 			return _panels;
+		}
+
+		/// <summary>
+		/// What the panel prefabs carry beside their references: a panel's header bar (a
+		/// PanelHeader whose header has its title label and close trigger), navigation rows that
+		/// are toggles, and scroll views as the editor makes them, each with its two scrollbars and
+		/// the client's ScrollRectHelper that the list views look for.
+		/// </summary>
+		private static GameObject Furnish(GameObject prefab)
+		{
+			if (prefab.GetComponent<ViewElementFade>() && !prefab.GetComponent<PanelHeader>())
+			{
+				var header = prefab.AddComponent<PanelHeader>();
+				header.HeaderPrefab = _headerPrefab ?? (_headerPrefab = PlaceholderPrefab.Create("Header", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(EventTrigger)));
+			}
+			foreach (var row in prefab.GetComponentsInChildren<NavigationItem>(true))
+			{
+				if (!row.GetComponent<ToggleCustom>())
+				{
+					row.gameObject.AddComponent<ToggleCustom>();
+				}
+			}
+			foreach (var scrollRect in prefab.GetComponentsInChildren<ScrollRect>(true))
+			{
+				scrollRect.horizontalScrollbar = scrollRect.horizontalScrollbar ?? NewScrollbar(scrollRect, "Scrollbar Horizontal");
+				scrollRect.verticalScrollbar = scrollRect.verticalScrollbar ?? NewScrollbar(scrollRect, "Scrollbar Vertical");
+				if (!scrollRect.GetComponent<ScrollRectHelper>())
+				{
+					scrollRect.gameObject.AddComponent<ScrollRectHelper>();
+				}
+			}
+			return prefab;
+		}
+
+		private static Scrollbar NewScrollbar(ScrollRect scrollRect, string name)
+		{
+			var scrollbar = new GameObject(name, typeof(RectTransform));
+			scrollbar.transform.SetParent(scrollRect.transform, false);
+			return scrollbar.AddComponent<Scrollbar>();
 		}
 
 		private static bool IsPresenterOf(Type type, Type view)

@@ -1,13 +1,16 @@
 // Part of the game-server stand-in: the small world it answers from, built with the library's
 // own types. One human account that has no commander until it creates one (AddPlayer), and, once
 // it has, its empire, a capital station and a fleet on the map; beside it one sector with two
-// zones and the avatars on offer. It answers the login (EnterGame, AddPlayer, JoinGame), the seven
+// zones and the avatars on offer, and its rules files, whose header it sends the account when it
+// first enters. It answers the login (EnterGame, AddPlayer, JoinGame), the seven
 // requests the join sends and WorldLoadComplete, and a few of the panels' requests; the panels'
 // fleet, station, shipyard, freight and notification requests are answered in WorldPanels.cs.
 // Every other operation comes back NotProcessed, since the stand-in keeps no game rules.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using ExitGames.Client.Photon;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization;
@@ -23,9 +26,12 @@ using Prosper.Entities.Outposts;
 using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;
 using Starborne.Commons.ClientObjects.Players;
+using Starborne.Commons.Entities;
 using Starborne.Commons.Entities.Caches;
+using Starborne.Commons.Managers;
 using Starborne.Commons.Networking;
 using Starborne.Commons.Responses;
+using Starborne.GameRules;
 using Starborne.Players;
 using Starborne.Shared.Commons.Entities.Events;
 using Starborne.Shared.Commons.Responses.Attributes;
@@ -147,6 +153,30 @@ namespace GameServerStandIn
 
 		public HexIndex StationPosition { get; set; }
 
+		/// <summary>
+		/// The id the rules header names this server by; the client keeps its copies of the rules
+		/// files under it.
+		/// </summary>
+		public Guid ServerId { get; set; } = new Guid(1, 0, 0, new byte[8]);
+
+		/// <summary>
+		/// The server's rules files, one per file type named by the file; the client fetches them
+		/// from their file URLs. By default the rules shipped with the client stand for them.
+		/// </summary>
+		public string RulesFolder { get; set; } = Path.Combine(UnityEngine.Application.streamingAssetsPath, "Rules");
+
+		/// <summary>
+		/// Whether the account was sent the rules header. It is sent when the account first enters
+		/// (FileHeaderUpdated); the client keeps its copies of the files across later entries,
+		/// since a header makes it delete and fetch them anew.
+		/// </summary>
+		private bool _rulesHeaderSent;
+
+		/// <summary>
+		/// The server lets no one in (down for maintenance): EnterGame is refused.
+		/// </summary>
+		public bool Closed { get; set; }
+
 		public bool HasPlayer
 		{
 			get { return PlayerName != null; }
@@ -221,6 +251,10 @@ namespace GameServerStandIn
 
 		private Answer EnterGame(Session session)
 		{
+			if (Closed)
+			{
+				return new Answer(OperationCode.EnterGame, ResponseCode.TempUnavailable, "The server is down for maintenance.");
+			}
 			if (!HasPlayer)
 			{
 				return new Answer(OperationCode.EnterGame, ResponseCode.CreatePlayer)
@@ -229,7 +263,32 @@ namespace GameServerStandIn
 			}
 			session.Entered = true;
 			session.PlayerId = PlayerId;
-			return new Answer(OperationCode.EnterGame);
+			var answer = new Answer(OperationCode.EnterGame);
+			if (!_rulesHeaderSent)
+			{
+				_rulesHeaderSent = true;
+				answer.Raise(EventCode.FileHeaderUpdated, new Dictionary<ParameterCode, object> { { ParameterCode.RulesetHeader, RulesHeader() } });
+			}
+			return answer;
+		}
+
+		/// <summary>
+		/// The header of the rules files: each file's type, URL and MD5 hash.
+		/// </summary>
+		public RulesetHeader RulesHeader()
+		{
+			var header = new RulesetHeader(ServerId);
+			foreach (var path in Directory.GetFiles(RulesFolder, "*.json"))
+			{
+				var type = (JsonFileType)Enum.Parse(typeof(JsonFileType), Path.GetFileNameWithoutExtension(path));
+				using (var md5 = MD5.Create())
+				using (var stream = File.OpenRead(path))
+				{
+					var hash = BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "").ToLower();
+					header.Files[type] = new JsonFileInfo(type, new Uri(Path.GetFullPath(path)).AbsoluteUri, hash);
+				}
+			}
+			return header;
 		}
 
 		private Answer AddPlayer(Session session, Dictionary<byte, object> parameters)

@@ -1,11 +1,13 @@
 // Part of the game-server stand-in: the panels' requests its World answers, for the one player's
 // capital station and fleets. The station and fleets are renamed; fleets are sent off
-// (deployment, assault, raid, scan, recon) and their movements listed and cancelled; fleets are
+// (deployment, assault, raid, scan, recon, sabotage, building or upgrading an outpost, building a
+// station) and their movements listed and cancelled; fleets are
 // created and disbanded; buildings are queued and finished at once when rushed (the stand-in runs
 // no clock); ships are produced and delivered at once; resources are exchanged at a fixed ratio;
 // notifications are listed and dismissed. Each answer raises the events the client's handlers
 // keep their lists from. Movements and notifications go out as copies; a queued construction goes
 // out as the world's own request, whose request time the client matches it by and cannot change.
+// The other station, fleet and freight requests are answered in WorldStations.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,6 +46,10 @@ namespace GameServerStandIn
 			{ OperationCode.RequestRaid, MovementType.Raid },
 			{ OperationCode.Scan, MovementType.Scan },
 			{ OperationCode.Recon, MovementType.Recon },
+			{ OperationCode.Omega, MovementType.Sabotage },
+			{ OperationCode.OutpostUpgrade, MovementType.UpgradeOutpost },
+			{ OperationCode.BuildOutpost, MovementType.BuildOutpost },
+			{ OperationCode.BuildStation, MovementType.BuildStation },
 		};
 
 		private readonly Dictionary<int, MovementEvent> _movements = new Dictionary<int, MovementEvent>();
@@ -120,6 +126,10 @@ namespace GameServerStandIn
 				case OperationCode.RequestRaid:
 				case OperationCode.Scan:
 				case OperationCode.Recon:
+				case OperationCode.Omega:
+				case OperationCode.OutpostUpgrade:
+				case OperationCode.BuildOutpost:
+				case OperationCode.BuildStation:
 					return new[] { StartMovement(code, parameters) };
 				case OperationCode.MovementsGetAll:
 					return new[] { new Answer(code).With(ParameterCode.MovementsGetAll, _movements.Values.Select(NewMovement).ToArray()) };
@@ -151,7 +161,7 @@ namespace GameServerStandIn
 					var answer = MarkRead(code, parameters);
 					return new[] { answer.ResponseCode == ResponseCode.OK ? answer.With((byte)0, _notifications.Select(NewNotification).AsSequence()) : answer };
 				default:
-					return null;
+					return AnswerStations(session, code, parameters);
 			}
 		}
 
@@ -187,7 +197,7 @@ namespace GameServerStandIn
 			var mover = new SimpleMover
 			{
 				OwnerId = PlayerId,
-				Position = StationPosition,
+				Position = FleetState(fleets.First().Id).Position,
 				Destination = (HexIndex)parameters[(byte)ParameterCode.Position],
 				Type = MovementTypeByOperation[code],
 				Fleets = fleets.ToList(),
@@ -253,6 +263,7 @@ namespace GameServerStandIn
 			{
 				return new Answer(OperationCode.RenameFleet, ResponseCode.Failure, "Name a fleet of yours and its new name.");
 			}
+			FleetState(id).Name = name;
 			return new Answer(OperationCode.RenameFleet)
 				.With(ParameterCode.FleetId, id)
 				.With(ParameterCode.FleetName, name);
@@ -274,6 +285,7 @@ namespace GameServerStandIn
 
 			var id = _nextFleetId++;
 			_createdFleets.Add(id);
+			_fleetStates.Add(id, new KeptFleet { Name = name, Type = type, Count = count, StationId = StationId, Position = StationPosition });
 			return new Answer(OperationCode.CreateFleet)
 				.With(ParameterCode.FleetId, id)
 				.Raise(EventCode.FleetsAdded, new Dictionary<ParameterCode, object> { { ParameterCode.Fleets, new[] { NewFleet(id, type, count, name) } } });

@@ -1,33 +1,29 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Assets.Code.ClientModel.Handlers;
 using Assets.Code.MapEditor;
-using Assets.Code.MapEditor.Generation;
-using Assets.Code.MapEditor.Templates;
 using Assets.Code.MapEditor.Utilities;
+using Example;
 using MongoDB.Bson;
-using Prosper;
 using Starborne.Commons.Board;
 using Starborne.Commons.Board.Galaxy;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Client
 {
 	/// <summary>
-	/// The map editor's galaxy: generated from a seed by the editor's jobs, saved and exported
-	/// through its map handler, and loaded back by the client.
+	/// The map editor's galaxy: generated from a seed by the editor's generator in the editor's
+	/// scene, saved and exported through its menu, and loaded back by the client.
 	/// </summary>
 	[Collection("Engine")]
 	public class MapEditorTests : IDisposable
 	{
 		private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "MapEditorTests", Guid.NewGuid().ToString());
 		private readonly string _oldDataPath = EnginePlayer.DataPath;
-
-		private readonly GameObject _root;
 
 		public MapEditorTests()
 		{
@@ -38,84 +34,82 @@ namespace Tests.Client
 			foreach (var file in new[] { "CellContentTypes.json", "SystemTemplates.bytes" })
 				File.Copy(Path.Combine(Application.streamingAssetsPath, "Map", file), Path.Combine(folder, file));
 			EnginePlayer.DataPath = _dataPath;
-			_root = new GameObject("Map editor");
-			_root.AddComponent<SystemTemplateManager>();
+			MapEditorScene.Register();
+			SceneManager.LoadScene(MapEditorScene.SceneName, LoadSceneMode.Additive);
+			EnginePlayer.Frame(0.016f);
+			EnginePlayer.Frame(0.016f);
 		}
 
 		public void Dispose()
 		{
-			UnityEngine.Object.DestroyImmediate(_root);
+			SceneManager.UnloadSceneAsync(SceneManager.GetSceneByName(MapEditorScene.SceneName));
+			EnginePlayer.Frame(0.016f);
 			EnginePlayer.DataPath = _oldDataPath;
 			Directory.Delete(_dataPath, true);
 		}
 
 		/// <summary>
-		/// Waits for a job through its coroutine, as the generator does.
+		/// The generator's Generate button: starting systems spread over the sectors asked for, the
+		/// heatmap over them, then the 2500 other systems it places by it; the editor shows the
+		/// galaxy in its sector view.
 		/// </summary>
-		private static void Run(ThreadedJob job)
-		{
-			job.Start();
-			var wait = job.WaitFor();
-			var deadline = DateTime.UtcNow.AddSeconds(60);
-			while (wait.MoveNext() && DateTime.UtcNow < deadline)
-				Thread.Sleep(1);
-		}
-
-		/// <summary>
-		/// Runs the starting-systems stage as the generator does: sector hexes drawn from the seed
-		/// between radius 30 and 290, the job waited for through its coroutine.
-		/// </summary>
-		private static Map GenerateStartingSystems(int seed, int sectors, int perSector)
-		{
-			var r = new System.Random(seed);
-			var min = HexIndex.GetSurfaceArea(30);
-			var max = HexIndex.GetSurfaceArea(290);
-			var centroids = Enumerable.Range(0, sectors).Select(i => new HexIndex(r.Next(min, max))).ToList();
-			Map result = null;
-			Run(new GenerateStartingSystemsJob(SystemTemplateManager.GetTemplates().Where(t => t.Type == SystemType.Starting), centroids, sectors * perSector, seed, map => result = map, status => { }));
-			Assert.NotNull(result);
-			result.Initialize();
-			return result;
-		}
-
-		/// <summary>
-		/// The whole chain the generator runs: starting systems, the heatmap over them, then the
-		/// other systems placed by it.
-		/// </summary>
-		private static Map Generate(int seed, int sectors, int perSector, int others)
-		{
-			var map = GenerateStartingSystems(seed, sectors, perSector);
-			Heatmap heatmap = null;
-			Run(new GenerateHeatmapJob(map, h => heatmap = h, status => { }));
-			Assert.NotNull(heatmap);
-			Map result = null;
-			Run(new GenerateMapJob(SystemTemplateManager.GetTemplates().Where(t => t.Type != SystemType.Starting), map, heatmap, others, seed, m => result = m, status => { }));
-			Assert.NotNull(result);
-			return result;
-		}
-
 		[Fact]
-		public void TheSameSeedGivesTheSameGalaxyWithTheSectorsAndStartingSystemsAskedFor()
+		public void GenerateBuildsTheGalaxyAskedForAndTheEditorShowsIt()
 		{
-			var map = Generate(80085, 4, 3, 5);
+			var map = MapEditorScene.GenerateGalaxy(80085, 4, 3);
 
+			Assert.NotNull(map);
 			Assert.Equal(4, map.Sectors.Count);
 			var starting = map.Systems.Values.Where(s => s.Type == SystemType.Starting).ToList();
 			Assert.Equal(12, starting.Count);
 			Assert.Equal(new[] { 0, 1, 2, 3 }, starting.Select(s => s.SectorId).Distinct().OrderBy(i => i));
-			Assert.Equal(5, map.Systems.Values.Count(s => s.Type == SystemType.LowYield));
-			Assert.Equal(map.ToBson(), Generate(80085, 4, 3, 5).ToBson());
-			Assert.NotEqual(map.ToBson(), Generate(4242, 4, 3, 5).ToBson());
+			Assert.Equal(2500, map.Systems.Values.Count(s => s.Type == SystemType.LowYield));
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<SectorEditor>());
+			Assert.Null(UnityEngine.Object.FindObjectOfType<MapGenerator>());
+			Assert.Same(map, BoardManager.GetMap());
+		}
+
+		/// <summary>
+		/// The generator's other button places the starting systems only.
+		/// </summary>
+		[Fact]
+		public void TheSameSeedGivesTheSameStartingSystemsAndAnotherSeedOthers()
+		{
+			var map = MapEditorScene.GenerateGalaxy(7, 3, 2, true);
+
+			Assert.Equal(3, map.Sectors.Count);
+			Assert.Equal(6, map.Systems.Values.Count(s => s.Type == SystemType.Starting));
+			Assert.Equal(map.ToBson(), MapEditorScene.GenerateGalaxy(7, 3, 2, true).ToBson());
+			Assert.NotEqual(map.ToBson(), MapEditorScene.GenerateGalaxy(8, 3, 2, true).ToBson());
+		}
+
+		/// <summary>
+		/// Aborting stops the running stage by its job's flag: no galaxy reaches the editor and the
+		/// generator's controls come back.
+		/// </summary>
+		[Fact]
+		public void AnAbortedGenerationGivesNoGalaxy()
+		{
+			UnityEngine.Object.FindObjectOfType<MainMapEditor>().DisplayGenerator();
+			var generator = UnityEngine.Object.FindObjectOfType<MapGenerator>();
+			var before = MapHandler.Instance.Map;
+
+			generator.transform.Find("_generateMapButton").GetComponent<Button>().onClick.Invoke();
+			Assert.True(generator.IsRunning);
+			generator.Abort();
+			for (var i = 0; i < 10; i++)
+				EnginePlayer.Frame(0.016f);
+
+			Assert.False(generator.IsRunning);
+			Assert.Same(before, MapHandler.Instance.Map);
+			Assert.True(generator.transform.Find("_controlObject").gameObject.activeSelf);
+			Assert.False(generator.transform.Find("_waitingRoom").gameObject.activeSelf);
 		}
 
 		[Fact]
 		public void ASavedMapLoadsBackEqualAndLoadsInTheClient()
 		{
-			var map = GenerateStartingSystems(7, 2, 2);
-			MapHandler.Instance.SetMap(map, false);
-
-			MapHandler.Instance.Save();
-			MapHandler.Instance.SaveAs();
+			var map = MapEditorScene.GenerateGalaxy(7, 2, 2, true);
 
 			Assert.Equal(map.ToBson(), MapManager.GetMap().ToBson());
 			BoardManager.SetMap(null);

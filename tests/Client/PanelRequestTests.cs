@@ -8,6 +8,7 @@ using GameServerStandIn;
 using Prosper;
 using Prosper.ClientModel;
 using Prosper.Entities.Stations;
+using Prosper.Handlers;
 using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
@@ -108,6 +109,30 @@ namespace Tests.Client
 			get { return StationHandler.Instance.GetStation(World.StationId); }
 		}
 
+		/// <summary>
+		/// A fleet of light assault ships created at the capital, as CreateFleetDialog sends it.
+		/// </summary>
+		private Fleet CreateFleet(int count)
+		{
+			NetworkRelay.SendOperation(OperationCode.CreateFleet,
+				new ParameterPair(ParameterCode.StationId, World.StationId),
+				new ParameterPair(ParameterCode.UnitType, (byte)UnitType.LightAssault),
+				new ParameterPair(ParameterCode.FleetName, "Created Fleet"),
+				new ParameterPair(ParameterCode.UnitCount, count));
+			Frames();
+			return FleetHandler.Instance.GetAll().Single(fleet => fleet.Name == "Created Fleet");
+		}
+
+		/// <summary>
+		/// Gives the player a second station, known to the client.
+		/// </summary>
+		private Station AddStation(HexIndex position)
+		{
+			var id = _world.AddStation(position, "Far Reach", DynamicResource.None);
+			StationHandler.Instance.AddStations(_world.NewStation(id));
+			return StationHandler.Instance.GetStation(id);
+		}
+
 		[Fact]
 		public void ADeploymentSentIsListedUntilItIsCancelled()
 		{
@@ -145,6 +170,107 @@ namespace Tests.Client
 			Assert.Equal(5, created.Count);
 			Assert.Null(FleetHandler.Instance.WithId(created.Id));
 			Assert.DoesNotContain(created.Id, _world.FleetIds);
+		}
+
+		[Fact]
+		public void ShipsMoveBetweenAFleetAndTheGarrisonUpToWhatIsDocked()
+		{
+			var fleet = CreateFleet(10);
+
+			// As FleetListViewItem.RequestUnitTransfer sends it: four ships back to the garrison.
+			NetworkRelay.SendOperation(OperationCode.UnitTransfer,
+				new ParameterPair(ParameterCode.Target, fleet.Id),
+				new ParameterPair(ParameterCode.CountDelta, -4));
+			Frames();
+			// As FleetItem.SetUnitTransfer sends it: more ships than are docked.
+			NetworkRelay.SendOperation(OperationCode.SetFleetCount,
+				new ParameterPair(ParameterCode.FleetID, fleet.Id),
+				new ParameterPair(ParameterCode.Count, 5));
+			Frames();
+
+			Assert.Equal(6, fleet.Count);
+			Assert.Equal(4, Capital.Garrison.GetUnit(UnitType.LightAssault).Count);
+		}
+
+		[Fact]
+		public void AFleetHandedToAnotherStationIsSentHomeToIt()
+		{
+			var farReach = AddStation(new HexIndex(3, 0));
+			var fleet = CreateFleet(10);
+
+			// As FleetListViewItem.RequestSetSupplier sends it.
+			NetworkRelay.SendOperation(OperationCode.TransferFleet,
+				new ParameterPair(ParameterCode.TargetStation, farReach.Id),
+				new ParameterPair(ParameterCode.Formation, new Formation(fleet)));
+			Frames();
+			// As FleetItem.SendHome sends it.
+			NetworkRelay.SendOperation(OperationCode.SendFleetHome, new ParameterPair(ParameterCode.FleetID, fleet.Id));
+			Frames();
+
+			Assert.Equal(farReach.Id, fleet.StationId);
+			Assert.Equal(MovementType.Return, MovementEventHandler.Instance.GetMovementEventsTo(farReach.Position).Single().Type);
+		}
+
+		[Fact]
+		public void TheCapitalMovesOnlyOnce()
+		{
+			var farReach = AddStation(new HexIndex(3, 0));
+
+			// As StationSettingsPanel.ChangeCapital sends it, then back again.
+			StationHandler.ChangeCapital(farReach);
+			Frames();
+			StationHandler.ChangeCapital(Capital);
+			Frames();
+
+			Assert.True(farReach.IsCapital);
+			Assert.True(EmpireHandler.Instance.Get(World.EmpireId).HasRelocatedCapital);
+		}
+
+		[Fact]
+		public void FreightLeavesItsStationForTheOther()
+		{
+			var farReach = AddStation(new HexIndex(3, 0));
+
+			// As FreightManagementPanelPresenter.InputTransferRequest sends it.
+			NetworkRelay.SendOperation(OperationCode.Create,
+				new ParameterPair(ParameterCode.PositionFrom, Capital.Position),
+				new ParameterPair(ParameterCode.PositionTo, farReach.Position),
+				new ParameterPair(ParameterCode.Resources, new DynamicResource(ResourceType.Metal, 200)),
+				new ParameterPair(ParameterCode.Units, new Formation()));
+			Frames();
+
+			Assert.Equal(MovementType.Freight, MovementEventHandler.Instance.GetMovementEventsTo(farReach.Position).Single().Type);
+			Assert.Equal(800d, Capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal]);
+		}
+
+		[Fact]
+		public void FleetsSentToAStarMissionAreUnderWayToIt()
+		{
+			var position = new HexIndex(2, 2);
+			_world.AddStarMission(position, 1);
+			var fleet = CreateFleet(10);
+
+			// As GameEventPanelPresenter.SendFleets sends it.
+			NetworkRelay.SendOperation(OperationCode.StarmissionStarted,
+				new ParameterPair(ParameterCode.Position, position),
+				new ParameterPair(ParameterCode.Formation, new Formation(fleet)));
+			Frames();
+
+			Assert.Equal(MovementType.CompleteStarMission, MovementEventHandler.Instance.GetMovementEventsTo(position).Single().Type);
+		}
+
+		[Fact]
+		public void AnIgnoredFleetEventLeavesTheMap()
+		{
+			var id = _world.AddFleetEvent(new HexIndex(2, 2), "Raiders", 1);
+			GameEventHandler.Instance.Add(_world.NewGameEvent(id));
+
+			// As GameEventPanelPresenter.IgnoreFleetEvent sends it.
+			NetworkRelay.SendOperation(OperationCode.GameEventSetToInvalid, new ParameterPair(ParameterCode.Id, id));
+			Frames();
+
+			Assert.Empty(GameEventHandler.Instance.GetAllGameEvents());
+			Assert.Empty(_world.GameEventIds);
 		}
 
 		[Fact]

@@ -1,7 +1,8 @@
 // Part of the engine stand-in: blank placeholders for the prefab assets (the panels, widgets and
 // scene objects the editor would have made) that are not in the tree. A placeholder carries the
 // project's components, and each serialized reference they hold to another object is a blank
-// child object carrying the referenced component; no art, no layout.
+// child object carrying the referenced component; a number with a range is kept inside it, as the
+// inspector keeps it; no art, no layout.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -49,7 +50,17 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(component) != null)
+						if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly)
+						{
+							continue;
+						}
+						// The inspector keeps a number with a range inside it.
+						RangeAttribute range = (RangeAttribute)Attribute.GetCustomAttribute(f, typeof(RangeAttribute));
+						if (range != null && f.FieldType == typeof(float))
+						{
+							f.SetValue(component, Mathf.Clamp((float)f.GetValue(component), range.min, range.max));
+						}
+						if (f.GetValue(component) != null)
 						{
 							continue;
 						}

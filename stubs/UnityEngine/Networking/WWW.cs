@@ -1,5 +1,6 @@
 // Stand-in for the engine's UnityEngine.WWW and WWWForm: a real HTTP request (GET, or POST when a
-// body is given) that a coroutine can wait on, with the response text, bytes, headers and error.
+// body is given), or the read of a file URL, that a coroutine can wait on, with the response text,
+// bytes, headers and error.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +26,20 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			responseHeaders = new Dictionary<string, string>();
+			// A file URL reads the local file, as the engine's WWW does.
+			if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && uri.IsFile)
+			{
+				try
+				{
+					responseBytes = System.IO.File.ReadAllBytes(uri.LocalPath);
+				}
+				catch (Exception e)
+				{
+					error = e.Message;
+				}
+				done = true;
+				return;
+			}
 			Task.Run(() => Send(url, postData, headers));
 		}
 

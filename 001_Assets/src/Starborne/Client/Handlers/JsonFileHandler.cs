@@ -88,6 +88,9 @@ namespace Starborne.Client.Handlers
 
         private void ClearAllExistingFiles()
         {
+            // Before the first header there are no files to clear.
+            if (CurrentHeader == null)
+                return;
             foreach (var type in CurrentHeader.Files.Keys)
             {
                 RemoveFile(type);

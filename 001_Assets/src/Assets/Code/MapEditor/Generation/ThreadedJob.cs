@@ -101,7 +101,15 @@ namespace Assets.Code.MapEditor.Generation
 
         private void Run()
         {
-            ThreadFunction();
+            try
+            {
+                ThreadFunction();
+            }
+            catch (System.Exception) when (!_isRunning)
+            {
+                // An aborted job can fail on its partial state; Thread.Abort would have ended it
+                // with an exception here too.
+            }
             // A job stopped by Abort leaves a partial result, so it is not reported as done.
             if (_isRunning)
                 IsDone = true;

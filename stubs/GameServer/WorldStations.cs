@@ -1,0 +1,569 @@
+// Part of the game-server stand-in: the fleet, station and freight requests of the panels that
+// WorldPanels.cs leaves to it. The world keeps the player's other stations (a station is added as
+// the player's with AddStation), each station's level and settings, which station is the capital,
+// and each fleet's ships, supplier and hex. Ships move between a fleet and the garrison of the
+// station it sits at; a fleet is handed to another station, and a fleet away from the station
+// that supplies it is sent home; a station is upgraded up to the rules' top level; the capital
+// moves once; settings are stored; a queued construction is stopped; resources are freighted
+// between two stations. The world also keeps the game events on the map (AddStarMission,
+// AddFleetEvent): fleets are sent to one, and the player's own fleet event is ignored. Each
+// answer raises the events the client's handlers keep their lists from. Movements started here
+// never arrive, since the stand-in runs no clock. Ships are delivered as soon as they are
+// produced, so there is never a production to deliver or cancel.
+using System.Collections.Generic;
+using System.Linq;
+using MongoDB.Bson;
+using Prosper;
+using Prosper.Attributes;
+using Prosper.Board;
+using Prosper.ClientObjects.Requests;
+using Prosper.Entities.Stations;
+using Prosper.GameEvents;
+using Prosper.GamePieces.Structures;
+using Starborne.Commons;
+using Starborne.Commons.Events;
+using Starborne.Commons.Events.Movers;
+using Starborne.Commons.Networking;
+using Starborne.Commons.Responses.Empires;
+using Starborne.Commons.Responses.Stations;
+using Starborne.GameRules.Structures;
+using Starborne.Players;
+using Starborne.Shared.Commons.Responses;
+using Starborne.Shared.Commons.Responses.Stations;
+
+namespace GameServerStandIn
+{
+	public partial class World
+	{
+		/// <summary>
+		/// What the world keeps of a fleet: its name, its ships, the station that supplies it and the
+		/// hex it is at.
+		/// </summary>
+		private class KeptFleet
+		{
+			public string Name;
+			public UnitType Type;
+			public int Count;
+			public int StationId;
+			public HexIndex Position;
+		}
+
+		/// <summary>
+		/// A station of the player's besides the first: where it stands, its name, its store and
+		/// the ships docked at it.
+		/// </summary>
+		private class OtherStation
+		{
+			public HexIndex Position;
+			public string Name;
+			public DynamicResource Resources;
+			public readonly Dictionary<UnitType, int> Garrison = new Dictionary<UnitType, int>();
+		}
+
+		private readonly Dictionary<int, KeptFleet> _fleetStates = new Dictionary<int, KeptFleet>();
+		private readonly Dictionary<int, OtherStation> _otherStations = new Dictionary<int, OtherStation>();
+		private readonly Dictionary<int, StationSettings> _stationSettings = new Dictionary<int, StationSettings>();
+		private readonly Dictionary<ObjectId, GameEvent> _gameEvents = new Dictionary<ObjectId, GameEvent>();
+		private int _nextStationId = StationId + 1;
+		private int _nextGameEventId = 1;
+
+		/// <summary>
+		/// The stations' levels by station id; a station not listed is at level 1.
+		/// </summary>
+		public readonly Dictionary<int, int> StationLevels = new Dictionary<int, int>();
+
+		/// <summary>
+		/// The station that is the empire's capital; the first station until the capital moves.
+		/// </summary>
+		public int CapitalId { get; private set; } = StationId;
+
+		/// <summary>
+		/// Whether the capital has moved: it moves once in a game.
+		/// </summary>
+		public bool HasRelocatedCapital { get; private set; }
+
+		/// <summary>
+		/// The player's stations: the first one and those added since.
+		/// </summary>
+		public IEnumerable<int> StationIds
+		{
+			get { return new[] { StationId }.Concat(_otherStations.Keys); }
+		}
+
+		/// <summary>
+		/// Gives the player another station on a hex, with a store of resources; returns its id.
+		/// </summary>
+		public int AddStation(HexIndex position, string name, DynamicResource resources)
+		{
+			var id = _nextStationId++;
+			_otherStations.Add(id, new OtherStation { Position = position, Name = name, Resources = resources });
+			return id;
+		}
+
+		/// <summary>
+		/// The station with the id as the client gets it: the first one as NewStation builds it,
+		/// another one from what the world keeps of it.
+		/// </summary>
+		public Station NewStation(int id)
+		{
+			if (id == StationId)
+			{
+				return NewStation();
+			}
+			var other = _otherStations[id];
+			var station = new Station(id, EmpireId, other.Position, other.Name, RestrictionType.AlliesOnly,
+				new StatModifiers(), null, LevelOf(id),
+				new ResourceHandler(other.Resources, new DynamicResource(100, 100, 100, 100), 10000));
+			station.SetGarrison(new UnitProducer(station));
+			return station;
+		}
+
+		public int LevelOf(int stationId)
+		{
+			int level;
+			return StationLevels.TryGetValue(stationId, out level) ? level : 1;
+		}
+
+		/// <summary>
+		/// How many ships of the type are docked at the station.
+		/// </summary>
+		public int DockedAt(int stationId, UnitType type)
+		{
+			int count;
+			return GarrisonOf(stationId).TryGetValue(type, out count) ? count : 0;
+		}
+
+		/// <summary>
+		/// The fleet's ships, or -1 for a fleet the player does not have.
+		/// </summary>
+		public int FleetCount(int fleetId)
+		{
+			var fleet = FleetState(fleetId);
+			return fleet == null ? -1 : fleet.Count;
+		}
+
+		/// <summary>
+		/// Places a star mission on a hex; returns its id.
+		/// </summary>
+		public ObjectId AddStarMission(HexIndex position, int level)
+		{
+			var mission = new StarMission(_nextGameEventId++, level, position, null) { Id = ObjectId.GenerateNewId() };
+			_gameEvents.Add(mission.Id, mission);
+			return mission.Id;
+		}
+
+		/// <summary>
+		/// Places an active fleet event of the player's on a hex; returns its id.
+		/// </summary>
+		public ObjectId AddFleetEvent(HexIndex position, string name, int level)
+		{
+			var fleetEvent = new FleetEvent(_nextGameEventId++, name, null, PlayerId, 0, level) { Id = ObjectId.GenerateNewId() };
+			fleetEvent.SetPosition(position);
+			fleetEvent.SetState(GameEventState.Active);
+			_gameEvents.Add(fleetEvent.Id, fleetEvent);
+			return fleetEvent.Id;
+		}
+
+		public IEnumerable<ObjectId> GameEventIds
+		{
+			get { return _gameEvents.Keys; }
+		}
+
+		/// <summary>
+		/// The game event as the client gets it, a copy of the world's.
+		/// </summary>
+		public GameEvent NewGameEvent(ObjectId id)
+		{
+			var kept = _gameEvents[id];
+			var mission = kept as StarMission;
+			if (mission != null)
+			{
+				return new StarMission(mission.GameEventID, mission.Level, mission.Position, mission.RewardRange) { Id = mission.Id };
+			}
+			var fleetEvent = (FleetEvent)kept;
+			var copy = new FleetEvent(fleetEvent.GameEventID, fleetEvent.Name, fleetEvent.Cache, fleetEvent.PlayerId, fleetEvent.GroupIndex, fleetEvent.Level) { Id = fleetEvent.Id };
+			copy.SetPosition(fleetEvent.Position);
+			copy.SetState(fleetEvent.GetState());
+			return copy;
+		}
+
+		private HexIndex PositionOf(int stationId)
+		{
+			return stationId == StationId ? StationPosition : _otherStations[stationId].Position;
+		}
+
+		private DynamicResource ResourcesOf(int stationId)
+		{
+			return stationId == StationId ? StationResources : _otherStations[stationId].Resources;
+		}
+
+		private void SetResources(int stationId, DynamicResource resources)
+		{
+			if (stationId == StationId)
+			{
+				StationResources = resources;
+			}
+			else
+			{
+				_otherStations[stationId].Resources = resources;
+			}
+		}
+
+		private Dictionary<UnitType, int> GarrisonOf(int stationId)
+		{
+			return stationId == StationId ? Garrison : _otherStations[stationId].Garrison;
+		}
+
+		/// <summary>
+		/// The player's station on the hex, or -1.
+		/// </summary>
+		private int StationAt(HexIndex position)
+		{
+			return StationIds.Where(id => PositionOf(id) == position).DefaultIfEmpty(-1).First();
+		}
+
+		/// <summary>
+		/// What the world keeps of a fleet of the player's, or null. The first fleet starts as
+		/// NewFleet gives it.
+		/// </summary>
+		private KeptFleet FleetState(int fleetId)
+		{
+			if (!FleetIds.Contains(fleetId))
+			{
+				return null;
+			}
+			KeptFleet state;
+			if (!_fleetStates.TryGetValue(fleetId, out state))
+			{
+				var fleet = NewFleet();
+				state = new KeptFleet { Name = fleet.Name, Type = fleet.Type, Count = fleet.Count, StationId = fleet.StationId, Position = fleet.Position };
+				_fleetStates.Add(fleetId, state);
+			}
+			return state;
+		}
+
+		private bool IsMoving(int fleetId)
+		{
+			return _movements.Values.Any(movement => ((SimpleMover)movement.Mover).Fleets.Any(fleet => fleet.Id == fleetId));
+		}
+
+		/// <summary>
+		/// The requests answered here; null for an operation the stand-in does not keep.
+		/// </summary>
+		private IEnumerable<Answer> AnswerStations(Session session, OperationCode code, Dictionary<byte, object> parameters)
+		{
+			switch (code)
+			{
+				case OperationCode.UnitTransfer:
+					return new[] { TransferUnits(code, GetNumber(parameters, ParameterCode.Target), parameters, ParameterCode.CountDelta) };
+				case OperationCode.SetFleetCount:
+					return new[] { TransferUnits(code, GetNumber(parameters, ParameterCode.FleetId), parameters, ParameterCode.Count) };
+				case OperationCode.TransferFleet:
+					return new[] { TransferFleet(parameters) };
+				case OperationCode.SendFleetHome:
+					return new[] { SendFleetHome(parameters) };
+				case OperationCode.UpgradeStation:
+					return new[] { UpgradeStation(parameters) };
+				case OperationCode.ChangeCapital:
+					return new[] { ChangeCapital(parameters) };
+				case OperationCode.UpdateStationSettings:
+					return new[] { UpdateStationSettings(parameters) };
+				case OperationCode.StopStationConstruction:
+					return new[] { StopConstruction(parameters) };
+				case OperationCode.PRODUCTION_DELIVER:
+				case OperationCode.PRODUCTION_CANCEL:
+					return new[] { new Answer(code, ResponseCode.Failure, "Nothing is being produced: ships are delivered as soon as they are ordered.") };
+				case OperationCode.Create:
+					return new[] { SendFreight(parameters) };
+				case OperationCode.StarmissionStarted:
+					return new[] { SendToGameEvent(parameters) };
+				case OperationCode.GameEventSetToInvalid:
+					return new[] { IgnoreFleetEvent(parameters) };
+				default:
+					return null;
+			}
+		}
+
+		/// <summary>
+		/// Moves ships between a fleet and the garrison of the station it is docked at: a positive
+		/// change takes them from the garrison, a negative one gives them back.
+		/// </summary>
+		private Answer TransferUnits(OperationCode code, int fleetId, Dictionary<byte, object> parameters, ParameterCode deltaCode)
+		{
+			var fleet = FleetState(fleetId);
+			var station = fleet == null ? -1 : StationAt(fleet.Position);
+			if (fleet == null || station < 0 || IsMoving(fleetId))
+			{
+				return new Answer(code, ResponseCode.Failure, "Name a fleet of yours docked at a station of yours.");
+			}
+			if (!IsNumber(parameters, deltaCode))
+			{
+				return new Answer(code, ResponseCode.Failure, "Name how many ships move.");
+			}
+			var delta = GetNumber(parameters, deltaCode);
+			var docked = DockedAt(station, fleet.Type);
+			if (delta > docked || fleet.Count + delta < 0)
+			{
+				return new Answer(code, ResponseCode.Failure, "There are not that many ships to move.");
+			}
+
+			fleet.Count += delta;
+			GarrisonOf(station)[fleet.Type] = docked - delta;
+			return new Answer(code)
+				.Raise(EventCode.FleetUnitsChanged, new Dictionary<ParameterCode, object> { { ParameterCode.FleetId, fleetId }, { ParameterCode.UnitCount, fleet.Count } })
+				// The garrison event carries the type under UnitCount and the count under
+				// DeliveredAmount, as the client reads it.
+				.Raise(EventCode.GarrisonChanged, new Dictionary<ParameterCode, object>
+				{
+					{ ParameterCode.StationId, station },
+					{ ParameterCode.UnitCount, fleet.Type },
+					{ ParameterCode.DeliveredAmount, docked - delta },
+				});
+		}
+
+		/// <summary>
+		/// Hands the fleets to another station of the player's, which supplies them from now on;
+		/// they stay where they are.
+		/// </summary>
+		private Answer TransferFleet(Dictionary<byte, object> parameters)
+		{
+			var stationId = GetNumber(parameters, ParameterCode.TargetStation);
+			var fleets = Get<IEnumerable<Fleet>>(parameters, ParameterCode.Formation);
+			if (!StationIds.Contains(stationId) || fleets == null || !fleets.Any() || fleets.Any(fleet => FleetState(fleet.Id) == null))
+			{
+				return new Answer(OperationCode.TransferFleet, ResponseCode.Failure, "Name fleets of yours and a station of yours.");
+			}
+
+			var answer = new Answer(OperationCode.TransferFleet);
+			foreach (var fleet in fleets)
+			{
+				FleetState(fleet.Id).StationId = stationId;
+				answer.Raise(EventCode.FleetSupplierChanged, new Dictionary<ParameterCode, object> { { ParameterCode.FleetId, fleet.Id }, { ParameterCode.StationId, stationId } });
+			}
+			return answer;
+		}
+
+		/// <summary>
+		/// Sends a fleet that is away from the station supplying it back there.
+		/// </summary>
+		private Answer SendFleetHome(Dictionary<byte, object> parameters)
+		{
+			var id = GetNumber(parameters, ParameterCode.FleetId);
+			var fleet = FleetState(id);
+			if (fleet == null || IsMoving(id))
+			{
+				return new Answer(OperationCode.SendFleetHome, ResponseCode.Failure, "Name a fleet of yours that is not under way.");
+			}
+			var home = PositionOf(fleet.StationId);
+			if (fleet.Position == home)
+			{
+				return new Answer(OperationCode.SendFleetHome, ResponseCode.Failure, "The fleet is at home.");
+			}
+
+			var returning = new MovementEvent(NewPlayer(), new SimpleMover
+			{
+				OwnerId = PlayerId,
+				Position = fleet.Position,
+				Destination = home,
+				Type = MovementType.Return,
+				Fleets = new List<Fleet> { NewFleet(id) },
+			})
+			{
+				Id = _nextMovementId++,
+				DateCreated = StarTime.Now,
+				TotalDuration = MovementDuration,
+			};
+			_movements.Add(returning.Id, returning);
+			return new Answer(OperationCode.SendFleetHome).Raise(new MovementsStartedResponse(NewMovement(returning)));
+		}
+
+		/// <summary>
+		/// The fleet as the world keeps it.
+		/// </summary>
+		private Fleet NewFleet(int id)
+		{
+			var fleet = FleetState(id);
+			var built = NewFleet(id, fleet.Type, fleet.Count, fleet.Name);
+			built.SetSupplier(NewStation(fleet.StationId));
+			built.SetPosition(fleet.Position);
+			return built;
+		}
+
+		/// <summary>
+		/// Raises the station a level, up to the rules' top level.
+		/// </summary>
+		private Answer UpgradeStation(Dictionary<byte, object> parameters)
+		{
+			var id = GetNumber(parameters, ParameterCode.StationId);
+			if (!StationIds.Contains(id))
+			{
+				return new Answer(OperationCode.UpgradeStation, ResponseCode.Failure, "No such station of yours.");
+			}
+			if (LevelOf(id) >= StationRules.Current.MaxLevel)
+			{
+				return new Answer(OperationCode.UpgradeStation, ResponseCode.Failure, "The station is at its top level.");
+			}
+
+			StationLevels[id] = LevelOf(id) + 1;
+			return new Answer(OperationCode.UpgradeStation)
+				.Raise(new StationLevelUpdatedResponse { StationId = id, Level = StationLevels[id] });
+		}
+
+		/// <summary>
+		/// Makes another station of the player's the capital, once in a game.
+		/// </summary>
+		private Answer ChangeCapital(Dictionary<byte, object> parameters)
+		{
+			var id = GetNumber(parameters, ParameterCode.StationId);
+			if (!StationIds.Contains(id) || id == CapitalId)
+			{
+				return new Answer(OperationCode.ChangeCapital, ResponseCode.Failure, "Name a station of yours that is not the capital.");
+			}
+			if (HasRelocatedCapital)
+			{
+				return new Answer(OperationCode.ChangeCapital, ResponseCode.Failure, "The capital has moved once already.");
+			}
+
+			CapitalId = id;
+			HasRelocatedCapital = true;
+			return new Answer(OperationCode.ChangeCapital)
+				.Raise(new EmpireCapitalSetResponse { StationId = id, IsChangeAllowed = false });
+		}
+
+		/// <summary>
+		/// Stores the station's settings; the response carries a copy, which the station handler
+		/// applies.
+		/// </summary>
+		private Answer UpdateStationSettings(Dictionary<byte, object> parameters)
+		{
+			var id = GetNumber(parameters, ParameterCode.StationId);
+			var settings = Get<StationSettings>(parameters, ParameterCode.StationSettings);
+			if (!StationIds.Contains(id) || settings == null)
+			{
+				return new Answer(OperationCode.UpdateStationSettings, ResponseCode.Failure, "Name a station of yours and its settings.");
+			}
+
+			_stationSettings[id] = new StationSettings { ConversionRate = settings.ConversionRate, DockingRestriction = settings.DockingRestriction };
+			return new Answer(OperationCode.UpdateStationSettings)
+				.With(ParameterCode.StationId, id)
+				.With(ParameterCode.StationSettings, new StationSettings { ConversionRate = settings.ConversionRate, DockingRestriction = settings.DockingRestriction });
+		}
+
+		/// <summary>
+		/// Takes the construction at the queue index out of the queue.
+		/// </summary>
+		private Answer StopConstruction(Dictionary<byte, object> parameters)
+		{
+			var index = GetNumber(parameters, ParameterCode.QueueIndex);
+			if (GetNumber(parameters, ParameterCode.StationId) != StationId || index < 0 || index >= _constructionQueue.Count)
+			{
+				return new Answer(OperationCode.StopStationConstruction, ResponseCode.Failure, "Name a construction queued at a station of yours.");
+			}
+
+			var stopped = _constructionQueue[index];
+			_constructionQueue.RemoveAt(index);
+			return new Answer(OperationCode.StopStationConstruction).Raise(new ConstructionRequestRemovedResponse(stopped));
+		}
+
+		/// <summary>
+		/// Loads resources at one station of the player's for another: they leave the first
+		/// station's store at once and travel as a freight movement.
+		/// </summary>
+		private Answer SendFreight(Dictionary<byte, object> parameters)
+		{
+			var from = IsPosition(parameters, ParameterCode.PositionFrom) ? StationAt((HexIndex)parameters[(byte)ParameterCode.PositionFrom]) : -1;
+			var to = IsPosition(parameters, ParameterCode.PositionTo) ? StationAt((HexIndex)parameters[(byte)ParameterCode.PositionTo]) : -1;
+			object value;
+			parameters.TryGetValue((byte)ParameterCode.Resources, out value);
+			if (from < 0 || to < 0 || from == to || !(value is DynamicResource))
+			{
+				return new Answer(OperationCode.Create, ResponseCode.Failure, "Name resources and two stations of yours.");
+			}
+			var cargo = (DynamicResource)value;
+			if (!(cargo >= DynamicResource.None) || cargo.Total <= 0 || !(ResourcesOf(from) >= cargo))
+			{
+				return new Answer(OperationCode.Create, ResponseCode.Failure, "The station has not that much to send.");
+			}
+
+			SetResources(from, ResourcesOf(from) - cargo);
+			var freight = new MovementEvent(NewPlayer(), new SimpleMover
+			{
+				OwnerId = PlayerId,
+				Position = PositionOf(from),
+				Destination = PositionOf(to),
+				Type = MovementType.Freight,
+				Fleets = new List<Fleet>(),
+			})
+			{
+				Id = _nextMovementId++,
+				DateCreated = StarTime.Now,
+				TotalDuration = MovementDuration,
+			};
+			_movements.Add(freight.Id, freight);
+			return new Answer(OperationCode.Create)
+				.Raise(new StationResourcesUpdatedResponse { StationId = from, Resources = ResourcesOf(from) })
+				.Raise(new MovementsStartedResponse(NewMovement(freight)));
+		}
+
+		/// <summary>
+		/// Sends docked fleets of the player's to the game event on a hex: to a star mission to
+		/// harvest it, to another event to complete it.
+		/// </summary>
+		private Answer SendToGameEvent(Dictionary<byte, object> parameters)
+		{
+			var fleets = Get<IEnumerable<Fleet>>(parameters, ParameterCode.Formation);
+			var target = IsPosition(parameters, ParameterCode.Position)
+				? _gameEvents.Values.FirstOrDefault(gameEvent => gameEvent.Position == (HexIndex)parameters[(byte)ParameterCode.Position])
+				: null;
+			if (target == null)
+			{
+				return new Answer(OperationCode.StarmissionStarted, ResponseCode.Failure, "There is no event on that hex.");
+			}
+			if (fleets == null || !fleets.Any() || fleets.Any(fleet => FleetState(fleet.Id) == null || IsMoving(fleet.Id)))
+			{
+				return new Answer(OperationCode.StarmissionStarted, ResponseCode.Failure, "Only docked fleets of your own can be sent.");
+			}
+
+			var sent = new MovementEvent(NewPlayer(), new SimpleMover
+			{
+				OwnerId = PlayerId,
+				Position = FleetState(fleets.First().Id).Position,
+				Destination = target.Position,
+				Type = target is StarMission ? MovementType.CompleteStarMission : MovementType.CompleteEvent,
+				Fleets = fleets.ToList(),
+			})
+			{
+				Id = _nextMovementId++,
+				DateCreated = StarTime.Now,
+				TotalDuration = MovementDuration,
+			};
+			_movements.Add(sent.Id, sent);
+			return new Answer(OperationCode.StarmissionStarted).Raise(new MovementsStartedResponse(NewMovement(sent)));
+		}
+
+		/// <summary>
+		/// Discards a fleet event of the player's: it leaves the map.
+		/// </summary>
+		private Answer IgnoreFleetEvent(Dictionary<byte, object> parameters)
+		{
+			var id = Get<ObjectId>(parameters, ParameterCode.Id);
+			GameEvent kept;
+			var fleetEvent = _gameEvents.TryGetValue(id, out kept) ? kept as FleetEvent : null;
+			if (fleetEvent == null || fleetEvent.PlayerId != PlayerId)
+			{
+				return new Answer(OperationCode.GameEventSetToInvalid, ResponseCode.Failure, "No such fleet event of yours.");
+			}
+
+			fleetEvent.SetState(GameEventState.Discarded);
+			_gameEvents.Remove(id);
+			return new Answer(OperationCode.GameEventSetToInvalid)
+				.Raise(EventCode.FleetEventRemoved, new Dictionary<ParameterCode, object> { { ParameterCode.EventId, new[] { id } } });
+		}
+
+		private static bool IsPosition(Dictionary<byte, object> parameters, ParameterCode code)
+		{
+			object value;
+			return parameters.TryGetValue((byte)code, out value) && value is HexIndex;
+		}
+	}
+}

@@ -1,0 +1,178 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Assets.Code.GameStateManagement;
+using Example;
+using GameServerStandIn;
+using Prosper;
+using Starborne.Commons.Board;
+using Prosper.Board;
+using Prosper.ClientModel;
+using Prosper.UI.Popup;
+using Starborne.Client.Assets.Code;
+using Starborne.Client.Assets.Code.Components.Helpers;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
+using Starborne.Client.Handlers;
+using Starborne.ClientModel.Handlers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WebServiceStandIn;
+using Xunit;
+
+namespace Tests.Client
+{
+	/// <summary>
+	/// The client from its start as the start program runs it (boot scene, scenes, stand-in
+	/// servers), the user's part played through the panels' own methods: sign-up, sign-in, EULA,
+	/// server pick, join and load, leave, a dropped connection and a refused entry.
+	/// </summary>
+	[Collection("Engine")]
+	public class JoinTests : IDisposable
+	{
+		private const string Email = "vega@example.com";
+		private const string Password = "secret-1";
+
+		private static int _nextPort = 6900;
+
+		private readonly World _world = new World { ServerId = Guid.NewGuid() };
+		private readonly GameServer _gameServer;
+		private readonly WebService _webService;
+		private readonly GameObject[] _boot;
+
+		private readonly string _apiUrl = ClientConfig.ApiUrl;
+
+		public JoinTests()
+		{
+			_world.CreatePlayer("Vega");
+			_gameServer = new GameServer(_world, "127.0.0.1:" + Interlocked.Increment(ref _nextPort));
+			// The web service on a port of its own too.
+			ClientConfig.ApiUrl = "http://127.0.0.1:" + Interlocked.Increment(ref _nextPort);
+			_webService = Program.StartServers(_gameServer);
+			Scenes.Register();
+			_boot = Program.Boot();
+		}
+
+		public void Dispose()
+		{
+			try
+			{
+				// The boot services go while the scene is there (the state manager clears the
+				// handlers, which use the scene); the relay goes last, the scene's panels leave it.
+				var relay = NetworkRelay.Instance;
+				ClientServices.ClearState();
+				GameStateHandler.Instance.Shutdown();
+				relay.DisconnectPeer();
+				foreach (var root in _boot.Reverse().Where(root => root != relay.gameObject))
+					UnityEngine.Object.DestroyImmediate(root);
+				foreach (var name in new[] { "Login", "Game" })
+				{
+					var scene = SceneManager.GetSceneByName(name);
+					if (scene.IsValid())
+						SceneManager.UnloadSceneAsync(scene);
+				}
+				EnginePlayer.Frame(0.02f);
+				UnityEngine.Object.DestroyImmediate(relay.gameObject);
+			}
+			finally
+			{
+				EnginePlayer.SceneBuilders.Remove("Login");
+				EnginePlayer.SceneBuilders.Remove("Game");
+				_webService.Stop();
+				_gameServer.Stop();
+				ClientConfig.ApiUrl = _apiUrl;
+				var rules = Path.Combine(Application.dataPath, "..", "TempServerData", _world.ServerId.ToString());
+				if (Directory.Exists(rules))
+					Directory.Delete(rules, true);
+			}
+		}
+
+		/// <summary>
+		/// Runs frames, the user acting in each, until done holds; the web answers come over HTTP.
+		/// </summary>
+		private static void Play(User user, Func<bool> done)
+		{
+			var clock = Stopwatch.StartNew();
+			while (!done() && clock.Elapsed < TimeSpan.FromSeconds(10))
+			{
+				EnginePlayer.Frame(0.02f);
+				user.Act();
+				Thread.Sleep(2);
+			}
+			Assert.True(done());
+		}
+
+		private static void Play(User user)
+		{
+			Play(user, () => user.Done);
+		}
+
+		private void Join()
+		{
+			Play(new User(User.SignUpSignInAndJoin(Email, Password)));
+		}
+
+		[Fact]
+		public void TheUserSignsUpSignsInPicksTheServerAndPlaysWithTheServersRulesAndTheMap()
+		{
+			Join();
+
+			Assert.Equal(GameState.Playing, GameStateManager.Instance.GameState);
+			Assert.Equal("Game", SceneManager.GetActiveScene().name);
+			Assert.Equal("Vega", PlayerManager.Me.Name);
+			Assert.NotNull(EmpireManager.Me.Capital);
+			Assert.NotNull(BoardManager.GetMap());
+			// The rules header came from the server and each file was fetched from it.
+			Assert.True(JsonFileHandler.Instance.IsUpToDate());
+			Assert.Equal(_world.RulesHeader().Files.Keys.OrderBy(k => k), JsonFileHandler.Instance.GetFiles().Select(f => f.FileType).OrderBy(k => k));
+			Assert.Equal("Star", CellContentProperties.GetTypeById(409).Name);
+		}
+
+		[Fact]
+		public void LeavingTheGameGoesBackToTheServerListSignedIn()
+		{
+			Join();
+
+			Play(new User(User.LeaveGame()));
+
+			Assert.Equal("Login", SceneManager.GetActiveScene().name);
+			Assert.Equal(GameState.Login, GameStateManager.Instance.GameState);
+		}
+
+		/// <summary>
+		/// The server drops the client while it plays: it goes to Disconnected, and the
+		/// disconnection dialog's reconnect joins and loads again, with the rules it kept.
+		/// </summary>
+		[Fact]
+		public void ADroppedClientReconnectsThroughTheDisconnectionDialogAndPlaysAgain()
+		{
+			Join();
+
+			_gameServer.DropAll();
+			var reconnect = new User(User.Reconnect());
+			Play(reconnect, () => GameStateManager.Instance.GameState == GameState.Disconnected);
+			Play(reconnect);
+
+			Assert.Equal(GameState.Playing, GameStateManager.Instance.GameState);
+			Assert.Single(_gameServer.Sessions);
+			Assert.NotNull(EmpireManager.Me.Capital);
+		}
+
+		/// <summary>
+		/// A server that refuses entry: the client shows the server's reason, leaves the server
+		/// and stays at the login state.
+		/// </summary>
+		[Fact]
+		public void ARefusedEntryShowsTheServersReasonAndStaysAtLogin()
+		{
+			_world.Closed = true;
+
+			Play(new User(User.SignUpSignInAndJoin(Email, Password)),
+				() => UnityEngine.Object.FindObjectsOfType<GenericInfo>().Any(info => info.ToggledOn && info.ContentLabel.text == "The server is down for maintenance."));
+
+			Assert.Equal(GameState.Login, GameStateManager.Instance.GameState);
+			Assert.Empty(_gameServer.Sessions);
+		}
+	}
+}
