@@ -136,9 +136,9 @@ namespace Example
 		/// </summary>
 		private static GameObject Furnish(GameObject prefab)
 		{
-			if (prefab.GetComponent<ViewElementFade>() && !prefab.GetComponent<PanelHeader>())
+			if (prefab.GetComponent<ViewElementFade>() || prefab.GetComponent<PanelHeader>())
 			{
-				var header = prefab.AddComponent<PanelHeader>();
+				var header = prefab.GetComponent<PanelHeader>() ?? prefab.AddComponent<PanelHeader>();
 				header.HeaderPrefab = _headerPrefab ?? (_headerPrefab = PlaceholderPrefab.Create("Header", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(EventTrigger)));
 			}
 			foreach (var row in prefab.GetComponentsInChildren<NavigationItem>(true))

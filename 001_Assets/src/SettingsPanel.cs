@@ -5,6 +5,8 @@ using Assets.Code.Components.Interface;
 using UnityEngine;
 using Starborne.Client.Handlers;
 using System.Collections.Generic;
+using System.IO;
+using Starborne.Settings;
 using TMPro;
 using UnityEngine.UI;
 
@@ -26,6 +28,10 @@ public class SettingsPanel : ViewElementFade {
     private const float _uiScaleSteps = 4f;
     private const float _minScaleValue = .5f;
     private const float _maxScaleValue = 2f;
+    /// <summary>
+    /// The display settings' config file, read by DisplaySettingsManager.
+    /// </summary>
+    public static string DisplayConfigFileName => Path.Combine(Application.persistentDataPath, "DisplaySettings.cfg");
 
     public override void Init(Assets.Code.Components.Interface.AViewElement parent = null){
         base.Init(parent);
@@ -36,6 +42,7 @@ public class SettingsPanel : ViewElementFade {
 
     public override void Start() {
         base.Start();
+        DisplaySettingsManager.Instance.Load(DisplayConfigFileName);
         ResolutionsDropdown.ClearOptions();
         var options = new List<string>();
         Resolution currentRes = Screen.currentResolution;
@@ -68,6 +75,7 @@ public class SettingsPanel : ViewElementFade {
 
     public void SaveSettings() {
         PlayerPrefs.Save();
+        DisplaySettingsManager.Instance.Save();
     }
 
     public void PlusScale(float offset){
@@ -93,6 +101,7 @@ public class SettingsPanel : ViewElementFade {
             // resolve to the first match.
             Resolution selectedResolution = Screen.resolutions.FirstOrDefault(resolution => ResolutionToString(resolution).Equals(selectedResolutionString));
             Screen.SetResolution(selectedResolution.width, selectedResolution.height, Screen.fullScreen);
+            DisplaySettingsManager.Instance.SetResolution(selectedResolution);
         }
         catch (Exception)
         {

@@ -5,6 +5,8 @@ using System.IO;
 using Assets.Code.Components.Interface;
 using Assets.UI_Resources.UI_Scripts;
 using DravaRix;
+using Starborne.Client.Assets.Code;
+using Starborne.Client.Assets.Code.WebCore;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,7 +52,7 @@ public class SupportTicketWindow : ViewElementFade
     public Image Image;
 
     /// <summary>A property holding the base address to our ticket service</summary>
-    public string CustomerSupportPath;
+    public string CustomerSupportPath = ClientConfig.ApiUrl + "/support/";
     #endregion
 
     #region private members
@@ -167,6 +169,24 @@ public class SupportTicketWindow : ViewElementFade
         DescriptionMissingContainer.SetActive(isDescriptionMissing);
 
         return !isTitleMissing && !isDescriptionMissing;
+    }
+
+    /// <summary>The submit button: posts the ticket once it has a title and description, then its attachments and the system information</summary>
+    public void SubmitButtonClicked()
+    {
+        if (!HasTitleAndDescription())
+            return;
+
+        string token = SingletonMonoBehaviour<WebCoreService>.Instance.AccessToken;
+        TicketRequestModel ticket = new TicketRequestModel { Title = TitleInput.text, Description = DescriptionInput.text };
+        StartCoroutine(_ticketService.SubmitPetition(ticket, CustomerSupportPath, token, ticketId =>
+        {
+            // A null id means the ticket was not created, so there is nothing to attach to.
+            if (ticketId == null)
+                return;
+            SendAttachments(CustomerSupportPath, ticketId, token);
+            StartCoroutine(_systemInfoService.SendSystemInfo(CustomerSupportPath, ticketId, token));
+        }));
     }
 
     /// <summary>Sends out all attachments associated with the ticket</summary>

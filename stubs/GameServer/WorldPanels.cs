@@ -154,7 +154,7 @@ namespace GameServerStandIn
 					return new[] { ExchangeResources(parameters) };
 				case OperationCode.GetNotifications:
 					return new[] { new Answer(code).With(ParameterCode.Notification, _notifications.Select(NewNotification).ToArray()) };
-				case OperationCode.MarkRead:
+				case OperationCode.MarkRead when parameters.ContainsKey((byte)ParameterCode.ReceivedNotificationId):
 					return new[] { MarkRead(code, parameters) };
 				case OperationCode.DismissClientNotification:
 					// Answers with the notifications left, at the key its handler reads.

@@ -1,21 +1,605 @@
 // Part of the game-server stand-in: the alliance, mail and report, and ranking and achievement requests its World answers.
+// Beside the account's commander the world keeps other commanders (AddCommander), who play no
+// client: what they do is done through the World's members (AcceptInvitation), and the clients
+// the world has heard from hear of it by events. Answers carry copies of the world's objects.
+// Alliances: created with a leader role holding every permission and a default member role;
+// members invite commanders (and take invitations back), the invited accept; the account's
+// invitations are listed and answered; members leave or are expelled, and the leader disbands.
+// Mail: sent to commanders by name, one message per recipient; the inbox is listed by type, a page
+// at a time, newest first (the System filter lists every type); a message is read whole.
+// Rankings: the stand-in counts no scores; they are set on the world (EmpireScores,
+// AllianceScores), and a ranking lists empires or alliances by the asked category, highest first,
+// a page at a time (page -1 is the page holding the asker's own row).
+// Achievements: the stand-in follows no triggers; an achievement is completed through the World
+// (CompleteAchievement), from the definitions the rules hold. Claiming a completed achievement's
+// reward adds its resources to the capital's store.
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
 using Prosper;
+using Prosper.ClientObjects.Alliances;
+using Prosper.ClientObjects.Rankings;
+using Prosper.Commons.Entities.Messages;
+using Prosper.Entities.Alliances;
+using Prosper.Entities.Empires;
+using Prosper.Messages;
+using Starborne.Achievements;
+using Starborne.Commons.ClientObjects.Rankings;
 using Starborne.Commons.Networking;
+using Starborne.Commons.Rankings;
+using Starborne.Commons.Responses.Stations;
+using Starborne.Shared.Commons.Entities.Alliances;
 
 namespace GameServerStandIn
 {
 	public partial class World
 	{
+		public const int LeaderRoleId = 1;
+		public const int MemberRoleId = 2;
+
+		private readonly List<Player> _commanders = new List<Player>();
+		private readonly Dictionary<int, Alliance> _alliances = new Dictionary<int, Alliance>();
+		private readonly List<AllianceInvitation> _invitations = new List<AllianceInvitation>();
+		private readonly List<Session> _heardFrom = new List<Session>();
+		private int _nextAllianceId = 1;
+		private int _nextInvitationId = 1;
+		private readonly Dictionary<AbstractMessage, short> _recipientByMessage = new Dictionary<AbstractMessage, short>();
+		private int _nextMessageId = 1;
+		private readonly List<PlayerAchievement> _achievements = new List<PlayerAchievement>();
+
+		/// <summary>
+		/// The commanders beside the account's, as fresh objects.
+		/// </summary>
+		public IEnumerable<Player> Commanders
+		{
+			get { return _commanders.Select(commander => new Player(Guid.Empty, commander.Name, false, commander.AvatarImageId) { Id = commander.Id }).ToList(); }
+		}
+
+		public IEnumerable<Alliance> Alliances
+		{
+			get { return _alliances.Values; }
+		}
+
+		public IEnumerable<AllianceInvitation> Invitations
+		{
+			get { return _invitations; }
+		}
+
+		/// <summary>
+		/// Adds a commander beside the account's, with the next player id.
+		/// </summary>
+		public Player AddCommander(string name)
+		{
+			var commander = new Player(Guid.Empty, name, false, AvatarGroupIdByAssetId.Keys.First()) { Id = (short)(PlayerId + 1 + _commanders.Count) };
+			_commanders.Add(commander);
+			TakenNames.Add(name);
+			return commander;
+		}
+
+		/// <summary>
+		/// A commander's empire, numbered as its player.
+		/// </summary>
+		public Empire NewEmpireOf(Player commander)
+		{
+			return new Empire(commander.Id) { Id = commander.Id };
+		}
+
+		/// <summary>
+		/// The scores each empire and each alliance has in the ranking categories, by its id; a
+		/// score not set is 0.
+		/// </summary>
+		public readonly Dictionary<int, Dictionary<RankingCategory, int>> EmpireScores = new Dictionary<int, Dictionary<RankingCategory, int>>();
+		public readonly Dictionary<int, Dictionary<RankingCategory, int>> AllianceScores = new Dictionary<int, Dictionary<RankingCategory, int>>();
+
+		/// <summary>
+		/// The messages each player has received, by message.
+		/// </summary>
+		public IDictionary<AbstractMessage, short> RecipientByMessage
+		{
+			get { return _recipientByMessage; }
+		}
+
+		private Player PlayerWithId(short id)
+		{
+			return id == PlayerId && HasPlayer ? NewPlayer() : _commanders.FirstOrDefault(commander => commander.Id == id);
+		}
+
+		public Alliance AllianceOf(short playerId)
+		{
+			return _alliances.Values.FirstOrDefault(alliance => alliance.HasPlayer(playerId));
+		}
+
 		/// <summary>
 		/// The social panels' requests; null for an operation the stand-in does not keep.
 		/// </summary>
 		private IEnumerable<Answer> AnswerSocial(Session session, OperationCode code, Dictionary<byte, object> parameters)
 		{
+			if (!_heardFrom.Contains(session))
+			{
+				_heardFrom.Add(session);
+			}
 			switch (code)
 			{
+				case OperationCode.CreateAlliance:
+				case OperationCode.InvitePlayerToAlliance:
+				case OperationCode.GetInvites:
+				case OperationCode.GetRecruitmentInvites:
+				case OperationCode.RespondToInvitation:
+				case OperationCode.CancelInvitation:
+				case OperationCode.LeaveAlliance:
+				case OperationCode.KickMemberFromAlliance:
+				case OperationCode.DisbandAlliance:
+					return new[] { AnswerAlliance(session, code, parameters) };
+				case OperationCode.CreateMail:
+					return new[] { CreateMail(session, Parameter<string[]>(parameters, ParameterCode.Sender), Parameter<string>(parameters, ParameterCode.Subject), Parameter<string>(parameters, ParameterCode.Message)) };
+				case OperationCode.MessageCollectionRequest:
+					return new[] { MessagePage(session, Convert.ToByte(Parameter<object>(parameters, ParameterCode.MessageFilter)), Parameter<int>(parameters, ParameterCode.MessageAmount), Parameter<int>(parameters, ParameterCode.MessagePage)) };
+				case OperationCode.MessageRead:
+					return new[] { ReadMessage(session, Parameter<int>(parameters, ParameterCode.MessageId)) };
+				case OperationCode.ClaimAchievementReward:
+					return new[] { ClaimAchievementReward(session, Parameter<int>(parameters, ParameterCode.StationId), Parameter<short>(parameters, ParameterCode.AchievementId)) };
+				case OperationCode.GetRankings:
+					return new[] { Rankings(session, (RankingType)Convert.ToByte(Parameter<object>(parameters, ParameterCode.TYPE)), (RankingCategory)Convert.ToByte(Parameter<object>(parameters, ParameterCode.CATEGORY)),
+						Parameter<int>(parameters, ParameterCode.PAGE), Parameter<int>(parameters, ParameterCode.ITEMS_PER_PAGE)) };
 				default:
 					return null;
+			}
+		}
+
+		private Answer AnswerAlliance(Session session, OperationCode code, Dictionary<byte, object> parameters)
+		{
+			var alliance = AllianceOf(session.PlayerId);
+			switch (code)
+			{
+				case OperationCode.CreateAlliance:
+					return CreateAlliance(session, Parameter<string>(parameters, ParameterCode.AllianceName), alliance);
+				case OperationCode.InvitePlayerToAlliance:
+					return Invite(session, Parameter<short>(parameters, ParameterCode.PlayerId), alliance);
+				case OperationCode.GetInvites:
+					return new Answer(code).With(ParameterCode.AllianceInvitations,
+						Fresh(new AllianceInvitePacket { Invites = _invitations.Where(invitation => invitation.InviteeId == session.PlayerId).ToList() }));
+				case OperationCode.GetRecruitmentInvites:
+					return new Answer(code).With(ParameterCode.AllianceInvitations,
+						Fresh(new AllianceInvitePacket { Invites = _invitations.Where(invitation => alliance != null && invitation.AllianceId == alliance.Id).ToList() }));
+				case OperationCode.CancelInvitation:
+					return CancelInvitation(session, Parameter<short>(parameters, ParameterCode.PlayerId), alliance);
+				case OperationCode.LeaveAlliance:
+					return Leave(session, alliance);
+				case OperationCode.KickMemberFromAlliance:
+					return Expel(session, Parameter<short>(parameters, ParameterCode.PlayerID), alliance);
+				case OperationCode.DisbandAlliance:
+					return Disband(session, alliance);
+				default:
+					return RespondToInvitation(session, Parameter<int>(parameters, ParameterCode.InvitationId), Parameter<bool>(parameters, ParameterCode.Boolean), alliance);
+			}
+		}
+
+		private Answer CancelInvitation(Session session, short inviteeId, Alliance alliance)
+		{
+			var invitation = _invitations.FirstOrDefault(i => alliance != null && i.AllianceId == alliance.Id && i.InviteeId == inviteeId);
+			if (invitation == null || !alliance.HasPlayerPermission(PlayerWithId(session.PlayerId), AllianceMemberPermission.RevokeInvitation))
+			{
+				return new Answer(OperationCode.CancelInvitation, ResponseCode.Failure, "No such invitation of yours.");
+			}
+			_invitations.Remove(invitation);
+			return new Answer(OperationCode.CancelInvitation)
+				.With(ParameterCode.AllianceId, alliance.Id)
+				.With(ParameterCode.PlayerId, inviteeId);
+		}
+
+		/// <summary>
+		/// A member other than the leader leaves; the answer carries the alliance as it is left.
+		/// </summary>
+		private Answer Leave(Session session, Alliance alliance)
+		{
+			if (alliance == null || alliance.GetLeader().PlayerId == session.PlayerId)
+			{
+				return new Answer(OperationCode.LeaveAlliance, ResponseCode.Failure, "The leader disbands the alliance instead.")
+					.With(ParameterCode.AllianceData, alliance == null ? new Alliance() : Copy(alliance));
+			}
+			return RemoveMember(OperationCode.LeaveAlliance, session.PlayerId, alliance).With(ParameterCode.AllianceData, Copy(alliance));
+		}
+
+		private Answer Expel(Session session, short playerId, Alliance alliance)
+		{
+			if (alliance == null || !alliance.HasPlayer(playerId) || alliance.GetLeader().PlayerId == playerId
+				|| !alliance.HasPlayerPermission(PlayerWithId(session.PlayerId), AllianceMemberPermission.CanKickPlayers))
+			{
+				return new Answer(OperationCode.KickMemberFromAlliance, ResponseCode.Failure, "You may not expel that member.");
+			}
+			return RemoveMember(OperationCode.KickMemberFromAlliance, playerId, alliance);
+		}
+
+		private Answer RemoveMember(OperationCode code, short playerId, Alliance alliance)
+		{
+			alliance.RemoveMember(alliance.Members.Single(member => member.PlayerId == playerId));
+			return new Answer(code)
+				.Raise(EventCode.RemovedAllianceMember, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.PlayerID, playerId } });
+		}
+
+		private Answer Disband(Session session, Alliance alliance)
+		{
+			if (alliance == null || alliance.GetLeader().PlayerId != session.PlayerId)
+			{
+				return new Answer(OperationCode.DisbandAlliance, ResponseCode.Failure, "Only the leader disbands the alliance.");
+			}
+			_alliances.Remove(alliance.Id);
+			_invitations.RemoveAll(invitation => invitation.AllianceId == alliance.Id);
+			return new Answer(OperationCode.DisbandAlliance)
+				.Raise(EventCode.AllianceRemoved, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id } });
+		}
+
+		/// <summary>
+		/// A copy of one of the world's objects to answer with, made as the wire makes it, so the
+		/// client never holds the world's own (alliances and members are copied member by member:
+		/// the library's AllianceMember has no constructor the serializer can use).
+		/// </summary>
+		private static T Fresh<T>(T value) where T : class
+		{
+			return (T)AObject.FromBytes(AObject.ToBytes(value));
+		}
+
+		/// <summary>
+		/// A copy of one of the world's alliances to answer with.
+		/// </summary>
+		private Alliance Copy(Alliance alliance)
+		{
+			var copy = new Alliance(alliance.Name, alliance.LongDescription, alliance.IsOpen)
+			{
+				Id = alliance.Id,
+				LeaderRoleId = alliance.LeaderRoleId,
+				DefaultRoleId = alliance.DefaultRoleId
+			};
+			copy.SetMessageOfTheDay(alliance.MessageOfTheDay);
+			foreach (var role in alliance.Roles.Values)
+			{
+				copy.Roles.Add(role.Id, new AllianceRole
+				{
+					Id = role.Id,
+					Name = role.Name,
+					Description = role.Description,
+					ReadOnly = role.ReadOnly,
+					Permissions = new Dictionary<AllianceMemberPermission, bool>(role.Permissions)
+				});
+			}
+			foreach (var member in alliance.Members)
+			{
+				copy.AddMember(Copy(member));
+			}
+			foreach (var relation in alliance.Relations)
+			{
+				copy.Relations.Add(relation.Key, relation.Value);
+			}
+			foreach (var other in alliance.GetAllianceIdsWithColorSetting())
+			{
+				copy.SetColorOf(other, alliance.GetColorOf(other));
+			}
+			foreach (var hex in alliance.FlaggedHexes)
+			{
+				copy.AddFlag(hex);
+			}
+			return copy;
+		}
+
+		private AllianceMember Copy(AllianceMember member)
+		{
+			return new AllianceMember(PlayerWithId(member.PlayerId), member.RoleId, member.TimeJoined);
+		}
+
+		private static T Parameter<T>(Dictionary<byte, object> parameters, ParameterCode code)
+		{
+			object value;
+			return parameters.TryGetValue((byte)code, out value) && value is T ? (T)value : default(T);
+		}
+
+		private Answer CreateAlliance(Session session, string name, Alliance current)
+		{
+			if (current != null)
+			{
+				return new Answer(OperationCode.CreateAlliance, ResponseCode.Failure, "You are already in an alliance.");
+			}
+			if (!StringValidationRules.AllianceNameIsValid(name))
+			{
+				return new Answer(OperationCode.CreateAlliance, ResponseCode.Failure, "The name must be 3 to 24 characters long.");
+			}
+			if (_alliances.Values.Any(other => string.Equals(other.Name, name, StringComparison.OrdinalIgnoreCase)))
+			{
+				return new Answer(OperationCode.CreateAlliance, ResponseCode.Failure, "An alliance of that name exists.");
+			}
+
+			var alliance = FoundAlliance(session.PlayerId, name);
+			return new Answer(OperationCode.CreateAlliance)
+				.With(ParameterCode.AllianceData, Copy(alliance))
+				.With(ParameterCode.MemberData, Copy(alliance.GetLeader()))
+				.Raise(EventCode.AddedAlliances, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceData, new[] { Copy(alliance) } } });
+		}
+
+		/// <summary>
+		/// Founds an alliance led by the player: a leader role with every permission, a member
+		/// role that may chat.
+		/// </summary>
+		public Alliance FoundAlliance(short leaderId, string name)
+		{
+			var alliance = new Alliance(name) { Id = _nextAllianceId++, LeaderRoleId = LeaderRoleId, DefaultRoleId = MemberRoleId };
+			var leader = new AllianceRole { Id = LeaderRoleId, Name = "Leader", ReadOnly = true };
+			foreach (AllianceMemberPermission permission in Enum.GetValues(typeof(AllianceMemberPermission)))
+			{
+				if (permission != AllianceMemberPermission.None)
+				{
+					leader.SetPermission(permission, true);
+				}
+			}
+			var member = new AllianceRole { Id = MemberRoleId, Name = "Member" };
+			member.SetPermission(AllianceMemberPermission.Chat, true);
+			alliance.Roles.Add(leader.Id, leader);
+			alliance.Roles.Add(member.Id, member);
+			var founder = new AllianceMember(PlayerWithId(leaderId), LeaderRoleId);
+			alliance.AddMember(founder);
+			_alliances.Add(alliance.Id, alliance);
+			return alliance;
+		}
+
+		private Answer Invite(Session session, short inviteeId, Alliance alliance)
+		{
+			var invitee = PlayerWithId(inviteeId);
+			if (alliance == null || !alliance.HasPlayerPermission(PlayerWithId(session.PlayerId), AllianceMemberPermission.InvitePlayers))
+			{
+				return new Answer(OperationCode.InvitePlayerToAlliance, ResponseCode.Failure, "You may not invite to an alliance.");
+			}
+			if (invitee == null || AllianceOf(inviteeId) != null)
+			{
+				return new Answer(OperationCode.InvitePlayerToAlliance, ResponseCode.Failure, "That commander cannot be invited.");
+			}
+			if (_invitations.Any(invitation => invitation.InviteeId == inviteeId && invitation.AllianceId == alliance.Id))
+			{
+				return new Answer(OperationCode.InvitePlayerToAlliance, ResponseCode.Failure, "That commander is invited already.");
+			}
+
+			_invitations.Add(new AllianceInvitation(alliance, PlayerWithId(session.PlayerId), invitee) { Id = _nextInvitationId++ });
+			return new Answer(OperationCode.InvitePlayerToAlliance);
+		}
+
+		/// <summary>
+		/// The account accepts or declines one of its invitations.
+		/// </summary>
+		private Answer RespondToInvitation(Session session, int invitationId, bool accepted, Alliance current)
+		{
+			var invitation = _invitations.FirstOrDefault(i => i.Id == invitationId && i.InviteeId == session.PlayerId);
+			if (invitation == null || (accepted && current != null))
+			{
+				return new Answer(OperationCode.RespondToInvitation, ResponseCode.Failure, "No such invitation.");
+			}
+
+			var answer = new Answer(OperationCode.RespondToInvitation)
+				.With(ParameterCode.InvitationId, invitationId)
+				.With(ParameterCode.Boolean, accepted)
+				.With(ParameterCode.IsAccepted, accepted);
+			if (!accepted)
+			{
+				_invitations.Remove(invitation);
+				return answer;
+			}
+			var alliance = _alliances[invitation.AllianceId];
+			var member = Join(session.PlayerId, alliance);
+			return answer
+				.With(ParameterCode.AllianceData, Copy(alliance))
+				.Raise(EventCode.AddedAllianceMember, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.MemberData, Copy(member) } });
+		}
+
+		/// <summary>
+		/// A commander accepts the invitation of an alliance: the clients the world has heard from
+		/// hear that the alliance has a new member.
+		/// </summary>
+		public void AcceptInvitation(short commanderId, int allianceId)
+		{
+			var alliance = _alliances[allianceId];
+			if (!_invitations.Any(invitation => invitation.InviteeId == commanderId && invitation.AllianceId == allianceId))
+			{
+				throw new InvalidOperationException("The commander has no invitation from that alliance.");
+			}
+			var member = Join(commanderId, alliance);
+			Push(EventCode.AddedAllianceMember, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.MemberData, Copy(member) } });
+		}
+
+		/// <summary>
+		/// Adds the player to the alliance in its default role; the player's invitations are gone.
+		/// </summary>
+		private AllianceMember Join(short playerId, Alliance alliance)
+		{
+			var member = new AllianceMember(PlayerWithId(playerId), alliance.DefaultRoleId);
+			alliance.AddMember(member);
+			_invitations.RemoveAll(invitation => invitation.InviteeId == playerId);
+			return member;
+		}
+
+		private Player PlayerNamed(string name)
+		{
+			return (HasPlayer ? new[] { NewPlayer() } : new Player[0]).Concat(_commanders)
+				.FirstOrDefault(player => string.Equals(player.Name, name, StringComparison.OrdinalIgnoreCase));
+		}
+
+		/// <summary>
+		/// Sends a mail to each recipient; the recipients' clients hear of its header.
+		/// </summary>
+		private Answer CreateMail(Session session, string[] recipientNames, string title, string content)
+		{
+			var recipients = (recipientNames ?? new string[0]).Select(PlayerNamed).ToArray();
+			if (recipients.Length == 0 || recipients.Any(recipient => recipient == null))
+			{
+				return new Answer(OperationCode.CreateMail, ResponseCode.Failure, "The recipient of your message cannot be found.");
+			}
+			if (string.IsNullOrEmpty(title) || string.IsNullOrEmpty(content))
+			{
+				return new Answer(OperationCode.CreateMail, ResponseCode.Failure, "A mail has a title and a message.");
+			}
+
+			foreach (var recipient in recipients)
+			{
+				var mail = new MailMessage
+				{
+					Id = _nextMessageId++,
+					Title = title,
+					Content = content,
+					SenderName = PlayerWithId(session.PlayerId).Name,
+					TimeCreated = DateTime.UtcNow
+				};
+				_recipientByMessage.Add(mail, recipient.Id);
+				var header = new Dictionary<ParameterCode, object> { { ParameterCode.MessageHeader, MessageHeader.GetHeaderForRecipient(mail) } };
+				Push(EventCode.MessageHeaderUpdated, header, recipient.Id);
+				Push(EventCode.MessageRecieved, header, recipient.Id);
+			}
+			return new Answer(OperationCode.CreateMail);
+		}
+
+		/// <summary>
+		/// A page of the player's inbox, newest first, with the filter and page it answers and the
+		/// number of pages.
+		/// </summary>
+		private Answer MessagePage(Session session, byte filter, int amount, int page)
+		{
+			var headers = _recipientByMessage
+				.Where(pair => pair.Value == session.PlayerId)
+				.Select(pair => MessageHeader.GetHeaderForRecipient(pair.Key))
+				.Where(header => filter == (byte)MessageType.System || filter == (byte)MessageType.All || (byte)header.Type == filter)
+				.OrderByDescending(header => header.Date)
+				.ToArray();
+			amount = Math.Max(1, amount);
+			return new Answer(OperationCode.MessageCollectionRequest)
+				.With(ParameterCode.MessageHeaders, headers.Skip(page * amount).Take(amount).ToArray())
+				.With(ParameterCode.MessageFilter, filter)
+				.With(ParameterCode.MessagePage, page)
+				.With(ParameterCode.TotalPages, (headers.Length + amount - 1) / amount);
+		}
+
+		private Answer ReadMessage(Session session, int messageId)
+		{
+			var message = _recipientByMessage.Keys.FirstOrDefault(m => m.Id == messageId && _recipientByMessage[m] == session.PlayerId);
+			if (message == null)
+			{
+				return new Answer(OperationCode.MessageRead, ResponseCode.Failure, "No such message.");
+			}
+			message.Read = true;
+			return new Answer(OperationCode.MessageRead).With(ParameterCode.MessageContent, Fresh(message));
+		}
+
+		/// <summary>
+		/// A page of a ranking: empires or alliances by their score in the category, highest first
+		/// (equal scores by id), each with its place.
+		/// </summary>
+		private Answer Rankings(Session session, RankingType type, RankingCategory category, int page, int itemsPerPage)
+		{
+			var alliances = type == RankingType.AlliancesTotal || type == RankingType.AlliancesWeekly;
+			if (!alliances && type != RankingType.EmpiresTotal && type != RankingType.EmpiresWeekly)
+			{
+				return new Answer(OperationCode.GetRankings, ResponseCode.Failure, "No such ranking.");
+			}
+			var ids = alliances
+				? _alliances.Keys.ToArray()
+				: (HasPlayer ? new[] { (int)EmpireId } : new int[0]).Concat(_commanders.Select(commander => (int)commander.Id)).ToArray();
+			var scores = alliances ? AllianceScores : EmpireScores;
+			Func<int, RankingCategory, int> score = (id, c) =>
+			{
+				Dictionary<RankingCategory, int> byCategory;
+				int value;
+				return scores.TryGetValue(id, out byCategory) && byCategory.TryGetValue(c, out value) ? value : 0;
+			};
+			var ranked = ids.OrderByDescending(id => score(id, category)).ThenBy(id => id)
+				.Select((id, place) =>
+				{
+					var ranking = new EmpireRanking { Id = id, Rank = place + 1 };
+					foreach (var c in Enum.GetValues(typeof(RankingCategory)).Cast<RankingCategory>().Distinct())
+					{
+						ranking.ValuesByCategory[c] = score(id, c);
+					}
+					return ranking;
+				})
+				.ToArray();
+
+			itemsPerPage = Math.Max(1, itemsPerPage);
+			var pagesTotal = Math.Max(1, (ranked.Length + itemsPerPage - 1) / itemsPerPage);
+			if (page == -1)
+			{
+				var mine = alliances ? AllianceOf(session.PlayerId)?.Id : (session.PlayerId == PlayerId ? EmpireId : (int)session.PlayerId);
+				var place = Array.FindIndex(ranked, ranking => ranking.Id == mine);
+				page = place < 0 ? 1 : place / itemsPerPage + 1;
+			}
+			page = Math.Min(Math.Max(1, page), pagesTotal);
+			return new Answer(OperationCode.GetRankings).With(ParameterCode.PAYLOAD, new RankingsPacket
+			{
+				RankingType = type,
+				RankingCategory = category,
+				Page = page,
+				PagesTotal = pagesTotal,
+				Items = ranked.Skip((page - 1) * itemsPerPage).Take(itemsPerPage).ToArray<ARanking>()
+			});
+		}
+
+		/// <summary>
+		/// The player's achievements the world has followed.
+		/// </summary>
+		public PlayerAchievement[] AchievementsOf(short playerId)
+		{
+			return _achievements.Where(achievement => achievement.PlayerId == playerId).ToArray();
+		}
+
+		/// <summary>
+		/// The player completes the achievement of the rules' definitions; the player's clients the
+		/// world has heard from hear of it.
+		/// </summary>
+		public PlayerAchievement CompleteAchievement(short playerId, short achievementId)
+		{
+			var definition = AchievementProperties.GetAchievementWithId(achievementId);
+			if (definition == null)
+			{
+				throw new ArgumentException("The rules define no achievement " + achievementId + ".");
+			}
+			var achievement = _achievements.FirstOrDefault(a => a.PlayerId == playerId && a.AchievementId == achievementId);
+			if (achievement == null)
+			{
+				_achievements.Add(achievement = new PlayerAchievement(playerId, definition));
+			}
+			achievement.Complete = true;
+			achievement.DateCompleted = DateTime.UtcNow;
+			Push(EventCode.UpdateProfileAchievements, new Dictionary<ParameterCode, object> { { ParameterCode.PlayerAchievements, new[] { Fresh(achievement) } } }, playerId);
+			return achievement;
+		}
+
+		/// <summary>
+		/// Gives the reward of a completed achievement not yet claimed to the capital.
+		/// </summary>
+		private Answer ClaimAchievementReward(Session session, int stationId, short achievementId)
+		{
+			var achievement = _achievements.FirstOrDefault(a => a.PlayerId == session.PlayerId && a.AchievementId == achievementId);
+			if (session.PlayerId != PlayerId || stationId != StationId)
+			{
+				return new Answer(OperationCode.ClaimAchievementReward, ResponseCode.Failure, "The reward goes to a station of yours.");
+			}
+			if (achievement == null || !achievement.Complete || achievement.Claimed)
+			{
+				return new Answer(OperationCode.ClaimAchievementReward, ResponseCode.Failure, "No reward to claim.");
+			}
+
+			achievement.Claimed = true;
+			StationResources = StationResources + AchievementProperties.GetAchievementWithId(achievementId).Reward.Resources.AsDynamicResource();
+			return new Answer(OperationCode.ClaimAchievementReward)
+				.Raise(EventCode.UpdateProfileAchievements, new Dictionary<ParameterCode, object> { { ParameterCode.PlayerAchievements, new[] { Fresh(achievement) } } })
+				.Raise(new StationResourcesUpdatedResponse { StationId = StationId, Resources = StationResources });
+		}
+
+		/// <summary>
+		/// Sends an event to every client the world has heard from that is still connected, or
+		/// only to the given player's.
+		/// </summary>
+		private void Push(EventCode code, Dictionary<ParameterCode, object> parameters, short playerId = 0)
+		{
+			foreach (var session in _heardFrom.Where(s => s.Peer.Connected && (playerId == 0 || s.PlayerId == playerId)))
+			{
+				session.Peer.SendEvent(new EventData
+				{
+					Code = (byte)code,
+					Parameters = parameters.ToDictionary(pair => (byte)pair.Key, pair => pair.Value)
+				});
 			}
 		}
 	}

@@ -1,4 +1,5 @@
-// Stand-in for the game's web service (sign-in, EULA, news, server list, store and billing; such a
+// Stand-in for the game's web service (sign-in, EULA, news, server list, store and billing, and
+// the support tickets of Tickets.cs; such a
 // service is not rebuilt here): a small HTTP server on this machine that answers the routes the
 // client calls, reading the library's binding models and answering with its response models. It
 // keeps in memory the accounts registered with it and refuses a wrong password. It takes no money:
@@ -48,7 +49,7 @@ namespace WebServiceStandIn
 	/// the client's routes from its accounts, its EULA, its news, the game servers it was given,
 	/// and its store offers.
 	/// </summary>
-	public class WebService
+	public partial class WebService
 	{
 		public const string DefaultUrl = "http://127.0.0.1:5080";
 
@@ -222,6 +223,9 @@ namespace WebServiceStandIn
 		private Reply Answer(HttpListenerRequest request)
 		{
 			var path = request.Url.AbsolutePath.TrimEnd('/');
+			// The support tickets' bodies are JSON, not form fields.
+			if (path.StartsWith(TicketsPath, StringComparison.OrdinalIgnoreCase))
+				return AnswerTicket(request, path);
 			var fields = ReadFields(request);
 
 			// Routes open to anyone.

@@ -61,7 +61,7 @@ namespace Starborne.Settings
         {
             // The path is stored before the HasInitialized check, so a later Load call changes
             // where Save writes without rereading the file.
-            _configFileName = configFileName.Replace("/", "\\");
+            _configFileName = configFileName.Replace('/', Path.DirectorySeparatorChar);
 
             if (HasInitialized) return;
 

@@ -49,6 +49,11 @@ namespace Starborne.Client.Assets.Code.WebCore
 
         public bool IsConnected => Credentials != null;
 
+        /// <summary>
+        /// The signed-in account's bearer token, for the services outside this client (support tickets).
+        /// </summary>
+        public string AccessToken => Credentials?.AccessToken;
+
         protected bool IsRefreshing;
 
         private const string ClientApplicationId = "YOUR_CLIENT_ID";

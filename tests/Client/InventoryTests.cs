@@ -1,0 +1,113 @@
+using System;
+using GameServerStandIn;
+using Prosper;
+using Prosper.Attributes.Cards;
+using Prosper.Attributes.RestrictionsConditions;
+using Starborne.ClientModel.Handlers;
+using Starborne.Commons.Networking;
+using Starborne.Players.Profile;
+using Xunit;
+
+namespace Tests.Client
+{
+	/// <summary>
+	/// Cards crafted and broken down as the card window asks and a player's profile asked for,
+	/// answered by the game-server stand-in and applied by the client's player and profile
+	/// handlers, frames run by the engine stand-in.
+	/// </summary>
+	[Collection("Engine")]
+	public class InventoryTests
+	{
+		/// <summary>
+		/// A card of the rules: crafted for 20 prestige, broken down for 15.
+		/// </summary>
+		private static Card LoadCrate()
+		{
+			var card = new Card { ID = 101, Name = "Salvage Crate", Type = CardType.Commodity, MineralCost = 20, Breakdown = new PrestigeGiver { Prestige = 15 } };
+			CardHandler.Init(new[] { card });
+			return card;
+		}
+
+		// As CardWindow.RequestCraft and RequestBreakdown send them.
+		private static void Craft(Card card)
+		{
+			NetworkRelay.SendOperation(OperationCode.CraftCard, new ParameterPair(ParameterCode.CardReference, card.ID));
+		}
+
+		private static void BreakDown(Card card)
+		{
+			NetworkRelay.SendOperation(OperationCode.BreakDownCard, new ParameterPair(ParameterCode.CardReference, card.ID));
+		}
+
+		[Fact]
+		public void ACardCraftedForPrestigeIsBrokenDownForItsPrestige()
+		{
+			using (var game = new GameServerFixture())
+			{
+				var card = LoadCrate();
+				// The player's prestige, the same on both sides as the join gives it.
+				game.World.Prestige = 50;
+				Player.Me.Prestige = 50;
+
+				Craft(card);
+				game.Frames();
+				var afterCraft = new[] { Player.Me.Prestige, Player.Me.Inventory.GetCardCount(card.ID) };
+				BreakDown(card);
+				game.Frames();
+
+				Assert.Equal(new[] { 30, 1 }, afterCraft);
+				Assert.Equal(45, Player.Me.Prestige);
+				Assert.Equal(0, Player.Me.Inventory.GetCardCount(card.ID));
+				Assert.Equal(45, game.World.Prestige);
+				Assert.Equal(0, game.World.Cards.GetCardCount(card.ID));
+			}
+		}
+
+		[Fact]
+		public void ACraftShortOfPrestigeIsRefusedAndChangesNothing()
+		{
+			using (var game = new GameServerFixture())
+			{
+				var card = LoadCrate();
+				game.World.Prestige = 10;
+				Player.Me.Prestige = 10;
+
+				Craft(card);
+				game.Frames();
+
+				Assert.Equal(10, Player.Me.Prestige);
+				Assert.Equal(0, Player.Me.Inventory.GetCardCount(card.ID));
+				Assert.Equal(0, game.World.Cards.GetCardCount(card.ID));
+			}
+		}
+
+		[Fact]
+		public void AProfileAskedForComesBackForThatPlayer()
+		{
+			using (var game = new GameServerFixture())
+			{
+				// Clearing leaves the profile handler listening on an earlier test's relay; the game
+				// keeps one relay, a test makes a new one, so it listens here and is shut down after.
+				PlayerProfileHandler.Instance.Shutdown();
+				PlayerProfileHandler.Instance.Initialize();
+				PlayerProfile updated = null;
+				Action<PlayerProfile> record = profile => updated = profile;
+				PlayerProfileHandler.ProfileUpdated += record;
+				try
+				{
+					// As the achievement panel asks for it.
+					var cached = PlayerProfileManager.GetProfile(World.PlayerId);
+					game.Frames();
+
+					Assert.Same(cached, updated);
+					Assert.Equal(World.PlayerId, updated.PlayerId);
+				}
+				finally
+				{
+					PlayerProfileHandler.ProfileUpdated -= record;
+					PlayerProfileHandler.Instance.Shutdown();
+				}
+			}
+		}
+	}
+}
