@@ -1,9 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
-using Assets.Code.Components.Interface;
-using Assets.Code.GameStateManagement;
 using GameServerStandIn;
 using Prosper;
 using Prosper.ClientModel;
@@ -14,11 +10,7 @@ using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
 using Starborne.Commons.Entities;
 using Starborne.Commons.Events;
-using Starborne.Commons.Managers;
 using Starborne.Commons.Networking;
-using Starborne.GameRules;
-using Starborne.WebCore.Common.ResponseModels;
-using UnityEngine;
 using Xunit;
 
 namespace Tests.Client
@@ -31,77 +23,23 @@ namespace Tests.Client
 	[Collection("Engine")]
 	public class PanelRequestTests : IDisposable
 	{
-		private static int _nextPort = 6500;
+		private readonly GameServerFixture _game = new GameServerFixture();
 
-		private readonly World _world = new World();
-		private readonly GameServer _server;
-		private readonly GameObject _root;
-		private readonly Guid _serverId = Guid.NewGuid();
+		private readonly World _world;
 
 		public PanelRequestTests()
 		{
-			var port = System.Threading.Interlocked.Increment(ref _nextPort);
-			_server = new GameServer(_world, "127.0.0.1:" + port);
-			_server.Start();
-			_world.CreatePlayer("Vega");
-			_root = new GameObject("NetworkRelay");
-			_root.AddComponent<NetworkRelay>();
-			_root.AddComponent<JsonFileHandler>();
-			_root.AddComponent<DisplayStateManager>();
-			LoadShippedRules();
-			NetworkRelay.Instance.StartConnectionProcess(
-				new ServerModel { IpAddress = "127.0.0.1", Port = port, ServerName = "Test", ServerStatus = ServerStatus.Online },
-				RoleType.PLAYER);
-			Frames();
-			// The loading state's order: players, empires and stations, then the handlers.
-			PlayerHandler.Instance.AddRange(new[] { _world.NewPlayer() });
-			EmpireHandler.Instance.AddRange(new[] { _world.NewEmpire() });
-			StationHandler.Instance.AddStations(_world.NewStation());
-			ClientServices.InitializeHandlers();
+			_world = _game.World;
 		}
 
 		public void Dispose()
 		{
-			ClientServices.ClearState();
-			// Clearing leaves the notification listeners on this test's relay; the game keeps one
-			// relay, a test makes a new one.
-			GameStateHandler.Instance.Shutdown();
-			NetworkRelay.Instance.DisconnectPeer();
-			UnityEngine.Object.DestroyImmediate(_root);
-			_server.Stop();
-			Directory.Delete(Path.Combine(Application.dataPath, "..", "TempServerData", _serverId.ToString()), true);
+			_game.Dispose();
 		}
 
-		/// <summary>
-		/// The shipped rules files stand for the server's copies (their hashes match, so nothing is
-		/// downloaded), loaded as the join loads them.
-		/// </summary>
-		private void LoadShippedRules()
+		private void Frames(int count = 3)
 		{
-			var header = new RulesetHeader(_serverId);
-			var folder = Path.Combine(Application.dataPath, "..", "TempServerData", _serverId.ToString());
-			Directory.CreateDirectory(folder);
-			foreach (var shipped in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "Rules"), "*.json"))
-			{
-				var type = (JsonFileType)Enum.Parse(typeof(JsonFileType), Path.GetFileNameWithoutExtension(shipped));
-				File.Copy(shipped, Path.Combine(folder, Path.GetFileName(shipped)));
-				using (var md5 = MD5.Create())
-				using (var stream = File.OpenRead(shipped))
-				{
-					var hash = BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "").ToLower();
-					header.Files[type] = new JsonFileInfo(type, "http://127.0.0.1:9/" + Path.GetFileName(shipped), hash);
-				}
-			}
-			JsonFileHandler.Instance.LoadRuleset(header);
-			GameStateManager.LoadEssentials();
-		}
-
-		private static void Frames(int count = 3)
-		{
-			for (var i = 0; i < count; i++)
-			{
-				EnginePlayer.Frame(0.02f);
-			}
+			_game.Frames(count);
 		}
 
 		private Station Capital
