@@ -1,8 +1,9 @@
 // The start: does the engine's part and no more. It starts the stand-in servers, creates the
 // persistent root objects of the boot scene (the ones that survive scene loads), builds each
 // scene's root objects when the client loads it, and runs frames. The user's part (User.cs) signs
-// in, picks the server and plays; with "drop" after the seconds, the server then drops the client
-// and the user reconnects. Everything printed comes from the client's own logger.
+// in, picks the server, creates a commander there and plays; with "drop" after the seconds, the
+// server then drops the client and the user reconnects. Everything printed comes from the
+// client's own logger.
 using System;
 using System.Globalization;
 using Assets.Code;
@@ -38,15 +39,13 @@ namespace Example
 			var seconds = args.Length > 0 ? double.Parse(args[0], CultureInfo.InvariantCulture) : 30;
 			var drop = args.Length > 1 && args[1] == "drop";
 
-			// The account already has a commander on this server.
-			var world = new World();
-			world.CreatePlayer("Vega");
-			var gameServer = new GameServer(world);
+			// A fresh world: the new account creates its commander on this server.
+			var gameServer = new GameServer(new World());
 			var webService = StartServers(gameServer);
 			Scenes.Register();
 			Boot();
 
-			var user = new User(User.SignUpSignInAndJoin("vega@example.com", "secret-1"));
+			var user = new User(User.SignUpSignInAndJoin("vega@example.com", "secret-1", "Vega"));
 			var end = DateTime.UtcNow.AddSeconds(seconds);
 			EnginePlayer.Run(() =>
 			{
@@ -91,6 +90,7 @@ namespace Example
 				new GameObject("WebCoreService", typeof(WebCoreService)),
 				new GameObject("JsonFileHandler", typeof(JsonFileHandler)),
 				new GameObject("AssetBundleLoader", typeof(AssetBundleLoader)),
+				new GameObject("UIImageHandler", typeof(UIImageHandler)),
 				new GameObject("GameStateManager", typeof(GameStateManager)),
 				new GameObject("SceneManagement", typeof(SceneManagement)),
 			};

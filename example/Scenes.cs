@@ -11,9 +11,11 @@ using Assets.Code.Components.Interface;
 using Assets.Code.Components.Interface.InputControl;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels;
+using Assets.UI_Resources.UI_Scripts.Panels.PlayerSummary;
 using Prosper.UI;
 using Prosper.UI.Popup;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Utility;
 using TMPro;
 using UnityEngine;
@@ -108,7 +110,8 @@ namespace Example
 
 		/// <summary>
 		/// A placeholder prefab for each view of the client, with the presenters of that view.
-		/// Dialogs go on the dialog layer, the rest on the main layer.
+		/// Dialogs go on the dialog layer, the avatar selection that opens over a panel on the
+		/// exclusive layer, the rest on the main layer.
 		/// </summary>
 		private static UI_Prefab[] Panels()
 		{
@@ -122,7 +125,8 @@ namespace Example
 				.Select(view => new UI_Prefab
 				{
 					Prefab = Furnish(PlaceholderPrefab.Create(view.Name, new[] { view }.Concat(types.Where(p => IsPresenterOf(p, view))).ToArray())),
-					Layer = view.Name.Contains("Dialog") || view.Name.StartsWith("Generic") ? UI_Manager.SortingLayers.Dialog : UI_Manager.SortingLayers.Main
+					Layer = view.Name.Contains("Dialog") || view.Name.StartsWith("Generic") ? UI_Manager.SortingLayers.Dialog
+						: view == typeof(AvatarSelectionPanel) ? UI_Manager.SortingLayers.Exclusive : UI_Manager.SortingLayers.Main
 				})
 				.ToArray();
 			return _panels;
@@ -131,8 +135,11 @@ namespace Example
 		/// <summary>
 		/// What the panel prefabs carry beside their references: a panel's header bar (a
 		/// PanelHeader whose header has its title label and close trigger), navigation rows that
-		/// are toggles, and scroll views as the editor makes them, each with its two scrollbars and
-		/// the client's ScrollRectHelper that the list views look for.
+		/// are toggles, scroll views as the editor makes them, each with its two scrollbars and
+		/// the client's ScrollRectHelper that the list views look for, avatar images that show a
+		/// sprite on their image (no shader art), and the rows that a prefab field names by no
+		/// component: a start sector, an IntegerToggle on its own toggle, and an avatar slot, a
+		/// toggle with its avatar image.
 		/// </summary>
 		private static GameObject Furnish(GameObject prefab)
 		{
@@ -155,6 +162,27 @@ namespace Example
 				if (!scrollRect.GetComponent<ScrollRectHelper>())
 				{
 					scrollRect.gameObject.AddComponent<ScrollRectHelper>();
+				}
+			}
+			var creation = prefab.GetComponent<CreatePlayerPanel>();
+			if (creation)
+			{
+				creation.SectorItemPrefab = PlaceholderPrefab.Create("SectorItem", typeof(RectTransform), typeof(ToggleCustom), typeof(IntegerToggle));
+				var row = creation.SectorItemPrefab.GetComponent<IntegerToggle>();
+				row.Toggle = row.GetComponent<ToggleCustom>();
+			}
+			var avatars = prefab.GetComponent<AvatarSelectionPanel>();
+			if (avatars)
+			{
+				avatars.Prefab = PlaceholderPrefab.Create("AvatarSlot", typeof(RectTransform), typeof(Toggle), typeof(Image), typeof(AvatarImage));
+				avatars.Prefab.GetComponent<AvatarImage>().SimpleMode = true;
+			}
+			foreach (var avatar in prefab.GetComponentsInChildren<AvatarImage>(true))
+			{
+				avatar.SimpleMode = true;
+				if (!avatar.GetComponent<Image>())
+				{
+					avatar.gameObject.AddComponent<Image>();
 				}
 			}
 			return prefab;

@@ -11,6 +11,7 @@ using Prosper.UI.Popup;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -49,9 +50,10 @@ namespace Example
 
 		/// <summary>
 		/// Registers an account, signs in with it, accepts the EULA if asked, picks the first
-		/// server and joins it; done once the client plays.
+		/// server and joins it, creating the commander named if the server asks for one; done
+		/// once the client plays.
 		/// </summary>
-		public static IEnumerable<Func<bool>> SignUpSignInAndJoin(string email, string password)
+		public static IEnumerable<Func<bool>> SignUpSignInAndJoin(string email, string password, string commander)
 		{
 			yield return Shown<LoginPanel>;
 			// The Register button: LoginPanel.OpenRegistrationPanel.
@@ -65,7 +67,7 @@ namespace Example
 			// The Confirm button: RegistrationPanelPresenter.ConfirmRegister.
 			registration.GetComponent<RegistrationPanelPresenter>().ConfirmRegister();
 
-			foreach (var step in SignInAndJoin(email, password))
+			foreach (var step in SignInAndJoin(email, password, commander))
 			{
 				yield return step;
 			}
@@ -73,9 +75,10 @@ namespace Example
 
 		/// <summary>
 		/// Signs in from the login panel, accepts the EULA if asked, picks the first server and
-		/// joins it; done once the client plays.
+		/// joins it, creating the commander named if the server asks for one; done once the
+		/// client plays.
 		/// </summary>
-		public static IEnumerable<Func<bool>> SignInAndJoin(string email, string password)
+		public static IEnumerable<Func<bool>> SignInAndJoin(string email, string password, string commander = null)
 		{
 			yield return Shown<LoginPanel>;
 			var login = Panel<LoginPanel>();
@@ -91,16 +94,17 @@ namespace Example
 				Panel<EulaPanel>().GetComponent<EulaPanelPresenter>().AcceptEula();
 			}
 
-			foreach (var step in PickServerAndJoin())
+			foreach (var step in PickServerAndJoin(commander))
 			{
 				yield return step;
 			}
 		}
 
 		/// <summary>
-		/// From the server list: clicks the first server's row and the Join button.
+		/// From the server list: clicks the first server's row and the Join button, and creates
+		/// the commander named if the server asks for one.
 		/// </summary>
-		public static IEnumerable<Func<bool>> PickServerAndJoin()
+		public static IEnumerable<Func<bool>> PickServerAndJoin(string commander = null)
 		{
 			yield return () => Shown<ServerListPanel>() && Panel<ServerListPanel>().ServerListContainer.childCount > 0;
 			var serverList = Panel<ServerListPanel>();
@@ -109,7 +113,41 @@ namespace Example
 			// The Join button: ServerListPanelPresenter.Connect.
 			serverList.GetComponent<ServerListPanelPresenter>().Connect();
 
+			yield return () => Shown<CreatePlayerPanel>() || GameStateManager.Instance.GameState == GameState.Playing;
+			if (Shown<CreatePlayerPanel>())
+			{
+				foreach (var step in CreateCommander(commander))
+				{
+					yield return step;
+				}
+			}
+
 			yield return () => GameStateManager.Instance.GameState == GameState.Playing;
+		}
+
+		/// <summary>
+		/// On the commander creation panel: types the name, clicks the first start sector the
+		/// server offers, picks the second avatar and clicks the Create button.
+		/// </summary>
+		public static IEnumerable<Func<bool>> CreateCommander(string name)
+		{
+			var creation = Panel<CreatePlayerPanel>();
+			var presenter = creation.GetComponent<CreatePlayerPanelPresenter>();
+			creation.DisplayNameField.text = name;
+			// The rows: "Random sector", then the server's zones.
+			Click(creation.StartingLocationContainer.GetChild(1).GetComponent<IntegerToggle>().Toggle);
+			// The avatar's edit button: CreatePlayerPanelPresenter.EditProfilePicture.
+			presenter.EditProfilePicture();
+
+			yield return Shown<AvatarSelectionPanel>;
+			var avatars = Panel<AvatarSelectionPanel>();
+			Click(avatars.DisplayList.GetChild(1).GetComponent<Toggle>());
+			// The Assign button: AvatarSelectionPanel.AssignAvatar.
+			avatars.AssignAvatar();
+
+			yield return () => !Shown<AvatarSelectionPanel>();
+			// The Create button: CreatePlayerPanelPresenter.AddPlayer.
+			presenter.AddPlayer();
 		}
 
 		/// <summary>
@@ -137,6 +175,14 @@ namespace Example
 			Panel<GenericDialog>().Confirm();
 
 			yield return () => GameStateManager.Instance.GameState == GameState.Login && Shown<ServerListPanel>();
+		}
+
+		/// <summary>
+		/// The left click the event system gives a toggle.
+		/// </summary>
+		private static void Click(Toggle toggle)
+		{
+			toggle.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
 		}
 
 		private static T Panel<T>() where T : AViewElement

@@ -231,10 +231,6 @@ namespace GameServerStandIn
 				case OperationCode.RequestLeaderbordData:
 				case OperationCode.WorldLoadComplete:
 					return new[] { session.Joined ? WorldData(code) : new Answer(code, ResponseCode.PlayerHasNotJoined, "Join the game first.") };
-				case OperationCode.GetCacheCount:
-					return new[] { new Answer(code).With(ParameterCode.Total, 0) };
-				case OperationCode.GetCaches:
-					return new[] { new Answer(code).With(ParameterCode.Caches, new ACache[0]) };
 				case OperationCode.SavePlayerPreferences:
 				case OperationCode.RequestCurrentTime:
 				case OperationCode.GetCommanderPackUsed:
@@ -351,23 +347,23 @@ namespace GameServerStandIn
 					var player = NewPlayer();
 					return answer
 						.With(ParameterCode.PlayerData, player)
-						.With(ParameterCode.PlayersDatabase, new[] { player })
-						.With(ParameterCode.EmpiresDatabase, new[] { NewEmpire() });
+						.With(ParameterCode.PlayersDatabase, new[] { player }.Concat(Commanders).ToArray())
+						.With(ParameterCode.EmpiresDatabase, new[] { NewEmpire() }.Concat(Commanders.Select(NewEmpireOf)).ToArray());
 				case OperationCode.RequestFormationData:
 					return answer.With(ParameterCode.FleetDeployData, new int[0]);
 				case OperationCode.RequestOwnUnitData:
-					var fleets = new[] { NewFleet() };
+					var fleets = FleetIds.Select(id => NewFleet(id)).ToArray();
 					return answer
 						.With(ParameterCode.Fleet, fleets)
-						.With(ParameterCode.FleetsDatabase, new[] { NewFleet() });
+						.With(ParameterCode.FleetsDatabase, FleetIds.Select(id => NewFleet(id)).ToArray());
 				case OperationCode.RequestSpawnpackage:
 					return answer
 						.With(ParameterCode.IntermediateDataPackage, true)
-						.With(ParameterCode.OutpostsDatabase, new[] { NewStation() })
+						.With(ParameterCode.OutpostsDatabase, StationIds.Select(id => NewStation(id)).ToArray())
 						.With(ParameterCode.BuildingEvents, new BuildingEvent[0])
 						.With(ParameterCode.UnaffliatedOutposts, new Outpost[0])
 						.With(ParameterCode.ClaimsDatabase, new ClaimProvider[0])
-						.With(ParameterCode.AlliancesDatabase, new Alliance[0]);
+						.With(ParameterCode.AlliancesDatabase, Alliances.Select(Copy).ToArray());
 				case OperationCode.RequestBattleInfo:
 					return answer.With(ParameterCode.Conflicts, new int[0]);
 				case OperationCode.RequestTradeInformation:
@@ -387,14 +383,14 @@ namespace GameServerStandIn
 		public Empire NewEmpire()
 		{
 			var empire = new Empire(PlayerId) { Id = EmpireId };
-			empire.SetCapital(NewStation());
+			empire.SetCapital(NewStation(CapitalId));
 			return empire;
 		}
 
 		public Station NewStation()
 		{
 			var station = new Station(StationId, EmpireId, StationPosition, StationName ?? PlayerName + "'s Capital", RestrictionType.AlliesOnly,
-				new StatModifiers(), null, 1,
+				new StatModifiers(), null, LevelOf(StationId),
 				new ResourceHandler(StationResources, new DynamicResource(100, 100, 100, 100), 10000));
 			// The garrison names its station, as a new game's garrison does.
 			station.SetGarrison(new UnitProducer(station));

@@ -232,8 +232,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// A copy of one of the world's objects to answer with, made as the wire makes it, so the
-		/// client never holds the world's own (alliances and members are copied member by member:
-		/// the library's AllianceMember has no constructor the serializer can use).
+		/// client never holds the world's own (alliances and members are copied member by member).
 		/// </summary>
 		private static T Fresh<T>(T value) where T : class
 		{

@@ -3,17 +3,21 @@ using GameServerStandIn;
 using Prosper;
 using Prosper.Attributes.Cards;
 using Prosper.Attributes.RestrictionsConditions;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.OpenCachePanel;
 using Starborne.ClientModel.Handlers;
+using Starborne.Commons.Entities.Caches;
 using Starborne.Commons.Networking;
 using Starborne.Players.Profile;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Client
 {
 	/// <summary>
-	/// Cards crafted and broken down as the card window asks and a player's profile asked for,
-	/// answered by the game-server stand-in and applied by the client's player and profile
-	/// handlers, frames run by the engine stand-in.
+	/// Cards crafted and broken down as the card window asks, a cache opened in the open-cache
+	/// panel and a player's profile asked for, answered by the game-server stand-in and applied by
+	/// the client's player and profile handlers, frames run by the engine stand-in.
 	/// </summary>
 	[Collection("Engine")]
 	public class InventoryTests
@@ -78,6 +82,54 @@ namespace Tests.Client
 				Assert.Equal(10, Player.Me.Prestige);
 				Assert.Equal(0, Player.Me.Inventory.GetCardCount(card.ID));
 				Assert.Equal(0, game.World.Cards.GetCardCount(card.ID));
+			}
+		}
+
+		private static Button FadingButton(string name)
+		{
+			var button = new GameObject(name);
+			button.AddComponent<CanvasGroup>();
+			return button.AddComponent<Button>();
+		}
+
+		[Fact]
+		public void ACacheOpenedInItsPanelPutsItsCardsAndPrestigeWithThePlayer()
+		{
+			using (var game = new GameServerFixture())
+			{
+				var card = LoadCrate();
+				var prestige = Player.Me.Prestige;
+				var cache = game.World.ReceiveCache(new RandomCache(CacheType.TradeGoods, CacheRarity.Bronze, new int[0]) { Prestige = 5 }, card.ID, card.ID);
+				// The open-cache scene and panel as the scenes hold them.
+				var scene = new GameObject("OpenCacheScene").AddComponent<OpenCacheScene>();
+				scene.CacheAnimator = scene.gameObject.AddComponent<Animator>();
+				scene.Light = scene.gameObject.AddComponent<Light>();
+				scene.Camera = scene.gameObject.AddComponent<Camera>();
+				scene.SoundBusName = "Cache";
+				var panel = new GameObject("OpenCachePanel").AddComponent<OpenCachePanel>();
+				panel.OpenButton = FadingButton("Open");
+				panel.RevealAllButton = FadingButton("RevealAll");
+				panel.ClaimButton = FadingButton("Claim");
+				panel.CardContainer = new GameObject("Cards", typeof(RectTransform)).GetComponent<RectTransform>();
+				panel.Init();
+				var presenter = panel.gameObject.AddComponent<OpenCachePanelPresenter>();
+				try
+				{
+					// As a CacheItem's click sets the panel up and its open button opens the cache.
+					presenter.Setup(cache);
+					presenter.OpenCache();
+					game.Frames();
+
+					Assert.Equal(2, Player.Me.Inventory.GetCardCount(card.ID));
+					Assert.Equal(prestige + 5, Player.Me.Prestige);
+					Assert.Empty(game.World.Caches);
+					Assert.Equal(2, game.World.Cards.GetCardCount(card.ID));
+				}
+				finally
+				{
+					UnityEngine.Object.DestroyImmediate(panel.gameObject);
+					UnityEngine.Object.DestroyImmediate(scene.gameObject);
+				}
 			}
 		}
 

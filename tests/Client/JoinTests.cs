@@ -26,13 +26,15 @@ namespace Tests.Client
 	/// <summary>
 	/// The client from its start as the start program runs it (boot scene, scenes, stand-in
 	/// servers), the user's part played through the panels' own methods: sign-up, sign-in, EULA,
-	/// server pick, join and load, leave, a dropped connection and a refused entry.
+	/// server pick, commander creation, join and load, leave, a dropped connection, a taken
+	/// commander name and a refused entry.
 	/// </summary>
 	[Collection("Engine")]
 	public class JoinTests : IDisposable
 	{
 		private const string Email = "vega@example.com";
 		private const string Password = "secret-1";
+		private const string Commander = "Vega";
 
 		private static int _nextPort = 6900;
 
@@ -45,7 +47,6 @@ namespace Tests.Client
 
 		public JoinTests()
 		{
-			_world.CreatePlayer("Vega");
 			_gameServer = new GameServer(_world, "127.0.0.1:" + Interlocked.Increment(ref _nextPort));
 			// The web service on a port of its own too.
 			ClientConfig.ApiUrl = "http://127.0.0.1:" + Interlocked.Increment(ref _nextPort);
@@ -110,17 +111,24 @@ namespace Tests.Client
 
 		private void Join()
 		{
-			Play(new User(User.SignUpSignInAndJoin(Email, Password)));
+			Play(new User(User.SignUpSignInAndJoin(Email, Password, Commander)));
 		}
 
+		/// <summary>
+		/// The new account has no commander on the server: the creation panel sends the name, the
+		/// start sector and the avatar picked, and the join goes on.
+		/// </summary>
 		[Fact]
-		public void TheUserSignsUpSignsInPicksTheServerAndPlaysWithTheServersRulesAndTheMap()
+		public void TheUserSignsUpSignsInCreatesACommanderAndPlaysWithTheServersRulesAndTheMap()
 		{
 			Join();
 
 			Assert.Equal(GameState.Playing, GameStateManager.Instance.GameState);
 			Assert.Equal("Game", SceneManager.GetActiveScene().name);
-			Assert.Equal("Vega", PlayerManager.Me.Name);
+			Assert.Equal(Commander, PlayerManager.Me.Name);
+			// The first zone's row and the second avatar.
+			Assert.Equal(1, _world.ZoneId);
+			Assert.Equal("avatar_02", _world.AvatarImageId);
 			Assert.NotNull(EmpireManager.Me.Capital);
 			Assert.NotNull(BoardManager.GetMap());
 			// The rules header came from the server and each file was fetched from it.
@@ -160,6 +168,21 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// A commander name taken on the server: the panel shows the refusal and stays, the
+		/// account still without a commander.
+		/// </summary>
+		[Fact]
+		public void ATakenCommanderNameShowsTheRefusalAndKeepsTheCreationPanel()
+		{
+			Play(new User(User.SignUpSignInAndJoin(Email, Password, "Administrator")),
+				() => UnityEngine.Object.FindObjectsOfType<GenericInfo>().Any(info => info.ToggledOn && info.ContentLabel.text == "Display name is taken, please choose a different name."));
+
+			Assert.False(_world.HasPlayer);
+			Assert.Equal(GameState.Login, GameStateManager.Instance.GameState);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<CreatePlayerPanel>(), panel => panel.ToggledOn);
+		}
+
+		/// <summary>
 		/// A server that refuses entry: the client shows the server's reason, leaves the server
 		/// and stays at the login state.
 		/// </summary>
@@ -168,7 +191,7 @@ namespace Tests.Client
 		{
 			_world.Closed = true;
 
-			Play(new User(User.SignUpSignInAndJoin(Email, Password)),
+			Play(new User(User.SignUpSignInAndJoin(Email, Password, Commander)),
 				() => UnityEngine.Object.FindObjectsOfType<GenericInfo>().Any(info => info.ToggledOn && info.ContentLabel.text == "The server is down for maintenance."));
 
 			Assert.Equal(GameState.Login, GameStateManager.Instance.GameState);

@@ -5,6 +5,7 @@ using ExitGames.Client.Photon;
 using GameServerStandIn;
 using Prosper;
 using Prosper.ClientModel.Handlers;
+using Prosper.Entities.Stations;
 using Starborne.Commons.ClientObjects.Players;
 using Starborne.Commons.Networking;
 using Starborne.Shared.Commons.Responses.Operations;
@@ -167,6 +168,24 @@ namespace Tests.Client
 
 			Assert.NotSame(sent, received);
 			Assert.Equal(42, received.Value);
+		}
+
+		[Fact]
+		public void AStationTheServerSendsArrivesAsACopyDecodedThroughItsRegisteredType()
+		{
+			_world.CreatePlayer("Vega");
+			_world.StationPosition = new HexIndex(2, 1);
+			Enter();
+			var sent = _world.NewStation();
+			Station received = null;
+			NetworkRelay.AddListener(EventCode.DataUpdate, eventData => received = (Station)eventData.Parameters.Get(ParameterCode.Station));
+
+			_server.SendEvent(_server.Sessions.Single(), EventCode.DataUpdate, new Dictionary<ParameterCode, object> { { ParameterCode.Station, sent } });
+			Frames();
+
+			Assert.NotSame(sent, received);
+			Assert.Equal(new object[] { World.StationId, World.EmpireId, sent.Name, new HexIndex(2, 1), 1000d },
+				new object[] { received.Id, received.EmpireId, received.Name, received.Position, received.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal] });
 		}
 
 		private class Marker

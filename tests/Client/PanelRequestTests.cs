@@ -75,11 +75,13 @@ namespace Tests.Client
 		public void ADeploymentSentIsListedUntilItIsCancelled()
 		{
 			var target = new HexIndex(2, 1);
+			var fleet = CreateFleet(10);
 
-			// As UnitSelectionHandler.SendMoveRequest sends it.
+			// As UnitSelectionHandler.SendMoveRequest sends it: a formation crosses as its fleets'
+			// ids, read back as the fleets known by those ids.
 			NetworkRelay.SendOperation(OperationCode.RequestDeployment,
 				new ParameterPair(ParameterCode.Position, target),
-				new ParameterPair(ParameterCode.Fleets, new Formation(_world.NewFleet())));
+				new ParameterPair(ParameterCode.Fleets, new Formation(fleet)));
 			Frames();
 			var movement = MovementEventHandler.Instance.GetMovementEventsTo(target).Single();
 			MovementEventHandler.Instance.CancelMovement(movement);

@@ -3,6 +3,7 @@ namespace Prosper
     using System;
     using MongoDB.Bson;
     using MongoDB.Bson.Serialization;
+    using MongoDB.Bson.Serialization.Serializers;
 
     /// <summary>
     /// This class sets up both MongoDB class maps and compact byte type codes for network messages.
@@ -25,6 +26,9 @@ namespace Prosper
         /// </summary>
         public static void RegisterClassMaps()
         {
+            // The driver writes an object or interface member's actual type only for the types it
+            // is allowed: the library's own types besides its defaults.
+            BsonSerializer.RegisterSerializer(new ObjectSerializer(type => ObjectSerializer.DefaultAllowedTypes(type) || type.Assembly == typeof(AObject).Assembly));
             BsonClassMap.RegisterClassMap<Player>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Prosper.Entities.Stations.Station>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Prosper.Entities.Stations.NpcStation>(cm => cm.AutoMap());

@@ -32,6 +32,14 @@ namespace Prosper.ClientObjects.Requests
         [BsonElement("_dt")]
         public DateTime DateRequested { get; private set; }
 
+        /// <summary>
+        /// For the serializer, which fills the members from the document (the constructors below
+        /// take a Station, which is not stored).
+        /// </summary>
+        public ConstructionRequest()
+        {
+        }
+
         public ConstructionRequest(Station station, ConstructionType constructionType, BuildingType buildingType, DynamicResource cost)
             : this(station, constructionType, (int)buildingType, cost)
         {

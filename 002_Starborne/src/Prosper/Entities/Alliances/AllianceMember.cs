@@ -31,6 +31,14 @@ namespace Prosper.Entities.Alliances
         public int RoleId { get; private set; }
 
         /// <summary>
+        /// For the serializer, which fills the members from the document (the constructor below
+        /// takes a Player, which is not stored).
+        /// </summary>
+        public AllianceMember()
+        {
+        }
+
+        /// <summary>
         /// A default join time is replaced with the current game time, so a join at exactly
         /// DateTime.MinValue cannot be recorded.
         /// </summary>

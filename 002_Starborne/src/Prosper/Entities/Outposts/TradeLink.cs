@@ -25,6 +25,14 @@ namespace Prosper.Entities.Outposts
         [BsonElement("_established")]
         private DateTime _established;
 
+        /// <summary>
+        /// For the serializer, which fills the fields from the document (the constructor below
+        /// takes the two posts, which are not stored).
+        /// </summary>
+        public TradeLink()
+        {
+        }
+
         public TradeLink(Outpost a, Outpost b)
         {
             _level = 1;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
+using Prosper.ClientModel.Handlers;
 using Starborne.Client.Assets.Code.Components.Network;
 using Starborne.Commons.Networking;
 using Starborne.Shared.Commons.Responses.Operations;
@@ -19,6 +20,9 @@ namespace Prosper
     public class NetworkRelay : SingletonMonoBehaviour<NetworkRelay>, IPhotonPeerListener
     {
         private const string ApplicationName = "Starborne";
+
+        private static readonly object TypesLock = new object();
+        private static bool _typesRegistered;
 
         private PhotonPeer _peer;
 
@@ -87,8 +91,29 @@ namespace Prosper
             _role = role;
 
             DisconnectPeer();
+            RegisterTypes();
             _peer = new PhotonPeer(this, ConnectionProtocol.Udp);
             _peer.Connect(Server.IpAddress + ":" + Server.Port, ApplicationName);
+        }
+
+        /// <summary>
+        /// Registers the library's class maps and custom wire types with the peer, once per
+        /// process (registration is process-wide, and the class maps refuse a second run). It must
+        /// run before anything in the process serializes one of those types, or their class maps
+        /// exist already; connecting runs it at the latest.
+        /// </summary>
+        public static void RegisterTypes()
+        {
+            lock (TypesLock)
+            {
+                if (_typesRegistered)
+                {
+                    return;
+                }
+                TypeRegistrator.AssignHandler(new TypeRegistrationHandler());
+                TypeRegistrator.RegisterSerializations();
+                _typesRegistered = true;
+            }
         }
 
         /// <summary>
