@@ -309,6 +309,11 @@ namespace GameServerStandIn
 			{
 				return new Answer(OperationCode.AddPlayer, ResponseCode.PlayerNameTaken, "Display name is taken.");
 			}
+			// The panel's "Random sector" row sends -1: the zone with the most room.
+			if (zoneId == -1)
+			{
+				zoneId = Sector().Zones.OrderByDescending(zone => zone.PlayerCapacity - zone.PlayerCount).First().ZoneId;
+			}
 			if (Sector().Zones.All(zone => zone.ZoneId != zoneId))
 			{
 				return new Answer(OperationCode.AddPlayer, ResponseCode.Failure, "No such zone.");

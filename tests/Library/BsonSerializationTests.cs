@@ -4,6 +4,7 @@ using MongoDB.Bson.IO;
 using MongoDB.Bson.Serialization;
 using Prosper;
 using Prosper.Board;
+using Prosper.Entities.Stations;
 using Prosper.Serialization;
 using Xunit;
 
@@ -55,6 +56,18 @@ namespace Tests.Library
 
 			Assert.Equal("Ann", back.Name);
 			Assert.Equal(new[] { new HexIndex(2, -3) }, back.HexesDropped);
+		}
+
+		[Fact]
+		public void AStationsBuildingsKeyedByTypeIdSurviveTheRoundTrip()
+		{
+			// A dictionary keyed by other than strings, as the 1.x driver wrote it (as pairs).
+			var station = new Station();
+			station.Buildings[7] = 3;
+
+			var back = Assert.IsType<Station>(AObject.FromBytes(AObject.ToBytes(station)));
+
+			Assert.Equal(3, back.Buildings[7]);
 		}
 
 		[Fact]

@@ -1,8 +1,11 @@
 namespace Prosper
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using MongoDB.Bson;
     using MongoDB.Bson.Serialization;
+    using MongoDB.Bson.Serialization.Options;
     using MongoDB.Bson.Serialization.Serializers;
 
     /// <summary>
@@ -29,6 +32,9 @@ namespace Prosper
             // The driver writes an object or interface member's actual type only for the types it
             // is allowed: the library's own types besides its defaults.
             BsonSerializer.RegisterSerializer(new ObjectSerializer(type => ObjectSerializer.DefaultAllowedTypes(type) || type.Assembly == typeof(AObject).Assembly));
+            // The 1.x driver wrote a dictionary keyed by other than strings as pairs; 2.x refuses
+            // such keys in its default document form.
+            BsonSerializer.RegisterSerializationProvider(new DictionaryKeysProvider());
             BsonClassMap.RegisterClassMap<Player>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Prosper.Entities.Stations.Station>(cm => cm.AutoMap());
             BsonClassMap.RegisterClassMap<Prosper.Entities.Stations.NpcStation>(cm => cm.AutoMap());
@@ -389,6 +395,25 @@ namespace Prosper
                     throw new ArgumentException("TypeRegistrator: No TypeRegistrationHandler assigned");
                 }
                 return _handler;
+            }
+        }
+
+        /// <summary>
+        /// Writes a dictionary whose keys are not strings as an array of key and value pairs; a
+        /// member's own dictionary options still apply.
+        /// </summary>
+        private class DictionaryKeysProvider : IBsonSerializationProvider
+        {
+            public IBsonSerializer GetSerializer(Type type)
+            {
+                var dictionary = type.GetInterfaces().Concat(new[] { type })
+                    .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IDictionary<,>));
+                if (dictionary == null || dictionary.GetGenericArguments()[0] == typeof(string))
+                {
+                    return null;
+                }
+                var serializer = new CollectionsSerializationProvider().GetSerializer(type) as IDictionaryRepresentationConfigurable;
+                return serializer == null ? null : serializer.WithDictionaryRepresentation(DictionaryRepresentation.ArrayOfArrays);
             }
         }
 

@@ -53,7 +53,6 @@ namespace Prosper.Entities.Alliances
         /// Keyed by player id, so one player holds at most one pending application here.
         /// </summary>
         [BsonElement("ap")]
-        [BsonDictionaryOptions(DictionaryRepresentation.ArrayOfArrays)]
         private Dictionary<short, AllianceApplication> _applications;
 
         [BsonElement("rls")]

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using MongoDB.Bson.Serialization.Attributes;
-using MongoDB.Bson.Serialization.Options;
 using Prosper;
 using Prosper.Entities.Alliances;
 
@@ -22,7 +21,6 @@ namespace Starborne.Shared.Commons.Entities.Alliances
         public string Description { get; set; }
 
         [BsonElement("perms")]
-        [BsonDictionaryOptions(DictionaryRepresentation.ArrayOfArrays)]
         public Dictionary<AllianceMemberPermission, bool> Permissions { get; set; }
 
         [BsonElement("rdOnly")]
