@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
+using Assets.UI_Resources.UI_Scripts;
+using Example;
 using GameServerStandIn;
 using Prosper;
 using Prosper.Attributes.Cards;
-using Prosper.Attributes.RestrictionsConditions;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.OpenCachePanel;
 using Starborne.ClientModel.Handlers;
 using Starborne.Commons.Entities.Caches;
@@ -15,7 +17,7 @@ using Xunit;
 namespace Tests.Client
 {
 	/// <summary>
-	/// Cards crafted and broken down as the card window asks, a cache opened in the open-cache
+	/// Cards crafted and broken down in the card window, a cache opened in the open-cache
 	/// panel and a player's profile asked for, answered by the game-server stand-in and applied by
 	/// the client's player and profile handlers, frames run by the engine stand-in.
 	/// </summary>
@@ -23,24 +25,17 @@ namespace Tests.Client
 	public class InventoryTests
 	{
 		/// <summary>
-		/// A card of the rules: crafted for 20 prestige, broken down for 15.
+		/// The card of the shipped rules: crafted for 20 prestige, broken down for 15.
 		/// </summary>
 		private static Card LoadCrate()
 		{
-			var card = new Card { ID = 101, Name = "Salvage Crate", Type = CardType.Commodity, MineralCost = 20, Breakdown = new PrestigeGiver { Prestige = 15 } };
-			CardHandler.Init(new[] { card });
-			return card;
+			return CardHandler.GetCardWithId(101);
 		}
 
-		// As CardWindow.RequestCraft and RequestBreakdown send them.
+		// As CardWindow.RequestCraft sends it.
 		private static void Craft(Card card)
 		{
 			NetworkRelay.SendOperation(OperationCode.CraftCard, new ParameterPair(ParameterCode.CardReference, card.ID));
-		}
-
-		private static void BreakDown(Card card)
-		{
-			NetworkRelay.SendOperation(OperationCode.BreakDownCard, new ParameterPair(ParameterCode.CardReference, card.ID));
 		}
 
 		[Fact]
@@ -52,18 +47,32 @@ namespace Tests.Client
 				// The player's prestige, the same on both sides as the join gives it.
 				game.World.Prestige = 50;
 				Player.Me.Prestige = 50;
+				// The game scene's panel manager, image handler and panels.
+				var scene = new[] { new GameObject("UI_PanelManager", typeof(UI_PanelManager)), new GameObject("UIImageHandler", typeof(UIImageHandler)), Scenes.ScenePanels().gameObject };
+				try
+				{
+					// As a card's click opens it and its craft and breakdown buttons call it.
+					UI_PanelManager.Instance.ToggleViewCardDialog(card);
+					game.Frames();
+					var window = UnityEngine.Object.FindObjectOfType<CardWindow>();
+					window.OnCraftClicked();
+					game.Frames();
+					var afterCraft = new[] { Player.Me.Prestige, Player.Me.Inventory.GetCardCount(card.ID) };
+					window.OnBreakdownToPrestigeClicked();
+					game.Frames();
 
-				Craft(card);
-				game.Frames();
-				var afterCraft = new[] { Player.Me.Prestige, Player.Me.Inventory.GetCardCount(card.ID) };
-				BreakDown(card);
-				game.Frames();
-
-				Assert.Equal(new[] { 30, 1 }, afterCraft);
-				Assert.Equal(45, Player.Me.Prestige);
-				Assert.Equal(0, Player.Me.Inventory.GetCardCount(card.ID));
-				Assert.Equal(45, game.World.Prestige);
-				Assert.Equal(0, game.World.Cards.GetCardCount(card.ID));
+					Assert.Equal("Salvage Crate", window.CardItem.NameLabel.text);
+					Assert.Equal(new[] { 30, 1 }, afterCraft);
+					Assert.Equal(45, Player.Me.Prestige);
+					Assert.Equal(0, Player.Me.Inventory.GetCardCount(card.ID));
+					Assert.Equal(45, game.World.Prestige);
+					Assert.Equal(0, game.World.Cards.GetCardCount(card.ID));
+				}
+				finally
+				{
+					foreach (var root in scene.Reverse())
+						UnityEngine.Object.DestroyImmediate(root);
+				}
 			}
 		}
 
