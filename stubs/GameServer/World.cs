@@ -241,6 +241,7 @@ namespace GameServerStandIn
 					return AnswerPanel(session, code, parameters)
 						?? AnswerSocial(session, code, parameters)
 						?? AnswerInventory(session, code, parameters)
+						?? AnswerAdmin(session, code, parameters)
 						?? new[] { new Answer(code, ResponseCode.NotProcessed, "The stand-in server does not keep " + code + ".") };
 			}
 		}
