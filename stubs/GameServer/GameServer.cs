@@ -30,6 +30,11 @@ namespace GameServerStandIn
 		public short PlayerId { get; set; }
 
 		public bool Joined { get; set; }
+
+		/// <summary>
+		/// Whether the connection entered the game as a game master (EnterGame's PlayerIsAdmin).
+		/// </summary>
+		public bool GameMaster { get; set; }
 	}
 
 	/// <summary>

@@ -209,6 +209,9 @@ namespace GameServerStandIn
 			switch (code)
 			{
 				case OperationCode.EnterGame:
+					// The client says whether it enters as a game master.
+					object admin;
+					session.GameMaster = parameters.TryGetValue((byte)ParameterCode.PlayerIsAdmin, out admin) && admin is bool && (bool)admin;
 					return new[] { EnterGame(session) };
 				case OperationCode.AddPlayer:
 					return new[] { AddPlayer(session, parameters) };

@@ -6,16 +6,25 @@
 // The world also keeps the player's caches not yet opened (ReceiveCache): they are counted and
 // listed by category, and opening or claiming one puts its cards and prestige with the player's.
 // The stand-in keeps no loot tables, so a cache holds the cards it was given.
+// A card of the player's is attached to a slot of one of the player's stations or fleets, where
+// the holder's slots and rules let it go: it leaves the inventory, and removing it destroys it,
+// as the client warns. A quest card that completes a fleet event of the player's is spent on it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MongoDB.Bson;
 using Prosper;
 using Prosper.Attributes.Cards;
 using Prosper.Attributes.RestrictionsConditions;
+using Prosper.GameEvents;
 using Prosper.Inventory;
+using Starborne.Commons.Attributes.Cards;
 using Starborne.Commons.Entities.Caches;
 using Starborne.Commons.Entities.Caches.Claimed;
 using Starborne.Commons.Networking;
+using Starborne.Commons.Responses;
+using Starborne.Commons.Responses.Stations;
+using Starborne.Shared.Commons.Attributes.Cards.Slots;
 
 namespace GameServerStandIn
 {
@@ -47,6 +56,22 @@ namespace GameServerStandIn
 		public IEnumerable<ACache> Caches
 		{
 			get { return _caches; }
+		}
+
+		/// <summary>
+		/// The cards attached to the player's stations and fleets, by holder id and slot.
+		/// </summary>
+		private readonly Dictionary<int, Dictionary<CardSlotIndex, AttachedCard>> _stationCards = new Dictionary<int, Dictionary<CardSlotIndex, AttachedCard>>();
+		private readonly Dictionary<int, Dictionary<CardSlotIndex, AttachedCard>> _fleetCards = new Dictionary<int, Dictionary<CardSlotIndex, AttachedCard>>();
+
+		/// <summary>
+		/// The card attached to the station's slot, or null.
+		/// </summary>
+		public AttachedCard StationCardIn(int stationId, CardSlotIndex slot)
+		{
+			Dictionary<CardSlotIndex, AttachedCard> cards;
+			AttachedCard card;
+			return _stationCards.TryGetValue(stationId, out cards) && cards.TryGetValue(slot, out card) ? card : null;
 		}
 
 		/// <summary>
@@ -90,6 +115,20 @@ namespace GameServerStandIn
 					return new[] { OpenCache(session, code, GetNumber(parameters, ParameterCode.ACacheId)) };
 				case OperationCode.AchievementCacheClaim:
 					return new[] { OpenCache(session, code, GetNumber(parameters, ParameterCode.CacheClaimSlot)) };
+				case OperationCode.AssignStationCard:
+				case OperationCode.RemoveStationCard:
+					var stationId = GetNumber(parameters, ParameterCode.StationId);
+					var station = StationIds.Contains(stationId) ? NewStation(stationId) : null;
+					return new[] { AttachCard(code, station == null ? null : station.Cards, CardsOf(_stationCards, stationId), parameters, (card, added) => added
+						? (AEventResponse)new StationCardAssignedResponse { StationId = stationId, Card = card }
+						: new StationCardRemovedResponse { StationId = stationId, Card = card }) };
+				case OperationCode.AssignCardToFleet:
+				case OperationCode.RemoveCardFromFleet:
+					var fleetId = GetNumber(parameters, ParameterCode.FleetId);
+					var fleet = FleetState(fleetId) != null ? NewFleet(fleetId) : null;
+					return new[] { AttachCard(code, fleet == null ? null : fleet.Cards, CardsOf(_fleetCards, fleetId), parameters, null) };
+				case OperationCode.AssignCardToFleetEvent:
+					return new[] { CompleteWithCard(parameters) };
 				default:
 					return null;
 			}
@@ -207,6 +246,115 @@ namespace GameServerStandIn
 			var random = cache as RandomCache;
 			var trade = cache as TradeCache;
 			return achievement != null ? achievement.Prestige : random != null ? random.Prestige : trade != null ? trade.Prestige : 0;
+		}
+
+		/// <summary>
+		/// The cards kept for a station or fleet, by slot; an empty set for one that has none yet.
+		/// </summary>
+		private static Dictionary<CardSlotIndex, AttachedCard> CardsOf(Dictionary<int, Dictionary<CardSlotIndex, AttachedCard>> kept, int holderId)
+		{
+			Dictionary<CardSlotIndex, AttachedCard> cards;
+			if (!kept.TryGetValue(holderId, out cards))
+			{
+				cards = new Dictionary<CardSlotIndex, AttachedCard>();
+				kept.Add(holderId, cards);
+			}
+			return cards;
+		}
+
+		/// <summary>
+		/// Attaches a card of the player's to the slot of a holder of the player's (a station or a
+		/// fleet, null when it isn't theirs), or removes and destroys the card in that slot. The
+		/// holder's own container, filled with the cards kept for it, checks the slot and the card.
+		/// A station hears of it through its typed event (the card, and whether it was added), a
+		/// fleet through its card events.
+		/// </summary>
+		private Answer AttachCard(OperationCode code, ACardContainer container, Dictionary<CardSlotIndex, AttachedCard> kept, Dictionary<byte, object> parameters, Func<AttachedCard, bool, AEventResponse> stationEvent)
+		{
+			if (container == null)
+			{
+				return new Answer(code, ResponseCode.Failure, "No such holder of yours.");
+			}
+			foreach (var pair in kept)
+			{
+				container.AttachedCardsBySlot[pair.Key] = pair.Value;
+			}
+			var slot = (CardSlotIndex)GetNumber(parameters, ParameterCode.SlotIndex);
+			var fleetId = GetNumber(parameters, ParameterCode.FleetId);
+			var inSlot = container.GetCardInSlot(slot);
+			var answer = new Answer(code);
+
+			if (code == OperationCode.RemoveStationCard || code == OperationCode.RemoveCardFromFleet)
+			{
+				if (inSlot == null)
+				{
+					return new Answer(code, ResponseCode.Failure, "The slot holds no card.");
+				}
+				var config = container.GetSlotConfig(slot);
+				if (config != null && config.CanNotRemove)
+				{
+					return new Answer(code, ResponseCode.Failure, "The card in this slot can't be removed.");
+				}
+				kept.Remove(slot);
+				return stationEvent != null
+					? answer.Raise(stationEvent(inSlot, false))
+					: answer.Raise(EventCode.FleetCardRemoved, new Dictionary<ParameterCode, object> { { ParameterCode.FleetId, fleetId }, { ParameterCode.SlotIndex, (int)slot } });
+			}
+
+			var card = CardHandler.GetCardWithId(GetNumber(parameters, ParameterCode.CardId));
+			if (card == null || !Cards.OwnsCard(card.ID))
+			{
+				return new Answer(code, ResponseCode.Failure, "The player has no such card.");
+			}
+			if (inSlot != null)
+			{
+				return new Answer(code, ResponseCode.Failure, "The slot is taken.");
+			}
+			if (!container.IsValid(card, slot))
+			{
+				return new Answer(code, ResponseCode.Failure, "The card does not fit that slot.");
+			}
+
+			var attached = container.AddCard(card, slot);
+			Cards.RemoveCard(card.ID);
+			kept[slot] = attached;
+			answer.Raise(EventCode.REMOVE_CARDS, new Dictionary<ParameterCode, object> { { ParameterCode.CARD_ID, new[] { card.ID } } });
+			return stationEvent != null
+				? answer.Raise(stationEvent(attached, true))
+				: answer.Raise(EventCode.FleetCardAdded, new Dictionary<ParameterCode, object> { { ParameterCode.FleetId, fleetId }, { ParameterCode.CardReference, attached } });
+		}
+
+		/// <summary>
+		/// Spends a card of the player's on a fleet event of theirs that the card completes: the
+		/// event is complete and leaves the map.
+		/// </summary>
+		private Answer CompleteWithCard(Dictionary<byte, object> parameters)
+		{
+			var id = Get<ObjectId>(parameters, ParameterCode.EventId);
+			var fleetEvent = OwnFleetEvent(id);
+			if (fleetEvent == null)
+			{
+				return new Answer(OperationCode.AssignCardToFleetEvent, ResponseCode.Failure, "No such fleet event of yours.");
+			}
+			var card = CardHandler.GetCardWithId(GetNumber(parameters, ParameterCode.CardId));
+			if (card == null || !Cards.OwnsCard(card.ID))
+			{
+				return new Answer(OperationCode.AssignCardToFleetEvent, ResponseCode.Failure, "The player has no such card.");
+			}
+			if (!fleetEvent.IsCompletableWith(card))
+			{
+				return new Answer(OperationCode.AssignCardToFleetEvent, ResponseCode.Failure, "The card does not complete this event.");
+			}
+
+			Cards.RemoveCard(card.ID);
+			fleetEvent.SetState(GameEventState.Complete);
+			_gameEvents.Remove(id);
+			return new Answer(OperationCode.AssignCardToFleetEvent)
+				.With(ParameterCode.EventId, id)
+				.With(ParameterCode.CardId, card.ID)
+				.With(ParameterCode.GameEventState, GameEventState.Complete)
+				.Raise(EventCode.REMOVE_CARDS, new Dictionary<ParameterCode, object> { { ParameterCode.CARD_ID, new[] { card.ID } } })
+				.Raise(EventCode.FleetEventRemoved, new Dictionary<ParameterCode, object> { { ParameterCode.EventId, new[] { id } } });
 		}
 	}
 }

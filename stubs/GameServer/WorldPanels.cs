@@ -202,6 +202,14 @@ namespace GameServerStandIn
 				Type = MovementTypeByOperation[code],
 				Fleets = fleets.ToList(),
 			};
+			return new Answer(code).Raise(StartMovement(mover));
+		}
+
+		/// <summary>
+		/// Keeps a movement of the player's, started now, and gives the event that tells the client.
+		/// </summary>
+		private MovementsStartedResponse StartMovement(SimpleMover mover)
+		{
 			var started = new MovementEvent(NewPlayer(), mover)
 			{
 				Id = _nextMovementId++,
@@ -209,7 +217,7 @@ namespace GameServerStandIn
 				TotalDuration = MovementDuration,
 			};
 			_movements.Add(started.Id, started);
-			return new Answer(code).Raise(new MovementsStartedResponse(NewMovement(started)));
+			return new MovementsStartedResponse(NewMovement(started));
 		}
 
 		private MovementEvent NewMovement(MovementEvent movement)

@@ -5,6 +5,12 @@
 // Alliances: created with a leader role holding every permission and a default member role;
 // members invite commanders (and take invitations back), the invited accept; the account's
 // invitations are listed and answered; members leave or are expelled, and the leader disbands.
+// Commanders apply to open alliances (ApplyToAlliance), and members who may accept players answer
+// the applications. Members with the permission the library names for each create, change and
+// remove roles, give members roles, set the description and message of the day, set relations
+// toward other alliances (the setter's alone), colour other alliances and open or close the
+// alliance; the leader hands the leader role on. Any commander reads an alliance's profile and
+// member list.
 // Mail: sent to commanders by name, one message per recipient; the inbox is listed by type, a page
 // at a time, newest first (the System filter lists every type); a message is read whole.
 // Rankings: the stand-in counts no scores; they are set on the world (EmpireScores,
@@ -25,6 +31,7 @@ using Prosper.Entities.Alliances;
 using Prosper.Entities.Empires;
 using Prosper.Messages;
 using Starborne.Achievements;
+using Starborne.Commons.ClientObjects.Alliances;
 using Starborne.Commons.ClientObjects.Rankings;
 using Starborne.Commons.Networking;
 using Starborne.Commons.Rankings;
@@ -131,6 +138,22 @@ namespace GameServerStandIn
 				case OperationCode.KickMemberFromAlliance:
 				case OperationCode.DisbandAlliance:
 					return new[] { AnswerAlliance(session, code, parameters) };
+				case OperationCode.ApplyToAlliance:
+				case OperationCode.RespondToAllianceApplication:
+				case OperationCode.CreateAllianceRole:
+				case OperationCode.UpdateAllianceRole:
+				case OperationCode.DeleteAllianceRole:
+				case OperationCode.SetAllianceMemberRole:
+				case OperationCode.PromoteAllianceMember:
+				case OperationCode.SetAllianceDescription:
+				case OperationCode.SetAllianceMotd:
+				case OperationCode.AllianceProfile:
+				case OperationCode.FindAllianceMembers:
+				case OperationCode.SetAllianceRelationWith:
+				case OperationCode.RemoveRelationWithAlliance:
+				case OperationCode.SetTargetAllianceColor:
+				case OperationCode.ToggleAllianceAvailability:
+					return new[] { ManageAlliance(session, code, parameters, AllianceOf(session.PlayerId)) };
 				case OperationCode.CreateMail:
 					return new[] { CreateMail(session, Parameter<string[]>(parameters, ParameterCode.Sender), Parameter<string>(parameters, ParameterCode.Subject), Parameter<string>(parameters, ParameterCode.Message)) };
 				case OperationCode.MessageCollectionRequest:
@@ -231,6 +254,319 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// The alliance's own management: applications, roles, profile texts, the member list,
+		/// relations, colours and availability. Each change needs the permission the library names
+		/// for it; the asker's client hears of it by the event its handlers read.
+		/// </summary>
+		private Answer ManageAlliance(Session session, OperationCode code, Dictionary<byte, object> parameters, Alliance alliance)
+		{
+			switch (code)
+			{
+				case OperationCode.ApplyToAlliance:
+					return ApplyTo(session.PlayerId, Parameter<int>(parameters, ParameterCode.AllianceID));
+				case OperationCode.AllianceProfile:
+					return Profile(session, Parameter<int>(parameters, ParameterCode.TargetAllianceId));
+				case OperationCode.FindAllianceMembers:
+					return MemberList(Parameter<int>(parameters, ParameterCode.AllianceId));
+			}
+			if (alliance == null)
+			{
+				return new Answer(code, ResponseCode.Failure, "You are in no alliance.");
+			}
+			var asker = PlayerWithId(session.PlayerId);
+			switch (code)
+			{
+				case OperationCode.RespondToAllianceApplication:
+					return RespondToApplication(alliance, asker, Parameter<short>(parameters, ParameterCode.PlayerID), Parameter<bool>(parameters, ParameterCode.IsAccepted));
+				case OperationCode.CreateAllianceRole:
+					return CreateRole(alliance, asker, Parameter<string>(parameters, ParameterCode.Name));
+				case OperationCode.UpdateAllianceRole:
+					return UpdateRole(alliance, asker, Parameter<AllianceRole>(parameters, ParameterCode.AllianceRoles), Parameter<bool>(parameters, ParameterCode.Result));
+				case OperationCode.DeleteAllianceRole:
+					return DeleteRole(alliance, asker, Parameter<int>(parameters, ParameterCode.AllianceRoleId), Parameter<int>(parameters, ParameterCode.AllianceRoleId1));
+				case OperationCode.SetAllianceMemberRole:
+					return SetMemberRole(alliance, asker, Parameter<short>(parameters, ParameterCode.PlayerID), Parameter<int>(parameters, ParameterCode.AllianceRoleID));
+				case OperationCode.PromoteAllianceMember:
+					return Promote(alliance, asker, Parameter<short>(parameters, ParameterCode.PlayerID));
+				case OperationCode.SetAllianceDescription:
+					if (!alliance.HasPlayerPermission(asker, AllianceMemberPermission.ManageProfile))
+					{
+						return new Answer(code, ResponseCode.Failure, "You may not edit the alliance's profile.");
+					}
+					alliance.SetLongDescription(Parameter<string>(parameters, ParameterCode.AllianceDescription) ?? string.Empty);
+					return new Answer(code);
+				case OperationCode.SetAllianceMotd:
+					if (!alliance.HasPlayerPermission(asker, AllianceMemberPermission.EditMotd))
+					{
+						return new Answer(code, ResponseCode.Failure, "You may not edit the message of the day.");
+					}
+					alliance.SetMessageOfTheDay(Parameter<string>(parameters, ParameterCode.AllianceMotd) ?? string.Empty);
+					// The chat shows the new message of the day in the alliance's channel.
+					return new Answer(code).Raise(EventCode.ALLIANCE_DESCRIPTION_CHANGED, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceDescription, alliance.MessageOfTheDay } });
+				case OperationCode.SetAllianceRelationWith:
+				case OperationCode.RemoveRelationWithAlliance:
+					return SetRelation(code, alliance, asker, Parameter<int>(parameters, ParameterCode.AllianceID),
+						code == OperationCode.RemoveRelationWithAlliance ? AllianceRelationType.Neutral : (AllianceRelationType)Convert.ToInt32(Parameter<object>(parameters, ParameterCode.RelationshipChange)));
+				case OperationCode.SetTargetAllianceColor:
+					var otherId = Parameter<int>(parameters, ParameterCode.AllianceID);
+					var colorId = Parameter<int>(parameters, ParameterCode.PrimaryColor);
+					if (!alliance.HasPlayerPermission(asker, AllianceMemberPermission.SetTargetAllianceColor) || !_alliances.ContainsKey(otherId) || otherId == alliance.Id)
+					{
+						return new Answer(code, ResponseCode.Failure, "You may not colour that alliance.");
+					}
+					alliance.SetColorOf(otherId, colorId);
+					// The event names the alliance coloured; the client records it on its own.
+					return new Answer(code).Raise(EventCode.AllianceColorChanged, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, otherId }, { ParameterCode.PrimaryColor, colorId } });
+				default:
+					if (!alliance.HasPlayerPermission(asker, AllianceMemberPermission.EditRelationships))
+					{
+						return new Answer(code, ResponseCode.Failure, "You may not open or close the alliance.");
+					}
+					alliance.SetOpen(Parameter<bool>(parameters, ParameterCode.IsVisibleToEveryone));
+					return new Answer(code).Raise(EventCode.AllianceAvailabilityChanged, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.IsVisibleToEveryone, alliance.IsOpen } });
+			}
+		}
+
+		/// <summary>
+		/// A commander in no alliance applies to an open alliance; the alliance's clients hear of
+		/// the application.
+		/// </summary>
+		private Answer ApplyTo(short applicantId, int allianceId)
+		{
+			Alliance alliance;
+			var applicant = PlayerWithId(applicantId);
+			if (applicant == null || AllianceOf(applicantId) != null || !_alliances.TryGetValue(allianceId, out alliance) || !alliance.IsOpen
+				|| alliance.GetApplications().Any(application => application.PlayerId == applicantId))
+			{
+				return new Answer(OperationCode.ApplyToAlliance, ResponseCode.Failure, "You cannot apply to that alliance.");
+			}
+			alliance.AddApplication(applicant);
+			return new Answer(OperationCode.ApplyToAlliance)
+				.Raise(EventCode.AddedAllianceApplication, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.PlayerID, applicantId } });
+		}
+
+		/// <summary>
+		/// Another commander applies to an alliance, as ApplyToAlliance does; the clients the world
+		/// has heard from hear of it.
+		/// </summary>
+		public void ApplyToAlliance(short commanderId, int allianceId)
+		{
+			var answer = ApplyTo(commanderId, allianceId);
+			if (answer.ResponseCode != ResponseCode.OK)
+			{
+				throw new InvalidOperationException(answer.DebugMessage);
+			}
+			Push(answer);
+		}
+
+		/// <summary>
+		/// A member who may accept players accepts or declines an application; the accepted
+		/// applicant joins in the default role.
+		/// </summary>
+		private Answer RespondToApplication(Alliance alliance, Player asker, short applicantId, bool accepted)
+		{
+			var code = OperationCode.RespondToAllianceApplication;
+			if (!alliance.HasPlayerPermission(asker, accepted ? AllianceMemberPermission.AcceptAlliancePlayer : AllianceMemberPermission.DeclineAlliancePlayer))
+			{
+				return new Answer(code, ResponseCode.Failure, "You may not answer applications.");
+			}
+			if (alliance.GetApplications().All(application => application.PlayerId != applicantId))
+			{
+				return new Answer(code, ResponseCode.Failure, "No such application.");
+			}
+			if (accepted && AllianceOf(applicantId) != null)
+			{
+				return new Answer(code, ResponseCode.Failure, "That commander is in an alliance already.");
+			}
+
+			alliance.RemoveApplicationFrom(PlayerWithId(applicantId));
+			var answer = new Answer(code)
+				.With(ParameterCode.PlayerID, applicantId)
+				.With(ParameterCode.IsAccepted, accepted)
+				.Raise(EventCode.RemovedAllianceApplication, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.PlayerID, applicantId } });
+			if (accepted)
+			{
+				var member = Join(applicantId, alliance);
+				answer.Raise(EventCode.AddedAllianceMember, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.MemberData, Copy(member) } });
+			}
+			return answer;
+		}
+
+		private Answer CreateRole(Alliance alliance, Player asker, string name)
+		{
+			if (!alliance.HasPlayerPermission(asker, AllianceMemberPermission.ManageRoles))
+			{
+				return new Answer(OperationCode.CreateAllianceRole, ResponseCode.Failure, "You may not manage roles.");
+			}
+			var role = new AllianceRole { Name = name ?? string.Empty };
+			alliance.CreateRole(role);
+			return new Answer(OperationCode.CreateAllianceRole)
+				.Raise(EventCode.AllianceRoleCreated, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.AllianceRole, Fresh(role) } });
+		}
+
+		/// <summary>
+		/// Renames a role and sets its permissions (a read-only role keeps its own), and makes it
+		/// the default role if asked.
+		/// </summary>
+		private Answer UpdateRole(Alliance alliance, Player asker, AllianceRole edited, bool setAsDefault)
+		{
+			AllianceRole role;
+			if (!alliance.HasPlayerPermission(asker, AllianceMemberPermission.ManageRoles) || edited == null || !alliance.Roles.TryGetValue(edited.Id, out role))
+			{
+				return new Answer(OperationCode.UpdateAllianceRole, ResponseCode.Failure, "You may not change that role.");
+			}
+			if (setAsDefault && (role.Id == alliance.LeaderRoleId || role.ReadOnly))
+			{
+				return new Answer(OperationCode.UpdateAllianceRole, ResponseCode.Failure, "That role cannot be the default.");
+			}
+			role.Name = edited.Name ?? string.Empty;
+			role.Description = edited.Description;
+			if (!role.ReadOnly)
+			{
+				role.Permissions = new Dictionary<AllianceMemberPermission, bool>(edited.Permissions);
+			}
+			if (setAsDefault)
+			{
+				alliance.DefaultRoleId = role.Id;
+			}
+			return new Answer(OperationCode.UpdateAllianceRole)
+				.Raise(EventCode.AllianceRoleUpdated, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.AllianceRole, Fresh(role) }, { ParameterCode.IsDefaultRole, setAsDefault } });
+		}
+
+		/// <summary>
+		/// Removes a role that is neither the leader's, the default nor read-only; its holders
+		/// take the replacement role.
+		/// </summary>
+		private Answer DeleteRole(Alliance alliance, Player asker, int roleId, int replacementId)
+		{
+			AllianceRole role;
+			if (!alliance.HasPlayerPermission(asker, AllianceMemberPermission.ManageRoles) || !alliance.Roles.TryGetValue(roleId, out role)
+				|| role.ReadOnly || roleId == alliance.LeaderRoleId || roleId == alliance.DefaultRoleId
+				|| replacementId == roleId || replacementId == alliance.LeaderRoleId || !alliance.Roles.ContainsKey(replacementId))
+			{
+				return new Answer(OperationCode.DeleteAllianceRole, ResponseCode.Failure, "You may not remove that role.");
+			}
+			foreach (var member in alliance.GetMembersWithRole(role).ToList())
+			{
+				alliance.SetRole(member, alliance.GetRole(replacementId));
+			}
+			alliance.RemoveRole(role);
+			// The client reads the replacement role's id under PrimaryColor.
+			return new Answer(OperationCode.DeleteAllianceRole)
+				.Raise(EventCode.AllianceRoleDeleted, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.AllianceRoleID, roleId }, { ParameterCode.PrimaryColor, replacementId } });
+		}
+
+		/// <summary>
+		/// Gives a member other than the leader a role other than the leader's.
+		/// </summary>
+		private Answer SetMemberRole(Alliance alliance, Player asker, short playerId, int roleId)
+		{
+			var member = alliance.Members.FirstOrDefault(m => m.PlayerId == playerId);
+			if (!alliance.HasPlayerPermission(asker, AllianceMemberPermission.IsAllowedToSetRoles) || member == null || member.RoleId == alliance.LeaderRoleId
+				|| roleId == alliance.LeaderRoleId || !alliance.Roles.ContainsKey(roleId))
+			{
+				return new Answer(OperationCode.SetAllianceMemberRole, ResponseCode.Failure, "You may not give that member that role.");
+			}
+			alliance.SetRole(member, alliance.GetRole(roleId));
+			return new Answer(OperationCode.SetAllianceMemberRole).Raise(EventCode.AllianceMemberRoleChanged, RoleChange(alliance, member));
+		}
+
+		/// <summary>
+		/// The leader hands the leader role to another member and takes the default role.
+		/// </summary>
+		private Answer Promote(Alliance alliance, Player asker, short playerId)
+		{
+			var leader = alliance.GetLeader();
+			var member = alliance.Members.FirstOrDefault(m => m.PlayerId == playerId);
+			if (leader == null || leader.PlayerId != asker.Id || member == null || member == leader)
+			{
+				return new Answer(OperationCode.PromoteAllianceMember, ResponseCode.Failure, "Only the leader promotes another member to leader.");
+			}
+			alliance.SetRole(leader, alliance.GetDefaultRole());
+			alliance.SetRole(member, alliance.GetLeaderRole());
+			return new Answer(OperationCode.PromoteAllianceMember)
+				.Raise(EventCode.AllianceMemberRoleChanged, RoleChange(alliance, leader))
+				.Raise(EventCode.AllianceMemberRoleChanged, RoleChange(alliance, member));
+		}
+
+		private static Dictionary<ParameterCode, object> RoleChange(Alliance alliance, AllianceMember member)
+		{
+			return new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.AllianceRoleID, member.RoleId }, { ParameterCode.PlayerID, member.PlayerId } };
+		}
+
+		/// <summary>
+		/// An alliance's profile: its leader, texts, member count and its place among the alliances
+		/// by points; the message of the day only for its own members.
+		/// </summary>
+		private Answer Profile(Session session, int allianceId)
+		{
+			Alliance alliance;
+			if (!_alliances.TryGetValue(allianceId, out alliance))
+			{
+				return new Answer(OperationCode.AllianceProfile, ResponseCode.Failure, "No such alliance.");
+			}
+			Func<int, int> points = id =>
+			{
+				Dictionary<RankingCategory, int> byCategory;
+				int value;
+				return AllianceScores.TryGetValue(id, out byCategory) && byCategory.TryGetValue(RankingCategory.Points, out value) ? value : 0;
+			};
+			var rank = _alliances.Keys.OrderByDescending(points).ThenBy(id => id).ToList().IndexOf(allianceId) + 1;
+			return new Answer(OperationCode.AllianceProfile)
+				.With(ParameterCode.Body, new AllianceInfo(alliance, rank, _alliances.Count, alliance.HasPlayer(session.PlayerId)));
+		}
+
+		/// <summary>
+		/// An alliance's members, with the roles they hold; a member is online while a client
+		/// plays it.
+		/// </summary>
+		private Answer MemberList(int allianceId)
+		{
+			Alliance alliance;
+			if (!_alliances.TryGetValue(allianceId, out alliance))
+			{
+				return new Answer(OperationCode.FindAllianceMembers, ResponseCode.Failure, "No such alliance.");
+			}
+			var members = alliance.Members.Select((member, place) => new AllianceMemberInfo
+			{
+				PlayerId = member.PlayerId,
+				LastLogin = _heardFrom.Any(s => s.Peer.Connected && s.PlayerId == member.PlayerId) ? DateTime.UtcNow : default(DateTime),
+				PlayerRank = place + 1,
+				PlayerRoleId = member.RoleId
+			}).ToArray();
+			return new Answer(OperationCode.FindAllianceMembers)
+				.With(ParameterCode.AllianceId, alliance.Id)
+				.With(ParameterCode.AllianceMemberInfo, members)
+				.With(ParameterCode.AllianceRoles, alliance.Roles.Values.Select(Fresh).ToArray());
+		}
+
+		/// <summary>
+		/// Sets or ends the alliance's relation toward another; it is the setter's alone.
+		/// </summary>
+		private Answer SetRelation(OperationCode code, Alliance alliance, Player asker, int otherId, AllianceRelationType relation)
+		{
+			Alliance other;
+			if (!alliance.HasPlayerPermission(asker, AllianceMemberPermission.SetDiplomaticRelationships) || !_alliances.TryGetValue(otherId, out other) || other == alliance)
+			{
+				return new Answer(code, ResponseCode.Failure, "You may not set a relation with that alliance.");
+			}
+			alliance.SetRelation(other, relation);
+			return new Answer(code)
+				.Raise(EventCode.AllianceRelationChanged, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.AllianceID2, other.Id }, { ParameterCode.RelationshipChange, relation } });
+		}
+
+		/// <summary>
+		/// Sends the events of an answer to every client the world has heard from.
+		/// </summary>
+		private void Push(Answer answer)
+		{
+			foreach (var raised in answer.Events)
+			{
+				Push((EventCode)raised.Code, raised.Parameters.ToDictionary(pair => (ParameterCode)pair.Key, pair => pair.Value));
+			}
+		}
+
+		/// <summary>
 		/// A copy of one of the world's objects to answer with, made as the wire makes it, so the
 		/// client never holds the world's own (alliances and members are copied member by member).
 		/// </summary>
@@ -307,7 +643,7 @@ namespace GameServerStandIn
 				return new Answer(OperationCode.CreateAlliance, ResponseCode.Failure, "An alliance of that name exists.");
 			}
 
-			var alliance = FoundAlliance(session.PlayerId, name);
+			var alliance = Found(session.PlayerId, name);
 			return new Answer(OperationCode.CreateAlliance)
 				.With(ParameterCode.AllianceData, Copy(alliance))
 				.With(ParameterCode.MemberData, Copy(alliance.GetLeader()))
@@ -315,10 +651,20 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// Another commander founds an alliance; the clients the world has heard from hear of it.
+		/// </summary>
+		public Alliance FoundAlliance(short leaderId, string name)
+		{
+			var alliance = Found(leaderId, name);
+			Push(EventCode.AddedAlliances, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceData, new[] { Copy(alliance) } } });
+			return alliance;
+		}
+
+		/// <summary>
 		/// Founds an alliance led by the player: a leader role with every permission, a member
 		/// role that may chat.
 		/// </summary>
-		public Alliance FoundAlliance(short leaderId, string name)
+		private Alliance Found(short leaderId, string name)
 		{
 			var alliance = new Alliance(name) { Id = _nextAllianceId++, LeaderRoleId = LeaderRoleId, DefaultRoleId = MemberRoleId };
 			var leader = new AllianceRole { Id = LeaderRoleId, Name = "Leader", ReadOnly = true };

@@ -9,7 +9,11 @@
 // AddFleetEvent): fleets are sent to one, and the player's own fleet event is ignored. Each
 // answer raises the events the client's handlers keep their lists from. Movements started here
 // never arrive, since the stand-in runs no clock. Ships are delivered as soon as they are
-// produced, so there is never a production to deliver or cancel.
+// produced, so there is never a production to deliver or cancel. Other commanders' stations
+// (AddStationOf) and trade posts (AddTradePost) stand on the map too: a trader sent from the
+// player's trade post to another commander's sets up the trade link between them, kept and listed;
+// the empire's covert operatives are deposited, and one is spent on a spy mission or a fake
+// assault, each sent from a station of the player's toward the target hex.
 using System.Collections.Generic;
 using System.Linq;
 using MongoDB.Bson;
@@ -17,6 +21,7 @@ using Prosper;
 using Prosper.Attributes;
 using Prosper.Board;
 using Prosper.ClientObjects.Requests;
+using Prosper.Entities.Outposts;
 using Prosper.Entities.Stations;
 using Prosper.GameEvents;
 using Prosper.GamePieces.Structures;
@@ -60,6 +65,36 @@ namespace GameServerStandIn
 			public readonly Dictionary<UnitType, int> Garrison = new Dictionary<UnitType, int>();
 		}
 
+		/// <summary>
+		/// A station of another commander's: whose it is, where it stands and its name.
+		/// </summary>
+		private class ForeignStation
+		{
+			public short OwnerId;
+			public HexIndex Position;
+			public string Name;
+		}
+
+		/// <summary>
+		/// A trade post: the station it belongs to and its hex.
+		/// </summary>
+		private class KeptTradePost
+		{
+			public int StationId;
+			public HexIndex Position;
+		}
+
+		private readonly Dictionary<int, ForeignStation> _foreignStations = new Dictionary<int, ForeignStation>();
+		private readonly Dictionary<int, KeptTradePost> _tradePosts = new Dictionary<int, KeptTradePost>();
+		private readonly List<TradeLink> _tradeLinks = new List<TradeLink>();
+		private int _nextTradePostId = 1;
+
+		/// <summary>
+		/// The points of the empire's operative generator: deposits add to them beyond the cap, as
+		/// the library's Empire keeps them; a spy mission or fake assault spends one.
+		/// </summary>
+		public double Operatives { get; private set; }
+
 		private readonly Dictionary<int, KeptFleet> _fleetStates = new Dictionary<int, KeptFleet>();
 		private readonly Dictionary<int, OtherStation> _otherStations = new Dictionary<int, OtherStation>();
 		private readonly Dictionary<int, StationSettings> _stationSettings = new Dictionary<int, StationSettings>();
@@ -101,6 +136,35 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// Gives another commander a station on a hex; returns its id.
+		/// </summary>
+		public int AddStationOf(short commanderId, HexIndex position, string name)
+		{
+			var id = _nextStationId++;
+			_foreignStations.Add(id, new ForeignStation { OwnerId = commanderId, Position = position, Name = name });
+			return id;
+		}
+
+		/// <summary>
+		/// Builds a trade post of the station's on a hex; returns its id.
+		/// </summary>
+		public int AddTradePost(int stationId, HexIndex position)
+		{
+			var id = _nextTradePostId++;
+			_tradePosts.Add(id, new KeptTradePost { StationId = stationId, Position = position });
+			return id;
+		}
+
+		/// <summary>
+		/// The trade post as the client gets it.
+		/// </summary>
+		public TradePost NewTradePost(int id)
+		{
+			var kept = _tradePosts[id];
+			return new TradePost(NewStation(kept.StationId), kept.Position) { Id = id };
+		}
+
+		/// <summary>
 		/// The station with the id as the client gets it: the first one as NewStation builds it,
 		/// another one from what the world keeps of it.
 		/// </summary>
@@ -109,6 +173,15 @@ namespace GameServerStandIn
 			if (id == StationId)
 			{
 				return NewStation();
+			}
+			ForeignStation foreign;
+			if (_foreignStations.TryGetValue(id, out foreign))
+			{
+				// A commander's empire is numbered as its player.
+				var theirs = new Station(id, foreign.OwnerId, foreign.Position, foreign.Name, RestrictionType.AlliesOnly,
+					new StatModifiers(), null, 1, new ResourceHandler(DynamicResource.None, DynamicResource.None, 10000));
+				theirs.SetGarrison(new UnitProducer(theirs));
+				return theirs;
 			}
 			var other = _otherStations[id];
 			var station = new Station(id, EmpireId, other.Position, other.Name, RestrictionType.AlliesOnly,
@@ -279,6 +352,21 @@ namespace GameServerStandIn
 					return new[] { SendToGameEvent(parameters) };
 				case OperationCode.GameEventSetToInvalid:
 					return new[] { IgnoreFleetEvent(parameters) };
+				case OperationCode.NewTrade:
+					return new[] { StartTrade(parameters) };
+				case OperationCode.GetAllTradeLinks:
+					return new[]
+					{
+						new Answer(code)
+							.With(ParameterCode.TradeLinkData, _tradeLinks.Select(Copy).ToArray())
+							.With(ParameterCode.ETradeLineData, new TradeLine[0])
+					};
+				case OperationCode.SendSpyMission:
+					return new[] { SendOperative(code, CapitalId, parameters, MovementType.Sabotage) };
+				case OperationCode.SendFakeAttack:
+					return new[] { SendOperative(code, GetNumber(parameters, ParameterCode.StationId), parameters, MovementType.Assault) };
+				case OperationCode.CovertOpDeposit:
+					return new[] { DepositOperatives(parameters) };
 				default:
 					return null;
 			}
@@ -360,21 +448,15 @@ namespace GameServerStandIn
 				return new Answer(OperationCode.SendFleetHome, ResponseCode.Failure, "The fleet is at home.");
 			}
 
-			var returning = new MovementEvent(NewPlayer(), new SimpleMover
+			var returning = StartMovement(new SimpleMover
 			{
 				OwnerId = PlayerId,
 				Position = fleet.Position,
 				Destination = home,
 				Type = MovementType.Return,
 				Fleets = new List<Fleet> { NewFleet(id) },
-			})
-			{
-				Id = _nextMovementId++,
-				DateCreated = StarTime.Now,
-				TotalDuration = MovementDuration,
-			};
-			_movements.Add(returning.Id, returning);
-			return new Answer(OperationCode.SendFleetHome).Raise(new MovementsStartedResponse(NewMovement(returning)));
+			});
+			return new Answer(OperationCode.SendFleetHome).Raise(returning);
 		}
 
 		/// <summary>
@@ -486,23 +568,17 @@ namespace GameServerStandIn
 			}
 
 			SetResources(from, ResourcesOf(from) - cargo);
-			var freight = new MovementEvent(NewPlayer(), new SimpleMover
+			var freight = StartMovement(new SimpleMover
 			{
 				OwnerId = PlayerId,
 				Position = PositionOf(from),
 				Destination = PositionOf(to),
 				Type = MovementType.Freight,
 				Fleets = new List<Fleet>(),
-			})
-			{
-				Id = _nextMovementId++,
-				DateCreated = StarTime.Now,
-				TotalDuration = MovementDuration,
-			};
-			_movements.Add(freight.Id, freight);
+			});
 			return new Answer(OperationCode.Create)
 				.Raise(new StationResourcesUpdatedResponse { StationId = from, Resources = ResourcesOf(from) })
-				.Raise(new MovementsStartedResponse(NewMovement(freight)));
+				.Raise(freight);
 		}
 
 		/// <summary>
@@ -524,21 +600,25 @@ namespace GameServerStandIn
 				return new Answer(OperationCode.StarmissionStarted, ResponseCode.Failure, "Only docked fleets of your own can be sent.");
 			}
 
-			var sent = new MovementEvent(NewPlayer(), new SimpleMover
+			var sent = StartMovement(new SimpleMover
 			{
 				OwnerId = PlayerId,
 				Position = FleetState(fleets.First().Id).Position,
 				Destination = target.Position,
 				Type = target is StarMission ? MovementType.CompleteStarMission : MovementType.CompleteEvent,
 				Fleets = fleets.ToList(),
-			})
-			{
-				Id = _nextMovementId++,
-				DateCreated = StarTime.Now,
-				TotalDuration = MovementDuration,
-			};
-			_movements.Add(sent.Id, sent);
-			return new Answer(OperationCode.StarmissionStarted).Raise(new MovementsStartedResponse(NewMovement(sent)));
+			});
+			return new Answer(OperationCode.StarmissionStarted).Raise(sent);
+		}
+
+		/// <summary>
+		/// The player's own fleet event with the id, or null.
+		/// </summary>
+		private FleetEvent OwnFleetEvent(ObjectId id)
+		{
+			GameEvent kept;
+			var fleetEvent = _gameEvents.TryGetValue(id, out kept) ? kept as FleetEvent : null;
+			return fleetEvent != null && fleetEvent.PlayerId == PlayerId ? fleetEvent : null;
 		}
 
 		/// <summary>
@@ -547,9 +627,8 @@ namespace GameServerStandIn
 		private Answer IgnoreFleetEvent(Dictionary<byte, object> parameters)
 		{
 			var id = Get<ObjectId>(parameters, ParameterCode.Id);
-			GameEvent kept;
-			var fleetEvent = _gameEvents.TryGetValue(id, out kept) ? kept as FleetEvent : null;
-			if (fleetEvent == null || fleetEvent.PlayerId != PlayerId)
+			var fleetEvent = OwnFleetEvent(id);
+			if (fleetEvent == null)
 			{
 				return new Answer(OperationCode.GameEventSetToInvalid, ResponseCode.Failure, "No such fleet event of yours.");
 			}
@@ -558,6 +637,111 @@ namespace GameServerStandIn
 			_gameEvents.Remove(id);
 			return new Answer(OperationCode.GameEventSetToInvalid)
 				.Raise(EventCode.FleetEventRemoved, new Dictionary<ParameterCode, object> { { ParameterCode.EventId, new[] { id } } });
+		}
+
+		/// <summary>
+		/// Sends a trader from the player's trade post to another commander's: the link between
+		/// the two posts is set up on the first trade, and the trader sets off toward the other
+		/// post (it never arrives, so the link keeps its level).
+		/// </summary>
+		private Answer StartTrade(Dictionary<byte, object> parameters)
+		{
+			var from = IsPosition(parameters, ParameterCode.Origin) ? TradePostAt((HexIndex)parameters[(byte)ParameterCode.Origin]) : -1;
+			var to = IsPosition(parameters, ParameterCode.Destination) ? TradePostAt((HexIndex)parameters[(byte)ParameterCode.Destination]) : -1;
+			if (from < 0 || to < 0 || !StationIds.Contains(_tradePosts[from].StationId))
+			{
+				return new Answer(OperationCode.NewTrade, ResponseCode.Failure, "Trade from a trade post of yours to another trade post.");
+			}
+			// As Trade.IsValid says: a post trades only with another commander's post.
+			if (StationIds.Contains(_tradePosts[to].StationId))
+			{
+				return new Answer(OperationCode.NewTrade, ResponseCode.Failure, "You cannot trade with your own trade post.");
+			}
+			if (_movements.Values.Any(movement => movement.Mover.Type == MovementType.Trade && movement.Mover.Position == _tradePosts[from].Position))
+			{
+				return new Answer(OperationCode.NewTrade, ResponseCode.Failure, "A trader is already under way from this post.");
+			}
+
+			var link = _tradeLinks.FirstOrDefault(kept => kept.AId == System.Math.Min(from, to) && kept.BId == System.Math.Max(from, to));
+			if (link == null)
+			{
+				link = new TradeLink(NewTradePost(from), NewTradePost(to));
+				_tradeLinks.Add(link);
+			}
+			var trader = StartMovement(new SimpleMover
+			{
+				OwnerId = PlayerId,
+				Position = _tradePosts[from].Position,
+				Destination = _tradePosts[to].Position,
+				Type = MovementType.Trade,
+				Fleets = new List<Fleet>(),
+			});
+			return new Answer(OperationCode.NewTrade)
+				.Raise(EventCode.TradeLinksUpdated, new Dictionary<ParameterCode, object> { { ParameterCode.TradeLinkData, new[] { Copy(link) } } })
+				.Raise(trader);
+		}
+
+		/// <summary>
+		/// The trade post on the hex, or -1.
+		/// </summary>
+		private int TradePostAt(HexIndex position)
+		{
+			return _tradePosts.Where(post => post.Value.Position == position).Select(post => post.Key).DefaultIfEmpty(-1).First();
+		}
+
+		/// <summary>
+		/// The link as the client gets it, a copy of the world's.
+		/// </summary>
+		private static TradeLink Copy(TradeLink link)
+		{
+			return MongoDB.Bson.Serialization.BsonSerializer.Deserialize<TradeLink>(link.ToBson());
+		}
+
+		/// <summary>
+		/// Sends one of the empire's operatives from a station of the player's toward another
+		/// commander's station: a spy mission, or a fake assault shown as an assault.
+		/// </summary>
+		private Answer SendOperative(OperationCode code, int stationId, Dictionary<byte, object> parameters, MovementType type)
+		{
+			var target = IsPosition(parameters, ParameterCode.MapPosition) ? (HexIndex)parameters[(byte)ParameterCode.MapPosition] : HexIndex.Unknown;
+			if (!StationIds.Contains(stationId) || _foreignStations.Values.All(station => station.Position != target))
+			{
+				return new Answer(code, ResponseCode.Failure, "Send operatives from a station of yours to another commander's station.");
+			}
+			if (Operatives < 1)
+			{
+				return new Answer(code, ResponseCode.Failure, "No available operatives.");
+			}
+
+			Operatives -= 1;
+			object speed;
+			parameters.TryGetValue((byte)ParameterCode.GameCoeficient, out speed);
+			var sent = StartMovement(new SimpleMover
+			{
+				OwnerId = PlayerId,
+				Position = PositionOf(stationId),
+				Destination = target,
+				Type = type,
+				Speed = speed is double ? (double)speed : 0,
+				Fleets = new List<Fleet>(),
+			});
+			return new Answer(code)
+				.Raise(EventCode.OperativeValue, new Dictionary<ParameterCode, object> { { ParameterCode.EmpireId, EmpireId }, { ParameterCode.Variable, Operatives } })
+				.Raise(sent);
+		}
+
+		/// <summary>
+		/// Adds operatives to the empire's (a negative adjustment takes them away, down to none).
+		/// </summary>
+		private Answer DepositOperatives(Dictionary<byte, object> parameters)
+		{
+			if (!IsNumber(parameters, ParameterCode.CovertOpAdjustment))
+			{
+				return new Answer(OperationCode.CovertOpDeposit, ResponseCode.Failure, "Name how many operatives to add.");
+			}
+			Operatives = System.Math.Max(0, Operatives + GetNumber(parameters, ParameterCode.CovertOpAdjustment));
+			return new Answer(OperationCode.CovertOpDeposit)
+				.Raise(EventCode.OperativeValue, new Dictionary<ParameterCode, object> { { ParameterCode.EmpireId, EmpireId }, { ParameterCode.Variable, Operatives } });
 		}
 
 		private static bool IsPosition(Dictionary<byte, object> parameters, ParameterCode code)

@@ -34,6 +34,14 @@ namespace Tests.Client
 		private readonly Guid _serverId = Guid.NewGuid();
 
 		public GameServerFixture(params string[] otherCommanders)
+			: this(RoleType.PLAYER, otherCommanders)
+		{
+		}
+
+		/// <summary>
+		/// Connects in the given role, as the server list's "join" or "join as Game Master" does.
+		/// </summary>
+		public GameServerFixture(RoleType role, params string[] otherCommanders)
 		{
 			var port = System.Threading.Interlocked.Increment(ref _nextPort);
 			World = new World();
@@ -51,7 +59,7 @@ namespace Tests.Client
 			LoadShippedRules();
 			NetworkRelay.Instance.StartConnectionProcess(
 				new ServerModel { IpAddress = "127.0.0.1", Port = port, ServerName = "Test", ServerStatus = ServerStatus.Online },
-				RoleType.PLAYER);
+				role);
 			Frames();
 			// The join's order: the player's id, then players, empires and stations, then the handlers.
 			PlayerHandler.Instance.SetMyId(World.PlayerId);

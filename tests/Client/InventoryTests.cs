@@ -6,10 +6,13 @@ using GameServerStandIn;
 using Prosper;
 using Prosper.Attributes.Cards;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.OpenCachePanel;
+using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
 using Starborne.Commons.Entities.Caches;
 using Starborne.Commons.Networking;
+using Starborne.GameRules.Structures;
 using Starborne.Players.Profile;
+using Starborne.Shared.Commons.Attributes.Cards.Slots;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -17,7 +20,8 @@ using Xunit;
 namespace Tests.Client
 {
 	/// <summary>
-	/// Cards crafted and broken down in the card window, a cache opened in the open-cache
+	/// Cards crafted and broken down in the card window, a module attached to the capital in the
+	/// card selection dialog and removed in the card window, a cache opened in the open-cache
 	/// panel and a player's profile asked for, answered by the game-server stand-in and applied by
 	/// the client's player and profile handlers, frames run by the engine stand-in.
 	/// </summary>
@@ -91,6 +95,99 @@ namespace Tests.Client
 				Assert.Equal(10, Player.Me.Prestige);
 				Assert.Equal(0, Player.Me.Inventory.GetCardCount(card.ID));
 				Assert.Equal(0, game.World.Cards.GetCardCount(card.ID));
+			}
+		}
+
+		/// <summary>
+		/// The module card of the shipped rules and the capital's slot it fits. The shipped
+		/// station rules have no card slots, so the test gives the station rules that slot.
+		/// </summary>
+		private const int RefineryModule = 102;
+		private const CardSlotIndex ModuleSlot = CardSlotIndex.StationModule_10001;
+
+		private static StationRules WithModuleSlot()
+		{
+			var shipped = StationRules.Current;
+			StationRules.Initialize(new StationRuleDefinitions
+			{
+				CardSlotConfiguration = new ICardSlot[] { new StationModuleSlot { Index = ModuleSlot, RequiredCardId = RefineryModule } }
+			});
+			return shipped;
+		}
+
+		[Fact]
+		public void AModuleAttachedToTheCapitalLeavesTheInventoryAndIsDestroyedWhenRemoved()
+		{
+			using (var game = new GameServerFixture())
+			{
+				var shipped = WithModuleSlot();
+				var module = CardHandler.GetCardWithId(RefineryModule);
+				game.World.Cards.AddCards(new[] { module });
+				Player.Me.Inventory.AddCard(module, 1);
+				var scene = new[] { Scenes.Root("UI_Manager", typeof(UI_Manager)), new GameObject("UI_PanelManager", typeof(UI_PanelManager)), new GameObject("UIImageHandler", typeof(UIImageHandler)), Scenes.ScenePanels().gameObject };
+				try
+				{
+					var capital = StationHandler.Instance.GetStation(World.StationId);
+					// As a planner module node's add button opens the dialog (its card slots as the
+					// prefab has them), a card's click selects it and the assign button sends it.
+					var dialog = UI_PanelManager.Instance.Show<SelectCardDialog>();
+					dialog.CardsPerPage = 10;
+					dialog.CardSlotPrefab = PlaceholderPrefab.Create("CardSelectionSlot", typeof(RectTransform), typeof(CardSelectionSlot));
+					dialog.CardSlotPrefab.GetComponent<CardSelectionSlot>().CardItemPrefab = PlaceholderPrefab.Create("CardItem", typeof(RectTransform), typeof(Image), typeof(CardItem));
+					dialog.SetupModule(capital, ModuleSlot);
+					dialog.List.GetComponentInChildren<CardSelectionSlot>().OnPointerClick();
+					dialog.AssignCard();
+					game.Frames();
+					var attached = capital.Cards.GetCardInSlot(ModuleSlot);
+					var afterAttach = new[] { Player.Me.Inventory.GetCardCount(module.ID), game.World.Cards.GetCardCount(module.ID) };
+
+					// As the card window's remove button does once the player confirms.
+					var window = UI_PanelManager.Instance.Show<CardWindow>();
+					window.Setup(attached, capital.Cards);
+					window.RequestRemoveFromSlot();
+					game.Frames();
+
+					Assert.Equal(module.ID, attached.CardId);
+					Assert.Equal(new[] { 0, 0 }, afterAttach);
+					Assert.Null(capital.Cards.GetCardInSlot(ModuleSlot));
+					Assert.Null(game.World.StationCardIn(World.StationId, ModuleSlot));
+					Assert.Equal(0, Player.Me.Inventory.GetCardCount(module.ID));
+				}
+				finally
+				{
+					StationRules.Initialize(shipped);
+					foreach (var root in scene.Reverse())
+						UnityEngine.Object.DestroyImmediate(root);
+				}
+			}
+		}
+
+		[Fact]
+		public void ACardForATakenSlotIsRefusedAndStaysInTheInventory()
+		{
+			using (var game = new GameServerFixture())
+			{
+				var shipped = WithModuleSlot();
+				var module = CardHandler.GetCardWithId(RefineryModule);
+				game.World.Cards.AddCards(new[] { module, module });
+				Player.Me.Inventory.AddCard(module, 2);
+				try
+				{
+					var capital = StationHandler.Instance.GetStation(World.StationId);
+					StationHandler.AssignCard(capital, module, (int)ModuleSlot);
+					game.Frames();
+					var first = capital.Cards.GetCardInSlot(ModuleSlot);
+					StationHandler.AssignCard(capital, module, (int)ModuleSlot);
+					game.Frames();
+
+					Assert.Same(first, capital.Cards.GetCardInSlot(ModuleSlot));
+					Assert.Equal(1, Player.Me.Inventory.GetCardCount(module.ID));
+					Assert.Equal(1, game.World.Cards.GetCardCount(module.ID));
+				}
+				finally
+				{
+					StationRules.Initialize(shipped);
+				}
 			}
 		}
 

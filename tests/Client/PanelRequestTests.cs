@@ -1,29 +1,33 @@
 using System;
 using System.Linq;
+using Assets.Code.ClientModel.Handlers;
 using GameServerStandIn;
 using Prosper;
 using Prosper.ClientModel;
+using Prosper.Entities.Outposts;
 using Prosper.Entities.Stations;
 using Prosper.Handlers;
+using Starborne.Client.ContextHandling;
 using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
 using Starborne.Commons.Entities;
 using Starborne.Commons.Events;
 using Starborne.Commons.Networking;
+using Starborne.GameRules.Structures;
 using Xunit;
 
 namespace Tests.Client
 {
 	/// <summary>
-	/// The requests of the fleet, station, shipyard, freight and notification panels, sent as the
-	/// panels send them, answered by the game-server stand-in and heard by the client's handlers
+	/// The requests of the fleet, station, shipyard, freight and notification panels and of the
+	/// trade and covert operative menus, sent as the panels and menus send them, answered by the game-server stand-in and heard by the client's handlers
 	/// (joined through ClientServices as the game does), frames run by the engine stand-in.
 	/// </summary>
 	[Collection("Engine")]
 	public class PanelRequestTests : IDisposable
 	{
-		private readonly GameServerFixture _game = new GameServerFixture();
+		private readonly GameServerFixture _game = new GameServerFixture("Rigel");
 
 		private readonly World _world;
 
@@ -69,6 +73,75 @@ namespace Tests.Client
 			var id = _world.AddStation(position, "Far Reach", DynamicResource.None);
 			StationHandler.Instance.AddStations(_world.NewStation(id));
 			return StationHandler.Instance.GetStation(id);
+		}
+
+		/// <summary>
+		/// Gives the commander Rigel a station on a hex, known to the client.
+		/// </summary>
+		private Station AddRigelStation(HexIndex position)
+		{
+			var id = _world.AddStationOf(_world.Commanders.Single().Id, position, "Rigel Prime");
+			StationHandler.Instance.AddStations(_world.NewStation(id));
+			return StationHandler.Instance.GetStation(id);
+		}
+
+		[Fact]
+		public void ATraderSentToAnotherCommandersTradePostSetsUpTheLinkBetweenThem()
+		{
+			// The shipped outpost rules define no trade post; one with no stats or effects stands
+			// for it.
+			OutpostRules.Initialize(new OutpostRuleDefinitions
+			{
+				MaxOutpostLevel = 5,
+				Definitions = new System.Collections.Generic.List<OutpostDefinition>
+				{
+					new OutpostDefinition
+					{
+						Type = OutpostType.TradePost,
+						Stats = new System.Collections.Generic.List<Prosper.Attributes.ScalingAttribute>(),
+						Effects = new System.Collections.Generic.List<Prosper.Attributes.Effects.LevelledEffect>(),
+					},
+				},
+			});
+			var rigel = AddRigelStation(new HexIndex(4, 0));
+			var ours = _world.NewTradePost(_world.AddTradePost(World.StationId, new HexIndex(1, 0)));
+			var theirs = _world.NewTradePost(_world.AddTradePost(rigel.Id, new HexIndex(4, 1)));
+			OutpostHandler.Instance.AddRange(new Outpost[] { ours, theirs });
+
+			// As TradeContextHandler.StartTrade sends it.
+			NetworkRelay.SendOperation(OperationCode.NewTrade,
+				new ParameterPair(ParameterCode.Origin, ours.Position),
+				new ParameterPair(ParameterCode.Destination, theirs.Position),
+				new ParameterPair(ParameterCode.Formation, new Formation()));
+			Frames();
+
+			var link = TradeHandler.Instance.GetLinks(ours).Single();
+			Assert.True(link.Contains(theirs));
+			Assert.Equal(MovementType.Trade, MovementEventHandler.Instance.GetMovementEventsTo(theirs.Position).Single().Type);
+		}
+
+		[Fact]
+		public void ASpySentSpendsAnOperativeDepositedAndIsUnderWayToTheStation()
+		{
+			var rigel = AddRigelStation(new HexIndex(4, 0));
+			var root = new UnityEngine.GameObject("Context");
+			var handler = root.AddComponent<OperativeContextHandler>();
+			try
+			{
+				// As AdminPanel.ModifyCovertOps sends it, then the menu's Spy entry.
+				NetworkRelay.SendOperation(OperationCode.CovertOpDeposit, new ParameterPair(ParameterCode.CovertOpAdjustment, 2));
+				Frames();
+				handler.SendSpyRequest(rigel.Position);
+				Frames();
+			}
+			finally
+			{
+				ContextManager.UnregisterHandler<Prosper.Board.Cell>(handler);
+				UnityEngine.Object.DestroyImmediate(root);
+			}
+
+			Assert.Equal(MovementType.Sabotage, MovementEventHandler.Instance.GetMovementEventsTo(rigel.Position).Single().Type);
+			Assert.Equal(1d, Math.Floor(EmpireHandler.Instance.Get(World.EmpireId).OperativeGenerator.Points));
 		}
 
 		[Fact]

@@ -15,6 +15,7 @@ using Prosper;
 using Prosper.Board;
 using Prosper.Client.UI.Messages;
 using Prosper.Commons.Entities.Messages;
+using Prosper.Entities.Alliances;
 using Prosper.UI;
 using Starborne.Achievements;
 using Starborne.Achievements.Triggers;
@@ -104,13 +105,7 @@ namespace Tests.Client
 		public void AnAllianceCreatedGainsTheCommanderItInvitedOnceHeAccepts()
 		{
 			var rigel = PlayerHandler.Instance.GetById(_game.World.Commanders.First().Id);
-			var form = Panel<NewAlliancePanel>();
-			form.Setup();
-			form.AllianceNameInput.text = "Vega's Pact";
-			form.OnAllianceNameInputChanged(form.AllianceNameInput.text);
-			form.OnCreateAllianceClicked();
-			_game.Frames();
-			var alliance = Player.Me.Alliance();
+			var alliance = OwnAlliance();
 			AllianceInvitationHandler.Instance.SendInvite(Player.Me, rigel);
 			_game.Frames();
 			AllianceInvitationHandler.Instance.RequestInvitesForAlliance();
@@ -139,6 +134,205 @@ namespace Tests.Client
 
 			Assert.Equal("An alliance of that name exists.", form.ValidationErrors.text);
 			Assert.Null(Player.Me.Alliance());
+		}
+
+		/// <summary>
+		/// The account's alliance, created through the form, the commanders given joining it on
+		/// their application, accepted as the application row's Accept button accepts it.
+		/// </summary>
+		private Prosper.Entities.Alliances.Alliance OwnAlliance(params Player[] members)
+		{
+			var form = Panel<NewAlliancePanel>();
+			form.Setup();
+			form.AllianceNameInput.text = "Vega's Pact";
+			form.OnAllianceNameInputChanged(form.AllianceNameInput.text);
+			form.OnCreateAllianceClicked();
+			_game.Frames();
+			var alliance = Player.Me.Alliance();
+			foreach (var member in members)
+			{
+				_game.World.ApplyToAlliance(member.Id, alliance.Id);
+				_game.Frames();
+				AllianceHandler.Instance.RespondToApplication(member, true);
+				_game.Frames();
+			}
+			return alliance;
+		}
+
+		/// <summary>
+		/// A list's column header prefab: its label and layout.
+		/// </summary>
+		private static GameObject HeaderColumn()
+		{
+			var columnPrefab = PlaceholderPrefab.Create("Column", typeof(RectTransform), typeof(ListViewColumn), typeof(TextMeshProUGUI), typeof(LayoutElement));
+			columnPrefab.GetComponent<ListViewColumn>().ColumnText = columnPrefab.GetComponent<TextMeshProUGUI>();
+			columnPrefab.GetComponent<ListViewColumn>().LayoutElement = columnPrefab.GetComponent<LayoutElement>();
+			return columnPrefab;
+		}
+
+		/// <summary>
+		/// The application list's style: a name cell and an actions cell of two labelled buttons.
+		/// </summary>
+		private static Style_ListView ApplicationStyle()
+		{
+			var nameCell = PlaceholderPrefab.Create("NameCell", typeof(RectTransform), typeof(LayoutElement));
+			new GameObject("Text", typeof(RectTransform)).AddComponent<TextMeshProUGUI>().transform.SetParent(nameCell.transform, false);
+			var actionsCell = PlaceholderPrefab.Create("ActionsCell", typeof(RectTransform), typeof(LayoutElement));
+			for (var i = 0; i < 2; i++)
+			{
+				var button = new GameObject("Button", typeof(RectTransform)).AddComponent<Button>();
+				button.transform.SetParent(actionsCell.transform, false);
+				new GameObject("Label", typeof(RectTransform)).AddComponent<TextMeshProUGUI>().transform.SetParent(button.transform, false);
+			}
+			var style = ScriptableObject.CreateInstance<Style_ListView>();
+			style.ListViewItem = PlaceholderPrefab.Create("Row", typeof(RectTransform), typeof(AllianceApplicationListViewItem), typeof(CanvasGroup));
+			style.ColumnCellPrefab = HeaderColumn();
+			style.Definitions.Add(new ColumnDefinition { ColumnCode = ColumnCode.Name, ColumnStringID = "Name", ColumnTooltip = "", RowCellPrefab = nameCell, Width = 100 });
+			style.Definitions.Add(new ColumnDefinition { ColumnCode = ColumnCode.Actions, ColumnStringID = "Actions", ColumnTooltip = "", RowCellPrefab = actionsCell, Width = 100 });
+			return style;
+		}
+
+		[Fact]
+		public void AnApplicationAcceptedByTheLeaderMakesTheApplicantAMember()
+		{
+			var rigel = PlayerHandler.Instance.GetById(_game.World.Commanders.First().Id);
+			var alliance = OwnAlliance();
+			var prefab = PlaceholderPrefab.Create("RecruitmentPanel", typeof(RecruitmentPanel));
+			prefab.GetComponent<RecruitmentPanel>().ListView.StylingScheme = ScriptableObject.CreateInstance<Style_ListView>();
+			prefab.GetComponent<RecruitmentPanel>().ApplicationListView.StylingScheme = ApplicationStyle();
+			var recruitment = UnityEngine.Object.Instantiate(prefab).GetComponent<RecruitmentPanel>();
+			_scene.Add(recruitment.gameObject);
+			recruitment.Setup();
+			_game.Frames();
+			_game.World.ApplyToAlliance(rigel.Id, alliance.Id);
+			_game.Frames();
+			var row = recruitment.ApplicationListView.Items.Single();
+			var applicant = row.GetComponentsInChildren<TextMeshProUGUI>().First().text;
+			row.GetComponentsInChildren<Button>().Single(button => button.GetComponentInChildren<TextMeshProUGUI>().text == "Accept").onClick.Invoke();
+			_game.Frames();
+
+			Assert.Contains("Rigel", applicant);
+			Assert.True(alliance.HasPlayer(rigel));
+			Assert.Empty(recruitment.ApplicationListView.Items);
+			Assert.Equal(alliance.Id, _game.World.AllianceOf(rigel.Id).Id);
+		}
+
+		/// <summary>
+		/// Types the text into the open input dialog and confirms it; the dialog's buttons close it.
+		/// </summary>
+		private void Enter(string text)
+		{
+			var dialog = UnityEngine.Object.FindObjectOfType<GenericInputFieldDialog>();
+			dialog.InputField.text = text;
+			dialog.Confirm();
+			UI_PanelManager.Instance.ToggleGenericInputFieldDialog();
+			_game.Frames();
+		}
+
+		/// <summary>
+		/// The game scene, its input dialog's field laid out and drawing its text as the dialog
+		/// prefab has it.
+		/// </summary>
+		private void GameSceneWithInputDialog()
+		{
+			GameScene();
+			var prefab = UnityEngine.Object.FindObjectOfType<UI_ScenePanels>().PanelPrefabs.Select(panel => panel.Prefab.GetComponent<GenericInputFieldDialog>()).First(dialog => dialog != null);
+			if (!prefab.InputField.GetComponent<LayoutElement>())
+			{
+				prefab.InputField.gameObject.AddComponent<LayoutElement>();
+				var text = new GameObject("Text", typeof(RectTransform)).AddComponent<TextMeshProUGUI>();
+				text.transform.SetParent(prefab.InputField.transform, false);
+				prefab.InputField.textComponent = text;
+			}
+		}
+
+		[Fact]
+		public void ARoleCreatedAndGivenToAMemberTakesAwayWhatTheDefaultRoleLetHimDo()
+		{
+			var rigel = PlayerHandler.Instance.GetById(_game.World.Commanders.First().Id);
+			var alliance = OwnAlliance(rigel);
+			GameSceneWithInputDialog();
+			var prefab = PlaceholderPrefab.Create("AllianceRolePanel", typeof(AllianceRolePanel));
+			var rolesPrefab = prefab.GetComponent<AllianceRolePanel>();
+			rolesPrefab.RoleListItemPrefab = PlaceholderPrefab.Create("RoleItem", typeof(AllianceRoleItem), typeof(ToggleCustom));
+			rolesPrefab.PermissionListItemPrefab = PlaceholderPrefab.Create("PermissionItem", typeof(IntegerToggle));
+			var roles = UnityEngine.Object.Instantiate(prefab).GetComponent<AllianceRolePanel>();
+			_scene.Add(roles.gameObject);
+			roles.Setup();
+			roles.OnCreateRoleClicked();
+			Enter("Recruit");
+			var recruit = alliance.Roles.Values.Single(role => role.Name == "Recruit");
+			var chatted = alliance.HasPlayerPermission(rigel, AllianceMemberPermission.Chat);
+			// As the member row's role dropdown asks for it.
+			AllianceHandler.Instance.RequestSetAllianceMemberRole(rigel, recruit);
+			_game.Frames();
+
+			Assert.Equal(3, roles.RoleListContainer.childCount);
+			Assert.True(chatted);
+			Assert.Equal(recruit.Id, alliance.GetRole(rigel).Id);
+			Assert.False(alliance.HasPlayerPermission(rigel, AllianceMemberPermission.Chat));
+		}
+
+		[Fact]
+		public void TheDescriptionAndMessageOfTheDaySetShowInTheOverview()
+		{
+			OwnAlliance();
+			GameSceneWithInputDialog();
+			var panel = PlaceholderPrefab.Create("AlliancePanel", typeof(AlliancePanel), typeof(AlliancePanelPresenter));
+			panel.GetComponent<AlliancePanel>().PageReference = new AllianceViewState[0];
+			panel.GetComponent<PanelHeader>().HeaderPrefab = PlaceholderPrefab.Create("PanelHeader", typeof(TextMeshProUGUI), typeof(EventTrigger));
+			_scene.Add(UnityEngine.Object.Instantiate(panel));
+			var overview = Panel<AllianceOverviewPanel>();
+			overview.Setup();
+			_game.Frames();
+			overview.OnEditDescriptionClicked();
+			Enter("We hold the rim.");
+			overview.OnEditMOTDClicked();
+			Enter("Muster at dawn.");
+
+			Assert.Equal("We hold the rim.", overview.AllianceDescription.text);
+			Assert.Equal("Muster at dawn.", overview.AllianceMOTD.text);
+		}
+
+		/// <summary>
+		/// A relations list style: a name cell and a colour cell, the swatch an image that is its
+		/// own button, as the style asset holds them.
+		/// </summary>
+		private static Style_ListView RelationStyle(Type row)
+		{
+			var cellPrefab = PlaceholderPrefab.Create("Cell", typeof(RectTransform), typeof(LayoutElement), typeof(Image), typeof(Button));
+			new GameObject("Text", typeof(RectTransform)).AddComponent<TextMeshProUGUI>().transform.SetParent(cellPrefab.transform, false);
+			var style = ScriptableObject.CreateInstance<Style_ListView>();
+			style.ListViewItem = PlaceholderPrefab.Create("Row", typeof(RectTransform), row, typeof(CanvasGroup));
+			style.ColumnCellPrefab = HeaderColumn();
+			foreach (var column in new[] { ColumnCode.Name, ColumnCode.Color })
+			{
+				style.Definitions.Add(new ColumnDefinition { ColumnCode = column, ColumnStringID = column.ToString(), ColumnTooltip = "", RowCellPrefab = cellPrefab, Width = 100 });
+			}
+			return style;
+		}
+
+		[Fact]
+		public void ARelationSetWithAnotherAllianceIsListedOnBothSides()
+		{
+			var mine = OwnAlliance();
+			var band = _game.World.FoundAlliance(_game.World.Commanders.First().Id, "Rigel's Band");
+			_game.Frames();
+			var prefab = PlaceholderPrefab.Create("AllianceRelationsPanel", typeof(AllianceRelationsPanel));
+			prefab.GetComponent<AllianceRelationsPanel>().AlliancesListView.StylingScheme = RelationStyle(typeof(RelationsListViewItem));
+			prefab.GetComponent<AllianceRelationsPanel>().RivalsListView.StylingScheme = RelationStyle(typeof(RivalsListViewItem));
+			var relations = UnityEngine.Object.Instantiate(prefab).GetComponent<AllianceRelationsPanel>();
+			_scene.AddRange(new[] { UiManager(), relations.gameObject });
+			// The other alliance's relations are on screen when the relation is set.
+			relations.Setup(band.Id);
+			// As the relations row's Start button asks for it.
+			AllianceHandler.Instance.RequestAddRelation(band.Id, AllianceRelationType.DeclaredRelations);
+			_game.Frames();
+			var theirs = relations.RivalsListView.Items.Select(item => item.Alliance.Name).ToArray();
+			relations.Setup();
+
+			Assert.Equal(new[] { mine.Name }, theirs);
+			Assert.Equal(new[] { "Rigel's Band" }, relations.AlliancesListView.Items.Select(item => item.Alliance.Name));
 		}
 
 		[Fact]

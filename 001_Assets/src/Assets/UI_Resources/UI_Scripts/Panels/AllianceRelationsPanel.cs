@@ -115,7 +115,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             }
             else if (otherAlliance.Id == _allianceId)
             {
-                _filteredDeclaredRivals = _declaredRivals = AllianceHandler.Instance.GetAlliancesByRelationTo(alliance, AllianceRelationType.DeclaredRelations).ToList();
+                _filteredDeclaredRivals = _declaredRivals = AllianceHandler.Instance.GetAlliancesByRelationTo(otherAlliance, AllianceRelationType.DeclaredRelations).ToList();
                 RivalsListView.Initialize(_declaredRivals);
             }
         }
