@@ -393,6 +393,7 @@ namespace GameServerStandIn
 		{
 			var empire = new Empire(PlayerId) { Id = EmpireId };
 			empire.SetCapital(NewStation(CapitalId));
+			empire.SetOperatives(Operatives);
 			return empire;
 		}
 
@@ -403,6 +404,7 @@ namespace GameServerStandIn
 				new ResourceHandler(StationResources, new DynamicResource(100, 100, 100, 100), 10000));
 			// The garrison names its station, as a new game's garrison does.
 			station.SetGarrison(new UnitProducer(station));
+			AttachKeptCards(station);
 			return station;
 		}
 

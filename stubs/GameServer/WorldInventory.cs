@@ -249,6 +249,17 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// The cards the world keeps attached to one of the player's stations, on a copy of it.
+		/// </summary>
+		private void AttachKeptCards(Prosper.Entities.Stations.Station station)
+		{
+			foreach (var pair in CardsOf(_stationCards, station.Id))
+			{
+				station.AttachedCardsBySlot[pair.Key] = pair.Value;
+			}
+		}
+
+		/// <summary>
 		/// The cards kept for a station or fleet, by slot; an empty set for one that has none yet.
 		/// </summary>
 		private static Dictionary<CardSlotIndex, AttachedCard> CardsOf(Dictionary<int, Dictionary<CardSlotIndex, AttachedCard>> kept, int holderId)

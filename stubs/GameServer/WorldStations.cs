@@ -188,6 +188,7 @@ namespace GameServerStandIn
 				new StatModifiers(), null, LevelOf(id),
 				new ResourceHandler(other.Resources, new DynamicResource(100, 100, 100, 100), 10000));
 			station.SetGarrison(new UnitProducer(station));
+			AttachKeptCards(station);
 			return station;
 		}
 
