@@ -1,4 +1,7 @@
+using System.Linq;
 using Assets.Code.ClientModel.Handlers;
+using Assets.UI_Resources.UI_Scripts;
+using Example;
 using GameServerStandIn;
 using Prosper;
 using Prosper.Board;
@@ -23,14 +26,18 @@ namespace Tests.Client
 		/// </summary>
 		private static void GrantMetal(GameServerFixture game)
 		{
-			// The panel as its prefab holds it: shown, its OnEnable would fill the ship dropdown
-			// from the ship localization, which the shipped rules leave empty.
-			var panel = PlaceholderPrefab.Create("AdminPanel", typeof(AdminPanel)).GetComponent<AdminPanel>();
-			panel.ResetFields();
+			// The game scene's panel manager and panels; the admin button toggles the panel on.
+			var manager = new GameObject("UI_PanelManager", typeof(UI_PanelManager));
+			var scenePanels = Scenes.ScenePanels();
+			var canvas = scenePanels.SortingLayerTransforms[0].transform.parent.gameObject;
+			var scene = new[] { manager, canvas, scenePanels.gameObject };
 			MapLoader.Load();
 			CellSelector.SelectCell(Cell.At(game.World.StationPosition));
 			try
 			{
+				UI_PanelManager.Instance.ToggleAdminPanel();
+				game.Frames();
+				var panel = canvas.GetComponentInChildren<AdminPanel>();
 				panel.MetalCount.text = "500";
 				panel.Produce();
 				game.Frames();
@@ -38,6 +45,8 @@ namespace Tests.Client
 			finally
 			{
 				CellSelector.DeselectCell();
+				foreach (var root in scene.Reverse())
+					Object.DestroyImmediate(root);
 			}
 		}
 

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Code.ClientModel.Handlers;
 using Assets.UI_Resources.UI_Scripts.Panels;
-using GameServerStandIn;
 using Prosper;
 using Prosper.Board;
 using Prosper.UI;
-using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.ContextHandling;
-using Starborne.WebCore.Common.ResponseModels;
 using UnityEngine;
 using Xunit;
 
@@ -22,45 +19,25 @@ namespace Tests.Client
 	[Collection("Engine")]
 	public class ContextMenuTests : IDisposable
 	{
-		private static int _nextPort = 6300;
-
-		private readonly World _world = new World();
-		private readonly GameServer _server;
-		private readonly GameObject _root;
-
-		public ContextMenuTests()
-		{
-			var port = System.Threading.Interlocked.Increment(ref _nextPort);
-			_server = new GameServer(_world, "127.0.0.1:" + port);
-			_server.Start();
-			_world.CreatePlayer("Vega");
-			_root = new GameObject("Services");
-			_root.AddComponent<NetworkRelay>();
-			NetworkRelay.Instance.StartConnectionProcess(new ServerModel { IpAddress = "127.0.0.1", Port = port, ServerName = "Test", ServerStatus = ServerStatus.Online }, RoleType.PLAYER);
-			Frames();
-		}
+		private readonly GameServerFixture _game = new GameServerFixture();
+		private readonly GameObject _root = new GameObject("Services");
 
 		public void Dispose()
 		{
-			NetworkRelay.Instance.DisconnectPeer();
 			UnityEngine.Object.DestroyImmediate(_root);
-			_server.Stop();
+			_game.Dispose();
 			DebugDetails.Toggle(false);
 		}
 
-		private static void Frames(int count = 3)
+		private void Frames()
 		{
-			for (var i = 0; i < count; i++)
-			{
-				EnginePlayer.Frame(0.02f);
-			}
+			_game.Frames();
 		}
 
 		[Fact]
 		public void ARightClickedCellGetsTheEntriesOfItsHandlersAndAnEntrySendsItsOperation()
 		{
 			MapLoader.Load();
-			ClientServices.PopulateHandlers();
 			DebugDetails.Toggle(true);
 			var cellHandler = _root.AddComponent<CellContextHandler>();
 			var debugHandler = _root.AddComponent<DebugContextHandler>();

@@ -10,7 +10,6 @@ using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
 using Starborne.Commons.Entities.Caches;
 using Starborne.Commons.Networking;
-using Starborne.GameRules.Structures;
 using Starborne.Players.Profile;
 using Starborne.Shared.Commons.Attributes.Cards.Slots;
 using UnityEngine;
@@ -99,28 +98,17 @@ namespace Tests.Client
 		}
 
 		/// <summary>
-		/// The module card of the shipped rules and the capital's slot it fits. The shipped
-		/// station rules have no card slots, so the test gives the station rules that slot.
+		/// The module card of the shipped rules and the capital's slot it fits in the shipped
+		/// station rules.
 		/// </summary>
 		private const int RefineryModule = 102;
 		private const CardSlotIndex ModuleSlot = CardSlotIndex.StationModule_10001;
-
-		private static StationRules WithModuleSlot()
-		{
-			var shipped = StationRules.Current;
-			StationRules.Initialize(new StationRuleDefinitions
-			{
-				CardSlotConfiguration = new ICardSlot[] { new StationModuleSlot { Index = ModuleSlot, RequiredCardId = RefineryModule } }
-			});
-			return shipped;
-		}
 
 		[Fact]
 		public void AModuleAttachedToTheCapitalLeavesTheInventoryAndIsDestroyedWhenRemoved()
 		{
 			using (var game = new GameServerFixture())
 			{
-				var shipped = WithModuleSlot();
 				var module = CardHandler.GetCardWithId(RefineryModule);
 				game.World.Cards.AddCards(new[] { module });
 				Player.Me.Inventory.AddCard(module, 1);
@@ -155,7 +143,6 @@ namespace Tests.Client
 				}
 				finally
 				{
-					StationRules.Initialize(shipped);
 					foreach (var root in scene.Reverse())
 						UnityEngine.Object.DestroyImmediate(root);
 				}
@@ -167,27 +154,19 @@ namespace Tests.Client
 		{
 			using (var game = new GameServerFixture())
 			{
-				var shipped = WithModuleSlot();
 				var module = CardHandler.GetCardWithId(RefineryModule);
 				game.World.Cards.AddCards(new[] { module, module });
 				Player.Me.Inventory.AddCard(module, 2);
-				try
-				{
-					var capital = StationHandler.Instance.GetStation(World.StationId);
-					StationHandler.AssignCard(capital, module, (int)ModuleSlot);
-					game.Frames();
-					var first = capital.Cards.GetCardInSlot(ModuleSlot);
-					StationHandler.AssignCard(capital, module, (int)ModuleSlot);
-					game.Frames();
+				var capital = StationHandler.Instance.GetStation(World.StationId);
+				StationHandler.AssignCard(capital, module, (int)ModuleSlot);
+				game.Frames();
+				var first = capital.Cards.GetCardInSlot(ModuleSlot);
+				StationHandler.AssignCard(capital, module, (int)ModuleSlot);
+				game.Frames();
 
-					Assert.Same(first, capital.Cards.GetCardInSlot(ModuleSlot));
-					Assert.Equal(1, Player.Me.Inventory.GetCardCount(module.ID));
-					Assert.Equal(1, game.World.Cards.GetCardCount(module.ID));
-				}
-				finally
-				{
-					StationRules.Initialize(shipped);
-				}
+				Assert.Same(first, capital.Cards.GetCardInSlot(ModuleSlot));
+				Assert.Equal(1, Player.Me.Inventory.GetCardCount(module.ID));
+				Assert.Equal(1, game.World.Cards.GetCardCount(module.ID));
 			}
 		}
 

@@ -46,6 +46,30 @@ namespace Tests.Client
 			_game.Frames(count);
 		}
 
+		/// <summary>
+		/// With the capital selected, the hex right-clicked and the entry chosen from the menu the
+		/// handler builds.
+		/// </summary>
+		private void ChooseFromMenu<THandler>(HexIndex target, string entry) where THandler : UnityEngine.Component
+		{
+			var root = new UnityEngine.GameObject("Context");
+			var handler = root.AddComponent<THandler>();
+			try
+			{
+				Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
+				var context = new ContextObject();
+				ContextManager.UpdateContext(Prosper.Board.Cell.At(target), context);
+				context.OnItemSelect(entry);
+				Frames();
+			}
+			finally
+			{
+				ContextManager.UnregisterHandler<Prosper.Board.Cell>((IContextHandler<Prosper.Board.Cell>)handler);
+				Prosper.UI.CellSelector.DeselectCell();
+				UnityEngine.Object.DestroyImmediate(root);
+			}
+		}
+
 		private Station Capital
 		{
 			get { return StationHandler.Instance.GetStation(World.StationId); }
@@ -88,32 +112,15 @@ namespace Tests.Client
 		[Fact]
 		public void ATraderSentToAnotherCommandersTradePostSetsUpTheLinkBetweenThem()
 		{
-			// The shipped outpost rules define no trade post; one with no stats or effects stands
-			// for it.
-			OutpostRules.Initialize(new OutpostRuleDefinitions
-			{
-				MaxOutpostLevel = 5,
-				Definitions = new System.Collections.Generic.List<OutpostDefinition>
-				{
-					new OutpostDefinition
-					{
-						Type = OutpostType.TradePost,
-						Stats = new System.Collections.Generic.List<Prosper.Attributes.ScalingAttribute>(),
-						Effects = new System.Collections.Generic.List<Prosper.Attributes.Effects.LevelledEffect>(),
-					},
-				},
-			});
 			var rigel = AddRigelStation(new HexIndex(4, 0));
 			var ours = _world.NewTradePost(_world.AddTradePost(World.StationId, new HexIndex(1, 0)));
 			var theirs = _world.NewTradePost(_world.AddTradePost(rigel.Id, new HexIndex(4, 1)));
 			OutpostHandler.Instance.AddRange(new Outpost[] { ours, theirs });
-
-			// As TradeContextHandler.StartTrade sends it.
-			NetworkRelay.SendOperation(OperationCode.NewTrade,
-				new ParameterPair(ParameterCode.Origin, ours.Position),
-				new ParameterPair(ParameterCode.Destination, theirs.Position),
-				new ParameterPair(ParameterCode.Formation, new Formation()));
-			Frames();
+			// The posts' claims, as the load adds the claims it is sent: a trade needs posts on
+			// hexes of different owners.
+			Prosper.Client.Handlers.ClaimHandler.Instance.AddClaims(new[] { new Prosper.Commons.Entities.ClaimProvider(ours), new Prosper.Commons.Entities.ClaimProvider(theirs) });
+			// The other commander's trade post right-clicked and the menu's Trade entry chosen.
+			ChooseFromMenu<TradeContextHandler>(theirs.Position, "Trade");
 
 			var link = TradeHandler.Instance.GetLinks(ours).Single();
 			Assert.True(link.Contains(theirs));
@@ -124,21 +131,11 @@ namespace Tests.Client
 		public void ASpySentSpendsAnOperativeDepositedAndIsUnderWayToTheStation()
 		{
 			var rigel = AddRigelStation(new HexIndex(4, 0));
-			var root = new UnityEngine.GameObject("Context");
-			var handler = root.AddComponent<OperativeContextHandler>();
-			try
-			{
-				// As AdminPanel.ModifyCovertOps sends it, then the menu's Spy entry.
-				NetworkRelay.SendOperation(OperationCode.CovertOpDeposit, new ParameterPair(ParameterCode.CovertOpAdjustment, 2));
-				Frames();
-				handler.SendSpyRequest(rigel.Position);
-				Frames();
-			}
-			finally
-			{
-				ContextManager.UnregisterHandler<Prosper.Board.Cell>(handler);
-				UnityEngine.Object.DestroyImmediate(root);
-			}
+			// As AdminPanel.ModifyCovertOps sends it, then Rigel's station right-clicked and the
+			// menu's Spy entry chosen.
+			NetworkRelay.SendOperation(OperationCode.CovertOpDeposit, new ParameterPair(ParameterCode.CovertOpAdjustment, 2));
+			Frames();
+			ChooseFromMenu<OperativeContextHandler>(rigel.Position, "Covert Operatives/Spy");
 
 			Assert.Equal(MovementType.Sabotage, MovementEventHandler.Instance.GetMovementEventsTo(rigel.Position).Single().Type);
 			Assert.Equal(1d, Math.Floor(EmpireHandler.Instance.Get(World.EmpireId).OperativeGenerator.Points));

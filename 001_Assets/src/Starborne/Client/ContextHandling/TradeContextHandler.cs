@@ -125,8 +125,8 @@ namespace Starborne.Client.ContextHandling
 			// Trading a post with itself is never offered.
 			if (selectedOutpost.Position != targetOutpost.Position)
 			{
-				if (selectedOutpost.OPType == Prosper.Entities.Outposts.OutpostType.Outpost &&
-				    targetOutpost.OPType == Prosper.Entities.Outposts.OutpostType.Outpost)
+				if (selectedOutpost.OPType == Prosper.Entities.Outposts.OutpostType.TradePost &&
+				    targetOutpost.OPType == Prosper.Entities.Outposts.OutpostType.TradePost)
 				{
 					var selectedTradePost = selectedOutpost as TradePost;
 					var trade             = Trade.Create(selectedOutpost.Position, targetOutpost.Position);
