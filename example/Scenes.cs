@@ -17,6 +17,7 @@ using Prosper.UI.Popup;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Utility;
+using Starborne.Client.UI_Resources.UI_Scripts.Panels.ShipyardPanel;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -54,6 +55,8 @@ namespace Example
 				Root("Main Camera", typeof(RtsCamera));
 				Root("CellSelectionHandler", typeof(CellSelectionHandler));
 				Root("UI_ButtonHelper", typeof(UI_ButtonHelper));
+				Root("ViewShipScene", typeof(ViewShipScene));
+				Root("UnitStringHelper", typeof(UnitStringHelper));
 			};
 		}
 
@@ -90,8 +93,10 @@ namespace Example
 				layers.Add(layerTransform);
 			}
 
+			// The canvas goes with the scene's panels when they are destroyed.
 			var holder = new GameObject("UI_ScenePanels");
 			holder.SetActive(false);
+			canvas.transform.SetParent(holder.transform, false);
 			var scenePanels = holder.AddComponent<UI_ScenePanels>();
 			scenePanels.SortingLayerTransforms = layers.ToArray();
 			scenePanels.PanelPrefabs = Panels()

@@ -30,10 +30,7 @@ namespace Tests.Client
 			var manager = new GameObject("UI_PanelManager", typeof(UI_PanelManager));
 			var scenePanels = Scenes.ScenePanels();
 			var canvas = scenePanels.SortingLayerTransforms[0].transform.parent.gameObject;
-			var scene = new[] { manager, canvas, scenePanels.gameObject };
-			MapLoader.Load();
-			CellSelector.SelectCell(Cell.At(game.World.StationPosition));
-			try
+			game.WithCapitalSelected(() =>
 			{
 				UI_PanelManager.Instance.ToggleAdminPanel();
 				game.Frames();
@@ -41,13 +38,7 @@ namespace Tests.Client
 				panel.MetalCount.text = "500";
 				panel.Produce();
 				game.Frames();
-			}
-			finally
-			{
-				CellSelector.DeselectCell();
-				foreach (var root in scene.Reverse())
-					Object.DestroyImmediate(root);
-			}
+			}, manager, canvas, scenePanels.gameObject);
 		}
 
 		private static double CapitalMetal

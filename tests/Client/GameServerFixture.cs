@@ -111,6 +111,28 @@ namespace Tests.Client
 			GameStateManager.LoadEssentials();
 		}
 
+		/// <summary>
+		/// Runs the action with the capital's cell selected, as a click on it selects it, and
+		/// destroys the scene's roots given afterwards.
+		/// </summary>
+		public void WithCapitalSelected(Action action, params GameObject[] scene)
+		{
+			MapLoader.Load();
+			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(World.StationPosition));
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Prosper.UI.CellSelector.DeselectCell();
+				foreach (var root in scene.Reverse())
+				{
+					UnityEngine.Object.DestroyImmediate(root);
+				}
+			}
+		}
+
 		public void Frames(int count = 3)
 		{
 			for (var i = 0; i < count; i++)

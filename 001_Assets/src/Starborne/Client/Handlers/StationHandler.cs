@@ -189,6 +189,7 @@ namespace Starborne.Client.Handlers
 			FleetHandler.FleetSupplierSet -= OnFleetSupplierChanged;
 
 			_stationEmpireReference.Clear();
+			_stationLocationReference.Clear();
 		}
 
 		public Station GetStation(int id) => GetById(id);

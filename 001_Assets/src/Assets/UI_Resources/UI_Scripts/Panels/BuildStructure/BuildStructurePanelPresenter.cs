@@ -63,7 +63,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.BuildStructure
 
       // Only an industrial fleet can build, so a formation without one must never reach this
       // panel.
-      if ( _selectedFleets == null || _selectedFleets.Any( f => f.Type == UnitType.IndustrialFleet ) == false )
+      if ( _selectedFleets == null || _selectedFleets.Any( f => f.Type == UnitType.Industrial ) == false )
       {
         throw new InvalidOperationException(
             "The BuildStructurePanel should not be accessible if there is no formation, or if there is no industrial fleet selected." );
