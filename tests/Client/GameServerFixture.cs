@@ -93,21 +93,14 @@ namespace Tests.Client
 		/// </summary>
 		private void LoadShippedRules()
 		{
-			var header = new RulesetHeader(_serverId);
+			World.ServerId = _serverId;
 			var folder = Path.Combine(Application.dataPath, "..", "TempServerData", _serverId.ToString());
 			Directory.CreateDirectory(folder);
-			foreach (var shipped in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "Rules"), "*.json"))
+			foreach (var shipped in Directory.GetFiles(World.RulesFolder, "*.json"))
 			{
-				var type = (JsonFileType)Enum.Parse(typeof(JsonFileType), Path.GetFileNameWithoutExtension(shipped));
 				File.Copy(shipped, Path.Combine(folder, Path.GetFileName(shipped)));
-				using (var md5 = MD5.Create())
-				using (var stream = File.OpenRead(shipped))
-				{
-					var hash = BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "").ToLower();
-					header.Files[type] = new JsonFileInfo(type, "http://127.0.0.1:9/" + Path.GetFileName(shipped), hash);
-				}
 			}
-			JsonFileHandler.Instance.LoadRuleset(header);
+			JsonFileHandler.Instance.LoadRuleset(World.RulesHeader());
 			GameStateManager.LoadEssentials();
 		}
 

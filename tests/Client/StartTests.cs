@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using Assets.Code.ClientModel.Handlers;
+using Assets.Code.GameStateManagement;
+using GameServerStandIn;
 using Prosper;
 using Starborne.ClientModel.Handlers;
 using Starborne.Client.Handlers;
@@ -59,37 +61,17 @@ namespace Tests.Client
 		[Fact]
 		public void TheRulesLoadFromTheShippedFilesUnderTheirTypeNames()
 		{
-			var header = new RulesetHeader(_serverId);
+			var world = new World { ServerId = _serverId };
 			Directory.CreateDirectory(_serverFolder);
-			foreach (var shipped in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "Rules"), "*.json"))
+			foreach (var shipped in Directory.GetFiles(world.RulesFolder, "*.json"))
 			{
-				var type = (JsonFileType)Enum.Parse(typeof(JsonFileType), Path.GetFileNameWithoutExtension(shipped));
 				File.Copy(shipped, Path.Combine(_serverFolder, Path.GetFileName(shipped)));
-				header.Files[type] = new JsonFileInfo(type, "http://127.0.0.1:9/" + Path.GetFileName(shipped), Md5(shipped));
 			}
 
-			JsonFileHandler.Instance.LoadRuleset(header);
+			JsonFileHandler.Instance.LoadRuleset(world.RulesHeader());
 
 			Assert.True(JsonFileHandler.Instance.IsUpToDate());
-			RuleSetHandler.LoadGameEvents();
-			RuleSetHandler.LoadCards();
-			RuleSetHandler.LoadGameRules();
-			RuleSetHandler.LoadCellContent();
-			RuleSetHandler.LoadAttributeDefinitions();
-			RuleSetHandler.LoadStationRules();
-			RuleSetHandler.LoadBuildingRules();
-			RuleSetHandler.LoadOutpostRules();
-			RuleSetHandler.LoadUnitRules();
-			RuleSetHandler.LoadAchievementDefinitions();
-		}
-
-		private static string Md5(string path)
-		{
-			using (var md5 = MD5.Create())
-			using (var stream = File.OpenRead(path))
-			{
-				return BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "").ToLower();
-			}
+			GameStateManager.LoadEssentials();
 		}
 	}
 }
