@@ -25,7 +25,7 @@ using UnityEngine.UI;
 
 namespace Example
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		private static UI_Prefab[] _panels;
 
