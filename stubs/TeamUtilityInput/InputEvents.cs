@@ -1,6 +1,6 @@
-// Stand-in for TeamUtility's input events (TeamUtility.IO InputEvent, InputEventType,
-// InputEventManager), which no registry serves: named actions raised when their key goes down,
-// and named axes whose value is handed on while it is off zero.
+// Stand-in for TeamUtility's input events (TeamUtility.IO InputEvent, InputEventType, InputState,
+// InputEventManager), which no registry serves: named actions raised when their key goes down, is
+// held or goes up, and named axes whose value is handed on while it is off zero.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,6 +12,14 @@ namespace TeamUtility.IO
 	{
 		Key,
 		Axis,
+	}
+
+	/// <summary>When a key event is raised: the frame its key goes down, each frame it is held, the frame it goes up.</summary>
+	public enum InputState
+	{
+		JustPressed,
+		Pressed,
+		JustReleased,
 	}
 
 	/// <summary>
@@ -35,6 +43,8 @@ namespace TeamUtility.IO
 		public InputEventType eventType;
 
 		public KeyCode keyCode;
+
+		public InputState inputState;
 
 		public string axisName;
 
@@ -84,11 +94,24 @@ namespace TeamUtility.IO
 			}
 		}
 
+		static bool IsRaised(InputEvent inputEvent)
+		{
+			switch (inputEvent.inputState)
+			{
+				case InputState.Pressed:
+					return InputManager.GetKey(inputEvent.keyCode);
+				case InputState.JustReleased:
+					return InputManager.GetKeyUp(inputEvent.keyCode);
+				default:
+					return InputManager.GetKeyDown(inputEvent.keyCode);
+			}
+		}
+
 		void Update()
 		{
 			foreach (var inputEvent in events.ToArray())
 			{
-				if (inputEvent.eventType == InputEventType.Key && InputManager.GetKeyDown(inputEvent.keyCode))
+				if (inputEvent.eventType == InputEventType.Key && IsRaised(inputEvent))
 				{
 					inputEvent.onAction?.Invoke();
 				}

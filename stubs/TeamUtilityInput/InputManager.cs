@@ -1,5 +1,5 @@
 // Stand-in for TeamUtility's input manager (TeamUtility.IO InputManager), which no registry serves.
-// It passes the key, axis and pointer questions to the engine stand-in's Input, which reads no device.
+// It passes the key, axis and pointer questions to the engine stand-in's Input (which reads no device: a caller sets them).
 using UnityEngine;
 
 namespace TeamUtility.IO

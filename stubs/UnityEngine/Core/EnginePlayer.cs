@@ -76,6 +76,7 @@ namespace UnityEngine
 			Call(LiveBehaviours(), "LateUpdate");
 			StepCoroutines(true);
 			RunDestroys();
+			Input.EndFrame();
 		}
 
 		/// <summary>Runs frames at the pace of framesPerSecond until stop returns true or the application quits.</summary>

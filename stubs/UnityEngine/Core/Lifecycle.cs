@@ -8,9 +8,11 @@ namespace UnityEngine
 	{
 		/// <summary>
 		/// As the engine's serializer does for a new component or asset: a serialized list, array or
-		/// string field left null starts empty.
+		/// string field left null starts empty, and a field of a [Serializable] class of the project's
+		/// (not generic, not abstract) starts as a new one, its own fields filled the same way, down
+		/// to the serializer's depth.
 		/// </summary>
-		internal static void FillSerializedFields(object o)
+		internal static void FillSerializedFields(object o, int depth = 7)
 		{
 			for (System.Type t = o.GetType(); t != null && t != typeof(Object); t = t.BaseType)
 			{
@@ -32,8 +34,20 @@ namespace UnityEngine
 					{
 						f.SetValue(o, System.Activator.CreateInstance(f.FieldType));
 					}
+					else if (depth > 0 && IsSerializableClass(f.FieldType))
+					{
+						object value = System.Activator.CreateInstance(f.FieldType, true);
+						FillSerializedFields(value, depth - 1);
+						f.SetValue(o, value);
+					}
 				}
 			}
+		}
+
+		static bool IsSerializableClass(System.Type type)
+		{
+			return type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsSerializable && !typeof(Object).IsAssignableFrom(type)
+				&& type.Assembly != typeof(object).Assembly && type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, System.Type.EmptyTypes, null) != null;
 		}
 
 		internal static void Awake(Component c)

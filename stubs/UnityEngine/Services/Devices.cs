@@ -1,37 +1,82 @@
 // Stand-in for the engine's device access (Input, Screen, Cursor, Display, SystemInfo,
-// QualitySettings, DynamicGI): input reads nothing (no key or button is down, the pointer rests
-// where it was set); the screen is a window of the size set on it.
+// QualitySettings, DynamicGI): input reads no device: keys, mouse buttons, axes and the pointer
+// are as a caller (the start program, a test) sets them; the screen is a window of the size set on it.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public static class Input
 	{
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+
+		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+
+		static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
+
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
 		public static Vector3 mousePosition { get; set; }
+
+		/// <summary>
+		/// Presses or releases a key (a mouse button is KeyCode.Mouse0 and on): GetKey holds it
+		/// until it is released, GetKeyDown and GetKeyUp report the change during the next frame.
+		/// </summary>
+		public static void SetKey(KeyCode key, bool down)
+		{
+			if (down == held.Contains(key))
+			{
+				return;
+			}
+			if (down)
+			{
+				held.Add(key);
+				pressed.Add(key);
+			}
+			else
+			{
+				held.Remove(key);
+				released.Add(key);
+			}
+		}
+
+		/// <summary>Sets an axis (e.g. "Mouse ScrollWheel"), which keeps its value until set again.</summary>
+		public static void SetAxis(string axisName, float value)
+		{
+			axes[axisName] = value;
+		}
+
+		/// <summary>The end of a frame: a key's going down or up has been seen.</summary>
+		internal static void EndFrame()
+		{
+			pressed.Clear();
+			released.Clear();
+		}
 
 		public static bool GetKey(KeyCode key)
 		{
-			return false;
+			return held.Contains(key);
 		}
 
 		public static bool GetKeyDown(KeyCode key)
 		{
-			return false;
+			return pressed.Contains(key);
 		}
 
 		public static bool GetKeyUp(KeyCode key)
 		{
-			return false;
+			return released.Contains(key);
 		}
 
 		public static bool GetMouseButton(int button)
 		{
-			return false;
+			return GetKey(KeyCode.Mouse0 + button);
 		}
 
 		public static float GetAxis(string axisName)
 		{
-			return 0f;
+			float value;
+			return axes.TryGetValue(axisName, out value) ? value : 0f;
 		}
 	}
 
