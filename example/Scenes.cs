@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Assets.Code.Components.Interface;
 using Assets.Code.Components.Interface.InputControl;
 using Assets.UI_Resources.UI_Scripts;
@@ -139,7 +140,9 @@ namespace Example
 
 		/// <summary>
 		/// What the panel prefabs carry beside their references: a panel's header bar (a
-		/// PanelHeader whose header has its title label and close trigger), navigation rows that
+		/// PanelHeader whose header has its title label and close trigger), a presenter's View
+		/// field set to the panel's own view, input fields with their text component (the input
+		/// dialog's with its LayoutElement), navigation rows that
 		/// are toggles, scroll views as the editor makes them, each with its two scrollbars and
 		/// the client's ScrollRectHelper that the list views look for, avatar images that show a
 		/// sprite on their image (no shader art), and the rows that a prefab field names by no
@@ -152,6 +155,29 @@ namespace Example
 			{
 				var header = prefab.GetComponent<PanelHeader>() ?? prefab.AddComponent<PanelHeader>();
 				header.HeaderPrefab = _headerPrefab ?? (_headerPrefab = PlaceholderPrefab.Create("Header", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(EventTrigger)));
+			}
+			foreach (var presenter in prefab.GetComponents<MonoBehaviour>())
+			{
+				var view = presenter.GetType().GetField("View");
+				if (view != null && view.GetValue(presenter) is AViewElement blank && blank.gameObject != prefab && prefab.GetComponent(view.FieldType))
+				{
+					UnityEngine.Object.DestroyImmediate(blank.gameObject);
+					view.SetValue(presenter, prefab.GetComponent(view.FieldType));
+				}
+			}
+			foreach (var field in prefab.GetComponentsInChildren<TMP_InputField>(true))
+			{
+				if (field.textComponent == null)
+				{
+					var text = new GameObject("Text", typeof(RectTransform));
+					text.transform.SetParent(field.transform, false);
+					field.textComponent = text.AddComponent<TextMeshProUGUI>();
+				}
+			}
+			var prompt = prefab.GetComponent<GenericInputFieldDialog>();
+			if (prompt && !prompt.InputField.GetComponent<LayoutElement>())
+			{
+				prompt.InputField.gameObject.AddComponent<LayoutElement>();
 			}
 			foreach (var row in prefab.GetComponentsInChildren<NavigationItem>(true))
 			{
@@ -200,16 +226,14 @@ namespace Example
 			return scrollbar.AddComponent<Scrollbar>();
 		}
 
+		/// <summary>
+		/// A presenter of the view: a component that reads the view through its public View (the
+		/// Presenter&lt;View&gt; base's, or its own property or field of the view's type).
+		/// </summary>
 		private static bool IsPresenterOf(Type type, Type view)
 		{
-			for (var t = type; t != null && !type.IsAbstract; t = t.BaseType)
-			{
-				if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Presenter<>) && t.GetGenericArguments()[0] == view)
-				{
-					return true;
-				}
-			}
-			return false;
+			return typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && !typeof(AViewElement).IsAssignableFrom(type)
+				&& type.GetMembers(BindingFlags.Public | BindingFlags.Instance).Any(m => m.Name == "View" && ((m as PropertyInfo)?.PropertyType ?? (m as FieldInfo)?.FieldType) == view);
 		}
 	}
 }
