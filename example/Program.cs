@@ -84,7 +84,7 @@ namespace Example
 		{
 			return new[]
 			{
-				Scenes.Root("UI_Manager", typeof(UI_Manager)),
+				Scenes.UiManager(),
 				new GameObject("UI_PanelManager", typeof(UI_PanelManager)),
 				new GameObject("NetworkRelay", typeof(NetworkRelay)),
 				new GameObject("WebCoreService", typeof(WebCoreService)),

@@ -12,6 +12,7 @@ using Assets.Code.Components.Interface;
 using Assets.Code.Components.Interface.InputControl;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels;
+using Assets.UI_Resources.UI_Scripts.Panels.Inventory;
 using Assets.UI_Resources.UI_Scripts.Panels.PlayerSummary;
 using Prosper.UI;
 using Prosper.UI.Popup;
@@ -43,7 +44,7 @@ namespace Example
 			{
 				Root("InputController", typeof(InputController));
 				// The main layer holds one panel at a time: login, registration, EULA, server list.
-				ScenePanels(UI_Manager.SortingLayers.Main);
+				ScenePanels(new[] { UI_Manager.SortingLayers.Main });
 				new GameObject("MainMenu").AddComponent<MainMenu>();
 			};
 			// The game scene: the views the loading and playing states and the handlers use. The
@@ -51,7 +52,7 @@ namespace Example
 			EnginePlayer.SceneBuilders["Game"] = () =>
 			{
 				Root("InputController", typeof(InputController));
-				ScenePanels(UI_Manager.SortingLayers.Main, typeof(DisconnectionDialog));
+				ScenePanels(new[] { UI_Manager.SortingLayers.Main, UI_Manager.SortingLayers.Exclusive }, typeof(DisconnectionDialog));
 				Root("DisplayStateManager", typeof(DisplayStateManager));
 				Root("Main Camera", typeof(RtsCamera));
 				Root("CellSelectionHandler", typeof(CellSelectionHandler));
@@ -79,9 +80,9 @@ namespace Example
 		/// <summary>
 		/// The scene's UI_ScenePanels with one layer root per sorting layer and every panel,
 		/// its fields set before it wakes, as the engine sets a scene object's fields; the solo
-		/// layer given gets its dismiss mask, and the views given are made when the scene loads.
+		/// layers given get their dismiss masks, and the views given are made when the scene loads.
 		/// </summary>
-		public static UI_ScenePanels ScenePanels(UI_Manager.SortingLayers? soloLayer = null, params Type[] onAtLoad)
+		public static UI_ScenePanels ScenePanels(UI_Manager.SortingLayers[] soloLayers = null, params Type[] onAtLoad)
 		{
 			var canvas = new GameObject("Canvas", typeof(RectTransform));
 			var layers = new List<UI_LayerTransform>();
@@ -103,21 +104,21 @@ namespace Example
 			scenePanels.PanelPrefabs = Panels()
 				.Select(panel => new UI_Prefab { Prefab = panel.Prefab, Layer = panel.Layer, IsOn = onAtLoad.Any(view => panel.Prefab.GetComponent(view)) })
 				.ToArray();
-			if (soloLayer.HasValue)
+			scenePanels.LayerMasks = (soloLayers ?? new UI_Manager.SortingLayers[0]).Select(soloLayer =>
 			{
 				var mask = new GameObject("DismissMask", typeof(RectTransform));
-				mask.transform.SetParent(layers.Single(l => l.LayerTransformType == soloLayer.Value).transform, false);
+				mask.transform.SetParent(layers.Single(l => l.LayerTransformType == soloLayer).transform, false);
 				mask.SetActive(false);
-				scenePanels.LayerMasks = new[] { new UI_ScenePanels.DismissMask { Layer = soloLayer.Value, Mask = mask } };
-			}
+				return new UI_ScenePanels.DismissMask { Layer = soloLayer, Mask = mask };
+			}).ToArray();
 			holder.SetActive(true);
 			return scenePanels;
 		}
 
 		/// <summary>
 		/// A placeholder prefab for each view of the client, with the presenters of that view.
-		/// Dialogs go on the dialog layer, the avatar selection that opens over a panel on the
-		/// exclusive layer, the rest on the main layer.
+		/// Dialogs go on the dialog layer, the avatar selection that opens over a panel and the
+		/// inventory on the exclusive layer, the rest on the main layer.
 		/// </summary>
 		private static UI_Prefab[] Panels()
 		{
@@ -132,7 +133,7 @@ namespace Example
 				{
 					Prefab = Furnish(PlaceholderPrefab.Create(view.Name, new[] { view }.Concat(types.Where(p => IsPresenterOf(p, view))).ToArray())),
 					Layer = view.Name.Contains("Dialog") || view.Name.StartsWith("Generic") ? UI_Manager.SortingLayers.Dialog
-						: view == typeof(AvatarSelectionPanel) ? UI_Manager.SortingLayers.Exclusive : UI_Manager.SortingLayers.Main
+						: view == typeof(AvatarSelectionPanel) || view == typeof(InventoryPanel) ? UI_Manager.SortingLayers.Exclusive : UI_Manager.SortingLayers.Main
 				})
 				.ToArray();
 			return _panels;
@@ -151,6 +152,7 @@ namespace Example
 		/// </summary>
 		private static GameObject Furnish(GameObject prefab)
 		{
+			FurnishAccount(prefab);
 			if (prefab.GetComponent<ViewElementFade>() || prefab.GetComponent<PanelHeader>())
 			{
 				var header = prefab.GetComponent<PanelHeader>() ?? prefab.AddComponent<PanelHeader>();
