@@ -7,20 +7,28 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Assets.Code;
+using Assets.Code.Components.Interface.InputControl;
+using Assets.Code.Components.Object_Pools;
+using Assets.Code.Components.Renderers.CellColor;
 using Assets.Code.Components.Interface.ScriptableObjects;
 using Assets.Code.MapEditor;
 using Assets.Code.MapEditor.Painters;
 using Assets.Code.MapEditor.Templates;
 using Assets.Code.MapEditor.Utilities;
 using Assets.Scripts;
+using Assets.UI_Resources.UI_Scripts;
+using Assets.UI_Resources.UI_Scripts.Handlers;
 using Prosper.Board;
 using Starborne.Client.Assets.Graphics.Scripts.BillboardGroups;
 using Starborne.Client.MapEditor;
 using Starborne.Commons.Board.Galaxy;
 using Starborne.Graphics;
+using TeamUtility.IO;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -54,27 +62,61 @@ namespace Example
 			Add(root, typeof(SystemTemplateManager));
 			Add(root, typeof(CelestialPrefabHandler));
 			Add(root, typeof(RtsCamera), typeof(LODManager));
+			// The display switch: a button per state, and on each state's painter a trigger that shows
+			// the painter's layer in that state only.
+			Add(root, typeof(EditorStateHandler));
+			foreach (EditorDisplayState state in Enum.GetValues(typeof(EditorDisplayState)))
+			{
+				var activator = Add(root, typeof(EditorStateActivator), typeof(Button)).GetComponent<EditorStateActivator>();
+				activator.State = state;
+				activator.GetComponent<Button>().onClick.AddListener(activator.TriggerState);
+			}
+			var states = new Dictionary<Type, EditorDisplayState> { { typeof(SectorPainter), EditorDisplayState.Sectors }, { typeof(SystemTypePainter), EditorDisplayState.Systems }, { typeof(ZonePainter), EditorDisplayState.Zones } };
 			foreach (var painter in new[] { typeof(SectorPainter), typeof(SystemTypePainter), typeof(ZonePainter), typeof(StrategicPointPainter), typeof(TemplatePainter) })
-				Add(root, painter);
+			{
+				var added = Add(root, painter);
+				EditorDisplayState state;
+				if (states.TryGetValue(painter, out state))
+					ShowLayerIn(added, state);
+			}
 			// The lighting is switched on when the viewer shows a map.
 			var viewer = Add(root, typeof(MapViewer), typeof(LightingVertexDataTexture)).GetComponent<MapViewer>();
 			viewer.GetComponent<LightingVertexDataTexture>().enabled = false;
 			// Room for the stars of a whole galaxy.
 			viewer.BillboardGroupStars.Size = BillboardGroup.Sizes.Size8192;
 			Add(root, typeof(SystemViewer));
-			// The zone creator's event, empty in the scene file, which the zone list listens to.
-			Add(root, typeof(ZoneViewer)).GetComponentInChildren<ZoneCreator>(true).ZoneCreated = new UnityEvent();
+			// The zone creator's event, empty in the scene file, which the zone list listens to; the
+			// list's rows.
+			var zones = Add(root, typeof(ZoneViewer)).GetComponent<ZoneViewer>();
+			zones.GetComponentInChildren<ZoneCreator>(true).ZoneCreated = new UnityEvent();
+			Set(zones, "_zoneListItemPrefab", Prefab("ZoneListItem", typeof(RectTransform), typeof(ZoneListItem)));
+			Set(zones, "_sectorListItemPrefab", Prefab("ZoneListSectorItem", typeof(RectTransform), typeof(ZoneListSectorItem)));
 			Add(root, typeof(SectorMapController));
 			Add(root, typeof(SectorEditor));
 			Add(root, typeof(TemplatePresenter));
 			Add(root, typeof(TemplateViewer));
 			Add(root, typeof(ContentPopup));
-			Add(root, typeof(EntityTemplateController), typeof(TemplateHierarchyPresenter));
-			Add(root, typeof(SystemSelector));
+			Add(root, typeof(EntityTemplateController), typeof(TemplateHierarchyPresenter)).GetComponent<TemplateHierarchyPresenter>()
+				.RelationIndicatorPrefab = Prefab("RelationIndicator", typeof(LineRenderer));
+			Set(Add(root, typeof(SystemSelector)).GetComponent<SystemSelector>(), "_entryPrefab",
+				Prefab("SystemSelectorEntry", typeof(RectTransform), typeof(ToggleCustom), typeof(SystemSelectorEntry)));
 			Add(root, typeof(SystemCreator));
 			Add(root, typeof(TemplatePlacementController));
 			Add(root, typeof(MainMapEditor));
 			Add(root, typeof(MapGenerator));
+
+			// The map's input: the event system, the board under the pointer, and the clicks and keys
+			// the input context binds to the click handler.
+			Add(root, typeof(EventSystem));
+			Add(root, typeof(BoardRaycaster));
+			Add(root, typeof(MoveOnBoardPointer));
+			Add(root, typeof(InputController));
+			Bind(Add(root, typeof(MapClickHandler), typeof(InputContext)).GetComponent<MapClickHandler>());
+			// The right-click menu the map controllers open, and what it uses.
+			Add(root, typeof(ViewElementPool));
+			Add(root, typeof(UI_Manager));
+			Add(root, typeof(UI_Camera));
+			Scenes.CellMenuPrefabs(Add(root, typeof(CellMenuHandler)).GetComponent<CellMenuHandler>());
 
 			root.SetActive(true);
 
@@ -105,6 +147,50 @@ namespace Example
 			if (!Prefabs.TryGetValue(name, out prefab))
 				Prefabs[name] = prefab = PlaceholderPrefab.Create(name, components);
 			return prefab;
+		}
+
+		/// <summary>
+		/// A serialized field of a scene object's component, as the scene file sets it.
+		/// </summary>
+		private static void Set(Component component, string field, object value)
+		{
+			component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
+		}
+
+		/// <summary>
+		/// The painter's layer is on in the state given, off in the others.
+		/// </summary>
+		private static void ShowLayerIn(GameObject painter, EditorDisplayState state)
+		{
+			var layer = painter.GetComponentInChildren<CellPainter>(true).gameObject;
+			var trigger = painter.AddComponent<EditorStateTrigger>();
+			trigger.State = state;
+			trigger.OnCorrectState.AddListener(() => layer.SetActive(true));
+			trigger.OnIncorrectState.AddListener(() => layer.SetActive(false));
+		}
+
+		/// <summary>
+		/// The click handler's input context: the left and right mouse buttons' going down and up,
+		/// Delete and Escape.
+		/// </summary>
+		private static void Bind(MapClickHandler clicks)
+		{
+			clicks.GetComponent<InputContext>().InputEvents.AddRange(new[]
+			{
+				Key("Left click down", KeyCode.Mouse0, InputState.JustPressed, clicks.Map_LeftClickDown),
+				Key("Left click", KeyCode.Mouse0, InputState.JustReleased, clicks.Map_LeftClick),
+				Key("Right click down", KeyCode.Mouse1, InputState.JustPressed, clicks.Map_RightClickDown),
+				Key("Right click", KeyCode.Mouse1, InputState.JustReleased, clicks.Map_RightClick),
+				Key("Delete", KeyCode.Delete, InputState.JustPressed, clicks.Key_DeletePressed),
+				Key("Escape", KeyCode.Escape, InputState.JustPressed, clicks.Key_EscapePressed),
+			});
+		}
+
+		private static InputEvent Key(string name, KeyCode key, InputState state, UnityAction action)
+		{
+			var inputEvent = new InputEvent(name) { keyCode = key, inputState = state };
+			inputEvent.onAction.AddListener(action);
+			return inputEvent;
 		}
 
 		private static MapPrefabs Bodies(ContentType type, params Type[] visuals)

@@ -6,6 +6,8 @@ namespace UnityEngine
 		None = 0,
 		Tab = 9,
 		Return = 13,
+		Escape = 27,
+		Delete = 127,
 		KeypadEnter = 271,
 		UpArrow = 273,
 		DownArrow = 274,
@@ -17,6 +19,7 @@ namespace UnityEngine
 		LeftShift = 304,
 		RightControl = 305,
 		LeftControl = 306,
-		Mouse0 = 323
+		Mouse0 = 323,
+		Mouse1 = 324
 	}
 }

@@ -32,9 +32,9 @@ namespace Assets.Code.MapEditor
         {
             _editor = FindObjectOfType<MainMapEditor>();
             _typeSelector.ClearOptions();
-            // The dropdown lists the SystemType names in declaration order, so an option's index
-            // is cast straight back to the enum in Create.
-            _typeSelector.AddOptions(Enum.GetNames(typeof(SystemType)).ToList());
+            // The dropdown lists one name per SystemType value in value order (aliases left out), so
+            // an option's index is cast straight back to the enum in Create.
+            _typeSelector.AddOptions(Enum.GetValues(typeof(SystemType)).Cast<SystemType>().Distinct().Select(t => t.ToString()).ToList());
         }
 
         public void Create()

@@ -28,7 +28,7 @@ namespace Assets.Code.MapEditor
         private void Awake()
         {
             _typeSelector.ClearOptions();
-            _typeSelector.AddOptions(System.Enum.GetNames(typeof (SystemType)).ToList());
+            _typeSelector.AddOptions(System.Enum.GetValues(typeof (SystemType)).Cast<SystemType>().Distinct().Select(t => t.ToString()).ToList());
             _editor = FindObjectOfType<MainMapEditor>();
         }
 

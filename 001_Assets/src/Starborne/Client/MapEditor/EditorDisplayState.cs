@@ -1,13 +1,12 @@
 namespace Starborne.Client.MapEditor
 {
     /// <summary>
-    /// What the map editor shows; EditorStateHandler.ToggleState steps through the values in
-    /// this order and wraps from Zones back to Systems.
+    /// What the map editor shows, in the order EditorStateHandler.ToggleState cycles through.
     /// </summary>
     public enum EditorDisplayState
     {
-        Sectors,
         Systems,
+        Sectors,
         Zones
     }
 }

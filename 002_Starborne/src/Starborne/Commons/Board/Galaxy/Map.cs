@@ -41,6 +41,7 @@ namespace Starborne.Commons.Board.Galaxy {
             Systems = new Dictionary<int, ASystem>();
             LocationReference = new Dictionary<HexIndex, ABody>();
             SystemCache = new Dictionary<HexIndex, int>();
+            Sectors = new List<StartingSector>();
             Zones = new List<StartingZone>();
         }
 
@@ -85,9 +86,8 @@ namespace Starborne.Commons.Board.Galaxy {
 
         public void AddSystem(ASystem system)
         {
-            // New ID is one past the current highest, e.g. keys {3, 7} give 8. Max throws when
-            // Systems is empty, so at least one system must already exist.
-            system.ID = Systems.Keys.Max() + 1;
+            // New ID is one past the current highest, e.g. keys {3, 7} give 8; the first is 0.
+            system.ID = Systems.Keys.DefaultIfEmpty(-1).Max() + 1;
             Systems.Add(system.ID, system);
             system.AddToMap(LocationReference, SystemCache);
             
@@ -203,7 +203,7 @@ namespace Starborne.Commons.Board.Galaxy {
         public StartingSector MakeSector(ASystem system) {
             StartingSector sector = new StartingSector() {
                 Centroid = system.GetCenter(),
-                ID = Sectors.Max(s => s.ID) + 1,
+                ID = Sectors.Select(s => s.ID).DefaultIfEmpty(-1).Max() + 1,
                 ZoneId = -1,
                 ZoneOrder = 0
             };
