@@ -90,7 +90,7 @@ namespace Example
 				new GameObject("WebCoreService", typeof(WebCoreService)),
 				new GameObject("JsonFileHandler", typeof(JsonFileHandler)),
 				new GameObject("AssetBundleLoader", typeof(AssetBundleLoader)),
-				new GameObject("UIImageHandler", typeof(UIImageHandler)),
+				Scenes.ImageHandler(),
 				new GameObject("GameStateManager", typeof(GameStateManager)),
 				new GameObject("SceneManagement", typeof(SceneManagement)),
 			};

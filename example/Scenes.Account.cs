@@ -1,6 +1,7 @@
-// The account's part of the scenes: the UI manager's colour scheme, a graphic where a colour
-// setter sits, and the inventory panel as its prefab has it: a tab object for each section with
-// its view and presenter, and the row prefabs of the tabs and of the pack view with their items.
+// The account's part of the scenes: the UI manager's colour scheme, the image handler's pack
+// artwork names, a graphic where a colour setter sits, and the inventory panel as its prefab has
+// it: a tab object for each section with its view and presenter, and the row prefabs of the tabs
+// and of the pack view with their items.
 using System;
 using System.Linq;
 using Assets.Code.Components.Interface;
@@ -36,6 +37,17 @@ namespace Example
 			{
 				swatch.SetValue(scheme, ScriptableObject.CreateInstance<ColorSwatch>());
 			}
+			return root;
+		}
+
+		/// <summary>
+		/// The boot scene's image handler, with the name of the bundle artwork for the pack icon
+		/// type the store and the account tab draw.
+		/// </summary>
+		public static GameObject ImageHandler()
+		{
+			var root = new GameObject("UIImageHandler", typeof(UIImageHandler));
+			root.GetComponent<UIImageHandler>().BundleTypeSpriteNames[1] = "commander_pack";
 			return root;
 		}
 

@@ -28,13 +28,15 @@ public class MainMenu : SingletonMonoBehaviour<MainMenu>
     }
 
     /// <summary>
-    /// Coming back from the game still signed in, the server list is shown instead (by
-    /// GameStateManager.LeaveGame).
+    /// Coming back from the game still signed in (leaving it or logging out from its server), the
+    /// server list is shown instead.
     /// </summary>
     protected void Start()
     {
         if (!SingletonMonoBehaviour<WebCoreService>.Instance.IsConnected)
             ShowLoginPanel();
+        else
+            SingletonMonoBehaviour<UI_PanelManager>.Instance.ShowServerListPanel();
     }
 
     public void OpenRegistrationPanel()

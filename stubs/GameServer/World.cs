@@ -233,13 +233,14 @@ namespace GameServerStandIn
 				case OperationCode.RequestTradeInformation:
 				case OperationCode.RequestLeaderbordData:
 				case OperationCode.WorldLoadComplete:
-					return new[] { session.Joined ? WorldData(code) : new Answer(code, ResponseCode.PlayerHasNotJoined, "Join the game first.") };
+					return new[] { session.Joined ? WorldData(session, code) : new Answer(code, ResponseCode.PlayerHasNotJoined, "Join the game first.") };
 				case OperationCode.SavePlayerPreferences:
 				case OperationCode.RequestCurrentTime:
-				case OperationCode.GetCommanderPackUsed:
 				case OperationCode.CHAT_MESSAGE:
 				case OperationCode.ChatMessage:
 					return new[] { new Answer(code) };
+				case OperationCode.GetCommanderPackUsed:
+					return new[] { new Answer(code).With(ParameterCode.CommanderPackUsed, CommanderPackUsed()) };
 				default:
 					return AnswerPanel(session, code, parameters)
 						?? AnswerSocial(session, code, parameters)
@@ -347,13 +348,14 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The join's data, a part per request; each key comes once in the whole join.
 		/// </summary>
-		private Answer WorldData(OperationCode code)
+		private Answer WorldData(Session session, OperationCode code)
 		{
 			var answer = new Answer(code);
 			switch (code)
 			{
 				case OperationCode.RequestStartOperationData:
-					var player = NewPlayer();
+					// A game master's session plays its commander as an admin.
+					var player = NewPlayer(session.GameMaster);
 					return answer
 						.With(ParameterCode.PlayerData, player)
 						.With(ParameterCode.PlayersDatabase, new[] { player }.Concat(Commanders).ToArray())
@@ -384,9 +386,9 @@ namespace GameServerStandIn
 			}
 		}
 
-		public Player NewPlayer()
+		public Player NewPlayer(bool isAdmin = false)
 		{
-			return new Player(Guid.Empty, PlayerName, false, AvatarImageId) { Id = PlayerId };
+			return new Player(Guid.Empty, PlayerName, isAdmin, AvatarImageId) { Id = PlayerId };
 		}
 
 		public Empire NewEmpire()

@@ -37,6 +37,11 @@ namespace WebServiceStandIn
 		public int? AcceptedEulaId { get; set; }
 
 		/// <summary>
+		/// The account's roles: User, and GameMaster for the accounts the service names.
+		/// </summary>
+		public List<RoleType> Roles { get; set; }
+
+		/// <summary>
 		/// Commander packs the account holds; packs not yet reported as new items are in NewItems too.
 		/// </summary>
 		public List<PackResponseModel> Packs { get; } = new List<PackResponseModel>();
@@ -100,6 +105,12 @@ namespace WebServiceStandIn
 		public int TokenLifetimeSeconds { get; set; } = 3600;
 
 		public List<ServerModel> Servers { get; private set; }
+
+		/// <summary>
+		/// The e-mail addresses of the game-master accounts: these register with the GameMaster
+		/// role beside User.
+		/// </summary>
+		public List<string> GameMasters { get; } = new List<string> { "nova@example.org" };
 
 		public List<NewsItemResponseModel> News { get; } = new List<NewsItemResponseModel>
 		{
@@ -311,7 +322,8 @@ namespace WebServiceStandIn
 				ExpiresIn = TokenLifetimeSeconds.ToString(),
 				Email = account.Email,
 				IssuedAt = DateTime.UtcNow.ToString("r"),
-				RolesValue = RoleType.User.ToString(),
+				// As the client parses them: role names joined with ';'.
+				RolesValue = string.Join(";", account.Roles),
 				RefreshToken = refreshToken,
 				// No mail is sent, so an account counts as confirmed from its registration.
 				IsConfirmed = true
@@ -350,7 +362,9 @@ namespace WebServiceStandIn
 			if (errors.Any())
 				return Invalid(errors);
 
-			var account = new Account { Id = Guid.NewGuid(), Email = model.Email, Password = model.Password };
+			var account = new Account { Id = Guid.NewGuid(), Email = model.Email, Password = model.Password, Roles = new List<RoleType> { RoleType.User } };
+			if (GameMasters.Any(email => string.Equals(email, model.Email, StringComparison.OrdinalIgnoreCase)))
+				account.Roles.Add(RoleType.GameMaster);
 			_accounts.Add(account);
 
 			return Ok(new UserResponseModel
@@ -359,7 +373,7 @@ namespace WebServiceStandIn
 				Name = account.Email,
 				Email = account.Email,
 				IsConfirmed = true,
-				Roles = new List<RoleType> { RoleType.User },
+				Roles = account.Roles,
 				InventoryById = new Dictionary<string, int>()
 			});
 		}
