@@ -107,11 +107,8 @@ namespace Example
 		public static IEnumerable<Func<bool>> PickServerAndJoin(string commander = null)
 		{
 			yield return () => Shown<ServerListPanel>() && Panel<ServerListPanel>().ServerListContainer.childCount > 0;
-			var serverList = Panel<ServerListPanel>();
-			var row = serverList.ServerListContainer.GetChild(0).GetComponent<ServerListItem>();
-			row.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickTime = Time.unscaledTime });
 			// The Join button: ServerListPanelPresenter.Connect.
-			serverList.GetComponent<ServerListPanelPresenter>().Connect();
+			ClickFirstServer().GetComponent<ServerListPanelPresenter>().Connect();
 
 			yield return () => Shown<CreatePlayerPanel>() || GameStateManager.Instance.GameState == GameState.Playing;
 			if (Shown<CreatePlayerPanel>())
@@ -175,6 +172,45 @@ namespace Example
 			Panel<GenericDialog>().Confirm();
 
 			yield return () => GameStateManager.Instance.GameState == GameState.Login && Shown<ServerListPanel>();
+		}
+
+		/// <summary>
+		/// Logs out from the game server; done once the client is back at the login state with
+		/// the server list, still signed in to the web service.
+		/// </summary>
+		public static IEnumerable<Func<bool>> LogOut()
+		{
+			// The log-out button: UI_ButtonHelper.Logout asks to confirm.
+			UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().Logout();
+			yield return Shown<GenericDialog>;
+			// The dialog's confirm button: GenericDialog.Confirm.
+			Panel<GenericDialog>().Confirm();
+
+			yield return () => GameStateManager.Instance.GameState == GameState.Login && Shown<ServerListPanel>();
+		}
+
+		/// <summary>
+		/// From the server list: clicks the first server's row and the Join as Game Master button,
+		/// shown to a game-master account; done once the client plays.
+		/// </summary>
+		public static IEnumerable<Func<bool>> JoinAsGameMaster()
+		{
+			yield return () => Shown<ServerListPanel>() && Panel<ServerListPanel>().ServerListContainer.childCount > 0 && Panel<ServerListPanel>().JoinGameAsGameMasterButton.gameObject.activeSelf;
+			// The Join as Game Master button: ServerListPanelPresenter.ConnectAsGameMaster.
+			ClickFirstServer().GetComponent<ServerListPanelPresenter>().ConnectAsGameMaster();
+
+			yield return () => GameStateManager.Instance.GameState == GameState.Playing;
+		}
+
+		/// <summary>
+		/// The click the event system gives the server list's first row; the list shown.
+		/// </summary>
+		private static ServerListPanel ClickFirstServer()
+		{
+			var serverList = Panel<ServerListPanel>();
+			var row = serverList.ServerListContainer.GetChild(0).GetComponent<ServerListItem>();
+			row.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickTime = Time.unscaledTime });
+			return serverList;
 		}
 
 		/// <summary>

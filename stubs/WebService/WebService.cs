@@ -2,7 +2,8 @@
 // the support tickets of Tickets.cs; such a
 // service is not rebuilt here): a small HTTP server on this machine that answers the routes the
 // client calls, reading the library's binding models and answering with its response models. It
-// keeps in memory the accounts registered with it and refuses a wrong password. It takes no money:
+// keeps in memory the accounts registered with it, each with its roles (GameMaster for those its
+// GameMasters setting names), and refuses a wrong password. It takes no money:
 // a purchase it creates always stays unpaid; only a test's own call (MarkPaid) may mark one paid.
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,11 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Assets.Code.Components.Interface;
 using Assets.Code.GameStateManagement;
+using Assets.UI_Resources.UI_Scripts;
+using Assets.UI_Resources.UI_Scripts.Panels.Inventory;
+using Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.StoreInventoryPanel;
 using Example;
 using GameServerStandIn;
 using Prosper;
@@ -13,11 +17,18 @@ using Prosper.ClientModel;
 using Prosper.UI.Popup;
 using Starborne.Client.Assets.Code;
 using Starborne.Client.Assets.Code.Components.Helpers;
+using Starborne.Client.Assets.Code.ClientModel.Handlers;
+using Starborne.Client.Assets.Code.WebCore;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.Inventory;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.GlobalInventoryPanel;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.StoreInventoryPanel;
 using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
+using Starborne.WebCore.Common;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using WebServiceStandIn;
 using Xunit;
 
@@ -146,6 +157,101 @@ namespace Tests.Client
 
 			Assert.Equal("Login", SceneManager.GetActiveScene().name);
 			Assert.Equal(GameState.Login, GameStateManager.Instance.GameState);
+		}
+
+		/// <summary>
+		/// Logging out from the game server goes back to the login scene: the server list, since
+		/// the account is still signed in to the web service.
+		/// </summary>
+		[Fact]
+		public void LoggingOutFromTheServerShowsTheServerListSignedIn()
+		{
+			Join();
+
+			Play(new User(User.LogOut()));
+
+			Assert.Equal("Login", SceneManager.GetActiveScene().name);
+			Assert.Empty(_gameServer.Sessions);
+			Assert.True(WebCoreService.Instance.IsConnected);
+		}
+
+		/// <summary>
+		/// An account the web service names a game master sees the Join as Game Master button;
+		/// joining with it plays its commander as an admin, joining with Join as a player.
+		/// </summary>
+		[Fact]
+		public void AGameMasterAccountJoinsAsAnAdminThroughItsButton()
+		{
+			_webService.GameMasters.Add(Email);
+			Join();
+			var asPlayer = AdminHandler.IsAdmin;
+			Play(new User(User.LeaveGame()));
+
+			Play(new User(User.JoinAsGameMaster()));
+
+			Assert.False(asPlayer);
+			Assert.True(AdminHandler.IsAdmin);
+			Assert.True(_gameServer.Sessions.Last().GameMaster);
+		}
+
+		/// <summary>
+		/// The inventory button, then the store tab: the stand-in's offers; Pay on one with the
+		/// terms ticked leaves its transaction pending and no pack to claim, and the account tab's
+		/// pack, viewed and claimed, says there is none available.
+		/// </summary>
+		[Fact]
+		public void AStorePurchaseStaysUnpaidAndTheAccountsPackHasNoneToClaim()
+		{
+			Join();
+			UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().ToggleInventoryPanel();
+			var inventory = Shown<InventoryPanel>();
+			ClickTab(inventory, inventory.StoreNavigationItem);
+			var store = inventory.StoreInventoryPanel.GetComponent<StoreInventoryPanel>();
+			Frames(() => store.StoreOfferContainer.childCount == _webService.Offers.Count);
+			store.StoreOfferContainer.GetChild(0).GetComponent<StoreOfferItem>().OnClick();
+			var confirm = Shown<PayementConfirmationPanel>();
+			// The terms' toggle, then the Pay button.
+			confirm.Toggle.isOn = true;
+			confirm.GetComponent<PayementConfirmationPanelPresenter>().OnToggle();
+			confirm.GetComponent<PayementConfirmationPanelPresenter>().OnClick();
+			Frames(() => _webService.Transactions.Any());
+			WebCoreService.Instance.OnApplicationFocus(true);
+			ClickTab(inventory, inventory.GlobalNavigationItem);
+			Frames(() => inventory.GlobalInventoryPanel.GetComponentInChildren<CommanderPacksItem>() != null);
+			inventory.GlobalInventoryPanel.GetComponentInChildren<CommanderPacksItem>().ViewPack();
+			Shown<ViewBundlePanel>().GetComponent<ViewBundlePanelPresenter>().OnPurchaseClicked();
+
+			Assert.Equal(TransactionState.Pending, _webService.Transactions.Single().State);
+			Assert.Equal(0, GlobalInventoryHandler.Instance.PacksAvailable);
+			Assert.Equal("There are no Commander Packs available.\n\nMore can be obtained through the Black Market.", Shown<GenericDialog>().ContentLabel.text);
+		}
+
+		/// <summary>
+		/// A click on an inventory tab: its toggle on, and the toggle's listener.
+		/// </summary>
+		private static void ClickTab(InventoryPanel inventory, PanelNavigationItem tab)
+		{
+			var toggle = tab.GetComponent<ToggleCustom>();
+			toggle.isOn = true;
+			inventory.GetComponent<InventoryPanelPresenter>().OnToggleClicked(toggle);
+		}
+
+		/// <summary>
+		/// Runs frames until done holds.
+		/// </summary>
+		private static void Frames(Func<bool> done)
+		{
+			Play(new User(new Func<bool>[0]), done);
+		}
+
+		/// <summary>
+		/// The panel of the type shown, after the frames that show it.
+		/// </summary>
+		private static T Shown<T>() where T : AViewElement
+		{
+			Func<T> shown = () => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(panel => panel.ToggledOn);
+			Frames(() => shown() != null);
+			return shown();
 		}
 
 		/// <summary>
