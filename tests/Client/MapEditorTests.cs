@@ -1,14 +1,25 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Assets.Code.ClientModel.Handlers;
+using Assets.Code.Components.Interface;
+using Assets.Code.Components.Renderers.CellColor;
 using Assets.Code.MapEditor;
+using Assets.Code.MapEditor.Painters;
+using Assets.Code.MapEditor.Templates;
 using Assets.Code.MapEditor.Utilities;
+using Assets.UI_Resources.UI_Scripts.Handlers;
 using Example;
 using MongoDB.Bson;
+using Prosper;
+using Prosper.Board;
+using Starborne.Client.MapEditor;
 using Starborne.Commons.Board;
 using Starborne.Commons.Board.Galaxy;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -17,7 +28,9 @@ namespace Tests.Client
 {
 	/// <summary>
 	/// The map editor's galaxy: generated from a seed by the editor's generator in the editor's
-	/// scene, saved and exported through its menu, and loaded back by the client.
+	/// scene, saved and exported through its menu, and loaded back by the client; edited by map
+	/// clicks (the mouse buttons bound to the scene's click handler) and right-click menus, its
+	/// zones and system templates in their lists, its colouring switched by the display buttons.
 	/// </summary>
 	[Collection("Engine")]
 	public class MapEditorTests : IDisposable
@@ -115,6 +128,175 @@ namespace Tests.Client
 			BoardManager.SetMap(null);
 			MapLoader.Load();
 			Assert.Equal(map.ToBson(), BoardManager.GetMap().ToBson());
+		}
+
+		/// <summary>
+		/// Open with no map in progress, and New, show an empty map, which takes its first system
+		/// from a template by the right-click menu and a click, and makes that system's sector.
+		/// </summary>
+		[Fact]
+		public void AnEmptyMapTakesItsFirstSystemAndSector()
+		{
+			var editor = UnityEngine.Object.FindObjectOfType<MainMapEditor>();
+			editor.OnOpenMapPressed();
+			Assert.Empty(MapHandler.Instance.Map.Systems);
+			editor.NewMapPressed();
+			var map = MapHandler.Instance.Map;
+			Assert.Contains("Systems</style>: 0", Find<SectorMapViewer>().transform.Find("_details").GetComponent<TextMeshProUGUI>().text);
+
+			RightClick(new HexIndex(10, 0));
+			Menu("Add System/Starting/StartingSystem");
+			Click(new HexIndex(10, 0));
+			var system = map.GetSystem(new HexIndex(10, 0));
+			RightClick(system.GetCenter());
+			Menu("Sectors/Create new sector");
+
+			Assert.Equal(0, system.ID);
+			Assert.Equal(SystemType.Starting, system.Type);
+			Assert.Equal(0, system.SectorId);
+			Assert.Equal(new[] { 0 }, map.Sectors.Select(s => s.ID));
+		}
+
+		/// <summary>
+		/// A zone named in the creator gets its row; a sector added to it by a system's right-click
+		/// menu gets its row in the zone's.
+		/// </summary>
+		[Fact]
+		public void AZoneIsListedWithTheSectorsAddedToIt()
+		{
+			var map = MapEditorScene.GenerateGalaxy(7, 2, 1, true);
+			var zones = Find<ZoneViewer>();
+			var creator = Find<ZoneCreator>();
+			zones.transform.Find("_addZoneButton").GetComponent<Button>().onClick.Invoke();
+			creator.transform.Find("_name").GetComponent<InputField>().text = "Core";
+			creator.transform.Find("_okButton").GetComponent<Button>().onClick.Invoke();
+			EnginePlayer.Frame(0.016f);
+
+			var system = map.GetSectorSystems(1).First();
+			RightClick(system.GetCenter());
+			Menu("Zones/Add sector to zone/Core");
+
+			var row = zones.transform.Find("_container").Cast<Transform>().Select(t => t.GetComponent<ZoneListItem>()).Single(r => r != null);
+			Assert.Equal("Core", row.transform.Find("_name").GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal(map.Zones[0].ID, map.GetSector(1).ZoneId);
+			var sectorRow = row.transform.Find("_sectorContainer").GetComponentInChildren<ZoneListSectorItem>();
+			Assert.Equal("1", sectorRow.transform.Find("_id").GetComponent<TextMeshProUGUI>().text);
+		}
+
+		/// <summary>
+		/// A template keeps the type picked in the creator's list, takes a planet offered by the
+		/// right-click menu next to its selected star, and is listed in the selector.
+		/// </summary>
+		[Fact]
+		public void ATemplateKeepsItsTypeTakesAPlanetAndIsListed()
+		{
+			var editor = UnityEngine.Object.FindObjectOfType<MainMapEditor>();
+			var creator = Find<SystemCreator>();
+			editor.DisplayCreator();
+			creator.transform.Find("_nameInput").GetComponent<InputField>().text = "Twin Suns";
+			var types = creator.transform.Find("_typeSelector").GetComponent<Dropdown>();
+			types.value = types.options.FindIndex(o => o.text == "HighYieldSystem");
+			creator.transform.Find("_weightInput").GetComponent<InputField>().text = "4";
+			creator.Create();
+			var template = (SolarSystemTemplate)SystemTemplateManager.GetTemplates().Single(t => t.Name == "Twin Suns");
+
+			var star = template.Star.Position;
+			Click(star);
+			RightClick(star + new HexIndex(0, 3));
+			Menu("Add Planet/Rocky Planet");
+			editor.DisplaySelector();
+
+			Assert.Equal(SystemType.HighYieldSystem, template.Type);
+			Assert.Equal(Enum.GetValues(typeof(SystemType)).Cast<SystemType>().Distinct().Count(), types.options.Count);
+			Assert.Contains(template.GetBodies(), b => b is Planet && b.Position == star + new HexIndex(0, 3));
+			Assert.Contains(Find<SystemSelector>().transform.Find("_content").GetComponentsInChildren<SystemSelectorEntry>(), e => e.Template == template);
+		}
+
+		/// <summary>
+		/// Each display button shows its painter's layer alone; the toggle steps through all three
+		/// states.
+		/// </summary>
+		[Fact]
+		public void TheDisplayButtonsShowOneLayerAndTheToggleStepsThroughAllStates()
+		{
+			MapEditorScene.GenerateGalaxy(7, 2, 1, true);
+			var painters = new Dictionary<EditorDisplayState, AMapEditorPainter>
+			{
+				{ EditorDisplayState.Sectors, Find<SectorPainter>() },
+				{ EditorDisplayState.Systems, Find<SystemTypePainter>() },
+				{ EditorDisplayState.Zones, Find<ZonePainter>() },
+			};
+			var buttons = Resources.FindObjectsOfTypeAll(typeof(EditorStateActivator)).Cast<EditorStateActivator>().Where(a => a.transform.root.name != "Prefab assets").ToList();
+
+			foreach (var state in painters.Keys)
+			{
+				buttons.Single(b => b.State == state).GetComponent<Button>().onClick.Invoke();
+				EnginePlayer.Frame(0.016f);
+				Assert.Equal(new[] { state }, painters.Where(p => p.Value.GetComponentInChildren<CellPainter>(true).isActiveAndEnabled).Select(p => p.Key));
+			}
+			var toggled = new List<EditorDisplayState>();
+			for (var i = 0; i < 3; i++)
+			{
+				Find<EditorStateHandler>().ToggleState();
+				toggled.Add(EditorStateHandler.CurrentState);
+			}
+			Assert.Equal(3, toggled.Distinct().Count());
+		}
+
+		private static T Find<T>() where T : Component
+		{
+			return Resources.FindObjectsOfTypeAll(typeof(T)).Cast<T>().First(c => c.transform.root.name != "Prefab assets");
+		}
+
+		/// <summary>
+		/// The pointer over the hex, seen from the camera straight above it, as the event system's
+		/// raycast of the board finds it.
+		/// </summary>
+		private static void PointAt(HexIndex hex)
+		{
+			var camera = RtsCamera.Instance.MainCam;
+			camera.transform.position = hex.ToVector3() + Vector3.up * 40f;
+			camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+			Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+			Find<BoardRaycaster>().Raycast(new PointerEventData(EventSystem.current) { position = Input.mousePosition }, new List<RaycastResult>());
+			EnginePlayer.Frame(0.016f);
+		}
+
+		private static void Press(KeyCode button)
+		{
+			Input.SetKey(button, true);
+			EnginePlayer.Frame(0.016f);
+			Input.SetKey(button, false);
+			EnginePlayer.Frame(0.016f);
+		}
+
+		private static void Click(HexIndex hex)
+		{
+			PointAt(hex);
+			Press(KeyCode.Mouse0);
+		}
+
+		private static void RightClick(HexIndex hex)
+		{
+			PointAt(hex);
+			Press(KeyCode.Mouse1);
+		}
+
+		/// <summary>
+		/// Clicks the entry at the path in the open menu, hovering each submenu's entry on the way.
+		/// </summary>
+		private static void Menu(string path)
+		{
+			var menu = CellMenuHandler.Instance.Anchor.RootContextMenu;
+			var parts = path.Split('/');
+			foreach (var part in parts.Take(parts.Length - 1))
+			{
+				menu.ChildViewElements.OfType<VerticalMenuElement>().Single(e => e.ItemText.text == part).OnPointerEnter(new PointerEventData(EventSystem.current));
+				menu = menu.ChildMenu;
+			}
+			menu.ChildViewElements.OfType<VerticalMenuElement>().Single(e => e.ItemText.text == parts.Last()).Button
+				.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+			EnginePlayer.Frame(0.016f);
 		}
 	}
 }
