@@ -18,7 +18,6 @@ using Prosper.Commons.Entities.Messages;
 using Prosper.Entities.Alliances;
 using Prosper.UI;
 using Starborne.Achievements;
-using Starborne.Achievements.Triggers;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.Rankings;
 using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
@@ -492,17 +491,8 @@ namespace Tests.Client
 		[Fact]
 		public void AnAchievementRewardIsClaimedOnceIntoTheCapital()
 		{
-			var definition = new Achievement
-			{
-				Id = 1,
-				Name = "Well Stocked",
-				Description = "Fill the capital's stores.",
-				Reward = new AchievementReward { Resources = new Starborne.Commons.GameRules.Resources { Metals = 500 } },
-				Triggers = new List<AAchievementTrigger>(),
-				Requirements = new List<short>()
-			};
-			// The rules' achievement definitions, which the shipped file leaves empty.
-			AchievementProperties.Initialize(new[] { definition });
+			// The shipped achievement 'First Light' (300 metal), loaded with the rules at the join.
+			var definition = AchievementProperties.GetAchievementWithId(1);
 			_game.World.CompleteAchievement(World.PlayerId, definition.Id);
 			var prefab = PlaceholderPrefab.Create("AchievementItem", typeof(AchievementItem), typeof(LayoutElement));
 			prefab.GetComponent<AchievementItem>().ExtraContent.AddComponent<CanvasGroup>();
@@ -525,7 +515,7 @@ namespace Tests.Client
 			}
 
 			Assert.True(PlayerProfileHandler.Instance.GetProfile(World.PlayerId).Achievements[definition.Id].Claimed);
-			Assert.Equal(metal + 500, capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal]);
+			Assert.Equal(metal + 300, capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal]);
 		}
 	}
 }

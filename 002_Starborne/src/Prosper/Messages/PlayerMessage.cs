@@ -53,7 +53,7 @@ namespace Prosper.Messages
         public PlayerMessage(byte[] bytes, ref int i)
         {
             // The layout is one type byte, then a two-byte sender, then a two-byte target for
-            // Private messages only, then a length and the text.
+            // Private messages only, then the eight-byte sent ticks, then a length and the text.
             _type = (PlayerMessageType)bytes[i++];
             _senderID = bytes.ReadShort(ref i);
             
@@ -73,9 +73,8 @@ namespace Prosper.Messages
                     break;
             }
 
-            // The sent time is the time of reading on this side. Write puts ticks after the IDs,
-            // and this reader does not read them back.
-            _sent = StarTime.Now;
+            // The sent time is read back from the eight tick bytes Write puts after the IDs.
+            _sent = new DateTime((long)bytes.ReadInt(ref i) << 32 | (uint)bytes.ReadInt(ref i), DateTimeKind.Utc);
 
             // Read the Message
             var len = bytes.ReadInt(ref i);
@@ -145,11 +144,12 @@ namespace Prosper.Messages
 
         public int ByteCount
         {
-            // This is a fixed size that does not depend on the length of the message text.
+            // The type and sender, the target, the sent ticks, the text length and two bytes a character.
             get { return 3 
                     + (Type == PlayerMessageType.Private ? 2 : 0) // If we're sending a private message, then it means we have to include the target ID bytes
+                    + 8
                     + 4
-                    + 4; }
+                    + 2 * Message.Length; }
         }
     }
 };
