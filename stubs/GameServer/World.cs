@@ -183,25 +183,19 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Gives the account a commander, as AddPlayer does.
+		/// Gives the account a commander, its capital on the zone's first starting location, as AddPlayer does.
 		/// </summary>
 		public void CreatePlayer(string name, int zoneId = 1, string avatarImageId = "avatar_01")
 		{
 			PlayerName = name;
 			ZoneId = zoneId;
 			AvatarImageId = avatarImageId;
+			StationPosition = StartingLocations(zoneId).First();
 		}
 
 		public SectorInfo Sector()
 		{
-			return new SectorInfo
-			{
-				Zones = new[]
-				{
-					new ZoneInfo { ZoneId = 1, Name = "Inner Rim", PlayerCount = 1, PlayerCapacity = 100 },
-					new ZoneInfo { ZoneId = 2, Name = "Outer Rim", PlayerCount = 0, PlayerCapacity = 100 },
-				}
-			};
+			return new SectorInfo { Zones = MapZones() };
 		}
 
 		public IEnumerable<Answer> Answer(Session session, OperationCode code, Dictionary<byte, object> parameters)

@@ -138,7 +138,7 @@ namespace Tests.Client
 			Assert.Equal("Game", SceneManager.GetActiveScene().name);
 			Assert.Equal(Commander, PlayerManager.Me.Name);
 			// The first zone's row and the second avatar.
-			Assert.Equal(1, _world.ZoneId);
+			Assert.Equal(0, _world.ZoneId);
 			Assert.Equal("avatar_02", _world.AvatarImageId);
 			Assert.NotNull(EmpireManager.Me.Capital);
 			Assert.NotNull(BoardManager.GetMap());
