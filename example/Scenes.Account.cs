@@ -53,7 +53,7 @@ namespace Example
 
 		/// <summary>
 		/// The inventory's tabs and the rows of the inventory and pack panels, then a graphic for
-		/// each colour setter that has none to colour and the colour lists of each setter.
+		/// each colour setter that has none to colour.
 		/// </summary>
 		private static void FurnishAccount(GameObject prefab)
 		{
@@ -114,7 +114,7 @@ namespace Example
 
 		/// <summary>
 		/// A colour setter colours the sprite, image or text on its object: an Image where it has
-		/// none; a setter's colour lists start empty, as the inspector makes them.
+		/// none.
 		/// </summary>
 		private static void FurnishColorSetters(GameObject prefab)
 		{
@@ -123,13 +123,6 @@ namespace Example
 				if (!setter.GetComponent<SpriteRenderer>() && !setter.GetComponent<Image>() && !setter.GetComponent<TextMeshPro>() && !setter.GetComponent<TextMeshProUGUI>())
 				{
 					setter.gameObject.AddComponent<Image>();
-				}
-			}
-			foreach (var setter in prefab.GetComponentsInChildren<UI_ColorSetter>(true))
-			{
-				foreach (var list in typeof(UI_ColorSetter).GetFields().Where(field => field.FieldType == typeof(UI_ColorObjects) && field.GetValue(setter) == null))
-				{
-					list.SetValue(setter, new UI_ColorObjects());
 				}
 			}
 		}
