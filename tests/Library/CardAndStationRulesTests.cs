@@ -28,8 +28,9 @@ using Xunit;
 namespace Tests.Library
 {
 	/// <summary>
-	/// The rules are process-wide, so every test here loads the same small rule set the way the
-	/// client's RuleSetHandler does and they run one after the other in this class.
+	/// The rules are process-wide, so every test here loads the shipped rules and, over them, the
+	/// same small station and card rules the way the client's RuleSetHandler does; they run one
+	/// after the other in this class.
 	/// </summary>
 	public class CardAndStationRulesTests
 	{
@@ -63,8 +64,7 @@ namespace Tests.Library
 
 		public CardAndStationRulesTests()
 		{
-			GameAttributes.Initialize(new List<AttributeDefinition>());
-			GameRules.StructureCostModifier = 1;
+			ShippedRules.Load();
 			OutpostManager.AssignHandler(new NoOutposts());
 			StationManager.AssignHandler(new NoStations());
 			EmpireManager.AssignHandler(new NoEmpires());

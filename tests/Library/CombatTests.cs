@@ -5,7 +5,6 @@ using Prosper.Attributes;
 using Prosper.Attributes.Effects;
 using Prosper.Attributes.Effects.Context;
 using Prosper.Board;
-using Prosper.Commons.Attributes.Calculators;
 using Prosper.Commons.Entities.Messages;
 using Prosper.Entities.Empires;
 using Prosper.Entities.Outposts;
@@ -117,14 +116,14 @@ namespace Tests.Library
 		}
 
 		/// <summary>
-		/// Rules for two ship types and one building of 50 hit points at every level, then a
-		/// defended station at (3,4) and the attacker's home station at (0,0).
+		/// The shipped rules (building 1, the refinery, has 50 hit points a level) with ship types
+		/// of their own, since the shipped ones carry no bombardment or suppression; then a defended
+		/// station at (3,4) and the attacker's home station at (0,0).
 		/// </summary>
 		private static World CreateWorld(out Station target, out Station home)
 		{
-			GameAttributes.Initialize(new AttributeDefinition[0]);
+			ShippedRules.Load();
 			CombatRules.Initialize();
-			StationRules.Initialize(new StationRuleDefinitions());
 			UnitRules.Initialize(new UnitRuleDefinitions
 			{
 				Units = new List<UnitDefinition>
@@ -136,19 +135,6 @@ namespace Tests.Library
 				StatProgression = new List<LevelledEffect>(),
 				FleetExperienceLevelThresholds = new[] { 0 },
 				CardSlotConfiguration = new ICardSlot[0]
-			});
-			BuildingRules.Initialize(new BuildingRuleDefinitions
-			{
-				BuildingTypes = new List<BuildingTypeDefinition>
-				{
-					new BuildingTypeDefinition
-					{
-						Id = BuildingTypeId,
-						Name = "Shipyard",
-						NormalCap = 5,
-						Stats = new List<ScalingAttribute> { new ScalingAttribute { TargetAttribute = Attrib.STAT_B_HP, Base = 50, CalculationMethod = AttributeMethod.UnmodifiedBase } }
-					}
-				}
 			});
 
 			var world = new World();
