@@ -52,13 +52,14 @@ namespace Example
 			EnginePlayer.SceneBuilders["Game"] = () =>
 			{
 				Root("InputController", typeof(InputController));
-				ScenePanels(new[] { UI_Manager.SortingLayers.Main, UI_Manager.SortingLayers.Exclusive }, typeof(DisconnectionDialog));
+				ScenePanels(new[] { UI_Manager.SortingLayers.Main, UI_Manager.SortingLayers.Exclusive }, new[] { typeof(DisconnectionDialog) }.Concat(SidePanels).ToArray());
 				Root("DisplayStateManager", typeof(DisplayStateManager));
 				Root("Main Camera", typeof(RtsCamera));
 				Root("CellSelectionHandler", typeof(CellSelectionHandler));
 				Root("UI_ButtonHelper", typeof(UI_ButtonHelper));
 				Root("ViewShipScene", typeof(ViewShipScene));
 				Root("UnitStringHelper", typeof(UnitStringHelper));
+				SocialScene();
 			};
 		}
 
@@ -118,7 +119,8 @@ namespace Example
 		/// <summary>
 		/// A placeholder prefab for each view of the client, with the presenters of that view.
 		/// Dialogs go on the dialog layer, the avatar selection that opens over a panel and the
-		/// inventory on the exclusive layer, the rest on the main layer.
+		/// inventory on the exclusive layer, the chat and notifications on the side layer, the rest
+		/// on the main layer.
 		/// </summary>
 		private static UI_Prefab[] Panels()
 		{
@@ -133,7 +135,8 @@ namespace Example
 				{
 					Prefab = Furnish(PlaceholderPrefab.Create(view.Name, new[] { view }.Concat(types.Where(p => IsPresenterOf(p, view))).ToArray())),
 					Layer = view.Name.Contains("Dialog") || view.Name.StartsWith("Generic") ? UI_Manager.SortingLayers.Dialog
-						: view == typeof(AvatarSelectionPanel) || view == typeof(InventoryPanel) ? UI_Manager.SortingLayers.Exclusive : UI_Manager.SortingLayers.Main
+						: view == typeof(AvatarSelectionPanel) || view == typeof(InventoryPanel) ? UI_Manager.SortingLayers.Exclusive
+						: SidePanels.Contains(view) ? UI_Manager.SortingLayers.Side : UI_Manager.SortingLayers.Main
 				})
 				.ToArray();
 			return _panels;
@@ -152,6 +155,7 @@ namespace Example
 		/// </summary>
 		private static GameObject Furnish(GameObject prefab)
 		{
+			FurnishSocial(prefab);
 			FurnishAccount(prefab);
 			if (prefab.GetComponent<ViewElementFade>() || prefab.GetComponent<PanelHeader>())
 			{

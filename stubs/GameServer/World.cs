@@ -334,6 +334,11 @@ namespace GameServerStandIn
 				return new Answer(OperationCode.JoinGame, ResponseCode.PlayerHasNotJoined, "Enter the game first.");
 			}
 			session.Joined = true;
+			// A joined client hears what the world does for its player from then on.
+			if (!_heardFrom.Contains(session))
+			{
+				_heardFrom.Add(session);
+			}
 			return new Answer(OperationCode.JoinGame)
 				.With(ParameterCode.MY_PLAYER_ID, PlayerId)
 				.With(ParameterCode.PLAYER_PREFERENCES_PARAM, new PlayerPreferences(PlayerId));

@@ -3,9 +3,10 @@
 // (OperationDenied). The admin panel's grants act on the world: resources are added to or set at a
 // station of the player's, ships join a station's garrison, prestige and cards go to the player,
 // expansion points to the empire (operatives are deposited in WorldStations.cs); the admin menu
-// builds the player a station and marks another commander as rude; the DEBUG menu's "fillcoffers"
-// and the shipyard's "gimmeunits" text commands fill a station's store and garrison. Each answer
-// raises the events the client's handlers keep their copies from.
+// builds the player a station and marks another commander as rude; an announcement goes to every
+// joined client; the DEBUG menu's "fillcoffers" and the shipyard's "gimmeunits" text commands
+// fill a station's store and garrison. Each answer raises the events the client's handlers keep
+// their copies from.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,6 +42,7 @@ namespace GameServerStandIn
 				case OperationCode.AdminCreateStation:
 				case OperationCode.AdminToggleRude:
 				case OperationCode.Command:
+				case OperationCode.SendAdminAnnouncement:
 					return new[] { session.GameMaster ? Admin(code, parameters) : new Answer(code, ResponseCode.OperationDenied, "Only a game master may do this.") };
 				default:
 					return null;
@@ -82,6 +84,10 @@ namespace GameServerStandIn
 					return CreateStation(parameters);
 				case OperationCode.AdminToggleRude:
 					return MarkRude(parameters);
+				case OperationCode.SendAdminAnnouncement:
+					// Every joined client shows the announcement.
+					Push(EventCode.ADMIN_MESSAGE_SENT, new Dictionary<ParameterCode, object> { { ParameterCode.AdminMessage, Get<string>(parameters, ParameterCode.AdminMessage) ?? string.Empty } });
+					return new Answer(code);
 				default:
 					return RunCommand(Get<string>(parameters, ParameterCode.CommandText) ?? Get<string>(parameters, ParameterCode.StringParam));
 			}

@@ -4,7 +4,7 @@
 // station) and their movements listed and cancelled; fleets are
 // created and disbanded; buildings are queued and finished at once when rushed (the stand-in runs
 // no clock); ships are produced and delivered at once; resources are exchanged at a fixed ratio;
-// notifications are listed and dismissed. Each answer raises the events the client's handlers
+// notifications are left for the player, listed and dismissed. Each answer raises the events the client's handlers
 // keep their lists from. Movements and notifications go out as copies; a queued construction goes
 // out as the world's own request, whose request time the client matches it by and cannot change.
 // The other station, fleet and freight requests are answered in WorldStations.cs.
@@ -105,12 +105,23 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Leaves a notification for the player, which GetNotifications lists until it is read.
+		/// Leaves a notification for the player, which GetNotifications lists until it is read; the
+		/// player's clients hear of it.
 		/// </summary>
 		public PersistentNotification AddNotification(string title, string message)
 		{
-			var notification = new PersistentNotification { Id = _nextNotificationId++, OwnerId = PlayerId, Title = title, Message = message };
+			return AddNotification(new PersistentNotification { Title = title, Message = message });
+		}
+
+		/// <summary>
+		/// Leaves the notification of its kind for the player, as AddNotification(title, message).
+		/// </summary>
+		public T AddNotification<T>(T notification) where T : PersistentNotification
+		{
+			notification.Id = _nextNotificationId++;
+			notification.OwnerId = PlayerId;
 			_notifications.Add(notification);
+			Push(EventCode.ClientNotification, new Dictionary<ParameterCode, object> { { (ParameterCode)0, NewNotification(notification) } }, PlayerId);
 			return notification;
 		}
 
@@ -154,7 +165,7 @@ namespace GameServerStandIn
 					return new[] { ExchangeResources(parameters) };
 				case OperationCode.GetNotifications:
 					return new[] { new Answer(code).With(ParameterCode.Notification, _notifications.Select(NewNotification).ToArray()) };
-				case OperationCode.MarkRead when parameters.ContainsKey((byte)ParameterCode.ReceivedNotificationId):
+				case OperationCode.MarkRead:
 					return new[] { MarkRead(code, parameters) };
 				case OperationCode.DismissClientNotification:
 					// Answers with the notifications left, at the key its handler reads.
@@ -233,7 +244,7 @@ namespace GameServerStandIn
 
 		private static PersistentNotification NewNotification(PersistentNotification notification)
 		{
-			return new PersistentNotification { Id = notification.Id, OwnerId = notification.OwnerId, Title = notification.Title, Message = notification.Message };
+			return Fresh(notification);
 		}
 
 		private Answer CancelMovement(Dictionary<byte, object> parameters)

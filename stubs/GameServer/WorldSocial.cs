@@ -1,7 +1,8 @@
 // Part of the game-server stand-in: the alliance, mail and report, and ranking and achievement requests its World answers.
 // Beside the account's commander the world keeps other commanders (AddCommander), who play no
-// client: what they do is done through the World's members (AcceptInvitation), and the clients
-// the world has heard from hear of it by events. Answers carry copies of the world's objects.
+// client: what they do is done through the World's members (AcceptInvitation, InviteToAlliance),
+// and the clients the world has heard from (each joined client) hear of it by events. Answers
+// carry copies of the world's objects.
 // Alliances: created with a leader role holding every permission and a default member role;
 // members invite commanders (and take invitations back), the invited accept; the account's
 // invitations are listed and answered; members leave or are expelled, and the leader disbands.
@@ -129,6 +130,9 @@ namespace GameServerStandIn
 			switch (code)
 			{
 				case OperationCode.CreateAlliance:
+					// The alliance panel shows the alliance founded when it hears the alliance changed.
+					var founded = AnswerAlliance(session, code, parameters);
+					return founded.ResponseCode == ResponseCode.OK ? new[] { founded, new Answer(OperationCode.UpdateAlliance) } : new[] { founded };
 				case OperationCode.InvitePlayerToAlliance:
 				case OperationCode.GetInvites:
 				case OperationCode.GetRecruitmentInvites:
@@ -178,7 +182,7 @@ namespace GameServerStandIn
 				case OperationCode.CreateAlliance:
 					return CreateAlliance(session, Parameter<string>(parameters, ParameterCode.AllianceName), alliance);
 				case OperationCode.InvitePlayerToAlliance:
-					return Invite(session, Parameter<short>(parameters, ParameterCode.PlayerId), alliance);
+					return Invite(session.PlayerId, Parameter<short>(parameters, ParameterCode.PlayerId), alliance);
 				case OperationCode.GetInvites:
 					return new Answer(code).With(ParameterCode.AllianceInvitations,
 						Fresh(new AllianceInvitePacket { Invites = _invitations.Where(invitation => invitation.InviteeId == session.PlayerId).ToList() }));
@@ -647,7 +651,8 @@ namespace GameServerStandIn
 			return new Answer(OperationCode.CreateAlliance)
 				.With(ParameterCode.AllianceData, Copy(alliance))
 				.With(ParameterCode.MemberData, Copy(alliance.GetLeader()))
-				.Raise(EventCode.AddedAlliances, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceData, new[] { Copy(alliance) } } });
+				.Raise(EventCode.AddedAlliances, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceData, new[] { Copy(alliance) } } })
+				.Raise(EventCode.AddedAllianceMember, new Dictionary<ParameterCode, object> { { ParameterCode.AllianceID, alliance.Id }, { ParameterCode.MemberData, Copy(alliance.GetLeader()) } });
 		}
 
 		/// <summary>
@@ -685,10 +690,14 @@ namespace GameServerStandIn
 			return alliance;
 		}
 
-		private Answer Invite(Session session, short inviteeId, Alliance alliance)
+		/// <summary>
+		/// A member who may invite invites a commander in no alliance; the clients of the invitee
+		/// and of the alliance's members hear of the invitation.
+		/// </summary>
+		private Answer Invite(short inviterId, short inviteeId, Alliance alliance)
 		{
 			var invitee = PlayerWithId(inviteeId);
-			if (alliance == null || !alliance.HasPlayerPermission(PlayerWithId(session.PlayerId), AllianceMemberPermission.InvitePlayers))
+			if (alliance == null || !alliance.HasPlayerPermission(PlayerWithId(inviterId), AllianceMemberPermission.InvitePlayers))
 			{
 				return new Answer(OperationCode.InvitePlayerToAlliance, ResponseCode.Failure, "You may not invite to an alliance.");
 			}
@@ -701,8 +710,26 @@ namespace GameServerStandIn
 				return new Answer(OperationCode.InvitePlayerToAlliance, ResponseCode.Failure, "That commander is invited already.");
 			}
 
-			_invitations.Add(new AllianceInvitation(alliance, PlayerWithId(session.PlayerId), invitee) { Id = _nextInvitationId++ });
+			var invitation = new AllianceInvitation(alliance, PlayerWithId(inviterId), invitee) { Id = _nextInvitationId++ };
+			_invitations.Add(invitation);
+			foreach (var playerId in alliance.Members.Select(member => member.PlayerId).Concat(new[] { inviteeId }))
+			{
+				Push(EventCode.InvitationToAllianceReceived, new Dictionary<ParameterCode, object> { { ParameterCode.InvitationId, Fresh(invitation) } }, playerId);
+			}
 			return new Answer(OperationCode.InvitePlayerToAlliance);
+		}
+
+		/// <summary>
+		/// Another commander, a member of an alliance, invites the player, as InvitePlayerToAlliance
+		/// does.
+		/// </summary>
+		public void InviteToAlliance(short commanderId, short inviteeId)
+		{
+			var answer = Invite(commanderId, inviteeId, AllianceOf(commanderId));
+			if (answer.ResponseCode != ResponseCode.OK)
+			{
+				throw new InvalidOperationException(answer.DebugMessage);
+			}
 		}
 
 		/// <summary>

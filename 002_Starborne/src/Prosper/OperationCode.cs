@@ -853,6 +853,10 @@ namespace Prosper {
         UnitTransfer,
         UpdateAlliance,
         WorldLoadComplete,
+        /// <summary>
+        /// Marks persistent notifications read; the mail's MessageRead is MarkAsRead.
+        /// </summary>
+        MarkRead,
 
         /// <summary>
         /// The client's other names for operations above; each is the same code as the one it names.
@@ -887,7 +891,6 @@ namespace Prosper {
         RemoveRelationWithAlliance = RemoveRelation,
         MessagesCreateMail = CreateMail,
         MessageRead = MarkAsRead,
-        MarkRead = MarkAsRead,
         MovementCancel = CancelMovement,
         Omega = SabotageOp,
         OutpostUpgrade = UpgradeOutpost,

@@ -119,9 +119,14 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null)
+			if (go != null && go.transform.parent != null)
 			{
-				go.transform.root.gameObject.persistent = true;
+				// Only a root object and what it holds survive a scene load.
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+			}
+			else if (go != null)
+			{
+				go.persistent = true;
 			}
 			else if (target != null)
 			{

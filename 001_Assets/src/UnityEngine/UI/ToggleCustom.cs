@@ -6,8 +6,19 @@ namespace UnityEngine.UI
     /// </summary>
     public class ToggleCustom : Toggle
     {
+        [SerializeField]
         private ToggleGroupCustom _group;
         private bool _listening;
+
+        /// <summary>
+        /// A copy made from a prefab keeps its group, which learns of it here.
+        /// </summary>
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (_group != null)
+                _group.RegisterToggle(this);
+        }
 
         public new ToggleGroupCustom group
         {

@@ -44,7 +44,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
         {
             base.OnEnable();
             NetworkRelay.AddListener(OperationCode.GetRecruitmentInvites, OnGetRecruitmentInvitesResponse);
-            NetworkRelay.AddListener(OperationCode.SendInvite, OnInviteResponse);
+            NetworkRelay.AddListener(OperationCode.InvitePlayerToAlliance, OnInviteResponse);
             AllianceInvitationHandler.InvitationsAdded += AllianceInvitationHandlerOnInvitationChanged;
             AllianceInvitationHandler.InvitationsRemoved += AllianceInvitationHandlerOnInvitationChanged;
             AllianceHandler.AllianceApplicationReceived += OnApplicationsChanged;
@@ -55,7 +55,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
         {
             base.OnDisable();
             NetworkRelay.RemoveListener(OperationCode.GetRecruitmentInvites, OnGetRecruitmentInvitesResponse);
-            NetworkRelay.RemoveListener(OperationCode.SendInvite, OnInviteResponse);
+            NetworkRelay.RemoveListener(OperationCode.InvitePlayerToAlliance, OnInviteResponse);
             AllianceInvitationHandler.InvitationsAdded -= AllianceInvitationHandlerOnInvitationChanged;
             AllianceInvitationHandler.InvitationsRemoved -= AllianceInvitationHandlerOnInvitationChanged;
             AllianceHandler.AllianceApplicationReceived -= OnApplicationsChanged;
