@@ -52,7 +52,7 @@ namespace Example
 			EnginePlayer.SceneBuilders["Game"] = () =>
 			{
 				Root("InputController", typeof(InputController));
-				ScenePanels(new[] { UI_Manager.SortingLayers.Main, UI_Manager.SortingLayers.Exclusive }, new[] { typeof(DisconnectionDialog) }.Concat(SidePanels).ToArray());
+				ScenePanels(new[] { UI_Manager.SortingLayers.Main, UI_Manager.SortingLayers.Exclusive }, new[] { typeof(DisconnectionDialog) }.Concat(SidePanels).Concat(TopBar).ToArray());
 				Root("DisplayStateManager", typeof(DisplayStateManager));
 				Root("Main Camera", typeof(RtsCamera));
 				Root("CellSelectionHandler", typeof(CellSelectionHandler));
@@ -60,6 +60,7 @@ namespace Example
 				Root("ViewShipScene", typeof(ViewShipScene));
 				Root("UnitStringHelper", typeof(UnitStringHelper));
 				SocialScene();
+				InventoryScene();
 			};
 		}
 
@@ -119,8 +120,8 @@ namespace Example
 		/// <summary>
 		/// A placeholder prefab for each view of the client, with the presenters of that view.
 		/// Dialogs go on the dialog layer, the avatar selection that opens over a panel and the
-		/// inventory on the exclusive layer, the chat and notifications on the side layer, the rest
-		/// on the main layer.
+		/// inventory on the exclusive layer, the chat, notifications and top bar on the side layer,
+		/// the rest on the main layer.
 		/// </summary>
 		private static UI_Prefab[] Panels()
 		{
@@ -136,7 +137,7 @@ namespace Example
 					Prefab = Furnish(PlaceholderPrefab.Create(view.Name, new[] { view }.Concat(types.Where(p => IsPresenterOf(p, view))).ToArray())),
 					Layer = view.Name.Contains("Dialog") || view.Name.StartsWith("Generic") ? UI_Manager.SortingLayers.Dialog
 						: view == typeof(AvatarSelectionPanel) || view == typeof(InventoryPanel) ? UI_Manager.SortingLayers.Exclusive
-						: SidePanels.Contains(view) ? UI_Manager.SortingLayers.Side : UI_Manager.SortingLayers.Main
+						: SidePanels.Contains(view) || TopBar.Contains(view) ? UI_Manager.SortingLayers.Side : UI_Manager.SortingLayers.Main
 				})
 				.ToArray();
 			return _panels;
@@ -204,9 +205,7 @@ namespace Example
 			var creation = prefab.GetComponent<CreatePlayerPanel>();
 			if (creation)
 			{
-				creation.SectorItemPrefab = PlaceholderPrefab.Create("SectorItem", typeof(RectTransform), typeof(ToggleCustom), typeof(IntegerToggle));
-				var row = creation.SectorItemPrefab.GetComponent<IntegerToggle>();
-				row.Toggle = row.GetComponent<ToggleCustom>();
+				creation.SectorItemPrefab = IntegerToggleRow("SectorItem");
 			}
 			var avatars = prefab.GetComponent<AvatarSelectionPanel>();
 			if (avatars)
@@ -222,6 +221,7 @@ namespace Example
 					avatar.gameObject.AddComponent<Image>();
 				}
 			}
+			FurnishInventory(prefab);
 			return prefab;
 		}
 

@@ -1,4 +1,5 @@
 using Assets.Code.Components.Interface;
+using Assets.Code.GameStateManagement;
 using Prosper;
 using Prosper.ClientModel;
 using Starborne.Client.Handlers;
@@ -19,16 +20,18 @@ public class NewbieProtectionPanel : ViewElementFade
 	public override void OnEnable()
 	{
 		base.OnEnable();
-		// Protection is re-evaluated on the next player update, so the panel stays idle until one
-		// arrives.
+		// Protection is re-evaluated when the game is initialised and on the next player update,
+		// so the panel stays idle until one of them arrives.
 		_active = false;
 		PlayerHandler.PlayerUpdated += OnPlayerUpdated;
+		GameStateManager.InitComplete += OnInitComplete;
 	}
 
 	public override void OnDisable()
 	{
 		base.OnDisable();
 		PlayerHandler.PlayerUpdated -= OnPlayerUpdated;
+		GameStateManager.InitComplete -= OnInitComplete;
 	}
 
 	public override void Update()
@@ -53,6 +56,11 @@ public class NewbieProtectionPanel : ViewElementFade
 			Activate();
 		else
 			Deactivate();
+	}
+
+	private void OnInitComplete()
+	{
+		OnPlayerUpdated(Player.Me);
 	}
 
 	private void Activate()

@@ -387,7 +387,8 @@ namespace GameServerStandIn
 
 		public Player NewPlayer(bool isAdmin = false)
 		{
-			return new Player(Guid.Empty, PlayerName, isAdmin, AvatarImageId) { Id = PlayerId };
+			// The player's cards and prestige, the cards on a copy of the world's inventory.
+			return new Player(Guid.Empty, PlayerName, isAdmin, AvatarImageId) { Id = PlayerId, Prestige = Prestige, Inventory = BsonSerializer.Deserialize<Prosper.Inventory.CardInventory>(Cards.ToBsonDocument()) };
 		}
 
 		public Empire NewEmpire()

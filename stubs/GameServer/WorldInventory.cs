@@ -2,9 +2,11 @@
 // The player's prestige and cards are kept on a player object of the world's own; a card is
 // crafted for its prestige cost and broken down for what its Breakdown gives, by the library's
 // own Player and profit receivers, with the card rules the process has loaded (CardHandler).
-// A profile is answered with the player's id and the achievements the world has followed.
+// A profile is answered with the player's id and the achievements the world has followed; the
+// player sets its avatar to one of those on offer.
 // The world also keeps the player's caches not yet opened (ReceiveCache): they are counted and
-// listed by category, and opening or claiming one puts its cards and prestige with the player's.
+// listed by category, and opening or claiming one puts its cards and prestige with the player's
+// (an opened cache is claimed, which the client hears).
 // The stand-in keeps no loot tables, so a cache holds the cards it was given.
 // A card of the player's is attached to a slot of one of the player's stations or fleets, where
 // the holder's slots and rules let it go: it leaves the inventory, and removing it destroys it,
@@ -24,6 +26,7 @@ using Starborne.Commons.Entities.Caches.Claimed;
 using Starborne.Commons.Networking;
 using Starborne.Commons.Responses;
 using Starborne.Commons.Responses.Stations;
+using Starborne.Shared.Commons.Responses;
 using Starborne.Shared.Commons.Attributes.Cards.Slots;
 
 namespace GameServerStandIn
@@ -111,6 +114,10 @@ namespace GameServerStandIn
 				case OperationCode.GetCaches:
 					return new[] { new Answer(code).With(ParameterCode.Caches, CachesOf(session, parameters).Select(Copy).ToArray()) };
 				case OperationCode.OpenCache:
+					// Opening a cache claims it: the client hears that too.
+					var opened = OpenCache(session, code, GetNumber(parameters, ParameterCode.ACacheId));
+					return opened.ResponseCode != ResponseCode.OK ? new[] { opened }
+						: new[] { opened, new Answer(OperationCode.ClaimCache).With(ParameterCode.ACacheId, GetNumber(parameters, ParameterCode.ACacheId)) };
 				case OperationCode.ClaimCache:
 					return new[] { OpenCache(session, code, GetNumber(parameters, ParameterCode.ACacheId)) };
 				case OperationCode.AchievementCacheClaim:
@@ -129,9 +136,24 @@ namespace GameServerStandIn
 					return new[] { AttachCard(code, fleet == null ? null : fleet.Cards, CardsOf(_fleetCards, fleetId), parameters, null) };
 				case OperationCode.AssignCardToFleetEvent:
 					return new[] { CompleteWithCard(parameters) };
+				case OperationCode.SetPlayerSetting:
+					return new[] { SetAvatar(session, Get<string>(parameters, ParameterCode.AvatarImageId)) };
 				default:
 					return null;
 			}
+		}
+
+		/// <summary>
+		/// Gives the player one of the avatars it may use; its client hears of the new avatar.
+		/// </summary>
+		private Answer SetAvatar(Session session, string avatar)
+		{
+			if (session.PlayerId != PlayerId || avatar == null || !AvatarGroupIdByAssetId.ContainsKey(avatar))
+			{
+				return new Answer(OperationCode.SetPlayerSetting, ResponseCode.Failure, "No such avatar of yours.");
+			}
+			AvatarImageId = avatar;
+			return new Answer(OperationCode.SetPlayerSetting).Raise(new PlayerAvatarUpdatedResponse(NewPlayer()));
 		}
 
 		private Answer CraftCard(Dictionary<byte, object> parameters)

@@ -19,12 +19,14 @@
 // a page at a time (page -1 is the page holding the asker's own row).
 // Achievements: the stand-in follows no triggers; an achievement is completed through the World
 // (CompleteAchievement), from the definitions the rules hold. Claiming a completed achievement's
-// reward adds its resources to the capital's store.
+// reward pays what it holds: its resources to the capital's store and its ships to the capital's
+// garrison, its prestige and cards to the player.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
 using Prosper;
+using Prosper.Attributes.RestrictionsConditions;
 using Prosper.ClientObjects.Alliances;
 using Prosper.ClientObjects.Rankings;
 using Prosper.Commons.Entities.Messages;
@@ -938,7 +940,9 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Gives the reward of a completed achievement not yet claimed to the capital.
+		/// Pays the reward of a completed achievement not yet claimed: its resources into the
+		/// capital's store, its prestige and cards to the player through the library's receivers,
+		/// its ships to the capital's garrison.
 		/// </summary>
 		private Answer ClaimAchievementReward(Session session, int stationId, short achievementId)
 		{
@@ -953,10 +957,31 @@ namespace GameServerStandIn
 			}
 
 			achievement.Claimed = true;
-			StationResources = StationResources + AchievementProperties.GetAchievementWithId(achievementId).Reward.Resources.AsDynamicResource();
-			return new Answer(OperationCode.ClaimAchievementReward)
+			var reward = AchievementProperties.GetAchievementWithId(achievementId).Reward;
+			StationResources = StationResources + reward.Resources.AsDynamicResource();
+			new PrestigeReceiver(_cardHolder).Apply(reward.Prestige);
+			var cards = reward.Cards ?? new List<int>();
+			foreach (var card in cards.GroupBy(id => id))
+			{
+				new MercenaryReceiver(_cardHolder).Apply(card.Key, card.Count());
+			}
+
+			var answer = new Answer(OperationCode.ClaimAchievementReward)
 				.Raise(EventCode.UpdateProfileAchievements, new Dictionary<ParameterCode, object> { { ParameterCode.PlayerAchievements, new[] { Fresh(achievement) } } })
 				.Raise(new StationResourcesUpdatedResponse { StationId = StationId, Resources = StationResources });
+			if (reward.Prestige != 0)
+			{
+				answer.Raise(EventCode.ADD_EMPIRE_TO_PRESTIGE, new Dictionary<ParameterCode, object> { { ParameterCode.OBJECT_ID, PlayerId }, { ParameterCode.PRESTIGE, reward.Prestige } });
+			}
+			if (cards.Count > 0)
+			{
+				answer.Raise(EventCode.ADD_CARDS, new Dictionary<ParameterCode, object> { { ParameterCode.CARD_ID, cards.ToArray() } });
+			}
+			foreach (var ships in reward.Ships)
+			{
+				answer.Events.AddRange(AddUnits(OperationCode.ClaimAchievementReward, StationId, ships.Key, ships.Value).Events);
+			}
+			return answer;
 		}
 
 		/// <summary>

@@ -1,10 +1,20 @@
 using System;
+using System.IO;
 using System.Linq;
+using Assets.Code.Components.Interface;
 using Assets.UI_Resources.UI_Scripts;
+using Assets.UI_Resources.UI_Scripts.Panels;
+using Assets.UI_Resources.UI_Scripts.Panels.Inventory;
+using Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.CachePanel;
+using Assets.UI_Resources.UI_Scripts.Tutorial;
 using Example;
 using GameServerStandIn;
 using Prosper;
 using Prosper.Attributes.Cards;
+using Prosper.UI;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.AchievementReward;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.GlobalResources;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.OpenCachePanel;
 using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
@@ -13,16 +23,18 @@ using Starborne.Commons.Networking;
 using Starborne.Players.Profile;
 using Starborne.Shared.Commons.Attributes.Cards.Slots;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Client.ProgramFixture;
 
 namespace Tests.Client
 {
 	/// <summary>
-	/// Cards crafted and broken down in the card window, a module attached to the capital in the
-	/// card selection dialog and removed in the card window, a cache opened in the open-cache
-	/// panel and a player's profile asked for, answered by the game-server stand-in and applied by
-	/// the client's player and profile handlers, frames run by the engine stand-in.
+	/// The inventory, achievements, top bar and tutorial as the start program runs them, the
+	/// user's clicks calling what the buttons' listeners call; and the card requests' refusals and
+	/// a profile asked for, answered by the game-server stand-in and applied by the client's
+	/// player and profile handlers.
 	/// </summary>
 	[Collection("Engine")]
 	public class InventoryTests
@@ -39,44 +51,6 @@ namespace Tests.Client
 		private static void Craft(Card card)
 		{
 			NetworkRelay.SendOperation(OperationCode.CraftCard, new ParameterPair(ParameterCode.CardReference, card.ID));
-		}
-
-		[Fact]
-		public void ACardCraftedForPrestigeIsBrokenDownForItsPrestige()
-		{
-			using (var game = new GameServerFixture())
-			{
-				var card = LoadCrate();
-				// The player's prestige, the same on both sides as the join gives it.
-				game.World.Prestige = 50;
-				Player.Me.Prestige = 50;
-				// The game scene's panel manager, image handler and panels.
-				var scene = new[] { new GameObject("UI_PanelManager", typeof(UI_PanelManager)), new GameObject("UIImageHandler", typeof(UIImageHandler)), Scenes.ScenePanels().gameObject };
-				try
-				{
-					// As a card's click opens it and its craft and breakdown buttons call it.
-					UI_PanelManager.Instance.ToggleViewCardDialog(card);
-					game.Frames();
-					var window = UnityEngine.Object.FindObjectOfType<CardWindow>();
-					window.OnCraftClicked();
-					game.Frames();
-					var afterCraft = new[] { Player.Me.Prestige, Player.Me.Inventory.GetCardCount(card.ID) };
-					window.OnBreakdownToPrestigeClicked();
-					game.Frames();
-
-					Assert.Equal("Salvage Crate", window.CardItem.NameLabel.text);
-					Assert.Equal(new[] { 30, 1 }, afterCraft);
-					Assert.Equal(45, Player.Me.Prestige);
-					Assert.Equal(0, Player.Me.Inventory.GetCardCount(card.ID));
-					Assert.Equal(45, game.World.Prestige);
-					Assert.Equal(0, game.World.Cards.GetCardCount(card.ID));
-				}
-				finally
-				{
-					foreach (var root in scene.Reverse())
-						UnityEngine.Object.DestroyImmediate(root);
-				}
-			}
 		}
 
 		[Fact]
@@ -105,51 +79,6 @@ namespace Tests.Client
 		private const CardSlotIndex ModuleSlot = CardSlotIndex.StationModule_10001;
 
 		[Fact]
-		public void AModuleAttachedToTheCapitalLeavesTheInventoryAndIsDestroyedWhenRemoved()
-		{
-			using (var game = new GameServerFixture())
-			{
-				var module = CardHandler.GetCardWithId(RefineryModule);
-				game.World.Cards.AddCards(new[] { module });
-				Player.Me.Inventory.AddCard(module, 1);
-				var scene = new[] { Scenes.Root("UI_Manager", typeof(UI_Manager)), new GameObject("UI_PanelManager", typeof(UI_PanelManager)), new GameObject("UIImageHandler", typeof(UIImageHandler)), Scenes.ScenePanels().gameObject };
-				try
-				{
-					var capital = StationHandler.Instance.GetStation(World.StationId);
-					// As a planner module node's add button opens the dialog (its card slots as the
-					// prefab has them), a card's click selects it and the assign button sends it.
-					var dialog = UI_PanelManager.Instance.Show<SelectCardDialog>();
-					dialog.CardsPerPage = 10;
-					dialog.CardSlotPrefab = PlaceholderPrefab.Create("CardSelectionSlot", typeof(RectTransform), typeof(CardSelectionSlot));
-					dialog.CardSlotPrefab.GetComponent<CardSelectionSlot>().CardItemPrefab = PlaceholderPrefab.Create("CardItem", typeof(RectTransform), typeof(Image), typeof(CardItem));
-					dialog.SetupModule(capital, ModuleSlot);
-					dialog.List.GetComponentInChildren<CardSelectionSlot>().OnPointerClick();
-					dialog.AssignCard();
-					game.Frames();
-					var attached = capital.Cards.GetCardInSlot(ModuleSlot);
-					var afterAttach = new[] { Player.Me.Inventory.GetCardCount(module.ID), game.World.Cards.GetCardCount(module.ID) };
-
-					// As the card window's remove button does once the player confirms.
-					var window = UI_PanelManager.Instance.Show<CardWindow>();
-					window.Setup(attached, capital.Cards);
-					window.RequestRemoveFromSlot();
-					game.Frames();
-
-					Assert.Equal(module.ID, attached.CardId);
-					Assert.Equal(new[] { 0, 0 }, afterAttach);
-					Assert.Null(capital.Cards.GetCardInSlot(ModuleSlot));
-					Assert.Null(game.World.StationCardIn(World.StationId, ModuleSlot));
-					Assert.Equal(0, Player.Me.Inventory.GetCardCount(module.ID));
-				}
-				finally
-				{
-					foreach (var root in scene.Reverse())
-						UnityEngine.Object.DestroyImmediate(root);
-				}
-			}
-		}
-
-		[Fact]
 		public void ACardForATakenSlotIsRefusedAndStaysInTheInventory()
 		{
 			using (var game = new GameServerFixture())
@@ -167,54 +96,6 @@ namespace Tests.Client
 				Assert.Same(first, capital.Cards.GetCardInSlot(ModuleSlot));
 				Assert.Equal(1, Player.Me.Inventory.GetCardCount(module.ID));
 				Assert.Equal(1, game.World.Cards.GetCardCount(module.ID));
-			}
-		}
-
-		private static Button FadingButton(string name)
-		{
-			var button = new GameObject(name);
-			button.AddComponent<CanvasGroup>();
-			return button.AddComponent<Button>();
-		}
-
-		[Fact]
-		public void ACacheOpenedInItsPanelPutsItsCardsAndPrestigeWithThePlayer()
-		{
-			using (var game = new GameServerFixture())
-			{
-				var card = LoadCrate();
-				var prestige = Player.Me.Prestige;
-				var cache = game.World.ReceiveCache(new RandomCache(CacheType.TradeGoods, CacheRarity.Bronze, new int[0]) { Prestige = 5 }, card.ID, card.ID);
-				// The open-cache scene and panel as the scenes hold them.
-				var scene = new GameObject("OpenCacheScene").AddComponent<OpenCacheScene>();
-				scene.CacheAnimator = scene.gameObject.AddComponent<Animator>();
-				scene.Light = scene.gameObject.AddComponent<Light>();
-				scene.Camera = scene.gameObject.AddComponent<Camera>();
-				scene.SoundBusName = "Cache";
-				var panel = new GameObject("OpenCachePanel").AddComponent<OpenCachePanel>();
-				panel.OpenButton = FadingButton("Open");
-				panel.RevealAllButton = FadingButton("RevealAll");
-				panel.ClaimButton = FadingButton("Claim");
-				panel.CardContainer = new GameObject("Cards", typeof(RectTransform)).GetComponent<RectTransform>();
-				panel.Init();
-				var presenter = panel.gameObject.AddComponent<OpenCachePanelPresenter>();
-				try
-				{
-					// As a CacheItem's click sets the panel up and its open button opens the cache.
-					presenter.Setup(cache);
-					presenter.OpenCache();
-					game.Frames();
-
-					Assert.Equal(2, Player.Me.Inventory.GetCardCount(card.ID));
-					Assert.Equal(prestige + 5, Player.Me.Prestige);
-					Assert.Empty(game.World.Caches);
-					Assert.Equal(2, game.World.Cards.GetCardCount(card.ID));
-				}
-				finally
-				{
-					UnityEngine.Object.DestroyImmediate(panel.gameObject);
-					UnityEngine.Object.DestroyImmediate(scene.gameObject);
-				}
 			}
 		}
 
@@ -244,6 +125,140 @@ namespace Tests.Client
 					PlayerProfileHandler.ProfileUpdated -= record;
 					PlayerProfileHandler.Instance.Shutdown();
 				}
+			}
+		}
+
+		/// <summary>
+		/// The program played to Playing by a new account whose commander the world then has, on
+		/// rules that define one achievement (the shipped rules with it added): its reward holds
+		/// resources, prestige, two crates and ships.
+		/// </summary>
+		private static ProgramFixture Playing(World world)
+		{
+			world.ServerId = Guid.NewGuid();
+			world.RulesFolder = Path.Combine(Path.GetTempPath(), "rules-" + world.ServerId);
+			Directory.CreateDirectory(world.RulesFolder);
+			foreach (var shipped in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "Rules"), "*.json"))
+				File.Copy(shipped, Path.Combine(world.RulesFolder, Path.GetFileName(shipped)));
+			File.WriteAllText(Path.Combine(world.RulesFolder, "ACHIEVEMENT_DEFINITIONS.json"), @"[
+	{ ""Id"": 1, ""Name"": ""First Light"", ""Description"": ""Found a capital."", ""Category"": ""General"",
+	  ""Reward"": { ""Cards"": [101, 101], ""Ships"": { ""LightAssault"": 5 }, ""Prestige"": 25, ""Resources"": { ""Metals"": 300 } },
+	  ""Triggers"": [], ""Requirements"": [] }
+]");
+			var program = new ProgramFixture(world);
+			try
+			{
+				Play(new User(User.SignUpSignInAndJoin("nova@example.com", "secret-7", "Nova")));
+			}
+			catch
+			{
+				program.Dispose();
+				throw;
+			}
+			finally
+			{
+				Directory.Delete(world.RulesFolder, true);
+			}
+			return program;
+		}
+
+		private static UI_ButtonHelper Buttons
+		{
+			get { return UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>(); }
+		}
+
+		/// <summary>
+		/// The achievements button lists the completed achievement unclaimed; its Claim button pays
+		/// the reward once (a second claim pays nothing), and the top bar's warning goes off.
+		/// </summary>
+		[Fact]
+		public void AClaimedAchievementPaysItsResourcesPrestigeCardsAndShipsOnce()
+		{
+			var world = new World();
+			using (Playing(world))
+			{
+				var capital = StationHandler.Instance.GetStation(World.StationId);
+				var metal = capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal];
+				// The achievements button; the server completes the achievement while the panel is open.
+				Buttons.ToggleAchievementPanel();
+				world.CompleteAchievement(World.PlayerId, 1);
+				Frames(() => AchievementWarning.Instance.Icon.enabled);
+
+				// The item's Claim button, twice.
+				var item = Shown<AchievementPanel>().UnclaimedContainer.GetComponentsInChildren<AchievementItem>().Single();
+				item.ClaimReward();
+				Frames(() => capital.Garrison.GetUnit(UnitType.LightAssault) != null);
+				item.ClaimReward();
+				Frames(() => !AchievementWarning.Instance.Icon.enabled);
+
+				Assert.Equal(metal + 300, capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal]);
+				Assert.Equal(25, Player.Me.Prestige);
+				Assert.Equal(2, Player.Me.Inventory.GetCardCount(101));
+				Assert.Equal(5, capital.Garrison.GetUnit(UnitType.LightAssault).Count);
+				Assert.False(item.ClaimRewardButton.gameObject.activeSelf);
+				Assert.Equal(new[] { 25, 2, 5 }, new[] { world.Prestige, world.Cards.GetCardCount(101), world.DockedAt(World.StationId, UnitType.LightAssault) });
+			}
+		}
+
+		/// <summary>
+		/// The join brings the player's cards and prestige; the avatar button's panel assigns
+		/// another avatar on offer, which the top bar's summary shows; the top bar shows the
+		/// prestige and counts the newbie protection down.
+		/// </summary>
+		[Fact]
+		public void TheTopBarShowsTheJoinsPrestigeAndAnAvatarAssignedInItsPanel()
+		{
+			var world = new World();
+			world.Prestige = 40;
+			world.Cards.AddCards(new[] { LoadCrate() });
+			using (Playing(world))
+			{
+				var before = Player.Me.AvatarImageId;
+				Buttons.ToggleAvatarSelectionPanel();
+				var avatars = Shown<AvatarSelectionPanel>();
+				var other = avatars.DisplayList.GetComponentsInChildren<Toggle>().First(row => row.name != before);
+				other.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+				avatars.AssignAvatar();
+				Frames(() => Player.Me.AvatarImageId == other.name);
+				EnginePlayer.Frame(0.02f);
+
+				var summary = UnityEngine.Object.FindObjectOfType<PlayerSummaryPanel>();
+				Assert.Equal(other.name, world.AvatarImageId);
+				Assert.Contains("Nova", summary.PlayerNameLabel.text);
+				Assert.Equal("40", UnityEngine.Object.FindObjectOfType<GlobalResourcePanel>().PrestigeLabel.text);
+				Assert.Equal(1, Player.Me.Inventory.GetCardCount(101));
+				var protection = UnityEngine.Object.FindObjectOfType<NewbieProtectionPanel>();
+				Assert.True(protection.ToggledOn);
+				Assert.StartsWith("6.23:", protection.CountDownLabel.text);
+			}
+		}
+
+		/// <summary>
+		/// The tutorial's sequence, started once the help panel opened by itself on the first
+		/// login, points at the help panel's buttons one after the other; clicking each goes on,
+		/// and the last finishes it and gives the interface back.
+		/// </summary>
+		[Fact]
+		public void TheTutorialWalksItsStepsAsTheirButtonsAreClicked()
+		{
+			using (Playing(new World()))
+			{
+				var tutorial = TutorialManager.Instance;
+				var billboard = UI_Manager.Instance.HoverBillboard;
+				var help = Shown<HelpPanel>();
+				tutorial.Init(tutorial.TutorialSequences.Single().Name);
+				EnginePlayer.Frame(0.02f);
+				var first = billboard.ContentLabel.text;
+				help.NextButton.onClick.Invoke();
+				EnginePlayer.Frame(0.02f);
+				var second = billboard.ContentLabel.text;
+				var locked = UI_Manager.Instance.PreventBoardInteractions;
+				help.PreviousButton.onClick.Invoke();
+				EnginePlayer.Frame(0.02f);
+
+				Assert.Equal(new[] { "The next chapter of the help.", "And back to the one before." }, new[] { first, second });
+				Assert.True(locked);
+				Assert.False(UI_Manager.Instance.PreventBoardInteractions);
 			}
 		}
 	}

@@ -1,8 +1,5 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using Assets.Code.Components.Interface;
 using Assets.Code.GameStateManagement;
 using Assets.UI_Resources.UI_Scripts;
@@ -31,6 +28,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WebServiceStandIn;
 using Xunit;
+using static Tests.Client.ProgramFixture;
 
 namespace Tests.Client
 {
@@ -47,77 +45,17 @@ namespace Tests.Client
 		private const string Password = "secret-1";
 		private const string Commander = "Vega";
 
-		private static int _nextPort = 6900;
-
 		private readonly World _world = new World { ServerId = Guid.NewGuid() };
-		private readonly GameServer _gameServer;
-		private readonly WebService _webService;
-		private readonly GameObject[] _boot;
-
-		private readonly string _apiUrl = ClientConfig.ApiUrl;
+		private readonly ProgramFixture _program;
 
 		public JoinTests()
 		{
-			_gameServer = new GameServer(_world, "127.0.0.1:" + Interlocked.Increment(ref _nextPort));
-			// The web service on a port of its own too.
-			ClientConfig.ApiUrl = "http://127.0.0.1:" + Interlocked.Increment(ref _nextPort);
-			_webService = Program.StartServers(_gameServer);
-			Scenes.Register();
-			_boot = Program.Boot();
+			_program = new ProgramFixture(_world);
 		}
 
 		public void Dispose()
 		{
-			try
-			{
-				// The boot services go while the scene is there (the state manager clears the
-				// handlers, which use the scene); the relay goes last, the scene's panels leave it.
-				var relay = NetworkRelay.Instance;
-				ClientServices.ClearState();
-				GameStateHandler.Instance.Shutdown();
-				relay.DisconnectPeer();
-				foreach (var root in _boot.Reverse().Where(root => root != relay.gameObject))
-					UnityEngine.Object.DestroyImmediate(root);
-				foreach (var name in new[] { "Login", "Game" })
-				{
-					var scene = SceneManager.GetSceneByName(name);
-					if (scene.IsValid())
-						SceneManager.UnloadSceneAsync(scene);
-				}
-				EnginePlayer.Frame(0.02f);
-				UnityEngine.Object.DestroyImmediate(relay.gameObject);
-			}
-			finally
-			{
-				EnginePlayer.SceneBuilders.Remove("Login");
-				EnginePlayer.SceneBuilders.Remove("Game");
-				_webService.Stop();
-				_gameServer.Stop();
-				ClientConfig.ApiUrl = _apiUrl;
-				var rules = Path.Combine(Application.dataPath, "..", "TempServerData", _world.ServerId.ToString());
-				if (Directory.Exists(rules))
-					Directory.Delete(rules, true);
-			}
-		}
-
-		/// <summary>
-		/// Runs frames, the user acting in each, until done holds; the web answers come over HTTP.
-		/// </summary>
-		private static void Play(User user, Func<bool> done)
-		{
-			var clock = Stopwatch.StartNew();
-			while (!done() && clock.Elapsed < TimeSpan.FromSeconds(10))
-			{
-				EnginePlayer.Frame(0.02f);
-				user.Act();
-				Thread.Sleep(2);
-			}
-			Assert.True(done());
-		}
-
-		private static void Play(User user)
-		{
-			Play(user, () => user.Done);
+			_program.Dispose();
 		}
 
 		private void Join()
@@ -171,7 +109,7 @@ namespace Tests.Client
 			Play(new User(User.LogOut()));
 
 			Assert.Equal("Login", SceneManager.GetActiveScene().name);
-			Assert.Empty(_gameServer.Sessions);
+			Assert.Empty(_program.GameServer.Sessions);
 			Assert.True(WebCoreService.Instance.IsConnected);
 		}
 
@@ -182,7 +120,7 @@ namespace Tests.Client
 		[Fact]
 		public void AGameMasterAccountJoinsAsAnAdminThroughItsButton()
 		{
-			_webService.GameMasters.Add(Email);
+			_program.WebService.GameMasters.Add(Email);
 			Join();
 			var asPlayer = AdminHandler.IsAdmin;
 			Play(new User(User.LeaveGame()));
@@ -191,7 +129,7 @@ namespace Tests.Client
 
 			Assert.False(asPlayer);
 			Assert.True(AdminHandler.IsAdmin);
-			Assert.True(_gameServer.Sessions.Last().GameMaster);
+			Assert.True(_program.GameServer.Sessions.Last().GameMaster);
 		}
 
 		/// <summary>
@@ -207,51 +145,23 @@ namespace Tests.Client
 			var inventory = Shown<InventoryPanel>();
 			ClickTab(inventory, inventory.StoreNavigationItem);
 			var store = inventory.StoreInventoryPanel.GetComponent<StoreInventoryPanel>();
-			Frames(() => store.StoreOfferContainer.childCount == _webService.Offers.Count);
+			Frames(() => store.StoreOfferContainer.childCount == _program.WebService.Offers.Count);
 			store.StoreOfferContainer.GetChild(0).GetComponent<StoreOfferItem>().OnClick();
 			var confirm = Shown<PayementConfirmationPanel>();
 			// The terms' toggle, then the Pay button.
 			confirm.Toggle.isOn = true;
 			confirm.GetComponent<PayementConfirmationPanelPresenter>().OnToggle();
 			confirm.GetComponent<PayementConfirmationPanelPresenter>().OnClick();
-			Frames(() => _webService.Transactions.Any());
+			Frames(() => _program.WebService.Transactions.Any());
 			WebCoreService.Instance.OnApplicationFocus(true);
 			ClickTab(inventory, inventory.GlobalNavigationItem);
 			Frames(() => inventory.GlobalInventoryPanel.GetComponentInChildren<CommanderPacksItem>() != null);
 			inventory.GlobalInventoryPanel.GetComponentInChildren<CommanderPacksItem>().ViewPack();
 			Shown<ViewBundlePanel>().GetComponent<ViewBundlePanelPresenter>().OnPurchaseClicked();
 
-			Assert.Equal(TransactionState.Pending, _webService.Transactions.Single().State);
+			Assert.Equal(TransactionState.Pending, _program.WebService.Transactions.Single().State);
 			Assert.Equal(0, GlobalInventoryHandler.Instance.PacksAvailable);
 			Assert.Equal("There are no Commander Packs available.\n\nMore can be obtained through the Black Market.", Shown<GenericDialog>().ContentLabel.text);
-		}
-
-		/// <summary>
-		/// A click on an inventory tab: its toggle on, and the toggle's listener.
-		/// </summary>
-		private static void ClickTab(InventoryPanel inventory, PanelNavigationItem tab)
-		{
-			var toggle = tab.GetComponent<ToggleCustom>();
-			toggle.isOn = true;
-			inventory.GetComponent<InventoryPanelPresenter>().OnToggleClicked(toggle);
-		}
-
-		/// <summary>
-		/// Runs frames until done holds.
-		/// </summary>
-		private static void Frames(Func<bool> done)
-		{
-			Play(new User(new Func<bool>[0]), done);
-		}
-
-		/// <summary>
-		/// The panel of the type shown, after the frames that show it.
-		/// </summary>
-		private static T Shown<T>() where T : AViewElement
-		{
-			Func<T> shown = () => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(panel => panel.ToggledOn);
-			Frames(() => shown() != null);
-			return shown();
 		}
 
 		/// <summary>
@@ -263,13 +173,13 @@ namespace Tests.Client
 		{
 			Join();
 
-			_gameServer.DropAll();
+			_program.GameServer.DropAll();
 			var reconnect = new User(User.Reconnect());
 			Play(reconnect, () => GameStateManager.Instance.GameState == GameState.Disconnected);
 			Play(reconnect);
 
 			Assert.Equal(GameState.Playing, GameStateManager.Instance.GameState);
-			Assert.Single(_gameServer.Sessions);
+			Assert.Single(_program.GameServer.Sessions);
 			Assert.NotNull(EmpireManager.Me.Capital);
 		}
 
@@ -301,7 +211,7 @@ namespace Tests.Client
 				() => UnityEngine.Object.FindObjectsOfType<GenericInfo>().Any(info => info.ToggledOn && info.ContentLabel.text == "The server is down for maintenance."));
 
 			Assert.Equal(GameState.Login, GameStateManager.Instance.GameState);
-			Assert.Empty(_gameServer.Sessions);
+			Assert.Empty(_program.GameServer.Sessions);
 		}
 	}
 }

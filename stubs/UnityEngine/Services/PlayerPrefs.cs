@@ -78,6 +78,11 @@ namespace UnityEngine
 			Values[key] = value;
 		}
 
+		public static float GetFloat(string key, float defaultValue)
+		{
+			return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+		}
+
 		public static void SetString(string key, string value)
 		{
 			Values[key] = value ?? string.Empty;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using Assets.Code.Components.Interface;
@@ -12,6 +13,7 @@ using Prosper.Board;
 using Prosper.Entities.Empires;
 using Prosper.Entities.Outposts;
 using Starborne.GameRules.Structures;
+using Starborne.Settings;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -98,6 +100,20 @@ namespace Assets.UI_Resources.UI_Scripts
 		}
 
 		public bool HoverTooltipActive { get; private set; }
+
+		/// <summary>
+		/// The UI scale and the display settings the settings panel saved are applied at start;
+		/// with none saved, the scale and the screen stay as they are.
+		/// </summary>
+		protected void Start()
+		{
+			CanvasScaler.scaleFactor = PlayerPrefs.GetFloat("uiScale", CanvasScaler.scaleFactor);
+			if (File.Exists(SettingsPanel.DisplayConfigFileName))
+			{
+				DisplaySettingsManager.Instance.Load(SettingsPanel.DisplayConfigFileName);
+				DisplaySettingsManager.Instance.ApplySettings();
+			}
+		}
 
 		#region Loading
 

@@ -40,7 +40,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.CardsPanel
 
 			// The timestamp moves forward only if an unseen card was present, so closing the tab
 			// without new arrivals keeps the old mark.
-			if (_cards.Any(card => _inventory.GetCardIdLastReceivedTicks(card.ID) > _lastViewedTimeStamp.Ticks))
+			if (_cards != null && _cards.Any(card => _inventory.GetCardIdLastReceivedTicks(card.ID) > _lastViewedTimeStamp.Ticks))
 			{
 				_lastViewedTimeStamp = StarTime.Now;
 				StarbornePrefs.SetLong(LAST_VIEWED_PREF_KEY, _lastViewedTimeStamp.Ticks);

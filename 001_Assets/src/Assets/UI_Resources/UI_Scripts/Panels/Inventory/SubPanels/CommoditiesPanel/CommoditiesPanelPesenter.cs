@@ -39,7 +39,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.CommoditiesP
 			NetworkRelay.RemoveListener(OperationCode.SalvageAttachment, OnCraftingOccurred);
 
 			// The mark is saved only when something newer than it was listed, as in the card tab.
-			if (_cards.Any(card => _inventory.GetCardIdLastReceivedTicks(card.ID) > _lastViewedTimeStamp.Ticks))
+			if (_cards != null && _cards.Any(card => _inventory.GetCardIdLastReceivedTicks(card.ID) > _lastViewedTimeStamp.Ticks))
 			{
 				_lastViewedTimeStamp = StarTime.Now;
 				StarbornePrefs.SetLong(LAST_VIEWED_PREF_KEY, _lastViewedTimeStamp.Ticks);

@@ -1,0 +1,142 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Assets.Code.ClientModel.Handlers;
+using Assets.Code.Components.Interface;
+using Assets.Code.GameStateManagement;
+using Assets.UI_Resources.UI_Scripts;
+using Assets.UI_Resources.UI_Scripts.Panels.Inventory;
+using Example;
+using GameServerStandIn;
+using Prosper;
+using Prosper.ClientModel;
+using Starborne.Client.Assets.Code;
+using Starborne.Client.Assets.Code.Components.Helpers;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
+using Starborne.ClientModel.Handlers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using WebServiceStandIn;
+using Xunit;
+
+namespace Tests.Client
+{
+	/// <summary>
+	/// The client from its start as the start program runs it: the game-server and web-service
+	/// stand-ins on ports of their own, the scenes registered and the boot scene's services; the
+	/// user's part is played through frames. Disposing shuts the client down and unloads its
+	/// scenes, as the next test starts anew.
+	/// </summary>
+	public sealed class ProgramFixture : IDisposable
+	{
+		private static int _nextPort = 6900;
+
+		private readonly GameObject[] _boot;
+		private readonly string _apiUrl = ClientConfig.ApiUrl;
+
+		public ProgramFixture(World world)
+		{
+			World = world;
+			GameServer = new GameServer(world, "127.0.0.1:" + Interlocked.Increment(ref _nextPort));
+			// The web service on a port of its own too.
+			ClientConfig.ApiUrl = "http://127.0.0.1:" + Interlocked.Increment(ref _nextPort);
+			WebService = Program.StartServers(GameServer);
+			Scenes.Register();
+			_boot = Program.Boot();
+		}
+
+		public World World { get; private set; }
+
+		public GameServer GameServer { get; private set; }
+
+		public WebService WebService { get; private set; }
+
+		public void Dispose()
+		{
+			try
+			{
+				// The boot services go while the scene is there (the state manager clears the
+				// handlers, which use the scene); the relay goes last, the scene's panels leave it.
+				var relay = NetworkRelay.Instance;
+				// Clearing leaves the notification, profile and vision listeners on this relay.
+				ClientServices.ClearState();
+				GameStateHandler.Instance.Shutdown();
+				PlayerProfileHandler.Instance.Shutdown();
+				VisionHandler.Instance.Shutdown();
+				relay.DisconnectPeer();
+				foreach (var root in _boot.Reverse().Where(root => root != relay.gameObject))
+					UnityEngine.Object.DestroyImmediate(root);
+				foreach (var name in new[] { "Login", "Game" })
+				{
+					var scene = SceneManager.GetSceneByName(name);
+					if (scene.IsValid())
+						SceneManager.UnloadSceneAsync(scene);
+				}
+				EnginePlayer.Frame(0.02f);
+				UnityEngine.Object.DestroyImmediate(relay.gameObject);
+			}
+			finally
+			{
+				EnginePlayer.SceneBuilders.Remove("Login");
+				EnginePlayer.SceneBuilders.Remove("Game");
+				WebService.Stop();
+				GameServer.Stop();
+				ClientConfig.ApiUrl = _apiUrl;
+				var rules = Path.Combine(Application.dataPath, "..", "TempServerData", World.ServerId.ToString());
+				if (Directory.Exists(rules))
+					Directory.Delete(rules, true);
+			}
+		}
+
+		/// <summary>
+		/// Runs frames, the user acting in each, until done holds; the web answers come over HTTP.
+		/// </summary>
+		public static void Play(User user, Func<bool> done)
+		{
+			var clock = Stopwatch.StartNew();
+			while (!done() && clock.Elapsed < TimeSpan.FromSeconds(10))
+			{
+				EnginePlayer.Frame(0.02f);
+				user.Act();
+				Thread.Sleep(2);
+			}
+			Assert.True(done());
+		}
+
+		public static void Play(User user)
+		{
+			Play(user, () => user.Done);
+		}
+
+		/// <summary>
+		/// Runs frames until done holds.
+		/// </summary>
+		public static void Frames(Func<bool> done)
+		{
+			Play(new User(new Func<bool>[0]), done);
+		}
+
+		/// <summary>
+		/// The panel of the type shown, after the frames that show it.
+		/// </summary>
+		public static T Shown<T>() where T : AViewElement
+		{
+			Func<T> shown = () => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(panel => panel.ToggledOn);
+			Frames(() => shown() != null);
+			return shown();
+		}
+
+		/// <summary>
+		/// A click on an inventory tab: its toggle on, and the toggle's listener.
+		/// </summary>
+		public static void ClickTab(InventoryPanel inventory, PanelNavigationItem tab)
+		{
+			var toggle = tab.GetComponent<ToggleCustom>();
+			toggle.isOn = true;
+			inventory.GetComponent<InventoryPanelPresenter>().OnToggleClicked(toggle);
+		}
+	}
+}
