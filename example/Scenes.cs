@@ -2,8 +2,7 @@
 // built when the client loads the scene. The scene files and panel prefabs are not in the tree:
 // each scene offers every panel of the client as a blank placeholder (the panel's view and
 // presenters and blank widgets, PlaceholderPrefab), on its sorting layer, imported when the client
-// first asks for it; scene objects are blank placeholders of their components too. No map
-// renderer: it draws with art (celestial prefabs, pools) that is not in the tree.
+// first asks for it; scene objects are blank placeholders of their components too.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,13 +47,13 @@ namespace Example
 				new GameObject("MainMenu").AddComponent<MainMenu>();
 			};
 			// The game scene: the views the loading and playing states and the handlers use. The
-			// disconnection dialog is there from the start, hidden, so it hears the peer drop.
+			// disconnection dialog is there from the start, hidden, so it hears the peer drop; the
+			// empire navigator is on the HUD from the start, on a layer of its own.
 			EnginePlayer.SceneBuilders["Game"] = () =>
 			{
 				Root("InputController", typeof(InputController));
-				ScenePanels(new[] { UI_Manager.SortingLayers.Main, UI_Manager.SortingLayers.Exclusive }, new[] { typeof(DisconnectionDialog) }.Concat(SidePanels).Concat(TopBar).ToArray());
-				Root("DisplayStateManager", typeof(DisplayStateManager));
-				Root("Main Camera", typeof(RtsCamera));
+				ScenePanels(new[] { UI_Manager.SortingLayers.Main, UI_Manager.SortingLayers.Exclusive }, new[] { typeof(DisconnectionDialog), typeof(EmpireNavigator) }.Concat(SidePanels).Concat(TopBar).ToArray());
+				MapObjects();
 				Root("CellSelectionHandler", typeof(CellSelectionHandler));
 				Root("UI_ButtonHelper", typeof(UI_ButtonHelper));
 				Root("ViewShipScene", typeof(ViewShipScene));
@@ -121,7 +120,7 @@ namespace Example
 		/// A placeholder prefab for each view of the client, with the presenters of that view.
 		/// Dialogs go on the dialog layer, the avatar selection that opens over a panel and the
 		/// inventory on the exclusive layer, the chat, notifications and top bar on the side layer,
-		/// the rest on the main layer.
+		/// the empire navigator on the anchored layer, the rest on the main layer.
 		/// </summary>
 		private static UI_Prefab[] Panels()
 		{
@@ -137,7 +136,8 @@ namespace Example
 					Prefab = Furnish(PlaceholderPrefab.Create(view.Name, new[] { view }.Concat(types.Where(p => IsPresenterOf(p, view))).ToArray())),
 					Layer = view.Name.Contains("Dialog") || view.Name.StartsWith("Generic") ? UI_Manager.SortingLayers.Dialog
 						: view == typeof(AvatarSelectionPanel) || view == typeof(InventoryPanel) ? UI_Manager.SortingLayers.Exclusive
-						: SidePanels.Contains(view) || TopBar.Contains(view) ? UI_Manager.SortingLayers.Side : UI_Manager.SortingLayers.Main
+						: SidePanels.Contains(view) || TopBar.Contains(view) ? UI_Manager.SortingLayers.Side
+						: view == typeof(EmpireNavigator) ? UI_Manager.SortingLayers.Anchored : UI_Manager.SortingLayers.Main
 				})
 				.ToArray();
 			return _panels;
@@ -158,6 +158,7 @@ namespace Example
 		{
 			FurnishSocial(prefab);
 			FurnishAccount(prefab);
+			FurnishMap(prefab);
 			if (prefab.GetComponent<ViewElementFade>() || prefab.GetComponent<PanelHeader>())
 			{
 				var header = prefab.GetComponent<PanelHeader>() ?? prefab.AddComponent<PanelHeader>();

@@ -1,78 +1,170 @@
 using System;
-using System.Reflection;
-using Assets.Code.Components.Renderers.CellColor;
-using Assets.Code.MapEditor.Painters;
+using System.Linq;
+using Assets.Code.Components.Interface;
+using Assets.Code.Components.Renderers;
+using Assets.Code.GameStateManagement;
+using Assets.Scripts;
+using Assets.UI_Resources.UI_Scripts;
+using Assets.UI_Resources.UI_Scripts.Panels;
+using Example;
+using GameServerStandIn;
 using Prosper;
-using Starborne.Commons.Board.Galaxy;
+using Starborne.Client.Assets.Code.Components.UI.Search;
+using Starborne.Client.Handlers;
+using Starborne.Commons.Board;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Client
 {
 	/// <summary>
-	/// What the galaxy map view would show: the colour layers the painters write over the cells.
+	/// The galaxy map of the Game scene as the start program builds it, once the user has joined:
+	/// the camera driven by the input the scene binds, keys of the keyboard commands, the map's
+	/// bodies around the camera, the view modes, the station close-up and the photographic mode.
 	/// </summary>
 	[Collection("Engine")]
 	public class MapViewTests : IDisposable
 	{
-		private readonly GameObject _root = new GameObject("Map view");
+		private readonly ProgramFixture _program;
+		private readonly int _farReach;
+
+		public MapViewTests()
+		{
+			var world = new World { ServerId = Guid.NewGuid() };
+			_farReach = world.AddStation(new HexIndex(-3, 2), "Far Reach", new DynamicResource(500, 500, 500, 500));
+			_program = new ProgramFixture(world);
+			ProgramFixture.Play(new User(User.SignUpSignInAndJoin("vega@example.com", "secret-1", "Vega")));
+			Frames(30);
+		}
 
 		public void Dispose()
 		{
-			UnityEngine.Object.DestroyImmediate(_root);
+			_program.Dispose();
+		}
+
+		private static void Frames(int count)
+		{
+			for (var i = 0; i < count; i++)
+				EnginePlayer.Frame(0.02f);
 		}
 
 		/// <summary>
-		/// Sets a serialized field as the scene would.
+		/// A key pressed for a frame and released the next, as the user taps it.
 		/// </summary>
-		private static void Serialize(object target, string field, object value)
+		private static void Tap(KeyCode key)
 		{
-			typeof(AMapEditorPainter).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-		}
-
-		private static SolarSystem SolarSystemAt(int id, SystemType type, HexIndex center)
-		{
-			var star = new Star { Position = center, Radius = 1 };
-			return new SolarSystem { ID = id, Type = type, Star = star };
+			Input.SetKey(key, true);
+			Frames(1);
+			Input.SetKey(key, false);
+			Frames(2);
 		}
 
 		[Fact]
-		public void SystemTypeModeColoursEachSystemByItsTypeWithStartingLocationsOverIt()
+		public void TheWheelTheRotateAndTiltKeysAndADragMoveTheCamera()
 		{
-			var high = SolarSystemAt(1, SystemType.HighYield, HexIndex.Zero);
-			high.Star.AddBody(new StartingLocation { Position = new HexIndex(2, 0) });
-			var low = SolarSystemAt(2, SystemType.LowYield, new HexIndex(10, 0));
-			var map = new Map();
-			map.Systems[1] = high;
-			map.Systems[2] = low;
-			map.Initialize();
+			var camera = RtsCamera.Instance;
+			var (distance, rotation, tilt) = (camera.Distance, camera.Rotation, camera.Tilt);
 
-			var cells = _root.AddComponent<CellPainter>();
-			var painter = _root.AddComponent<SystemTypePainter>();
-			Serialize(painter, "_sectorPainter", cells);
-			Serialize(painter, "_lowYieldPainterIndex", 2f);
-			Serialize(painter, "_highYieldPainterIndex", 3f);
-			Serialize(painter, "_startingLocationPainterIndex", 5f);
+			Input.SetAxis("Mouse ScrollWheel", -1);
+			Frames(1);
+			Input.SetAxis("Mouse ScrollWheel", 0);
+			Input.SetKey(KeyCode.Q, true);
+			Input.SetKey(KeyCode.R, true);
+			Frames(10);
+			Input.SetKey(KeyCode.Q, false);
+			Input.SetKey(KeyCode.R, false);
+			Assert.True(camera.Distance > distance);
+			Assert.True(camera.Rotation > rotation);
+			Assert.True(camera.Tilt > tilt);
 
-			painter.DisplayMap(map);
+			// The pointer dragged to the right: the map follows it, so the look-at moves away.
+			var lookAt = camera.LookAt;
+			Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+			Input.SetKey(KeyCode.Mouse0, true);
+			Frames(1);
+			Input.mousePosition = new Vector3(Screen.width / 2f + 200, Screen.height / 2f, 0);
+			Frames(1);
+			Input.SetKey(KeyCode.Mouse0, false);
+			Frames(5);
+			Assert.NotEqual(lookAt, camera.LookAt);
+		}
 
-			Assert.Equal(3f, cells.GetCellAt(new HexIndex(1, 0)).ColorIndex);
-			Assert.Equal(1, cells.GetCellAt(new HexIndex(1, 0)).HoverIndex);
-			Assert.Equal(5f, cells.GetCellAt(new HexIndex(2, 0)).ColorIndex);
-			Assert.Equal(2f, cells.GetCellAt(new HexIndex(10, -1)).ColorIndex);
-			Assert.Equal(2, cells.GetCellAt(new HexIndex(10, -1)).HoverIndex);
-			Assert.Equal(0f, cells.GetCellAt(new HexIndex(5, 0)).ColorIndex);
+		/// <summary>
+		/// The second station's hotkey, a sixth station's (which the player lacks), and the search
+		/// box opened by its key.
+		/// </summary>
+		[Fact]
+		public void AStationsHotkeyJumpsToItAndTheSearchBoxFindsIt()
+		{
+			var farReach = StationHandler.Instance.GetStation(_farReach).Position.ToVector3();
+			Tap(KeyCode.Alpha2);
+			Assert.Equal(new Vector3(farReach.x, 0, farReach.z), RtsCamera.Instance.LookAt);
+			Tap(KeyCode.Alpha5);
+			Assert.Equal(new Vector3(farReach.x, 0, farReach.z), RtsCamera.Instance.LookAt);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<EmpireNavigator>(), navigator => navigator.ToggledOn);
 
-			// Hovering a system lights its cells only.
-			painter.Highlight(low, map);
-			Assert.True(cells.IsHighlightedAt(new HexIndex(11, 0)));
-			Assert.False(cells.IsHighlightedAt(HexIndex.Zero));
+			Tap(KeyCode.F3);
+			var search = UnityEngine.Object.FindObjectsOfType<SearchBox>().Single(box => box.ToggledOn);
+			search.InputField.text = "far";
+			search.OnUpdate();
+			Assert.Single(search.SearchConfig.Data);
+		}
 
-			// An edit repaints the touched cells without a hover group.
-			high.Type = SystemType.LowYield;
-			painter.UpdateMap(map, new[] { HexIndex.Zero });
-			Assert.Equal(2f, cells.GetCellAt(HexIndex.Zero).ColorIndex);
-			Assert.Equal(0, cells.GetCellAt(HexIndex.Zero).HoverIndex);
+		[Fact]
+		public void TheMapGeneratorPlacesTheStarsPlanetsAndCapitalAroundTheCamera()
+		{
+			var capital = EmpireManager.Me.Capital;
+			var system = BoardManager.GetMap().Systems.Values.Single(s => s.GetStartingLocations().Any(l => l.Position == capital.Position));
+
+			var generator = MapGenerator.Instance.transform;
+			Assert.Contains(generator.GetComponentsInChildren<StarVisuals>(), star => star.transform.position == system.GetCenter().ToVector3() + Vector3.up * MapGenerator.Instance.MapHeight);
+			Assert.Equal(2, generator.GetComponentsInChildren<PlanetVisuals>().Count(planet => planet.transform.position.ToHexIndex().DistanceTo(system.GetCenter()) < 5));
+			Assert.Contains(generator.Cast<Transform>(), child => child.name == "Station L1" && child.position.ToHexIndex() == capital.Position);
+		}
+
+		[Fact]
+		public void TheViewModeKeyStepsThroughTheBoardLayersModes()
+		{
+			Assert.Equal(DisplayModeType.StandardMode, DisplayStateManager.Instance.CurrentDisplayMode);
+			Tap(KeyCode.Tab);
+			Assert.Equal(DisplayModeType.ExplorationMode, DisplayStateManager.Instance.CurrentDisplayMode);
+		}
+
+		/// <summary>
+		/// The capital's tooltip's close-up button, then the exit button.
+		/// </summary>
+		[Fact]
+		public void TheStationTooltipsCloseUpShowsTheStationUntilItIsLeft()
+		{
+			var capital = EmpireManager.Me.Capital;
+			var tooltip = UI_PanelManager.Instance.Show<ToolTipStation>();
+			tooltip.Setup(capital);
+			tooltip.ToCloseUp();
+			Frames(2);
+
+			Assert.True(CloseUpRenderer.Instance.InCloseUp);
+			Assert.True(OrbitCameraControl.Instance.gameObject.activeInHierarchy);
+			Assert.Equal(capital.Position.ToVector3(), OrbitCameraControl.Instance.ObjectsTransform.position);
+			Assert.Single(OrbitCameraControl.Instance.ObjectsTransform.Cast<Transform>());
+
+			UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().ExitCloseUp();
+			Frames(2);
+			Assert.False(CloseUpRenderer.Instance.InCloseUp);
+			Assert.False(OrbitCameraControl.Instance.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void ThePhotographicKeyHidesTheMapAndPullsTheCameraBackUntilPressedAgain()
+		{
+			var generator = MapGenerator.Instance.gameObject;
+			Tap(KeyCode.F12);
+			Assert.False(generator.activeSelf);
+			Assert.Equal(RtsCameraControl.Instance.PhotographicDistance, RtsCamera.Instance.Distance);
+			Assert.Equal(Vector3.zero, RtsCamera.Instance.LookAt);
+			Assert.Equal(DisplayLayerType.WarMapLayer, DisplayStateManager.Instance.CurrentDisplayLayer);
+
+			Tap(KeyCode.F12);
+			Assert.True(generator.activeSelf);
 		}
 	}
 }
