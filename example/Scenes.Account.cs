@@ -42,12 +42,13 @@ namespace Example
 
 		/// <summary>
 		/// The boot scene's image handler, with the name of the bundle artwork for the pack icon
-		/// type the store and the account tab draw.
+		/// type the store and the account tab draw, and the fleets' and stations' images.
 		/// </summary>
 		public static GameObject ImageHandler()
 		{
 			var root = new GameObject("UIImageHandler", typeof(UIImageHandler));
 			root.GetComponent<UIImageHandler>().BundleTypeSpriteNames[1] = "commander_pack";
+			FurnishImages(root.GetComponent<UIImageHandler>());
 			return root;
 		}
 

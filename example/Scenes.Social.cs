@@ -172,13 +172,19 @@ namespace Example
 		/// A list style: its rows placeholders of the row component with a canvas group and a
 		/// button, a header per column, and a row cell per column: a label, the colour swatch an
 		/// image that is its own button, the avatar an image with its tooltip, the actions five
-		/// buttons, each with its tooltip, icon and label.
+		/// buttons, each with its tooltip, icon and label, the unfold column a button, the cards
+		/// column a card grid (a row's cards are mini cards).
 		/// </summary>
 		private static Style_ListView ListStyle(Type row, params ColumnCode[] columns)
 		{
 			var style = ScriptableObject.CreateInstance<Style_ListView>();
 			style.ListViewItem = Row(row.Name, row, typeof(CanvasGroup));
 			Part(style.ListViewItem, "Button", typeof(Button));
+			var cards = row.GetField("CardPrefab");
+			if (cards != null)
+			{
+				cards.SetValue(style.ListViewItem.GetComponent(row), Row("Card_Mini", typeof(Assets.UI_Resources.UI_Scripts.Controls.Card_Mini)));
+			}
 			style.ColumnCellPrefab = PlaceholderPrefab.Create("Column", typeof(RectTransform), typeof(ListViewColumn));
 			foreach (var column in columns)
 			{
@@ -200,6 +206,10 @@ namespace Example
 						Part(button, "Icon", typeof(Image));
 						Part(button, "Label", typeof(TextMeshProUGUI));
 					}
+				}
+				else if (column == ColumnCode.Unfold || column == ColumnCode.Cards)
+				{
+					Part(cell, column.ToString(), column == ColumnCode.Unfold ? typeof(Button) : typeof(GridLayoutGroup));
 				}
 				else
 				{

@@ -133,7 +133,7 @@ namespace Example
 				.Where(t => typeof(AViewElement).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType)
 				.Select(view => new UI_Prefab
 				{
-					Prefab = Furnish(PlaceholderPrefab.Create(view.Name, new[] { view }.Concat(types.Where(p => IsPresenterOf(p, view))).ToArray())),
+					Prefab = Panel(view),
 					Layer = view.Name.Contains("Dialog") || view.Name.StartsWith("Generic") ? UI_Manager.SortingLayers.Dialog
 						: view == typeof(AvatarSelectionPanel) || view == typeof(InventoryPanel) ? UI_Manager.SortingLayers.Exclusive
 						: SidePanels.Contains(view) || TopBar.Contains(view) ? UI_Manager.SortingLayers.Side
@@ -141,6 +141,15 @@ namespace Example
 				})
 				.ToArray();
 			return _panels;
+		}
+
+		/// <summary>
+		/// A panel prefab: the view with its presenters, furnished (a panel that another holds is
+		/// made the same way).
+		/// </summary>
+		private static GameObject Panel(Type view)
+		{
+			return Furnish(PlaceholderPrefab.Create(view.Name, new[] { view }.Concat(view.Assembly.GetTypes().Where(p => IsPresenterOf(p, view))).ToArray()));
 		}
 
 		/// <summary>
@@ -203,6 +212,7 @@ namespace Example
 					scrollRect.gameObject.AddComponent<ScrollRectHelper>();
 				}
 			}
+			FurnishFleets(prefab);
 			var creation = prefab.GetComponent<CreatePlayerPanel>();
 			if (creation)
 			{

@@ -1,7 +1,8 @@
 // Stand-in for the game server (a game's server is not rebuilt here): a plain server in this
 // process that the Photon client stand-in connects to at its address. It keeps one Session per
 // connection, hands each operation to its World for the answer, sends events (those an answer
-// raises follow its response), and can drop a peer.
+// raises follow its response), runs the world's clock (a tick every tenth of a second, whose
+// events go to every connection: all play the one player), and can drop a peer.
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
@@ -46,6 +47,8 @@ namespace GameServerStandIn
 
 		private readonly List<Session> _sessions = new List<Session>();
 
+		private System.Threading.Timer _clock;
+
 		public GameServer(World world, string address = DefaultAddress)
 		{
 			World = world;
@@ -70,6 +73,26 @@ namespace GameServerStandIn
 		public void Start()
 		{
 			LocalServers.Listen(Address, this);
+			_clock = new System.Threading.Timer(_ => Tick(), null, 100, 100);
+		}
+
+		/// <summary>
+		/// One tick of the world's clock.
+		/// </summary>
+		private void Tick()
+		{
+			List<EventData> due;
+			lock (World)
+			{
+				due = World.Tick();
+			}
+			foreach (var session in Sessions)
+			{
+				foreach (var raised in due)
+				{
+					session.Peer.SendEvent(raised);
+				}
+			}
 		}
 
 		/// <summary>
@@ -77,6 +100,7 @@ namespace GameServerStandIn
 		/// </summary>
 		public void Stop()
 		{
+			_clock?.Dispose();
 			DropAll();
 			LocalServers.Stop(Address);
 		}
@@ -134,7 +158,12 @@ namespace GameServerStandIn
 				return;
 			}
 
-			foreach (var answer in World.Answer(session, (OperationCode)request.OperationCode, request.Parameters))
+			List<Answer> answers;
+			lock (World)
+			{
+				answers = World.Answer(session, (OperationCode)request.OperationCode, request.Parameters).ToList();
+			}
+			foreach (var answer in answers)
 			{
 				peer.SendOperationResponse(new OperationResponse
 				{

@@ -380,6 +380,8 @@ namespace GameServerStandIn
 					return answer.With(ParameterCode.Trades, new int[0]);
 				case OperationCode.RequestLeaderbordData:
 					return answer.With(ParameterCode.LeaderboardData, new int[0]);
+				case OperationCode.WorldLoadComplete:
+					return GameEventsKnown(answer);
 				default:
 					return answer;
 			}
@@ -407,6 +409,7 @@ namespace GameServerStandIn
 			// The garrison names its station, as a new game's garrison does.
 			station.SetGarrison(new UnitProducer(station));
 			AttachKeptCards(station);
+			ListBuildings(station, BuildingLevels);
 			return station;
 		}
 

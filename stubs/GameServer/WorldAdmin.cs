@@ -135,14 +135,7 @@ namespace GameServerStandIn
 			}
 
 			GarrisonOf(stationId)[type] = docked + count;
-			// The garrison event carries the type under UnitCount and the count under
-			// DeliveredAmount, as the client reads it.
-			return new Answer(code).Raise(EventCode.GarrisonChanged, new Dictionary<ParameterCode, object>
-			{
-				{ ParameterCode.StationId, stationId },
-				{ ParameterCode.UnitCount, type },
-				{ ParameterCode.DeliveredAmount, docked + count },
-			});
+			return new Answer(code).Raise(EventCode.GarrisonChanged, GarrisonCount(stationId, type));
 		}
 
 		/// <summary>

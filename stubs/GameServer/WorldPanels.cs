@@ -1,19 +1,25 @@
 // Part of the game-server stand-in: the panels' requests its World answers, for the one player's
-// capital station and fleets. The station and fleets are renamed; fleets are sent off
-// (deployment, assault, raid, scan, recon, sabotage, building or upgrading an outpost, building a
-// station) and their movements listed and cancelled; fleets are
-// created and disbanded; buildings are queued and finished at once when rushed (the stand-in runs
-// no clock); ships are produced and delivered at once; resources are exchanged at a fixed ratio;
-// notifications are left for the player, listed and dismissed. Each answer raises the events the client's handlers
-// keep their lists from. Movements and notifications go out as copies; a queued construction goes
-// out as the world's own request, whose request time the client matches it by and cannot change.
-// The other station, fleet and freight requests are answered in WorldStations.cs.
+// capital station and fleets. The station and fleets are renamed; fleets are sent off with the
+// library's mover of each operation (deployment, assault, raid, scan, recon, sabotage, building or
+// upgrading an outpost, building a station) and their movements listed and cancelled (a cancelled
+// movement's fleets come back as its mover's Cancel says); fleets are created from the garrison
+// and disbanded; buildings are queued and finished at once when rushed; ships are queued for
+// production; resources are exchanged at the station's trading ratio; notifications are left
+// for the player, listed and dismissed. The world's clock (Tick) completes what falls due: movements arrive, freight
+// lands, a star mission rewards the fleets sent, productions deliver their ships; it runs
+// ClockRate times faster than the rules' time. Each answer raises the events the client's
+// handlers keep their lists from. Notifications go out as copies; a queued construction goes out
+// as the world's own request, whose request time the client matches it by and cannot change. The
+// other station, fleet and freight requests are answered in WorldStations.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ExitGames.Client.Photon;
 using Prosper;
 using Prosper.ClientObjects.Notifications;
 using Prosper.ClientObjects.Requests;
+using Prosper.Entities.Outposts;
+using Prosper.GameEvents;
 using Starborne.Commons;
 using Starborne.Commons.ClientObjects.Requests;
 using Starborne.Commons.Events;
@@ -28,34 +34,45 @@ namespace GameServerStandIn
 	public partial class World
 	{
 		/// <summary>
-		/// How many units of the sold resource buy one of the bought resource, without and with a
-		/// trader card.
+		/// How many units of the sold resource buy one of the bought resource with a trader card;
+		/// without one the station's Trading_Ratio applies.
 		/// </summary>
-		public const double ExchangeRatio = 3;
 		public const double TraderExchangeRatio = 1;
 
 		/// <summary>
-		/// How long a movement the stand-in starts takes; it never completes by itself.
+		/// How long a movement the stand-in starts takes, and a ship's production, in the game's
+		/// time.
 		/// </summary>
 		public static readonly TimeSpan MovementDuration = TimeSpan.FromMinutes(10);
+		public static readonly TimeSpan ShipProductionDuration = TimeSpan.FromMinutes(1);
 
-		private static readonly Dictionary<OperationCode, MovementType> MovementTypeByOperation = new Dictionary<OperationCode, MovementType>
+		/// <summary>
+		/// How many seconds of the game's time pass in a second of the clock: a run need not wait
+		/// the rules' minutes.
+		/// </summary>
+		public double ClockRate { get; set; } = 300;
+
+		/// <summary>
+		/// The library's mover for each operation that sends fleets from their hex to a target.
+		/// </summary>
+		private static readonly Dictionary<OperationCode, Func<Formation, HexIndex, HexIndex, IMover>> MoverByOperation = new Dictionary<OperationCode, Func<Formation, HexIndex, HexIndex, IMover>>
 		{
-			{ OperationCode.RequestDeployment, MovementType.Deployment },
-			{ OperationCode.RequestAssault, MovementType.Assault },
-			{ OperationCode.RequestRaid, MovementType.Raid },
-			{ OperationCode.Scan, MovementType.Scan },
-			{ OperationCode.Recon, MovementType.Recon },
-			{ OperationCode.Omega, MovementType.Sabotage },
-			{ OperationCode.OutpostUpgrade, MovementType.UpgradeOutpost },
-			{ OperationCode.BuildOutpost, MovementType.BuildOutpost },
-			{ OperationCode.BuildStation, MovementType.BuildStation },
+			{ OperationCode.RequestDeployment, (fleets, from, to) => new Deployment(fleets, from, to) },
+			{ OperationCode.RequestAssault, (fleets, from, to) => new Attack(fleets, from, to) },
+			{ OperationCode.RequestRaid, (fleets, from, to) => new Raid(fleets, from, to, new Cargo()) },
+			{ OperationCode.Scan, (fleets, from, to) => new Scan(fleets, from, to, TimeSpan.Zero) },
+			{ OperationCode.Recon, (fleets, from, to) => new Recon(fleets, from, to) },
+			{ OperationCode.Omega, (fleets, from, to) => new Sabotage(fleets, from, to) },
+			{ OperationCode.OutpostUpgrade, (fleets, from, to) => new OutpostUpgrade(fleets, from, to, default(OutpostUpgradeType), DynamicResource.None, null) },
+			{ OperationCode.BuildOutpost, (fleets, from, to) => new BuildOutpost(fleets, from, to, new Cargo(), default(OutpostType)) },
+			{ OperationCode.BuildStation, (fleets, from, to) => new BuildStation(fleets, from, to, new Cargo()) },
 		};
 
 		private readonly Dictionary<int, MovementEvent> _movements = new Dictionary<int, MovementEvent>();
 		private readonly List<int> _createdFleets = new List<int>();
 		private readonly List<int> _disbandedFleets = new List<int>();
 		private readonly List<ConstructionRequest> _constructionQueue = new List<ConstructionRequest>();
+		private readonly List<UnitProductionRequest> _productionQueue = new List<UnitProductionRequest>();
 		private readonly List<PersistentNotification> _notifications = new List<PersistentNotification>();
 		private int _nextMovementId = 1;
 		private int _nextFleetId = FleetId + 1;
@@ -143,7 +160,7 @@ namespace GameServerStandIn
 				case OperationCode.BuildStation:
 					return new[] { StartMovement(code, parameters) };
 				case OperationCode.MovementsGetAll:
-					return new[] { new Answer(code).With(ParameterCode.MovementsGetAll, _movements.Values.Select(NewMovement).ToArray()) };
+					return new[] { new Answer(code).With(ParameterCode.MovementsGetAll, _movements.Values.ToArray()) };
 				case OperationCode.MovementCancel:
 					return new[] { CancelMovement(parameters) };
 				case OperationCode.RenameStation:
@@ -200,46 +217,107 @@ namespace GameServerStandIn
 			{
 				return new Answer(code, ResponseCode.Failure, "Send fleets to a position.");
 			}
-			if (fleets.Any(fleet => !FleetIds.Contains(fleet.Id) || _movements.Values.Any(movement => ((SimpleMover)movement.Mover).Fleets.Any(moving => moving.Id == fleet.Id))))
+			if (fleets.Any(fleet => !FleetIds.Contains(fleet.Id) || IsMoving(fleet.Id)))
 			{
 				return new Answer(code, ResponseCode.Failure, "Only docked fleets of your own can be sent.");
 			}
 
-			var mover = new SimpleMover
-			{
-				OwnerId = PlayerId,
-				Position = FleetState(fleets.First().Id).Position,
-				Destination = (HexIndex)parameters[(byte)ParameterCode.Position],
-				Type = MovementTypeByOperation[code],
-				Fleets = fleets.ToList(),
-			};
+			var mover = MoverByOperation[code](new Formation(fleets.Select(fleet => NewFleet(fleet.Id))), FleetState(fleets.First().Id).Position, (HexIndex)parameters[(byte)ParameterCode.Position]);
 			return new Answer(code).Raise(StartMovement(mover));
 		}
 
 		/// <summary>
-		/// Keeps a movement of the player's, started now, and gives the event that tells the client.
+		/// Keeps a movement of the player's, started now, and gives the event that tells the client;
+		/// it goes out as the world's own, which crosses the connection as its bytes.
 		/// </summary>
-		private MovementsStartedResponse StartMovement(SimpleMover mover)
+		private MovementsStartedResponse StartMovement(IMover mover)
 		{
+			mover.OwnerId = PlayerId;
 			var started = new MovementEvent(NewPlayer(), mover)
 			{
 				Id = _nextMovementId++,
 				DateCreated = StarTime.Now,
-				TotalDuration = MovementDuration,
+				TotalDuration = Scaled(MovementDuration),
 			};
 			_movements.Add(started.Id, started);
-			return new MovementsStartedResponse(NewMovement(started));
+			return new MovementsStartedResponse(started);
 		}
 
-		private MovementEvent NewMovement(MovementEvent movement)
+		/// <summary>
+		/// The clock: completes what has fallen due by now and gives the events that tell the
+		/// player. Movements arrive: their fleets are at the
+		/// destination, freight lands in its station's store, a star mission rewards the fleets
+		/// sent; the production under way delivers its ships.
+		/// </summary>
+		public List<EventData> Tick()
 		{
-			var mover = (SimpleMover)movement.Mover;
-			return new MovementEvent(NewPlayer(), new SimpleMover(mover) { Fleets = mover.Fleets.ToList() })
+			var due = new Answer(default(OperationCode));
+			foreach (var movement in _movements.Values.Where(movement => movement.IsDone).ToList())
 			{
-				Id = movement.Id,
-				DateCreated = movement.DateCreated,
-				TotalDuration = movement.TotalDuration,
+				_movements.Remove(movement.Id);
+				due.Raise(new MovementsCompletedResponse { MovementIds = new[] { movement.Id } });
+				foreach (var fleetId in FleetsOf(movement).Where(FleetIds.Contains))
+				{
+					FleetState(fleetId).Position = movement.To;
+					due.Raise(EventCode.FleetPositionChanged, new Dictionary<ParameterCode, object> { { ParameterCode.FleetId, fleetId }, { ParameterCode.Position, movement.To } });
+				}
+				var freight = movement.Mover as Freight;
+				var station = StationAt(movement.To);
+				if (freight != null && station >= 0)
+				{
+					SetResources(station, ResourcesOf(station) + freight.Cargo);
+					due.Raise(new StationResourcesUpdatedResponse { StationId = station, Resources = ResourcesOf(station) });
+				}
+				var mission = _gameEvents.Values.OfType<StarMission>().FirstOrDefault(kept => kept.Position == movement.To);
+				if (movement.Type == MovementType.CompleteStarMission && mission != null)
+				{
+					due.Raise(EventCode.ClientNotification, new Dictionary<ParameterCode, object> { { (ParameterCode)0, StarMissionReward(mission) } });
+				}
+			}
+			var production = _productionQueue.FirstOrDefault();
+			if (production != null && production.TimeLeft <= TimeSpan.Zero)
+			{
+				Deliver(due, production.AmountRemaining);
+			}
+			return due.Events;
+		}
+
+		/// <summary>
+		/// The star mission's reward, a hundred of metal, gas and crystal for the capital's store.
+		/// </summary>
+		private StarMissionRewardReceived StarMissionReward(StarMission mission)
+		{
+			var reward = new StarMissionRewardReceived
+			{
+				Id = _nextNotificationId++,
+				OwnerId = PlayerId,
+				Title = "Star mission complete",
+				StarMissionPosition = mission.Position,
+				ReturningTo = StationPosition,
+				MetalsGained = 100,
+				GasGained = 100,
+				CrystalsGained = 100,
 			};
+			StationResources = StationResources + new DynamicResource(0, reward.MetalsGained, reward.GasGained, reward.CrystalsGained);
+			return reward;
+		}
+
+		/// <summary>
+		/// A span of the game's time as the clock runs it.
+		/// </summary>
+		private TimeSpan Scaled(TimeSpan span)
+		{
+			return TimeSpan.FromTicks((long)(span.Ticks / ClockRate));
+		}
+
+		/// <summary>
+		/// The ids of the fleets a movement carries.
+		/// </summary>
+		private static IEnumerable<int> FleetsOf(MovementEvent movement)
+		{
+			var formation = movement.Mover as AFormationMover;
+			var simple = movement.Mover as SimpleMover;
+			return formation != null ? formation.Formation.Select(fleet => fleet.Id) : simple != null ? simple.Fleets.Select(fleet => fleet.Id) : Enumerable.Empty<int>();
 		}
 
 		private static PersistentNotification NewNotification(PersistentNotification notification)
@@ -247,15 +325,24 @@ namespace GameServerStandIn
 			return Fresh(notification);
 		}
 
+		/// <summary>
+		/// Calls a movement back, as its mover's Cancel says (the list sends MoveID, the movement
+		/// handler Movement): its fleets come back on the mover's return, and the answer names it.
+		/// </summary>
 		private Answer CancelMovement(Dictionary<byte, object> parameters)
 		{
-			var id = GetNumber(parameters, ParameterCode.Movement);
-			if (!_movements.ContainsKey(id))
+			var id = IsNumber(parameters, ParameterCode.MoveID) ? GetNumber(parameters, ParameterCode.MoveID) : GetNumber(parameters, ParameterCode.Movement);
+			MovementEvent movement;
+			var back = _movements.TryGetValue(id, out movement) && movement.PlayerId == PlayerId ? movement.Mover.Cancel() : null;
+			if (back == null)
 			{
-				return new Answer(OperationCode.MovementCancel, ResponseCode.Failure, "No such movement.");
+				return new Answer(OperationCode.MovementCancel, ResponseCode.Failure, "No such movement of yours that can be called back.");
 			}
 			_movements.Remove(id);
-			return new Answer(OperationCode.MovementCancel).Raise(new MovementsCanceledResponse { MovementIds = new[] { id } });
+			return new Answer(OperationCode.MovementCancel)
+				.With(ParameterCode.MoveID, id)
+				.Raise(new MovementsCanceledResponse { MovementIds = new[] { id } })
+				.Raise(StartMovement(back));
 		}
 
 		private Answer RenameStation(Dictionary<byte, object> parameters)
@@ -293,7 +380,8 @@ namespace GameServerStandIn
 			var type = (UnitType)GetNumber(parameters, ParameterCode.UnitType);
 			var count = GetNumber(parameters, ParameterCode.UnitCount);
 			var name = Get<string>(parameters, ParameterCode.FleetName);
-			if (GetNumber(parameters, ParameterCode.StationId) != StationId)
+			var stationId = GetNumber(parameters, ParameterCode.StationId);
+			if (!StationIds.Contains(stationId))
 			{
 				return new Answer(OperationCode.CreateFleet, ResponseCode.Failure, "No such station of yours.");
 			}
@@ -301,13 +389,36 @@ namespace GameServerStandIn
 			{
 				return new Answer(OperationCode.CreateFleet, ResponseCode.Failure, "A fleet needs a ship type, ships and a name.");
 			}
+			// The ships come from the station's garrison.
+			var docked = DockedAt(stationId, type);
+			if (count > docked)
+			{
+				return new Answer(OperationCode.CreateFleet, ResponseCode.Failure, "The garrison has not that many ships.");
+			}
 
 			var id = _nextFleetId++;
 			_createdFleets.Add(id);
-			_fleetStates.Add(id, new KeptFleet { Name = name, Type = type, Count = count, StationId = StationId, Position = StationPosition });
+			_fleetStates.Add(id, new KeptFleet { Name = name, Type = type, Count = count, StationId = stationId, Position = PositionOf(stationId) });
+			GarrisonOf(stationId)[type] = docked - count;
 			return new Answer(OperationCode.CreateFleet)
 				.With(ParameterCode.FleetId, id)
-				.Raise(EventCode.FleetsAdded, new Dictionary<ParameterCode, object> { { ParameterCode.Fleets, new[] { NewFleet(id, type, count, name) } } });
+				.Raise(EventCode.FleetsAdded, new Dictionary<ParameterCode, object> { { ParameterCode.Fleets, new[] { NewFleet(id) } } })
+				.Raise(EventCode.GarrisonChanged, GarrisonCount(stationId, type));
+		}
+
+		/// <summary>
+		/// What GarrisonChanged tells the client: how many ships of the type the station's garrison
+		/// holds, the type under UnitCount and the count under DeliveredAmount, as the client reads
+		/// it.
+		/// </summary>
+		private Dictionary<ParameterCode, object> GarrisonCount(int stationId, UnitType type)
+		{
+			return new Dictionary<ParameterCode, object>
+			{
+				{ ParameterCode.StationId, stationId },
+				{ ParameterCode.UnitCount, type },
+				{ ParameterCode.DeliveredAmount, DockedAt(stationId, type) },
+			};
 		}
 
 		private Answer DisbandFleet(Dictionary<byte, object> parameters)
@@ -348,8 +459,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Finishes the construction at the head of the queue: it leaves the queue and the
-		/// building's level changes.
+		/// Finishes the construction at the head of the queue.
 		/// </summary>
 		private Answer RushConstruction(Dictionary<byte, object> parameters)
 		{
@@ -357,14 +467,21 @@ namespace GameServerStandIn
 			{
 				return new Answer(OperationCode.RushConstruction, ResponseCode.Failure, "Nothing is being built.");
 			}
+			return FinishConstruction(new Answer(OperationCode.RushConstruction).With(ParameterCode.StationId, StationId));
+		}
+
+		/// <summary>
+		/// The construction at the head of the queue leaves it and the building's level changes.
+		/// </summary>
+		private Answer FinishConstruction(Answer answer)
+		{
 			var finished = _constructionQueue[0];
 			_constructionQueue.RemoveAt(0);
 			int level;
 			BuildingLevels.TryGetValue(finished.BuildingTypeId, out level);
 			BuildingLevels[finished.BuildingTypeId] = level + Step(finished);
 
-			return new Answer(OperationCode.RushConstruction)
-				.With(ParameterCode.StationId, StationId)
+			return answer
 				.Raise(new ConstructionRequestRemovedResponse(finished))
 				.Raise(new StationBuildingsUpdatedResponse
 				{
@@ -374,8 +491,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Queues the ships and delivers them at once: the production is added, completed, and the
-		/// garrison's count of the type is raised.
+		/// Queues the ships at the capital: the first in the queue starts at once, the rest when the
+		/// one before is done (the clock delivers them).
 		/// </summary>
 		private Answer ProduceUnit(Dictionary<byte, object> parameters)
 		{
@@ -386,30 +503,30 @@ namespace GameServerStandIn
 				return new Answer(OperationCode.ProduceUnit, ResponseCode.Failure, "Name a station of yours, a ship type and how many.");
 			}
 
-			int docked;
-			Garrison.TryGetValue(type, out docked);
-			Garrison[type] = docked + count;
-			var production = new UnitProductionRequest(NewStation(), type, count, 0, DynamicResource.None);
-			return new Answer(OperationCode.ProduceUnit)
+			var production = new UnitProductionRequest(NewStation(), type, count, (long)Scaled(TimeSpan.FromTicks(ShipProductionDuration.Ticks * count)).TotalMilliseconds, DynamicResource.None);
+			_productionQueue.Add(production);
+			var answer = new Answer(OperationCode.ProduceUnit)
 				.Raise(EventCode.UnitProductionsAdded, new Dictionary<ParameterCode, object>
 				{
 					{ ParameterCode.StationId, StationId },
 					{ ParameterCode.UnitProductionRequest, production },
-				})
-				.Raise(EventCode.UnitProductionComplete, new Dictionary<ParameterCode, object> { { ParameterCode.StationId, StationId } })
-				// The garrison event carries the type under UnitCount and the count under
-				// DeliveredAmount, as the client reads it.
-				.Raise(EventCode.GarrisonChanged, new Dictionary<ParameterCode, object>
-				{
-					{ ParameterCode.StationId, StationId },
-					{ ParameterCode.UnitCount, type },
-					{ ParameterCode.DeliveredAmount, Garrison[type] },
 				});
+			return _productionQueue.Count == 1 ? answer.Raise(StartProduction()) : answer;
 		}
 
 		/// <summary>
-		/// Sells an amount of one resource for the other at the fixed ratio (a trader card, any
-		/// card id but -1, trades one to one); the bought amount is rounded down.
+		/// Starts the production at the head of the queue now.
+		/// </summary>
+		private UnitProductionStartedResponse StartProduction()
+		{
+			var started = StarTime.Now;
+			_productionQueue[0].UpdateTicksStarted(started);
+			return new UnitProductionStartedResponse { StationId = StationId, StartTime = started };
+		}
+
+		/// <summary>
+		/// Sells an amount of one resource for the other at the station's trading ratio (a trader
+		/// card, any card id but -1, trades one to one); the bought amount is rounded down.
 		/// </summary>
 		private Answer ExchangeResources(Dictionary<byte, object> parameters)
 		{
@@ -418,7 +535,7 @@ namespace GameServerStandIn
 			object value;
 			parameters.TryGetValue((byte)ParameterCode.TradeAmount, out value);
 			var amount = value is double ? (double)value : 0;
-			var ratio = GetNumber(parameters, ParameterCode.CardId) >= 0 ? TraderExchangeRatio : ExchangeRatio;
+			var ratio = GetNumber(parameters, ParameterCode.CardId) >= 0 ? TraderExchangeRatio : NewStation().Stats[Attrib.Trading_Ratio];
 
 			if (GetNumber(parameters, ParameterCode.StationID) != StationId || sell == buy
 				|| !Enum.IsDefined(typeof(ResourceType), sell) || !Enum.IsDefined(typeof(ResourceType), buy))

@@ -5,11 +5,11 @@
 // station it sits at; a fleet is handed to another station, and a fleet away from the station
 // that supplies it is sent home; a station is upgraded up to the rules' top level; the capital
 // moves once; settings are stored; a queued construction is stopped; resources are freighted
-// between two stations. The world also keeps the game events on the map (AddStarMission,
-// AddFleetEvent): fleets are sent to one, and the player's own fleet event is ignored. Each
-// answer raises the events the client's handlers keep their lists from. Movements started here
-// never arrive, since the stand-in runs no clock. Ships are delivered as soon as they are
-// produced, so there is never a production to deliver or cancel. Other commanders' stations
+// between two stations; a builder card finishes the construction under way; the ships produced so
+// far are delivered, and queued productions cancelled. The world also keeps the game events on the
+// map (AddStarMission, AddFleetEvent, pushed to the clients connected and carried in the join):
+// fleets are sent to one, and the player's own fleet event is ignored. Each answer raises the
+// events the client's handlers keep their lists from. Other commanders' stations
 // (AddStationOf) and trade posts (AddTradePost) stand on the map too: a trader sent from the
 // player's trade post to another commander's sets up the trade link between them, kept and listed;
 // the empire's covert operatives are deposited, and one is spent on a spy mission or a fake
@@ -19,6 +19,7 @@ using System.Linq;
 using MongoDB.Bson;
 using Prosper;
 using Prosper.Attributes;
+using Prosper.Attributes.Cards;
 using Prosper.Board;
 using Prosper.ClientObjects.Requests;
 using Prosper.Entities.Outposts;
@@ -189,7 +190,22 @@ namespace GameServerStandIn
 				new ResourceHandler(other.Resources, new DynamicResource(100, 100, 100, 100), 10000));
 			station.SetGarrison(new UnitProducer(station));
 			AttachKeptCards(station);
+			ListBuildings(station, new Dictionary<int, int>());
 			return station;
+		}
+
+		/// <summary>
+		/// The station lists every building type of the rules at its level (0: not built), as a
+		/// station of the rules does.
+		/// </summary>
+		private static void ListBuildings(Station station, Dictionary<int, int> levels)
+		{
+			foreach (var typeId in BuildingRules.GetTypeIds())
+			{
+				int level;
+				levels.TryGetValue(typeId, out level);
+				station.Buildings[typeId] = level;
+			}
 		}
 
 		public int LevelOf(int stationId)
@@ -223,6 +239,7 @@ namespace GameServerStandIn
 		{
 			var mission = new StarMission(_nextGameEventId++, level, position, null) { Id = ObjectId.GenerateNewId() };
 			_gameEvents.Add(mission.Id, mission);
+			Push(EventCode.MissionDiscovered, new Dictionary<ParameterCode, object> { { ParameterCode.Event, new[] { NewGameEvent(mission.Id) } } });
 			return mission.Id;
 		}
 
@@ -235,7 +252,19 @@ namespace GameServerStandIn
 			fleetEvent.SetPosition(position);
 			fleetEvent.SetState(GameEventState.Active);
 			_gameEvents.Add(fleetEvent.Id, fleetEvent);
+			Push(EventCode.FleetEventAdded, new Dictionary<ParameterCode, object> { { ParameterCode.Event, new[] { NewGameEvent(fleetEvent.Id) } } });
 			return fleetEvent.Id;
+		}
+
+		/// <summary>
+		/// The game events on the map as the join carries them: the star missions discovered, the
+		/// fleet events added.
+		/// </summary>
+		private Answer GameEventsKnown(Answer answer)
+		{
+			return answer
+				.Raise(EventCode.MissionDiscovered, new Dictionary<ParameterCode, object> { { ParameterCode.Event, GameEventIds.Where(id => _gameEvents[id] is StarMission).Select(NewGameEvent).ToArray() } })
+				.Raise(EventCode.FleetEventAdded, new Dictionary<ParameterCode, object> { { ParameterCode.Event, GameEventIds.Where(id => _gameEvents[id] is FleetEvent).Select(NewGameEvent).ToArray() } });
 		}
 
 		public IEnumerable<ObjectId> GameEventIds
@@ -318,7 +347,7 @@ namespace GameServerStandIn
 
 		private bool IsMoving(int fleetId)
 		{
-			return _movements.Values.Any(movement => ((SimpleMover)movement.Mover).Fleets.Any(fleet => fleet.Id == fleetId));
+			return _movements.Values.Any(movement => FleetsOf(movement).Contains(fleetId));
 		}
 
 		/// <summary>
@@ -345,8 +374,11 @@ namespace GameServerStandIn
 				case OperationCode.StopStationConstruction:
 					return new[] { StopConstruction(parameters) };
 				case OperationCode.PRODUCTION_DELIVER:
+					return new[] { DeliverProduction(parameters) };
 				case OperationCode.PRODUCTION_CANCEL:
-					return new[] { new Answer(code, ResponseCode.Failure, "Nothing is being produced: ships are delivered as soon as they are ordered.") };
+					return new[] { CancelProductions(parameters) };
+				case OperationCode.AssignBuilderToActiveConstruction:
+					return new[] { AssignBuilder(parameters) };
 				case OperationCode.Create:
 					return new[] { SendFreight(parameters) };
 				case OperationCode.StarmissionStarted:
@@ -400,14 +432,7 @@ namespace GameServerStandIn
 			GarrisonOf(station)[fleet.Type] = docked - delta;
 			return new Answer(code)
 				.Raise(EventCode.FleetUnitsChanged, new Dictionary<ParameterCode, object> { { ParameterCode.FleetId, fleetId }, { ParameterCode.UnitCount, fleet.Count } })
-				// The garrison event carries the type under UnitCount and the count under
-				// DeliveredAmount, as the client reads it.
-				.Raise(EventCode.GarrisonChanged, new Dictionary<ParameterCode, object>
-				{
-					{ ParameterCode.StationId, station },
-					{ ParameterCode.UnitCount, fleet.Type },
-					{ ParameterCode.DeliveredAmount, docked - delta },
-				});
+				.Raise(EventCode.GarrisonChanged, GarrisonCount(station, fleet.Type));
 		}
 
 		/// <summary>
@@ -449,14 +474,7 @@ namespace GameServerStandIn
 				return new Answer(OperationCode.SendFleetHome, ResponseCode.Failure, "The fleet is at home.");
 			}
 
-			var returning = StartMovement(new SimpleMover
-			{
-				OwnerId = PlayerId,
-				Position = fleet.Position,
-				Destination = home,
-				Type = MovementType.Return,
-				Fleets = new List<Fleet> { NewFleet(id) },
-			});
+			var returning = StartMovement(new ReturnMove(new Formation(NewFleet(id)), fleet.Position, home));
 			return new Answer(OperationCode.SendFleetHome).Raise(returning);
 		}
 
@@ -569,14 +587,7 @@ namespace GameServerStandIn
 			}
 
 			SetResources(from, ResourcesOf(from) - cargo);
-			var freight = StartMovement(new SimpleMover
-			{
-				OwnerId = PlayerId,
-				Position = PositionOf(from),
-				Destination = PositionOf(to),
-				Type = MovementType.Freight,
-				Fleets = new List<Fleet>(),
-			});
+			var freight = StartMovement(new Freight { Position = PositionOf(from), Destination = PositionOf(to), Cargo = cargo, NoFreighters = 1 });
 			return new Answer(OperationCode.Create)
 				.Raise(new StationResourcesUpdatedResponse { StationId = from, Resources = ResourcesOf(from) })
 				.Raise(freight);
@@ -601,14 +612,8 @@ namespace GameServerStandIn
 				return new Answer(OperationCode.StarmissionStarted, ResponseCode.Failure, "Only docked fleets of your own can be sent.");
 			}
 
-			var sent = StartMovement(new SimpleMover
-			{
-				OwnerId = PlayerId,
-				Position = FleetState(fleets.First().Id).Position,
-				Destination = target.Position,
-				Type = target is StarMission ? MovementType.CompleteStarMission : MovementType.CompleteEvent,
-				Fleets = fleets.ToList(),
-			});
+			var sent = StartMovement(new CompleteEvent(new Formation(fleets.Select(fleet => NewFleet(fleet.Id))), FleetState(fleets.First().Id).Position, target.Position, new Cargo(), 0, 1,
+				target is StarMission ? MovementType.CompleteStarMission : MovementType.CompleteEvent));
 			return new Answer(OperationCode.StarmissionStarted).Raise(sent);
 		}
 
@@ -743,6 +748,77 @@ namespace GameServerStandIn
 			Operatives = System.Math.Max(0, Operatives + GetNumber(parameters, ParameterCode.CovertOpAdjustment));
 			return new Answer(OperationCode.CovertOpDeposit)
 				.Raise(EventCode.OperativeValue, new Dictionary<ParameterCode, object> { { ParameterCode.EmpireId, EmpireId }, { ParameterCode.Variable, Operatives } });
+		}
+
+		/// <summary>
+		/// Delivers the ships the capital's production under way has made so far to its garrison.
+		/// </summary>
+		private Answer DeliverProduction(Dictionary<byte, object> parameters)
+		{
+			var production = _productionQueue.FirstOrDefault();
+			if (GetNumber(parameters, ParameterCode.STATION_ID) != StationId || production == null || production.Available <= 0)
+			{
+				return new Answer(OperationCode.PRODUCTION_DELIVER, ResponseCode.Failure, "No ships of yours are ready to deliver.");
+			}
+			return Deliver(new Answer(OperationCode.PRODUCTION_DELIVER), production.Available);
+		}
+
+		/// <summary>
+		/// Gives the garrison ships of the production under way; a production all delivered is
+		/// complete, and the next one starts.
+		/// </summary>
+		private Answer Deliver(Answer answer, int count)
+		{
+			var production = _productionQueue[0];
+			production.IncreaseDeliveredAmount(count);
+			Garrison[production.UnitType] = DockedAt(StationId, production.UnitType) + count;
+			answer.Raise(EventCode.UnitProductionPartiallyDelivered, new Dictionary<ParameterCode, object> { { ParameterCode.StationId, StationId }, { ParameterCode.DeliveredAmount, count } })
+				.Raise(EventCode.GarrisonChanged, GarrisonCount(StationId, production.UnitType));
+			if (production.AmountRemaining > 0)
+			{
+				return answer;
+			}
+			_productionQueue.RemoveAt(0);
+			answer.Raise(EventCode.UnitProductionComplete, new Dictionary<ParameterCode, object> { { ParameterCode.StationId, StationId } });
+			return _productionQueue.Count > 0 ? answer.Raise(StartProduction()) : answer;
+		}
+
+		/// <summary>
+		/// Takes the productions at the queue's slots out of the capital's queue; when the one under
+		/// way goes, the next starts.
+		/// </summary>
+		private Answer CancelProductions(Dictionary<byte, object> parameters)
+		{
+			var slots = Get<int[]>(parameters, ParameterCode.SLOT_INDEX);
+			if (GetNumber(parameters, ParameterCode.STATION_ID) != StationId || slots == null || slots.Length == 0 || slots.Any(slot => slot < 0 || slot >= _productionQueue.Count))
+			{
+				return new Answer(OperationCode.PRODUCTION_CANCEL, ResponseCode.Failure, "Name productions queued at a station of yours.");
+			}
+			var cancelled = slots.Distinct().Select(slot => _productionQueue[slot]).ToList();
+			_productionQueue.RemoveAll(cancelled.Contains);
+			var answer = new Answer(OperationCode.PRODUCTION_CANCEL)
+				.Raise(EventCode.UnitProductionCancelled, new Dictionary<ParameterCode, object> { { ParameterCode.StationId, StationId }, { ParameterCode.Productions, slots } });
+			return slots.Contains(0) && _productionQueue.Count > 0 ? answer.Raise(StartProduction()) : answer;
+		}
+
+		/// <summary>
+		/// Spends a builder card of the player's on the capital's construction under way, which it
+		/// finishes, as a rush does.
+		/// </summary>
+		private Answer AssignBuilder(Dictionary<byte, object> parameters)
+		{
+			var card = CardHandler.GetCardWithId(GetNumber(parameters, ParameterCode.CardId));
+			if (GetNumber(parameters, ParameterCode.StationId) != StationId || _constructionQueue.Count == 0)
+			{
+				return new Answer(OperationCode.AssignBuilderToActiveConstruction, ResponseCode.Failure, "Nothing is being built.");
+			}
+			if (card == null || !Cards.OwnsCard(card.ID))
+			{
+				return new Answer(OperationCode.AssignBuilderToActiveConstruction, ResponseCode.Failure, "The player has no such card.");
+			}
+			Cards.RemoveCard(card.ID);
+			return FinishConstruction(new Answer(OperationCode.AssignBuilderToActiveConstruction))
+				.Raise(EventCode.REMOVE_CARDS, new Dictionary<ParameterCode, object> { { ParameterCode.CARD_ID, new[] { card.ID } } });
 		}
 
 		private static bool IsPosition(Dictionary<byte, object> parameters, ParameterCode code)

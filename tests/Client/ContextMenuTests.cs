@@ -20,7 +20,8 @@ namespace Tests.Client
 	public class ContextMenuTests : IDisposable
 	{
 		private readonly GameServerFixture _game = new GameServerFixture();
-		private readonly GameObject _root = new GameObject("Services");
+		// The boot scene's panel manager, whose panels the station's entries open.
+		private readonly GameObject _root = new GameObject("Services", typeof(Assets.UI_Resources.UI_Scripts.UI_PanelManager));
 
 		public void Dispose()
 		{

@@ -44,6 +44,11 @@ namespace Tests.Client
 			EnginePlayer.SceneBuilders.Remove("Login");
 			foreach (var root in _roots.Reverse())
 				UnityEngine.Object.DestroyImmediate(root);
+			// The login scene goes too, so a later start loads its own.
+			var login = SceneManager.GetSceneByName("Login");
+			if (login.IsValid())
+				SceneManager.UnloadSceneAsync(login);
+			EnginePlayer.Frame(0.02f);
 		}
 
 		[Fact]

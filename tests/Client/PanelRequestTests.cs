@@ -76,10 +76,12 @@ namespace Tests.Client
 		}
 
 		/// <summary>
-		/// A fleet of light assault ships created at the capital, as CreateFleetDialog sends it.
+		/// A fleet of light assault ships created at the capital from its garrison, as
+		/// CreateFleetDialog sends it.
 		/// </summary>
 		private Fleet CreateFleet(int count)
 		{
+			_world.Garrison[UnitType.LightAssault] = count;
 			NetworkRelay.SendOperation(OperationCode.CreateFleet,
 				new ParameterPair(ParameterCode.StationId, World.StationId),
 				new ParameterPair(ParameterCode.UnitType, (byte)UnitType.LightAssault),
@@ -157,14 +159,16 @@ namespace Tests.Client
 			MovementEventHandler.Instance.CancelMovement(movement);
 			Frames();
 
+			// The deployment is called back: its fleet returns, as the mover's Cancel says.
 			Assert.Equal(MovementType.Deployment, movement.Type);
-			Assert.Empty(MovementEventHandler.Instance.GetAllMovements());
-			Assert.Empty(_world.Movements);
+			Assert.Equal(new[] { MovementType.Return }, MovementEventHandler.Instance.GetAllMovements().Select(m => m.Type));
+			Assert.Equal(new[] { MovementType.Return }, _world.Movements.Select(m => m.Type));
 		}
 
 		[Fact]
 		public void AFleetCreatedAtTheStationCanBeDisbanded()
 		{
+			_world.Garrison[UnitType.LightAssault] = 5;
 			// As CreateFleetDialog sends it.
 			NetworkRelay.SendOperation(OperationCode.CreateFleet,
 				new ParameterPair(ParameterCode.StationId, World.StationId),
@@ -317,7 +321,15 @@ namespace Tests.Client
 				new ParameterPair(ParameterCode.UnitType, UnitType.LightAssault),
 				new ParameterPair(ParameterCode.UnitStats, 4));
 			Frames();
+			var queued = Capital.Garrison.ProductionQueue.Count;
+			// The world's clock delivers the ships when their time is up.
+			for (var i = 0; i < 300 && Capital.Garrison.ProductionQueue.Any(); i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				Frames(1);
+			}
 
+			Assert.Equal(1, queued);
 			Assert.Equal(4, Capital.Garrison.GetUnit(UnitType.LightAssault).Count);
 			Assert.Empty(Capital.Garrison.ProductionQueue);
 		}

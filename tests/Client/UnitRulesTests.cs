@@ -23,7 +23,8 @@ namespace Tests.Client
 				capital.UpdateUpkeep();
 				var before = capital.Upkeep;
 
-				// As CreateFleetDialog sends it.
+				// As CreateFleetDialog sends it, from the ships docked at the capital.
+				game.World.Garrison[UnitType.LightAssault] = 10;
 				NetworkRelay.SendOperation(OperationCode.CreateFleet,
 					new ParameterPair(ParameterCode.StationId, World.StationId),
 					new ParameterPair(ParameterCode.UnitType, (byte)UnitType.LightAssault),

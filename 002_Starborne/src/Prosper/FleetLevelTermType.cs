@@ -6,7 +6,7 @@ namespace Prosper
 		 Seasoned = 1,
 		 Veteran =2,
 		 Elite =3,
-		 Initiate = 4,
-		 Cadet = 5
+		 Initiate = Novice,
+		 Cadet = Seasoned
 	}
 }

@@ -24,8 +24,8 @@ namespace Assets.Code.Components.UI.Movements
 		#region Variables
 
 		/// <summary>
-		/// The list items, their filtered source list and the per-filter type table are read below,
-		/// so they must be set up before Filter or the movement callbacks run.
+		/// The list items, their filtered source list and the per-filter type table that Filter and
+		/// the movement callbacks read.
 		/// </summary>
 		[Header("Movement List Window")]
 		// GameObject for when there are no movements to display.
@@ -37,13 +37,18 @@ namespace Assets.Code.Components.UI.Movements
 		public Toggle AllToggle;
 
 		// All movements in a list.
-		private readonly List<MovementListItem> _movementItems;
+		private readonly List<MovementListItem> _movementItems = new List<MovementListItem>();
 		// The current filter.
 		private MovementFilter _currentFilter;
 		// The current set of movements.
 		private List<MovementEvent> _filteredMovements;
 		// The movement types shown for each filter.
-		private readonly Dictionary<MovementFilter, MovementType[]> movementTypesPerFilter;
+		private readonly Dictionary<MovementFilter, MovementType[]> movementTypesPerFilter = new Dictionary<MovementFilter, MovementType[]>
+		{
+			{ MovementFilter.Military, new[] { MovementType.Deployment, MovementType.Assault, MovementType.Raid, MovementType.Sabotage, MovementType.Return } },
+			{ MovementFilter.Exploration, new[] { MovementType.Recon, MovementType.Scan, MovementType.CompleteEvent, MovementType.CompleteStarMission } },
+			{ MovementFilter.Industry, new[] { MovementType.BuildOutpost, MovementType.BuildStation, MovementType.UpgradeOutpost, MovementType.Freight, MovementType.Trade, MovementType.TradeCanceled, MovementType.ReturnWithCargo } },
+		};
 		#endregion
 
 		#region Public Methods

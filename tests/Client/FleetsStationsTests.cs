@@ -1,0 +1,120 @@
+using System;
+using System.Linq;
+using Assets.Code.Components.Interface;
+using Assets.UI_Resources.UI_Scripts;
+using Assets.UI_Resources.UI_Scripts.Panels;
+using Example;
+using GameServerStandIn;
+using Prosper;
+using Prosper.Entities.Stations;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Utility;
+using Starborne.Client.Handlers;
+using Starborne.ClientModel.Handlers;
+using Starborne.Commons.Events;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Client
+{
+	/// <summary>
+	/// The fleet and station panels from the start program's scenes: the user signs up, joins
+	/// and plays, then clicks the game scene's buttons and the panels' own controls, with a
+	/// second station of the player's in the stand-in's world.
+	/// </summary>
+	[Collection("Engine")]
+	public class FleetsStationsTests : IDisposable
+	{
+		private readonly World _world = new World { ServerId = Guid.NewGuid() };
+		private readonly ProgramFixture _program;
+		private readonly int _farReachId;
+
+		public FleetsStationsTests()
+		{
+			_farReachId = _world.AddStation(new HexIndex(3, 0), "Far Reach", new DynamicResource(500, 500, 500, 500));
+			_program = new ProgramFixture(_world);
+			var user = new User(User.SignUpSignInAndJoin("orion@example.com", "hunter-22", "Orion"));
+			ProgramFixture.Play(user, () => user.Done);
+		}
+
+		public void Dispose()
+		{
+			_program.Dispose();
+		}
+
+		private static UI_ButtonHelper Buttons
+		{
+			get { return UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>(); }
+		}
+
+		private static Station Capital
+		{
+			get { return StationHandler.Instance.GetStation(World.StationId); }
+		}
+
+		[Fact]
+		public void TheStationListHasARowPerStationOfThePlayers()
+		{
+			Buttons.ToggleStationManagementPanel();
+			var panel = ProgramFixture.Shown<StationManagementPanel>();
+
+			Assert.Equal(new[] { Capital.Name, "Far Reach" }, panel.ListView.Items.Select(row => row.Station.Name).OrderBy(name => name != Capital.Name));
+			Assert.EndsWith("2", panel.TotalStations.text);
+		}
+
+		/// <summary>
+		/// The shipyard lists the producible ships; Produce queues the count typed, and the
+		/// stand-in's clock delivers them to the garrison.
+		/// </summary>
+		[Fact]
+		public void TheShipyardsProduceButtonQueuesShipsTheClockDelivers()
+		{
+			Buttons.ToggleShipyardPanel();
+			var panel = ProgramFixture.Shown<ShipyardPanel>();
+			var scout = panel.ProducableUnitContainer.GetComponentsInChildren<ProducableUnitModule>().Single(module => module.Data == UnitType.Scout);
+			scout.Select();
+			var detail = panel.ProducableUnitDetailModule;
+			detail.UnitCount.text = "4";
+			detail.CountInputChanged();
+			detail.ProduceUnit();
+			ProgramFixture.Frames(() => Capital.Garrison.ProductionQueue.Any());
+			ProgramFixture.Frames(() => !Capital.Garrison.ProductionQueue.Any());
+
+			Assert.Equal("<size=-4>Seeker</size>\nScout", scout.TypeName.text);
+			Assert.Equal(4, Capital.Garrison.GetUnit(UnitType.Scout).Count);
+			Assert.Equal(4, _world.DockedAt(World.StationId, UnitType.Scout));
+		}
+
+		/// <summary>
+		/// The freight panel's transfer tab sends metal to Far Reach, where the clock lands it;
+		/// its exchange tab sells metal for gas at the station's trading ratio.
+		/// </summary>
+		[Fact]
+		public void FreightLandsAtTheOtherStationAndAnExchangeGoesAtTheTradingRatio()
+		{
+			Buttons.ToggleFreightManagementPanel();
+			var panel = ProgramFixture.Shown<FreightManagementPanel>();
+			var presenter = panel.GetComponent<FreightManagementPanelPresenter>();
+			panel.DropdownTo.value = panel.DropdownTo.options.FindIndex(option => option.text == "Far Reach");
+			presenter.InputTransferDestination(panel.DropdownTo.value);
+			panel.MetalInput.text = "200";
+			panel.MetalSlider.value = 200;
+			presenter.InputTransferAmounts();
+			presenter.InputTransferRequest();
+			ProgramFixture.Frames(() => MovementEventHandler.Instance.GetAllMovements().Any(movement => movement.Type == MovementType.Freight));
+			ProgramFixture.Frames(() => !MovementEventHandler.Instance.GetAllMovements().Any());
+			panel.SubpanelToggles[1].isOn = true;
+			presenter.ToggleSubpanel(1);
+			panel.SellDropdown.value = (int)ResourceType.Metal;
+			presenter.InputExchangeSellType();
+			panel.BuyDropdown.value = (int)ResourceType.Gas;
+			presenter.InputExchangeBuyType();
+			panel.AmountSlider.value = 300;
+			presenter.InputExchangeAmount();
+			presenter.InputExchangeRequest();
+			ProgramFixture.Frames(() => Capital.CurrentResources.Metals < 600);
+
+			Assert.Equal(700, Math.Floor(StationHandler.Instance.GetStation(_farReachId).CurrentResources.Metals));
+			Assert.Equal(new[] { 500d, 1100d }, new[] { Math.Floor(Capital.CurrentResources.Metals), Math.Floor(Capital.CurrentResources.Gases) });
+		}
+	}
+}
