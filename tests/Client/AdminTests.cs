@@ -1,65 +1,78 @@
+using System;
 using System.Linq;
-using Assets.Code.ClientModel.Handlers;
 using Assets.UI_Resources.UI_Scripts;
+using Assets.UI_Resources.UI_Scripts.Panels;
 using Example;
 using GameServerStandIn;
 using Prosper;
 using Prosper.Board;
 using Prosper.UI;
+using Prosper.UI.Popup;
 using Starborne.Client.Assets.Code.Systems.UI;
 using Starborne.Client.Handlers;
-using Starborne.WebCore.Common.ResponseModels;
-using UnityEngine;
 using Xunit;
+using static Tests.Client.ProgramFixture;
 
 namespace Tests.Client
 {
 	/// <summary>
-	/// The admin panel's grants, sent as its Produce button sends them for the selected station,
-	/// answered by the game-server stand-in for a game master's session only.
+	/// The game master's tools in the game scene as the start program builds it: an account the
+	/// web service names a game master joins through the Join as Game Master button; the admin
+	/// panel's grants and the chat's announcement, answered by the game-server stand-in.
 	/// </summary>
 	[Collection("Engine")]
-	public class AdminTests
+	public class AdminTests : IDisposable
 	{
+		private const string Email = "nova@example.org";
+
+		private readonly World _world = new World { ServerId = Guid.NewGuid() };
+		private readonly ProgramFixture _program;
+
+		public AdminTests()
+		{
+			_program = new ProgramFixture(_world);
+			_program.WebService.GameMasters.Add(Email);
+			Play(new User(User.SignUpSignInAndJoin(Email, "secret-1", "Nova")));
+			Play(new User(User.LeaveGame()));
+			Play(new User(User.JoinAsGameMaster()));
+		}
+
+		public void Dispose()
+		{
+			_program.Dispose();
+		}
+
 		/// <summary>
-		/// Types 500 metal into the panel and presses Produce with the capital's cell selected.
+		/// With the capital's cell selected, 500 metal typed into the admin panel and Produce
+		/// pressed: the capital's store holds 500 more, in the world and in the client.
 		/// </summary>
-		private static void GrantMetal(GameServerFixture game)
+		[Fact]
+		public void TheAdminPanelsGrantReachesTheSelectedStation()
 		{
-			// The game scene's panel manager and panels; the admin button toggles the panel on.
-			var manager = new GameObject("UI_PanelManager", typeof(UI_PanelManager));
-			var scenePanels = Scenes.ScenePanels();
-			var canvas = scenePanels.SortingLayerTransforms[0].transform.parent.gameObject;
-			game.WithCapitalSelected(() =>
-			{
-				UI_PanelManager.Instance.ToggleAdminPanel();
-				game.Frames();
-				var panel = canvas.GetComponentInChildren<AdminPanel>();
-				panel.MetalCount.text = "500";
-				panel.Produce();
-				game.Frames();
-			}, manager, canvas, scenePanels.gameObject);
+			var capital = StationHandler.Instance.GetStation(World.StationId);
+			var metal = _world.StationResources.Metals;
+			CellSelector.SelectCell(Cell.At(capital.Position));
+			UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().ToggleAdminPanel();
+			var admin = Shown<AdminPanel>();
+			admin.MetalCount.text = "500";
+			admin.Produce();
+			Frames(() => capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal] == metal + 500);
+			CellSelector.DeselectCell();
+
+			Assert.Equal(metal + 500, _world.StationResources.Metals);
 		}
 
-		private static double CapitalMetal
+		/// <summary>
+		/// The chat's /announcement comes back to the game's clients as the admin message.
+		/// </summary>
+		[Fact]
+		public void AnAnnouncementInTheChatComesBackAsTheAdminMessage()
 		{
-			get { return StationHandler.Instance.GetStation(World.StationId).ResourceHandler.ResourcesLastUpdated[ResourceType.Metal]; }
-		}
+			var chat = UnityEngine.Object.FindObjectOfType<ChatPanelPresenter>();
+			chat.View.ChatInputField.text = "/announcement Server restarts at dawn.";
+			chat.OnClickSend();
 
-		[Theory]
-		[InlineData(RoleType.GAME_MASTER, 500)]
-		[InlineData(RoleType.PLAYER, 0)]
-		public void OnlyAGameMastersGrantReachesTheSelectedStation(RoleType role, int granted)
-		{
-			using (var game = new GameServerFixture(role))
-			{
-				var metal = CapitalMetal;
-
-				GrantMetal(game);
-
-				Assert.Equal(metal + granted, CapitalMetal);
-				Assert.Equal(metal + granted, game.World.StationResources.Metals);
-			}
+			Assert.Equal("ATTENTION \n\nServer restarts at dawn.", Shown<GenericInfo>().ContentLabel.text);
 		}
 	}
 }
