@@ -81,10 +81,6 @@ namespace Example
 			var chat = prefab.GetComponent<ChatPanelPresenter>();
 			if (chat)
 			{
-				// The presenter reads the panel it sits on.
-				var view = typeof(ChatPanelPresenter).GetField("_view", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-				UnityEngine.Object.DestroyImmediate(((ChatPanel)view.GetValue(chat)).gameObject);
-				view.SetValue(chat, prefab.GetComponent<ChatPanel>());
 				chat.DefaultChannelsToJoinOnConnect = new[] { "Global" };
 				chat.View.ChannelItemPrefab = Row("ChatChannelItem", typeof(ChatChannelItem));
 				var leave = chat.View.ChannelItemPrefab.GetComponent<ChatChannelItem>().LeaveChannelButton;

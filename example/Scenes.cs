@@ -60,6 +60,7 @@ namespace Example
 				Root("UnitStringHelper", typeof(UnitStringHelper));
 				SocialScene();
 				InventoryScene();
+				Board();
 			};
 		}
 
@@ -196,7 +197,7 @@ namespace Example
 			{
 				prompt.InputField.gameObject.AddComponent<LayoutElement>();
 			}
-			foreach (var row in prefab.GetComponentsInChildren<NavigationItem>(true))
+			foreach (var row in WithPrefabs(prefab).SelectMany(p => p.GetComponentsInChildren<NavigationItem>(true)))
 			{
 				if (!row.GetComponent<ToggleCustom>())
 				{

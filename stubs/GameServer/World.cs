@@ -217,6 +217,8 @@ namespace GameServerStandIn
 						: new[] { new Answer(code), EnterGame(session) };
 				case OperationCode.JoinGame:
 					return new[] { JoinGame(session) };
+				case OperationCode.ClaimDrop:
+					return new[] { DropClaim(parameters) };
 				case OperationCode.GetAvatarImagesPermitted:
 					return new[] { new Answer(code).With(AvatarGroupsCode, new Dictionary<string, string>(AvatarGroupIdByAssetId)) };
 				case OperationCode.RequestStartOperationData:
@@ -369,10 +371,10 @@ namespace GameServerStandIn
 				case OperationCode.RequestSpawnpackage:
 					return answer
 						.With(ParameterCode.IntermediateDataPackage, true)
-						.With(ParameterCode.OutpostsDatabase, StationIds.Select(id => NewStation(id)).ToArray())
+						.With(ParameterCode.OutpostsDatabase, StationIds.Concat(_foreignStations.Keys).Select(id => NewStation(id)).ToArray())
 						.With(ParameterCode.BuildingEvents, new BuildingEvent[0])
-						.With(ParameterCode.UnaffliatedOutposts, new Outpost[0])
-						.With(ParameterCode.ClaimsDatabase, new ClaimProvider[0])
+						.With(ParameterCode.UnaffliatedOutposts, _tradePosts.Keys.Select(id => (Outpost)NewTradePost(id)).ToArray())
+						.With(ParameterCode.ClaimsDatabase, Claims())
 						.With(ParameterCode.AlliancesDatabase, Alliances.Select(Copy).ToArray());
 				case OperationCode.RequestBattleInfo:
 					return answer.With(ParameterCode.Conflicts, new int[0]);
@@ -390,7 +392,9 @@ namespace GameServerStandIn
 		public Player NewPlayer(bool isAdmin = false)
 		{
 			// The player's cards and prestige, the cards on a copy of the world's inventory.
-			return new Player(Guid.Empty, PlayerName, isAdmin, AvatarImageId) { Id = PlayerId, Prestige = Prestige, Inventory = BsonSerializer.Deserialize<Prosper.Inventory.CardInventory>(Cards.ToBsonDocument()) };
+			var player = new Player(Guid.Empty, PlayerName, isAdmin, AvatarImageId) { Id = PlayerId, Prestige = Prestige, Inventory = BsonSerializer.Deserialize<Prosper.Inventory.CardInventory>(Cards.ToBsonDocument()) };
+			_hexesDropped.ForEach(player.DropClaim);
+			return player;
 		}
 
 		public Empire NewEmpire()

@@ -1,8 +1,10 @@
 // Part of the engine stand-in: blank placeholders for the prefab assets (the panels, widgets and
 // scene objects the editor would have made) that are not in the tree. A placeholder carries the
 // project's components, and each serialized reference they hold to another object is a blank
-// child object carrying the referenced component; a number with a range is kept inside it, as the
-// inspector keeps it; no art, no layout.
+// child object carrying the referenced component, or the component itself where the object
+// carries it; a "…Prefab" reference is a prefab asset of its own, not a child; a field the
+// inspector hides is set by the code at run time and stays empty; a number with a range is kept
+// inside it, as the inspector keeps it; no art, no layout.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -12,7 +14,7 @@ namespace UnityEngine
 	public static class PlaceholderPrefab
 	{
 		/// <summary>How deep blank children are made for the references of blank children.</summary>
-		private const int Depth = 3;
+		private const int Depth = 4;
 
 		private static GameObject assets;
 
@@ -21,6 +23,11 @@ namespace UnityEngine
 		/// components do not wake until a copy of it is instantiated.
 		/// </summary>
 		public static GameObject Create(string name, params Type[] components)
+		{
+			return Create(name, Depth, components);
+		}
+
+		private static GameObject Create(string name, int depth, params Type[] components)
 		{
 			if (assets == null)
 			{
@@ -34,7 +41,7 @@ namespace UnityEngine
 			{
 				prefab.AddComponent(type);
 			}
-			FillReferences(prefab, Depth);
+			FillReferences(prefab, depth);
 			return prefab;
 		}
 
@@ -50,7 +57,8 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly)
+						if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly
+							|| f.IsDefined(typeof(HideInInspector), true) || f.IsDefined(typeof(Sirenix.OdinInspector.HideInEditorModeAttribute), true))
 						{
 							continue;
 						}
@@ -64,11 +72,18 @@ namespace UnityEngine
 						{
 							continue;
 						}
+						bool prefab = f.Name.EndsWith("Prefab");
 						if (f.FieldType == typeof(GameObject))
 						{
 							// A prefab field named after a component of the project (NewsListItemPrefab) carries it.
-							GameObject child = Child(owner, f.Name);
 							Type named = t.Assembly.GetTypes().FirstOrDefault(c => typeof(Component).IsAssignableFrom(c) && !c.IsAbstract && c.Name == f.Name.Replace("Prefab", ""));
+							Type[] carried = named != null ? new[] { typeof(RectTransform), named } : new[] { typeof(RectTransform) };
+							if (prefab)
+							{
+								f.SetValue(component, Create(f.Name, depth - 1, carried));
+								continue;
+							}
+							GameObject child = Child(owner, f.Name);
 							if (named != null)
 							{
 								child.AddComponent(named);
@@ -76,12 +91,42 @@ namespace UnityEngine
 							}
 							f.SetValue(component, child);
 						}
+						else if (prefab && typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+						{
+							f.SetValue(component, Create(f.Name, depth - 1, new[] { typeof(RectTransform), f.FieldType }.Distinct().ToArray()).GetComponent(f.FieldType));
+						}
+						else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.FieldType != t && owner.GetComponent(f.FieldType)
+							&& f.FieldType.Assembly == t.Assembly)
+						{
+							// A presenter's view, a view's presenter: the component the object carries itself.
+							f.SetValue(component, owner.GetComponent(f.FieldType));
+						}
 						else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 						{
 							GameObject child = Child(owner, f.Name);
-							f.SetValue(component, child.GetComponent(f.FieldType) ?? child.AddComponent(f.FieldType));
+							Component referenced = child.GetComponent(f.FieldType) ?? child.AddComponent(f.FieldType);
+							f.SetValue(component, referenced);
+							PointBack(referenced, component);
 							FillReferences(child, depth - 1);
 						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// A view's presenter on another object refers back to that view.
+		/// </summary>
+		private static void PointBack(Component referenced, Component referrer)
+		{
+			for (Type t = referenced.GetType(); t != null && t != typeof(MonoBehaviour) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(HideInInspector), true)
+						&& f.FieldType.Assembly != typeof(Object).Assembly && f.FieldType.IsInstanceOfType(referrer) && f.GetValue(referenced) == null)
+					{
+						f.SetValue(referenced, referrer);
 					}
 				}
 			}

@@ -70,7 +70,7 @@ namespace Starborne.ClientModel.Handlers {
         public IEnumerable<MovementEvent> GetAttacksOn(HexIndex hex) {
             // Only Attack and Raid count as hostile; every other movement type heading to the hex
             // is ignored.
-            return GetMovementEventsTo(hex).Where(movement => movement.Type == MovementType.Attack || movement.Type == MovementType.Raid);
+            return GetMovementEventsTo(hex).Where(movement => movement.Type == MovementType.Assault || movement.Type == MovementType.Raid);
         }
 
         //------------------------

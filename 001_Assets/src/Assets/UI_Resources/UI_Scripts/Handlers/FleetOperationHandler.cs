@@ -115,14 +115,14 @@ namespace Assets.UI_Resources.UI_Scripts.Handlers
 
             switch (_currentMovementType) {
 
-                case MovementType.Deploy:
+                case MovementType.Deployment:
                     if (valid || validity == MovementValidity.NoMovementRequired) {
                         
                         moveAction = UnitMoveHelper.GetMoveAction<Cell>(UnitSelectionHandler.SendMoveRequest, c);
                     }
                     break;
 
-                case MovementType.Attack:
+                case MovementType.Assault:
                     if (valid) {
                         
                         moveAction = UnitMoveHelper.GetMoveAction(UnitSelectionHandler.SendAttackRequest, c);
@@ -178,7 +178,7 @@ namespace Assets.UI_Resources.UI_Scripts.Handlers
                     didResetOperationsAlready = false;
                     break;
 
-                case MovementType.UpgradeOrDowngradeOutpost:
+                case MovementType.UpgradeOutpost:
                     Cell destinationInfo = Cell.At(Destination);
 
                     if (destinationInfo.HasOutpost) {
@@ -406,7 +406,7 @@ namespace Assets.UI_Resources.UI_Scripts.Handlers
                 Destination = destination,
                 Fleets = formation,
                 Speed = formation.Speed,
-                Type = MovementType.UpgradeOrDowngradeOutpost
+                Type = MovementType.UpgradeOutpost
             };
 
             if (outpost != null)
@@ -573,11 +573,11 @@ namespace Assets.UI_Resources.UI_Scripts.Handlers
         {
             switch (_currentMovementType)
             {
-                case MovementType.Deploy:
+                case MovementType.Deployment:
 
                     return GetDeploymentInfoString();
 
-                case MovementType.Attack:
+                case MovementType.Assault:
 
                     return GetAttackInfoString();
 
@@ -601,7 +601,7 @@ namespace Assets.UI_Resources.UI_Scripts.Handlers
 
                     return GetBuildOutpostInfoString();
 
-                case MovementType.UpgradeOrDowngradeOutpost:
+                case MovementType.UpgradeOutpost:
 
                     return GetUpgradeOrRepairInfoString();
 

@@ -97,11 +97,11 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                     MovementType.Deployment,
                     MovementType.Assault,
                     MovementType.Raid,
-                    MovementType.Event,
+                    MovementType.CompleteEvent,
                     MovementType.BuildStation,
                     MovementType.BuildOutpost,
                     MovementType.UpgradeOutpost,
-                    MovementType.Science,
+                    MovementType.Scan,
                     MovementType.Recon
                 };
                 
@@ -132,7 +132,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             // Despite their names, hasIndustrial and hasScout mean the operation needs that unit
             // type; contains* say whether the formation has one.
             bool hasIndustrial = type == MovementType.BuildStation || type == MovementType.BuildOutpost || type == MovementType.UpgradeOutpost;
-            bool hasScout = type == MovementType.Science || type == MovementType.Recon;
+            bool hasScout = type == MovementType.Scan || type == MovementType.Recon;
             bool containsIndustrial = formation.Any(f => f.Type == UnitType.Colonizer);
             bool containsScout = formation.Any(f => f.Type == UnitType.Scout);
 

@@ -250,7 +250,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                         info = Localize.Notification(NotificationId.RaidIncoming);
                         ns.AppendLine(info.GetMessage(cell.Name));
                         break;
-                    case MovementType.Attack:
+                    case MovementType.Assault:
                         if (move.GetOwner() == Player.Me)
                         {
                             return;
@@ -307,7 +307,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
                 switch (move.Type)
                 {
-                    case MovementType.Attack:
+                    case MovementType.Assault:
                         if (move.GetOwner() == Player.Me)
                         {
                             info = Localize.Notification(NotificationId.Attacking);
@@ -383,9 +383,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                     case MovementType.Return:
                     case MovementType.ReturnFromAttack:
                     case MovementType.ReturnFromScan:
-                    case MovementType.ReturnFromReconnassaince:
+                    case MovementType.ReturnFromRecon:
                     case MovementType.ReturnFromSupply:
-                    case MovementType.ReturnFromOutpostUpgrade:
+                    case MovementType.ReturnFromUpgradeOutpost:
                         if (move.GetOwner() == Player.Me)
                         {
                             // For the local player's returns no text is appended, so the message

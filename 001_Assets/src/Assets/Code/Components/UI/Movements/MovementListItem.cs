@@ -93,7 +93,7 @@ namespace Assets.Code.Components.UI.Movements
 			SetTextInfo(forms);
 
 			// Setup Cargo
-			if (_movement.Type != MovementType.Attack && _movement.Type != MovementType.Raid) {
+			if (_movement.Type != MovementType.Assault && _movement.Type != MovementType.Raid) {
 				CargoPanel.SetActive(_movement.GetOwner() == Player.Me);
 				SetupCargo();
 			} else {
@@ -197,10 +197,10 @@ namespace Assets.Code.Components.UI.Movements
 		{
 			string from = string.Empty;
 			switch (_movement.Type) {
-				case MovementType.SolarFlare:
+				case MovementType.CompleteStarMission:
 					from = "Solar Flare";
 					break;
-				case MovementType.FleetEvent:
+				case MovementType.CompleteEvent:
 					from = "Fleet Event";
 					break;
 				default:
@@ -233,24 +233,24 @@ namespace Assets.Code.Components.UI.Movements
 			bool isMe = _movement.GetOwner() == Player.Me;
 
 			switch (_movement.Type) {
-				case MovementType.Attack:
+				case MovementType.Assault:
 					return isMe ? "Attacking".Negative() : "<style=\"negative\">Attack</style> on";
 				case MovementType.Raid:
 					return isMe ? "Raiding".Negative() : "<style=\"negative\">Raid</style> on";
-				case MovementType.Survey:
+				case MovementType.Recon:
 					return "Performing Recon on";
-				case MovementType.InitializeOutpost:
+				case MovementType.BuildOutpost:
 					// This cast assumes every InitializeOutpost movement carries a BuildOutpost
 					// mover.
 					return ("Building " + ((BuildOutpost) _movement.Mover).Blueprints.ToString().SplitCamelCase() + " at");
 				case MovementType.UpgradeOutpost:
 					// This expects an outpost to already be in the target cell.
 					return "Upgrading " + cell.Outpost.Type.ToString().SplitCamelCase() + " at";
-				case MovementType.InitializeStation:
+				case MovementType.BuildStation:
 					return ($"Building station at ");
-				case MovementType.Donate:
+				case MovementType.Freight:
 					return ($"Transferring resources to");
-				case MovementType.GameEvent:
+				case MovementType.CompleteEvent:
 					return ($"Scanning");
 				case MovementType.Move:
 				case MovementType.Explore:

@@ -96,7 +96,7 @@ namespace Assets.Code.Components.UI.Movements
 		/// <summary>
 		/// ReturnToBase movements are never listed, here or in the add and remove callbacks.
 		/// </summary>
-		public IEnumerable<MovementEvent> Movements => MovementEventManager.GetAllMovements().Where(m => m.Type != MovementType.ReturnToBase);
+		public IEnumerable<MovementEvent> Movements => MovementEventManager.GetAllMovements().Where(m => m.Type != MovementType.Return);
 		private enum MovementFilter : byte {
 			All,
 			Military,
@@ -187,7 +187,7 @@ namespace Assets.Code.Components.UI.Movements
 		public void OnMovementsDone(MovementEvent[] movements)
 		{
 			foreach (MovementEvent movement in movements) {
-				if (movement.Type == MovementType.ReturnToBase) {
+				if (movement.Type == MovementType.Return) {
 					continue;
 				}
 				MovementListItem item = _movementItems.FirstOrDefault(x => x.ID == movement.Id);
@@ -204,7 +204,7 @@ namespace Assets.Code.Components.UI.Movements
 		public void OnNewMovements(MovementEvent[] movements)
 		{
 			foreach (MovementEvent movement in movements) {
-				if (movement.Type == MovementType.ReturnToBase) {
+				if (movement.Type == MovementType.Return) {
 					continue;
 				}
 				MovementListItem item = CreateMovementItem(movement);

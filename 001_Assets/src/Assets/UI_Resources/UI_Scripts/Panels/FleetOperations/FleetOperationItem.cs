@@ -120,25 +120,25 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.FleetOperations
                 case MovementType.BuildOutpost: return _buildOutpostOpText;
                 case MovementType.BuildStation: return _buildStationOpText;
                 case MovementType.UpgradeOutpost: return _upgradeOutpostOpText;
-                case MovementType.Science:      return _scanOpText;
-                case MovementType.Event:        return _eventOpText;
+                case MovementType.Scan:         return _scanOpText;
+                case MovementType.CompleteEvent: return _eventOpText;
                 case MovementType.Freight:      return _freightOpText;
                 case MovementType.Trade:        return _tradeOpText;
                 // Every return leg shows the same label.
-                case MovementType.FromAssault:
+                case MovementType.ReturnFromAttack:
                 case MovementType.FromAttackedOutpost:
-                case MovementType.FromBuild:
+                case MovementType.ReturnFromBuildOutpost:
                 case MovementType.FromConflict:
                 case MovementType.FromCounterAssault:
-                case MovementType.FromDeployment:
-                case MovementType.FromFreight:
+                case MovementType.Return:
+                case MovementType.ReturnFromFreight:
                 case MovementType.FromOutpostAssistance:
                 case MovementType.FromSpawn:
-                case MovementType.FromTrade:
+                case MovementType.ReturnFromTrade:
                 case MovementType.FromSiege:
                 case MovementType.FromVictory:
-                case MovementType.FromPillage:
-                case MovementType.FromUpgrade: return _returnOpText;
+                case MovementType.ReturnFromRaid:
+                case MovementType.ReturnFromUpgradeOutpost: return _returnOpText;
                 // Any type not listed, including NoOp, shows as Unknown.
                 default:                         return _unknownOpText;
             }
