@@ -9,6 +9,7 @@ using Assets.Code.Components.Interface.Windows.StationManagement;
 using Assets.Code.Components.UI.Movements;
 using Assets.UI_Resources.UI_Scripts.Panels;
 using Assets.UI_Resources.UI_Scripts.Panels.FleetManagement;
+using Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.StationPlanner;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Controls;
@@ -90,6 +91,11 @@ namespace Example
 			foreach (var queue in prefab.GetComponentsInChildren<QueuePanel>(true))
 			{
 				queue.QueueItemPrefab = queue is ShipQueuePanel ? Row("ShipQueueItem", typeof(ShipQueueItem)) : Row("BuildingQueueItem", typeof(BuildingQueueItem));
+			}
+			var gameEvent = prefab.GetComponent<GameEventPanel>();
+			if (gameEvent)
+			{
+				gameEvent.RewardPrefab = Row("EventCacheReward", typeof(EventCacheReward));
 			}
 			var shipyard = prefab.GetComponent<ShipyardPanel>();
 			if (shipyard)

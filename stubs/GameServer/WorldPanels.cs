@@ -283,7 +283,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The star mission's reward, a hundred of metal, gas and crystal for the capital's store.
+		/// The star mission's reward, the least of its range, for the capital's store.
 		/// </summary>
 		private StarMissionRewardReceived StarMissionReward(StarMission mission)
 		{
@@ -294,11 +294,11 @@ namespace GameServerStandIn
 				Title = "Star mission complete",
 				StarMissionPosition = mission.Position,
 				ReturningTo = StationPosition,
-				MetalsGained = 100,
-				GasGained = 100,
-				CrystalsGained = 100,
+				MetalsGained = mission.RewardRange.MinMetals,
+				GasGained = mission.RewardRange.MinGases,
+				CrystalsGained = mission.RewardRange.MinCrystals,
 			};
-			StationResources = StationResources + new DynamicResource(0, reward.MetalsGained, reward.GasGained, reward.CrystalsGained);
+			StationResources = StationResources + mission.RewardRange.MinReward;
 			return reward;
 		}
 

@@ -27,6 +27,7 @@ using Prosper.Entities.Stations;
 using Prosper.GameEvents;
 using Prosper.GamePieces.Structures;
 using Starborne.Commons;
+using Starborne.Commons.Entities.Caches;
 using Starborne.Commons.Events;
 using Starborne.Commons.Events.Movers;
 using Starborne.Commons.Networking;
@@ -233,22 +234,25 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Places a star mission on a hex; returns its id.
+		/// Places a star mission on a hex, rewarding 100 to 300 metal; returns its id.
 		/// </summary>
 		public ObjectId AddStarMission(HexIndex position, int level)
 		{
-			var mission = new StarMission(_nextGameEventId++, level, position, null) { Id = ObjectId.GenerateNewId() };
+			var reward = new ResourceRangeReward(new DynamicResource(ResourceType.Metal, 100), new DynamicResource(ResourceType.Metal, 300));
+			var mission = new StarMission(_nextGameEventId++, level, position, reward) { Id = ObjectId.GenerateNewId() };
 			_gameEvents.Add(mission.Id, mission);
 			Push(EventCode.MissionDiscovered, new Dictionary<ParameterCode, object> { { ParameterCode.Event, new[] { NewGameEvent(mission.Id) } } });
 			return mission.Id;
 		}
 
 		/// <summary>
-		/// Places an active fleet event of the player's on a hex; returns its id.
+		/// Places an active fleet event of the player's on a hex, rewarding an event cache; returns
+		/// its id.
 		/// </summary>
 		public ObjectId AddFleetEvent(HexIndex position, string name, int level)
 		{
-			var fleetEvent = new FleetEvent(_nextGameEventId++, name, null, PlayerId, 0, level) { Id = ObjectId.GenerateNewId() };
+			var cache = new RandomCache(CacheType.Event, CacheRarity.Steel, new int[0]);
+			var fleetEvent = new FleetEvent(_nextGameEventId++, name, cache, PlayerId, 0, level) { Id = ObjectId.GenerateNewId() };
 			fleetEvent.SetPosition(position);
 			fleetEvent.SetState(GameEventState.Active);
 			_gameEvents.Add(fleetEvent.Id, fleetEvent);
