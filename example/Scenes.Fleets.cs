@@ -40,7 +40,9 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The fleet and station panels' list styles and row prefabs.
+		/// The fleet and station panels' list styles and row prefabs, the freight panel's tabs, the
+		/// construction panel's planner, the event panel's reward row, and the card dialog's page
+		/// size and card slots.
 		/// </summary>
 		private static void FurnishFleets(GameObject prefab)
 		{
@@ -96,6 +98,13 @@ namespace Example
 			if (gameEvent)
 			{
 				gameEvent.RewardPrefab = Row("EventCacheReward", typeof(EventCacheReward));
+			}
+			var cards = prefab.GetComponent<SelectCardDialog>();
+			if (cards)
+			{
+				cards.CardsPerPage = 8;
+				cards.CardSlotPrefab = Row("CardSelectionSlot", typeof(CardSelectionSlot));
+				cards.CardSlotPrefab.GetComponent<CardSelectionSlot>().CardItemPrefab = CardItemPrefab();
 			}
 			var shipyard = prefab.GetComponent<ShipyardPanel>();
 			if (shipyard)

@@ -3,14 +3,15 @@
 // library's mover of each operation (deployment, assault, raid, scan, recon, sabotage, building or
 // upgrading an outpost, building a station) and their movements listed and cancelled (a cancelled
 // movement's fleets come back as its mover's Cancel says); fleets are created from the garrison
-// and disbanded; buildings are queued and finished at once when rushed; ships are queued for
-// production; resources are exchanged at the station's trading ratio; notifications are left
-// for the player, listed and dismissed. The world's clock (Tick) completes what falls due: movements arrive, freight
-// lands, a star mission rewards the fleets sent, productions deliver their ships; it runs
-// ClockRate times faster than the rules' time. Each answer raises the events the client's
-// handlers keep their lists from. Notifications go out as copies; a queued construction goes out
-// as the world's own request, whose request time the client matches it by and cannot change. The
-// other station, fleet and freight requests are answered in WorldStations.cs.
+// and disbanded; buildings are queued and finished when rushed; ships are queued for production;
+// resources are exchanged at the station's trading ratio; notifications are left for the
+// player, listed and dismissed. The world's clock (Tick) completes what falls due: movements
+// arrive, freight lands, a star mission rewards the fleets sent, constructions finish and
+// productions deliver their ships; it runs ClockRate times faster than the rules' time. Each
+// answer raises the events the client's handlers keep their lists from. Notifications go out as
+// copies; a queued construction goes out as the world's own request, whose request time the
+// client matches it by and cannot change. The other station, fleet and freight requests are
+// answered in WorldStations.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +26,11 @@ using Starborne.Commons.ClientObjects.Requests;
 using Starborne.Commons.Events;
 using Starborne.Commons.Events.Movers;
 using Starborne.Commons.Networking;
+using MongoDB.Bson;
+using MongoDB.Bson.Serialization;
+using Prosper.Entities.Stations;
 using Starborne.Commons.Responses.Stations;
+using Starborne.Shared.Commons.Entities.Events;
 using Starborne.Shared.Commons.Responses;
 using Starborne.Shared.Commons.Responses.Stations;
 
@@ -40,11 +45,12 @@ namespace GameServerStandIn
 		public const double TraderExchangeRatio = 1;
 
 		/// <summary>
-		/// How long a movement the stand-in starts takes, and a ship's production, in the game's
-		/// time.
+		/// How long a movement the stand-in starts takes, a ship's production and a construction, in
+		/// the game's time.
 		/// </summary>
 		public static readonly TimeSpan MovementDuration = TimeSpan.FromMinutes(10);
 		public static readonly TimeSpan ShipProductionDuration = TimeSpan.FromMinutes(1);
+		public static readonly TimeSpan ConstructionDuration = TimeSpan.FromMinutes(10);
 
 		/// <summary>
 		/// How many seconds of the game's time pass in a second of the clock: a run need not wait
@@ -73,6 +79,12 @@ namespace GameServerStandIn
 		private readonly List<int> _disbandedFleets = new List<int>();
 		private readonly List<ConstructionRequest> _constructionQueue = new List<ConstructionRequest>();
 		private readonly List<UnitProductionRequest> _productionQueue = new List<UnitProductionRequest>();
+
+		/// <summary>
+		/// The building event of the construction under way, or null.
+		/// </summary>
+		private BuildingEvent _building;
+		private int _nextBuildingEventId = 1;
 		private readonly List<PersistentNotification> _notifications = new List<PersistentNotification>();
 		private int _nextMovementId = 1;
 		private int _nextFleetId = FleetId + 1;
@@ -245,9 +257,9 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// The clock: completes what has fallen due by now and gives the events that tell the
-		/// player. Movements arrive: their fleets are at the
-		/// destination, freight lands in its station's store, a star mission rewards the fleets
-		/// sent; the production under way delivers its ships.
+		/// player. Movements arrive: their fleets are at the destination, freight lands in its
+		/// station's store, a star mission rewards the fleets sent; the construction and the
+		/// production under way finish.
 		/// </summary>
 		public List<EventData> Tick()
 		{
@@ -273,6 +285,10 @@ namespace GameServerStandIn
 				{
 					due.Raise(EventCode.ClientNotification, new Dictionary<ParameterCode, object> { { (ParameterCode)0, StarMissionReward(mission) } });
 				}
+			}
+			if (_building != null && _building.IsDone)
+			{
+				FinishConstruction(due);
 			}
 			var production = _productionQueue.FirstOrDefault();
 			if (production != null && production.TimeLeft <= TimeSpan.Zero)
@@ -351,6 +367,10 @@ namespace GameServerStandIn
 			if (GetNumber(parameters, ParameterCode.StationId) != StationId || string.IsNullOrWhiteSpace(name))
 			{
 				return new Answer(OperationCode.RenameStation, ResponseCode.Failure, "Name a station of yours and its new name.");
+			}
+			if (name.Length < Station.StationNameMinLength || name.Length > Station.StationNameMaxLength)
+			{
+				return new Answer(OperationCode.RenameStation, ResponseCode.Failure, "A station's name has " + Station.StationNameMinLength + " to " + Station.StationNameMaxLength + " characters.");
 			}
 			StationName = name;
 			return new Answer(OperationCode.RenameStation)
@@ -450,7 +470,21 @@ namespace GameServerStandIn
 
 			var request = new ConstructionRequest(NewStation(), type, buildingTypeId, DynamicResource.None);
 			_constructionQueue.Add(request);
-			return new Answer(code).Raise(new ConstructionRequestAddedResponse(request));
+			var answer = new Answer(code).Raise(new ConstructionRequestAddedResponse(request));
+			return _constructionQueue.Count == 1 ? answer.Raise(StartConstruction()) : answer;
+		}
+
+		/// <summary>
+		/// Starts the construction at the head of the queue now: its building event, which the clock
+		/// finishes when it falls due.
+		/// </summary>
+		private BuildingEventAddedResponse StartConstruction()
+		{
+			var head = _constructionQueue[0];
+			var started = new BuildingEvent { Id = _nextBuildingEventId++, StationId = StationId, BuildingTypeId = head.BuildingTypeId, DateCreated = StarTime.Now, TotalDuration = Scaled(ConstructionDuration) }.ToBsonDocument();
+			started["cTp"] = (int)head.ConstructionType;
+			_building = BsonSerializer.Deserialize<BuildingEvent>(started);
+			return new BuildingEventAddedResponse(_building);
 		}
 
 		private static int Step(ConstructionRequest request)
@@ -471,15 +505,21 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The construction at the head of the queue leaves it and the building's level changes.
+		/// The construction at the head of the queue leaves it and the building's level changes;
+		/// the next one starts.
 		/// </summary>
 		private Answer FinishConstruction(Answer answer)
 		{
 			var finished = _constructionQueue[0];
 			_constructionQueue.RemoveAt(0);
+			_building = null;
 			int level;
 			BuildingLevels.TryGetValue(finished.BuildingTypeId, out level);
 			BuildingLevels[finished.BuildingTypeId] = level + Step(finished);
+			if (_constructionQueue.Count > 0)
+			{
+				answer.Raise(StartConstruction());
+			}
 
 			return answer
 				.Raise(new ConstructionRequestRemovedResponse(finished))

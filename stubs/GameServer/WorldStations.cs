@@ -567,7 +567,14 @@ namespace GameServerStandIn
 
 			var stopped = _constructionQueue[index];
 			_constructionQueue.RemoveAt(index);
-			return new Answer(OperationCode.StopStationConstruction).Raise(new ConstructionRequestRemovedResponse(stopped));
+			var answer = new Answer(OperationCode.StopStationConstruction).Raise(new ConstructionRequestRemovedResponse(stopped));
+			if (index > 0)
+			{
+				return answer;
+			}
+			// The construction under way stopped: the next one starts.
+			_building = null;
+			return _constructionQueue.Count > 0 ? answer.Raise(StartConstruction()) : answer;
 		}
 
 		/// <summary>
