@@ -201,6 +201,71 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// A cache the server gave is listed in the inventory's caches tab; its row opens the
+		/// open-cache panel, whose Open, Reveal all and Claim buttons put its cards and prestige
+		/// with the player, and the tab lists it no more.
+		/// </summary>
+		[Fact]
+		public void ACacheOpenedFromTheInventoryPutsItsCardsAndPrestigeWithThePlayer()
+		{
+			var world = new World();
+			using (Playing(world))
+			{
+				world.ReceiveCache(new RandomCache(CacheType.TradeGoods, CacheRarity.Bronze, new int[0]) { Prestige = 5 }, 101, 101);
+				Buttons.ToggleInventoryPanel();
+				var inventory = Shown<InventoryPanel>();
+				var caches = inventory.CacheInventoryPanel.GetComponent<CacheInventoryPanel>();
+				ClickTab(inventory, inventory.CacheNavigationItem);
+				Frames(() => caches.SlotContainer.GetComponentsInChildren<CacheItem>().Length == 1);
+
+				// The row's click, then the panel's Open, Reveal all and Claim buttons.
+				caches.SlotContainer.GetComponentInChildren<CacheItem>().OnClick();
+				var open = UnityEngine.Object.FindObjectsOfType<OpenCachePanelPresenter>().Single(panel => panel.View.ToggledOn);
+				open.OpenCache();
+				Frames(() => open.View.RevealAllButton.gameObject.activeSelf && open.View.RevealAllButton.interactable);
+				open.RevealAll();
+				var revealed = open.View.CardContainer.GetComponentsInChildren<CardItem>().Select(card => card.Card.ID).ToArray();
+				open.ClaimCache();
+				Frames(() => !open.View.ToggledOn && caches.SlotContainer.GetComponentsInChildren<CacheItem>().Length == 0);
+
+				Assert.Equal(new[] { 101, 101 }, revealed);
+				Assert.Equal(2, Player.Me.Inventory.GetCardCount(101));
+				Assert.Equal(5, Player.Me.Prestige);
+				Assert.Empty(world.Caches);
+			}
+		}
+
+		/// <summary>
+		/// A crate's row in the commodities tab opens the card window, whose craft and break-down
+		/// buttons craft one for its prestige and break one down for its prestige.
+		/// </summary>
+		[Fact]
+		public void ACardCraftedInItsWindowIsBrokenDownForItsPrestige()
+		{
+			var world = new World();
+			world.Prestige = 50;
+			world.Cards.AddCards(new[] { LoadCrate() });
+			using (Playing(world))
+			{
+				Buttons.ToggleInventoryPanel();
+				var inventory = Shown<InventoryPanel>();
+				ClickTab(inventory, inventory.CommodityNavigationItem);
+				inventory.CommodityInventoryPanel.GetComponentsInChildren<CardItem>().Single().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+				var window = Shown<CardWindow>();
+				window.OnCraftClicked();
+				Frames(() => Player.Me.Prestige == 30);
+				var afterCraft = Player.Me.Inventory.GetCardCount(101);
+				window.OnBreakdownToPrestigeClicked();
+				Frames(() => Player.Me.Prestige == 45);
+
+				Assert.Equal("Salvage Crate", window.CardItem.NameLabel.text);
+				Assert.Equal(2, afterCraft);
+				Assert.Equal(1, Player.Me.Inventory.GetCardCount(101));
+				Assert.Equal(new[] { 45, 1 }, new[] { world.Prestige, world.Cards.GetCardCount(101) });
+			}
+		}
+
+		/// <summary>
 		/// The join brings the player's cards and prestige; the avatar button's panel assigns
 		/// another avatar on offer, which the top bar's summary shows; the top bar shows the
 		/// prestige and counts the newbie protection down.
