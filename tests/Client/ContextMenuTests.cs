@@ -1,74 +1,152 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Code.ClientModel.Handlers;
+using Assets.Code.Components.Interface;
+using Assets.Code.Components.UI;
+using Assets.UI_Resources.UI_Scripts.Handlers;
 using Assets.UI_Resources.UI_Scripts.Panels;
+using Example;
+using GameServerStandIn;
 using Prosper;
 using Prosper.Board;
+using Prosper.Commons.Managers;
 using Prosper.UI;
-using Starborne.Client.ContextHandling;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests.Client
 {
 	/// <summary>
-	/// The cell's right-click menu: built by the handlers registered for cells, its entries sent to
-	/// the game-server stand-in, frames run by the engine stand-in.
+	/// The board of the Game scene as the start program builds it, once the user has joined: a
+	/// click on a hex where the camera shows it selects the cell and shows its contents, a right
+	/// click opens its menu, whose entries the cell, trade and operative handlers add.
 	/// </summary>
 	[Collection("Engine")]
 	public class ContextMenuTests : IDisposable
 	{
-		private readonly GameServerFixture _game = new GameServerFixture();
-		// The boot scene's panel manager, whose panels the station's entries open.
-		private readonly GameObject _root = new GameObject("Services", typeof(Assets.UI_Resources.UI_Scripts.UI_PanelManager));
+		private readonly ProgramFixture _program;
+		private readonly HexIndex _capital;
+		private readonly HexIndex _rigelStation;
+		private readonly HexIndex _rigelPost;
+		private float _clickTime;
+
+		public ContextMenuTests()
+		{
+			// The commander made beforehand, so the hexes around its capital are known: its trade
+			// post, and another commander's station and trade post.
+			var world = new World { ServerId = Guid.NewGuid() };
+			world.CreatePlayer("Vega");
+			_capital = world.StationPosition;
+			_rigelStation = new HexIndex(_capital.Q + 4, _capital.R);
+			_rigelPost = new HexIndex(_capital.Q + 4, _capital.R + 1);
+			world.AddTradePost(World.StationId, new HexIndex(_capital.Q, _capital.R + 1));
+			world.AddTradePost(world.AddStationOf(world.AddCommander("Rigel").Id, _rigelStation, "Rigel Prime"), _rigelPost);
+			_program = new ProgramFixture(world);
+			ProgramFixture.Play(new User(User.SignUpSignInAndJoin("vega@example.com", "secret-1", "Vega")));
+			// The camera glides to the capital.
+			Frames(100);
+		}
+
+		private static void Frames(int count)
+		{
+			for (var i = 0; i < count; i++)
+				EnginePlayer.Frame(0.02f);
+		}
 
 		public void Dispose()
 		{
-			UnityEngine.Object.DestroyImmediate(_root);
-			_game.Dispose();
-			DebugDetails.Toggle(false);
+			_program.Dispose();
 		}
 
-		private void Frames()
+		/// <summary>
+		/// A press and release of the button with the pointer on the hex: the engine asks the
+		/// board's raycaster what is under the pointer and hands the board handler the events.
+		/// </summary>
+		private void Click(HexIndex hex, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
 		{
-			_game.Frames();
+			var position = RtsCamera.Instance.MainCam.WorldToScreenPoint(hex.ToVector3());
+			Input.mousePosition = position;
+			// Clicks a second apart, so two are never a double click.
+			var pointer = new PointerEventData(EventSystem.current) { position = position, button = button, clickTime = _clickTime += 1 };
+			UnityEngine.Object.FindObjectOfType<BoardRaycaster>().Raycast(pointer, new List<RaycastResult>());
+			var board = UnityEngine.Object.FindObjectOfType<BoardEventHandler>();
+			board.OnPointerDown(pointer);
+			board.OnPointerUp(pointer);
+			EnginePlayer.Frame(0.02f);
+		}
+
+		/// <summary>
+		/// The open menu's entry with the label, or the entry of its submenu after the pointer
+		/// enters the submenu's entry ("Owner/See Owner").
+		/// </summary>
+		private static VerticalMenuElement Entry(string path)
+		{
+			Assert.True(CellMenuHandler.Instance.IsOpen());
+			var menu = CellMenuHandler.Instance.MenuPresenter.View;
+			VerticalMenuElement entry = null;
+			foreach (var label in path.Split('/'))
+			{
+				if (entry != null)
+				{
+					entry.OnPointerEnter(null);
+					menu = menu.ChildMenu;
+				}
+				var items = menu.ChildViewElements.OfType<VerticalMenuElement>().ToList();
+				entry = items.FirstOrDefault(item => item.ItemText.text.StartsWith(label));
+				Assert.True(entry != null, $"no '{label}' in [{string.Join(", ", items.Select(item => item.ItemText.text))}]");
+			}
+			return entry;
 		}
 
 		[Fact]
-		public void ARightClickedCellGetsTheEntriesOfItsHandlersAndAnEntrySendsItsOperation()
+		public void AClickedCellShowsItsContentsAndItsMenuSeesTheOwnerDropsTheClaimAndLinksToChat()
 		{
-			MapLoader.Load();
-			DebugDetails.Toggle(true);
-			var cellHandler = _root.AddComponent<CellContextHandler>();
-			var debugHandler = _root.AddComponent<DebugContextHandler>();
-			var answers = new List<string>();
-			NetworkRelay.AddListener(OperationCode.Disconnect, response => answers.Add(response.DebugMessage));
-			try
-			{
-				var cell = Cell.At(HexIndex.Zero);
-				CellSelector.SelectCell(cell);
-				// What CellMenuHandler.OpenMenuAt builds for the right-clicked cell.
-				var context = new ContextObject();
-				ContextManager.UpdateContext(cell, context);
+			Click(_capital);
 
-				// Handlers add their sections in the order they registered: the cell's own entries,
-				// then the DEBUG submenu, which always ends with Disconnect.
-				var items = context.Items.ToList();
-				Assert.Contains("Link (0,0)", items);
-				Assert.Equal("DEBUG/Disconnect", items.Last());
+			Assert.Equal(_capital, CellSelector.SelectedCell.Position);
+			var contents = UnityEngine.Object.FindObjectOfType<CellContentPanelPresenter>();
+			Assert.True(contents.gameObject.activeInHierarchy);
+			Assert.Equal("Vega's Capital", contents.GetComponentInChildren<ActiveStationPanel>().StationNameLabel.text);
 
-				context.OnItemSelect("DEBUG/Disconnect");
-				Frames();
+			// A hex beside the capital is the player's by its claim, with no structure on it.
+			var beside = new HexIndex(_capital.Q + 1, _capital.R);
+			Click(beside, PointerEventData.InputButton.Right);
+			Entry("Owner/See Owner").Button.onClick.Invoke();
+			Assert.True(ProgramFixture.Shown<ProfileWindow>() != null);
 
-				Assert.Equal(new[] { "The stand-in server does not keep Disconnect." }, answers);
-			}
-			finally
-			{
-				ContextManager.UnregisterHandler<Cell>(cellHandler);
-				ContextManager.UnregisterHandler<Cell>(debugHandler);
-				CellSelector.DeselectCell();
-			}
+			Click(beside, PointerEventData.InputButton.Right);
+			Entry("Drop Claim").Button.onClick.Invoke();
+			ProgramFixture.Frames(() => ClaimManager.At(beside).IsReclaimableBy(PlayerManager.Me));
+			Assert.False(CellMenuHandler.Instance.IsOpen());
+			Assert.Equal(new[] { beside }, _program.World.HexesDropped);
+
+			// Dropped, the hex offers the claim back.
+			Click(beside, PointerEventData.InputButton.Right);
+			Entry("Reclaim");
+			Entry("Link").Button.onClick.Invoke();
+			Assert.Contains($"[{beside.Q},{beside.R}]", ChatPanelPresenter.Instance.View.ChatInputField.text);
+		}
+
+		[Fact]
+		public void AnotherCommandersTradePostOffersTradeAndHisStationCovertOperatives()
+		{
+			// The wheel turned back until Rigel's hexes are on screen; from the capital, whose trade
+			// post trades.
+			Input.SetAxis("Mouse ScrollWheel", -1);
+			Frames(10);
+			Input.SetAxis("Mouse ScrollWheel", 0);
+			Frames(100);
+			Click(_capital);
+
+			Click(_rigelPost, PointerEventData.InputButton.Right);
+			Entry("Trade");
+
+			// No operatives yet: the spy entry is there but cannot be clicked; a fake assault goes
+			// from the selected station at a speed of the user's.
+			Click(_rigelStation, PointerEventData.InputButton.Right);
+			Assert.False(Entry("Covert Operatives/Spy").Button.interactable);
+			Entry("Covert Operatives/Fake assault:/8 hexes per hour");
 		}
 	}
 }
