@@ -20,7 +20,8 @@ namespace Tests.Client
 	/// <summary>
 	/// The galaxy map of the Game scene as the start program builds it, once the user has joined:
 	/// the camera driven by the input the scene binds, keys of the keyboard commands, the map's
-	/// bodies around the camera, the view modes, the station close-up and the photographic mode.
+	/// bodies around the camera, the view modes, the station close-up and the photographic mode,
+	/// and where the map has a commander start.
 	/// </summary>
 	[Collection("Engine")]
 	public class MapViewTests : IDisposable
@@ -33,6 +34,13 @@ namespace Tests.Client
 			var world = new World { ServerId = Guid.NewGuid() };
 			_farReach = world.AddStation(new HexIndex(-3, 2), "Far Reach", new DynamicResource(500, 500, 500, 500));
 			_program = new ProgramFixture(world);
+		}
+
+		/// <summary>
+		/// Signs up, creates the commander if the server has none for the account, and plays.
+		/// </summary>
+		private static void Join()
+		{
 			ProgramFixture.Play(new User(User.SignUpSignInAndJoin("vega@example.com", "secret-1", "Vega")));
 			Frames(30);
 		}
@@ -62,6 +70,7 @@ namespace Tests.Client
 		[Fact]
 		public void TheWheelTheRotateAndTiltKeysAndADragMoveTheCamera()
 		{
+			Join();
 			var camera = RtsCamera.Instance;
 			var (distance, rotation, tilt) = (camera.Distance, camera.Rotation, camera.Tilt);
 
@@ -96,6 +105,7 @@ namespace Tests.Client
 		[Fact]
 		public void AStationsHotkeyJumpsToItAndTheSearchBoxFindsIt()
 		{
+			Join();
 			var farReach = StationHandler.Instance.GetStation(_farReach).Position.ToVector3();
 			Tap(KeyCode.Alpha2);
 			Assert.Equal(new Vector3(farReach.x, 0, farReach.z), RtsCamera.Instance.LookAt);
@@ -113,6 +123,7 @@ namespace Tests.Client
 		[Fact]
 		public void TheMapGeneratorPlacesTheStarsPlanetsAndCapitalAroundTheCamera()
 		{
+			Join();
 			var capital = EmpireManager.Me.Capital;
 			var system = BoardManager.GetMap().Systems.Values.Single(s => s.GetStartingLocations().Any(l => l.Position == capital.Position));
 
@@ -122,9 +133,26 @@ namespace Tests.Client
 			Assert.Contains(generator.Cast<Transform>(), child => child.name == "Station L1" && child.position.ToHexIndex() == capital.Position);
 		}
 
+		/// <summary>
+		/// A commander the server has in its second zone: the capital stands on a starting
+		/// location of a sector of that zone.
+		/// </summary>
+		[Fact]
+		public void ACommanderOfTheOuterRimHasItsCapitalOnAStartingLocationThere()
+		{
+			_program.World.CreatePlayer("Vega", 1);
+			Join();
+
+			var map = BoardManager.GetMap();
+			var capital = EmpireManager.Me.Capital.Position;
+			var system = map.Systems.Values.Single(s => s.GetStartingLocations().Any(location => location.Position == capital));
+			Assert.Equal("Outer Rim", map.GetZone(map.GetSector(system.SectorId).ZoneId).Name);
+		}
+
 		[Fact]
 		public void TheViewModeKeyStepsThroughTheBoardLayersModes()
 		{
+			Join();
 			Assert.Equal(DisplayModeType.StandardMode, DisplayStateManager.Instance.CurrentDisplayMode);
 			Tap(KeyCode.Tab);
 			Assert.Equal(DisplayModeType.ExplorationMode, DisplayStateManager.Instance.CurrentDisplayMode);
@@ -136,6 +164,7 @@ namespace Tests.Client
 		[Fact]
 		public void TheStationTooltipsCloseUpShowsTheStationUntilItIsLeft()
 		{
+			Join();
 			var capital = EmpireManager.Me.Capital;
 			var tooltip = UI_PanelManager.Instance.Show<ToolTipStation>();
 			tooltip.Setup(capital);
@@ -156,6 +185,7 @@ namespace Tests.Client
 		[Fact]
 		public void ThePhotographicKeyHidesTheMapAndPullsTheCameraBackUntilPressedAgain()
 		{
+			Join();
 			var generator = MapGenerator.Instance.gameObject;
 			Tap(KeyCode.F12);
 			Assert.False(generator.activeSelf);
