@@ -14,6 +14,7 @@ using Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.CardsPanel;
 using Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.CommoditiesPanel;
 using Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.StoreInventoryPanel;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
+using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.Inventory;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.GlobalInventoryPanel;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.StoreInventoryPanel;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.ViewBundle.BundleItems;
@@ -53,8 +54,9 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The inventory's tabs and the rows of the inventory and pack panels, then a graphic for
-		/// each colour setter that has none to colour.
+		/// The inventory's tabs and the rows of the inventory and pack panels, the payment
+		/// confirmation's terms tick box, then a graphic for each colour setter that has none to
+		/// colour.
 		/// </summary>
 		private static void FurnishAccount(GameObject prefab)
 		{
@@ -86,6 +88,11 @@ namespace Example
 				bundle.CardPackItemPrefab = Row("CardPackItem", typeof(CardBundleItem));
 				bundle.CachePackItemPrefab = Row("CachePackItem", typeof(CacheBundleItem));
 				bundle.VanityItemPrefab = Row("VanityItem", typeof(VanityBundleItem));
+			}
+			foreach (var payment in prefab.GetComponentsInChildren<PayementConfirmationPanel>(true))
+			{
+				// The terms' tick box is in no group, so Setup can untick it for each offer.
+				payment.Toggle.group = null;
 			}
 			FurnishColorSetters(prefab);
 		}

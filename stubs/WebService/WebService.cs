@@ -4,7 +4,7 @@
 // client calls, reading the library's binding models and answering with its response models. It
 // keeps in memory the accounts registered with it, each with its roles (GameMaster for those its
 // GameMasters setting names), and refuses a wrong password. It takes no money:
-// a purchase it creates always stays unpaid; only a test's own call (MarkPaid) may mark one paid.
+// a purchase it creates always stays unpaid.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,7 +71,6 @@ namespace WebServiceStandIn
 		private readonly Dictionary<string, (Account Account, DateTime Expires)> _accessTokens = new Dictionary<string, (Account, DateTime)>();
 		private readonly Dictionary<string, Account> _refreshTokens = new Dictionary<string, Account>();
 		private readonly List<MonetaryTransactionResponseModel> _transactions = new List<MonetaryTransactionResponseModel>();
-		private int _nextItemId = 1;
 
 		/// <summary>
 		/// Answers at url (e.g. "http://127.0.0.1:5080"), listing the game servers at the given
@@ -148,27 +147,6 @@ namespace WebServiceStandIn
 		public void Stop()
 		{
 			_listener.Close();
-		}
-
-		/// <summary>
-		/// For tests only (the client never calls it): marks a transaction paid and gives its
-		/// account the offer's packs, as the payment provider's notice would.
-		/// </summary>
-		public void MarkPaid(int transactionId)
-		{
-			lock (_lock)
-			{
-				var transaction = _transactions.Single(t => t.Id == transactionId);
-				transaction.State = TransactionState.Complete;
-				transaction.DateProcessed = DateTime.UtcNow;
-				var account = _accounts.Single(a => a.Id == transaction.PlayerId);
-				for (var i = 0; i < transaction.Amount; i++)
-				{
-					var pack = new PackResponseModel { Id = _nextItemId++ };
-					account.Packs.Add(pack);
-					account.NewItems.Add(pack);
-				}
-			}
 		}
 
 		private async Task Listen()

@@ -24,6 +24,7 @@ using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
 using Starborne.WebCore.Common;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WebServiceStandIn;
@@ -134,8 +135,9 @@ namespace Tests.Client
 
 		/// <summary>
 		/// The inventory button, then the store tab: the stand-in's offers; Pay on one with the
-		/// terms ticked leaves its transaction pending and no pack to claim, and the account tab's
-		/// pack, viewed and claimed, says there is none available.
+		/// terms ticked leaves its transaction pending and no pack to claim, Pay on the next with
+		/// the terms not ticked sends nothing, and the account tab's pack, viewed and claimed,
+		/// says there is none available.
 		/// </summary>
 		[Fact]
 		public void AStorePurchaseStaysUnpaidAndTheAccountsPackHasNoneToClaim()
@@ -146,13 +148,9 @@ namespace Tests.Client
 			ClickTab(inventory, inventory.StoreNavigationItem);
 			var store = inventory.StoreInventoryPanel.GetComponent<StoreInventoryPanel>();
 			Frames(() => store.StoreOfferContainer.childCount == _program.WebService.Offers.Count);
-			store.StoreOfferContainer.GetChild(0).GetComponent<StoreOfferItem>().OnClick();
-			var confirm = Shown<PayementConfirmationPanel>();
-			// The terms' toggle, then the Pay button.
-			confirm.Toggle.isOn = true;
-			confirm.GetComponent<PayementConfirmationPanelPresenter>().OnToggle();
-			confirm.GetComponent<PayementConfirmationPanelPresenter>().OnClick();
+			Pay(store.StoreOfferContainer.GetChild(0).GetComponent<StoreOfferItem>(), true);
 			Frames(() => _program.WebService.Transactions.Any());
+			Pay(store.StoreOfferContainer.GetChild(1).GetComponent<StoreOfferItem>(), false);
 			WebCoreService.Instance.OnApplicationFocus(true);
 			ClickTab(inventory, inventory.GlobalNavigationItem);
 			Frames(() => inventory.GlobalInventoryPanel.GetComponentInChildren<CommanderPacksItem>() != null);
@@ -162,6 +160,24 @@ namespace Tests.Client
 			Assert.Equal(TransactionState.Pending, _program.WebService.Transactions.Single().State);
 			Assert.Equal(0, GlobalInventoryHandler.Instance.PacksAvailable);
 			Assert.Equal("There are no Commander Packs available.\n\nMore can be obtained through the Black Market.", Shown<GenericDialog>().ContentLabel.text);
+		}
+
+		/// <summary>
+		/// A click on a store offer, the terms' tick box clicked or not, the Pay button, and the
+		/// confirmation dismissed.
+		/// </summary>
+		private static void Pay(StoreOfferItem offer, bool acceptTerms)
+		{
+			offer.OnClick();
+			var confirm = Shown<PayementConfirmationPanel>();
+			var presenter = confirm.GetComponent<PayementConfirmationPanelPresenter>();
+			if (acceptTerms)
+			{
+				confirm.Toggle.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+			}
+			presenter.OnToggle();
+			presenter.OnClick();
+			UI_PanelManager.Instance.Dismiss(confirm.gameObject);
 		}
 
 		/// <summary>

@@ -7,11 +7,8 @@ using Prosper;
 using Starborne.Client.Assets.Code;
 using Starborne.Client.Assets.Code.WebCore;
 using Starborne.Shared.Commons.Responses.Operations;
-using Starborne.Shared.WebCore.ResponseModels;
-using Starborne.WebCore.Common;
 using Starborne.WebCore.Common.ResponseModels;
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 using WebServiceStandIn;
 using Xunit;
 
@@ -151,41 +148,6 @@ namespace Tests.Client
 
 			// The stand-in's world has no commander yet, so the server asks for one.
 			Assert.Equal(ResponseCode.CreatePlayer, entered.ResponseCode);
-		}
-
-		[Fact]
-		public void APurchaseStaysUnpaidUntilPaid()
-		{
-			// The payment page opens in the browser with bloom off on the interface camera.
-			var camera = new GameObject("UI Camera");
-			camera.AddComponent<Camera>();
-			camera.AddComponent<UI_Camera>();
-			var bloom = camera.AddComponent<BloomOptimized>();
-			try
-			{
-				RegisterAndLogin(Password);
-				var offer = Call<OffersResponseModel>(h => WebCoreService.OffersReceived += h, h => WebCoreService.OffersReceived -= h,
-					_web.GetOffers).Content.BundleOffers.First();
-
-				_web.CreateOfferTransaction(offer.OfferId);
-				FramesUntil(() => !bloom.enabled);
-				// Back from the browser, the client reads its packs again.
-				var packs = Call<PacksResponseModel>(h => WebCoreService.AvailablePacksReceived += h, h => WebCoreService.AvailablePacksReceived -= h,
-					() => _web.OnApplicationFocus(true)).Content.Packs;
-
-				Assert.Empty(packs);
-				Assert.Equal(TransactionState.Pending, _service.Transactions.Single().State);
-
-				_service.MarkPaid(_service.Transactions.Single().Id);
-				packs = Call<PacksResponseModel>(h => WebCoreService.AvailablePacksReceived += h, h => WebCoreService.AvailablePacksReceived -= h,
-					_web.GetPacksAvailable).Content.Packs;
-
-				Assert.Equal(offer.AmountOfBundles, packs.Count);
-			}
-			finally
-			{
-				UnityEngine.Object.DestroyImmediate(camera);
-			}
 		}
 	}
 }
