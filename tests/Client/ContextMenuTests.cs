@@ -93,8 +93,8 @@ namespace Tests.Client
 					menu = menu.ChildMenu;
 				}
 				var items = menu.ChildViewElements.OfType<VerticalMenuElement>().ToList();
-				entry = items.FirstOrDefault(item => item.ItemText.text.StartsWith(label));
-				Assert.True(entry != null, $"no '{label}' in [{string.Join(", ", items.Select(item => item.ItemText.text))}]");
+				entry = items.SingleOrDefault(item => item.ItemText.text.StartsWith(label));
+				Assert.True(entry != null, $"not one '{label}' in [{string.Join(", ", items.Select(item => item.ItemText.text))}]");
 			}
 			return entry;
 		}

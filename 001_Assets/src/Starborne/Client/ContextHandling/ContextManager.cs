@@ -47,6 +47,9 @@ namespace Starborne.Client.ContextHandling
         {
             if (_registry.ContainsKey(typeof(T)))
             {
+                // Handlers destroyed with their scene leave the registry, so a scene loaded again
+                // does not add its entries twice.
+                _registry[typeof(T)].RemoveAll(handler => handler is UnityEngine.Object component && !component);
                 // Handlers run in registration order, so menu sections appear in the order the
                 // handlers registered.
                 foreach (var anyHandler in _registry[typeof(T)])
