@@ -56,7 +56,7 @@ namespace GameServerStandIn
 		/// How many seconds of the game's time pass in a second of the clock: a run need not wait
 		/// the rules' minutes.
 		/// </summary>
-		public double ClockRate { get; set; } = 300;
+		public double ClockRate { get; set; } = 600;
 
 		/// <summary>
 		/// The library's mover for each operation that sends fleets from their hex to a target.

@@ -51,6 +51,29 @@ namespace Tests.Client
 			get { return StationHandler.Instance.GetStation(World.StationId); }
 		}
 
+		/// <summary>
+		/// The construction panel's planner: a building's node, its popup's Upgrade, and Rush on
+		/// the queued item.
+		/// </summary>
+		[Fact]
+		public void APlannedUpgradeIsQueuedAndRushed()
+		{
+			// The capital clicked on the map, then the Construction button.
+			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
+			Buttons.ToggleConstructionPanel();
+			Func<PlannerBuildingNode> node = () => UnityEngine.Object.FindObjectsOfType<PlannerBuildingNode>().FirstOrDefault(n => n.gameObject.activeInHierarchy && n.Handler != null && n.Type.Id == 1);
+			ProgramFixture.Frames(() => node() != null);
+			var planner = UnityEngine.Object.FindObjectsOfType<StationPlanner>().Single(p => p.gameObject.activeInHierarchy);
+			node().OnClicked();
+			planner.Layout.DetailPopup.Upgrade();
+			ProgramFixture.Frames(() => UnityEngine.Object.FindObjectsOfType<BuildingQueueItem>().Any(item => item.gameObject.activeInHierarchy));
+			UnityEngine.Object.FindObjectsOfType<BuildingQueueItem>().First(item => item.gameObject.activeInHierarchy).Rush();
+			ProgramFixture.Frames(() => !Capital.BuildingHandler.ConstructionQueue.Any());
+
+			Assert.Equal(1, Capital.BuildingHandler.GetLevel(1));
+			Assert.Equal(1, _world.BuildingLevels[1]);
+		}
+
 		[Fact]
 		public void TheStationListHasARowPerStationOfThePlayers()
 		{

@@ -76,7 +76,11 @@ namespace Starborne.Commons.Events
 		Stargate = 78,
 		Supply = 79,
 		ReturnFromSupply = 80,
-		RepairFleet = 128
+		RepairFleet = 128,
+		/// <summary>
+		/// The name callers give Return; declared last, ToString still gives Return.
+		/// </summary>
+		ReturnToBase = Return
 	}
 
 	/// <summary>
