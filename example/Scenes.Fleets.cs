@@ -41,7 +41,7 @@ namespace Example
 
 		/// <summary>
 		/// The fleet and station panels' list styles and row prefabs, the freight panel's tabs, the
-		/// construction panel's planner, the event panel's reward row, and the card dialog's page
+		/// construction panel's planner, the event panel's reward and fleet rows, and the card dialog's page
 		/// size and card slots.
 		/// </summary>
 		private static void FurnishFleets(GameObject prefab)
@@ -98,6 +98,7 @@ namespace Example
 			if (gameEvent)
 			{
 				gameEvent.RewardPrefab = Row("EventCacheReward", typeof(EventCacheReward));
+				gameEvent.SelectedFleetPrefab = Row("EventWindowFleet", typeof(EventWindowFleet));
 			}
 			var cards = prefab.GetComponent<SelectCardDialog>();
 			if (cards)

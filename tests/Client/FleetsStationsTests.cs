@@ -28,9 +28,12 @@ namespace Tests.Client
 		private readonly ProgramFixture _program;
 		private readonly int _farReachId;
 
+		private static readonly HexIndex StarMission = new HexIndex(2, 2);
+
 		public FleetsStationsTests()
 		{
 			_farReachId = _world.AddStation(new HexIndex(3, 0), "Far Reach", new DynamicResource(500, 500, 500, 500));
+			_world.AddStarMission(StarMission, 1);
 			_program = new ProgramFixture(_world);
 			var user = new User(User.SignUpSignInAndJoin("orion@example.com", "hunter-22", "Orion"));
 			ProgramFixture.Play(user, () => user.Done);
@@ -72,6 +75,22 @@ namespace Tests.Client
 
 			Assert.Equal(1, Capital.BuildingHandler.GetLevel(1));
 			Assert.Equal(1, _world.BuildingLevels[1]);
+		}
+
+		/// <summary>
+		/// The first fleet picked (as its row's toggle picks it) and sent from the star mission's
+		/// event panel: the clock brings it there and the reward popup tells what it harvested.
+		/// </summary>
+		[Fact]
+		public void FleetsSentToAStarMissionBringItsRewardPopup()
+		{
+			UnitSelectionHandler.Select(FleetHandler.Instance.WithId(World.FleetId));
+			Buttons.ToggleGameEventPanel(Prosper.Board.Cell.At(StarMission));
+			ProgramFixture.Shown<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanel>().GetComponent<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanelPresenter>().SendFleets();
+			var reward = ProgramFixture.Shown<StarMissionRewardPanel>();
+
+			Assert.Contains("+100", reward.ResourcesLabel.text);
+			Assert.Empty(_world.Movements);
 		}
 
 		[Fact]

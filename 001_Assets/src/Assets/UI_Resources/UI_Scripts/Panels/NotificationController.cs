@@ -199,6 +199,13 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
         /// </summary>
         void OnPersistentNotificationAdded(PersistentNotification obj)
         {
+            // A star mission's reward has a popup of its own, which marks it read when closed.
+            var reward = obj as StarMissionRewardReceived;
+            if (reward != null)
+            {
+                SingletonMonoBehaviour<UI_PanelManager>.Instance.ToggleStarMissionCompletePanel(reward);
+                return;
+            }
             PersistentNotificationPanel.Push(_persistentModuleInitializers[obj.GetType()], obj);
         }
 
