@@ -61,23 +61,23 @@ namespace Example
 		private static void FurnishImporter(GameObject prefab)
 		{
 			var importer = prefab.GetComponent<UI_Importer>();
-			importer.CellContentPanelPrefab = SubPanel(typeof(CellContentPanelPresenter));
+			importer.CellContentPanelPrefab = Panel(typeof(CellContentPanel));
 			var content = importer.CellContentPanelPrefab.GetComponent<CellContentPanel>();
-			content.ActiveStationPanelPrefab = SubPanel(typeof(ActiveStationPanelPresenter));
+			content.ActiveStationPanelPrefab = Panel(typeof(ActiveStationPanel));
 			content.ActiveStationPanelPrefab.GetComponent<ActiveStationPanel>().UpgradeButton.gameObject.AddComponent<HoverTooltip>();
-			content.ActiveOutpostPanelPrefab = SubPanel(typeof(ActiveOutpostPanelPresenter));
-			content.ResourcesStationPrefab = SubPanel(typeof(StationResourceProductionPresenter));
-			content.SubPanelButtonsPrefab = SubPanel(typeof(CellButtonPanelPresenter));
-			content.FleetSelectionPanelPrefab = SubPanel(typeof(FleetSelectionPanelPresenter));
+			content.ActiveOutpostPanelPrefab = Panel(typeof(ActiveOutpostPanel));
+			content.ResourcesStationPrefab = Panel(typeof(StationResourceProductionPanel));
+			content.SubPanelButtonsPrefab = Panel(typeof(CellButtonPanel));
+			content.FleetSelectionPanelPrefab = Panel(typeof(FleetSelectionPanel));
 			var selection = content.FleetSelectionPanelPrefab.GetComponent<FleetSelectionPanel>();
 			UnityEngine.Object.DestroyImmediate(selection.OperationsPanel.gameObject);
-			selection.OperationsPanel = UnityEngine.Object.Instantiate(SubPanel(typeof(FleetOperationPanelPresenter)), selection.transform).GetComponent<FleetOperationPanelPresenter>();
+			selection.OperationsPanel = UnityEngine.Object.Instantiate(Panel(typeof(FleetOperationPanel)), selection.transform).GetComponent<FleetOperationPanelPresenter>();
 			selection.OperationsPanel.View.OperationPrefab = PlaceholderPrefab.Create("FleetOperationItem", typeof(RectTransform), typeof(FleetOperationItem));
-			content.GarrisonPanelPrefab = SubPanel(typeof(GarrisonPanelPresenter));
-			content.VisitingFleetsPanelPrefab = SubPanel(typeof(VisitingFleetsPresenter));
-			content.StationInfoPanelPrefab = SubPanel(typeof(StationInfoPanel));
-			content.StationCardsPanelPrefab = SubPanel(typeof(StationCardsPanel));
-			content.StationOrdersPanelPrefab = SubPanel(typeof(StationSettingsPanel));
+			content.GarrisonPanelPrefab = Panel(typeof(GarrisonPanel));
+			content.VisitingFleetsPanelPrefab = Panel(typeof(VisitingFleetsPanel));
+			content.StationInfoPanelPrefab = Panel(typeof(StationInfoPanel));
+			content.StationCardsPanelPrefab = Panel(typeof(StationCardsPanel));
+			content.StationOrdersPanelPrefab = Panel(typeof(StationSettingsPanel));
 
 			// The sub-panel buttons: a template button with its label, and the sub-panels offered
 			// for each kind of cell.
@@ -93,10 +93,10 @@ namespace Example
 				new CellContentSubPanels { Type = CellContentType.NoStructure, Panels = new[] { SubPanelType.Fleets } },
 			};
 
-			importer.StationSidePanelPrefab = SubPanel(typeof(StationSidePanelPresenter));
+			importer.StationSidePanelPrefab = Furnish(PlaceholderPrefab.Create("StationSidePanel", typeof(StationSidePanel), typeof(StationSidePanelPresenter)));
 			var side = importer.StationSidePanelPrefab.GetComponent<StationSidePanel>();
-			side.ShipQueuePrefab = SubPanel(typeof(ShipQueuePresenter));
-			side.BuildingQueuePrefab = SubPanel(typeof(BuildingQueuePresenter));
+			side.ShipQueuePrefab = Panel(typeof(ShipQueuePanel));
+			side.BuildingQueuePrefab = Panel(typeof(BuildingQueuePanel));
 		}
 
 		/// <summary>
@@ -109,18 +109,6 @@ namespace Example
 					.Where(field => field.Name.EndsWith("Prefab"))
 					.Select(field => field.GetValue(component) as GameObject ?? (field.GetValue(component) as Component)?.gameObject));
 			return new[] { prefab }.Concat(fields.Where(field => field != null));
-		}
-
-		/// <summary>
-		/// A panel prefab: the presenter (or a view that presents itself) and the view it names,
-		/// furnished as the scene's panels are.
-		/// </summary>
-		private static GameObject SubPanel(Type presenter)
-		{
-			var view = presenter.GetProperty("View")?.PropertyType ?? presenter.GetField("View")?.FieldType
-				?? presenter.GetField("_view", BindingFlags.Instance | BindingFlags.NonPublic)?.FieldType;
-			var components = new[] { typeof(RectTransform), view, presenter }.Where(type => type != null).Distinct().ToArray();
-			return Furnish(PlaceholderPrefab.Create(presenter.Name, components));
 		}
 	}
 }

@@ -155,8 +155,7 @@ namespace Example
 
 		/// <summary>
 		/// What the panel prefabs carry beside their references: a panel's header bar (a
-		/// PanelHeader whose header has its title label and close trigger), a presenter's View
-		/// field set to the panel's own view, input fields with their text component (the input
+		/// PanelHeader whose header has its title label and close trigger), input fields with their text component (the input
 		/// dialog's with its LayoutElement), navigation rows that
 		/// are toggles, scroll views as the editor makes them, each with its two scrollbars and
 		/// the client's ScrollRectHelper that the list views look for, avatar images that show a
@@ -173,15 +172,6 @@ namespace Example
 			{
 				var header = prefab.GetComponent<PanelHeader>() ?? prefab.AddComponent<PanelHeader>();
 				header.HeaderPrefab = _headerPrefab ?? (_headerPrefab = PlaceholderPrefab.Create("Header", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(EventTrigger)));
-			}
-			foreach (var presenter in prefab.GetComponents<MonoBehaviour>())
-			{
-				var view = presenter.GetType().GetField("View");
-				if (view != null && view.GetValue(presenter) is AViewElement blank && blank.gameObject != prefab && prefab.GetComponent(view.FieldType))
-				{
-					UnityEngine.Object.DestroyImmediate(blank.gameObject);
-					view.SetValue(presenter, prefab.GetComponent(view.FieldType));
-				}
 			}
 			foreach (var field in prefab.GetComponentsInChildren<TMP_InputField>(true))
 			{
