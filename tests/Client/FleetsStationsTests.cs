@@ -93,6 +93,41 @@ namespace Tests.Client
 			Assert.Empty(_world.Movements);
 		}
 
+		/// <summary>
+		/// The selected capital's summary on its cell panel: its name's edit button (a name too
+		/// short is refused) and its upgrade button, up to the rules' top level and no further.
+		/// </summary>
+		[Fact]
+		public void TheStationSummaryRenamesAndUpgradesTheCapitalUpToTheTopLevel()
+		{
+			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
+			Func<ActiveStationPanelPresenter> summary = () => UnityEngine.Object.FindObjectsOfType<ActiveStationPanelPresenter>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
+			ProgramFixture.Frames(() => summary() != null);
+			var names = new System.Collections.Generic.List<string>();
+			foreach (var name in new[] { "X", "Orion Prime " })
+			{
+				summary().EditStationName();
+				var dialog = ProgramFixture.Shown<GenericInputFieldDialog>();
+				dialog.InputField.text = name;
+				dialog.Confirm();
+				var frames = 0;
+				ProgramFixture.Frames(() => ++frames > 10);
+				names.Add(Capital.Name);
+			}
+			var levels = new int[3];
+			for (var i = 0; i < levels.Length; i++)
+			{
+				summary().OnUpgradeClicked();
+				ProgramFixture.Frames(() => Capital.Level > i + 1 || i == 2);
+				levels[i] = Capital.Level;
+			}
+
+			Assert.Equal(new[] { "Orion's Capital", "Orion Prime" }, names);
+			Assert.Equal("Orion Prime", _world.StationName);
+			Assert.Equal(new[] { 2, 3, 3 }, levels);
+			Assert.Equal(3, _world.LevelOf(World.StationId));
+		}
+
 		[Fact]
 		public void TheStationListHasARowPerStationOfThePlayers()
 		{

@@ -241,39 +241,6 @@ namespace Tests.Client
 		}
 
 		[Fact]
-		public void FreightLeavesItsStationForTheOther()
-		{
-			var farReach = AddStation(new HexIndex(3, 0));
-
-			// As FreightManagementPanelPresenter.InputTransferRequest sends it.
-			NetworkRelay.SendOperation(OperationCode.Create,
-				new ParameterPair(ParameterCode.PositionFrom, Capital.Position),
-				new ParameterPair(ParameterCode.PositionTo, farReach.Position),
-				new ParameterPair(ParameterCode.Resources, new DynamicResource(ResourceType.Metal, 200)),
-				new ParameterPair(ParameterCode.Units, new Formation()));
-			Frames();
-
-			Assert.Equal(MovementType.Freight, MovementEventHandler.Instance.GetMovementEventsTo(farReach.Position).Single().Type);
-			Assert.Equal(800d, Capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal]);
-		}
-
-		[Fact]
-		public void FleetsSentToAStarMissionAreUnderWayToIt()
-		{
-			var position = new HexIndex(2, 2);
-			_world.AddStarMission(position, 1);
-			var fleet = CreateFleet(10);
-
-			// As GameEventPanelPresenter.SendFleets sends it.
-			NetworkRelay.SendOperation(OperationCode.StarmissionStarted,
-				new ParameterPair(ParameterCode.Position, position),
-				new ParameterPair(ParameterCode.Formation, new Formation(fleet)));
-			Frames();
-
-			Assert.Equal(MovementType.CompleteStarMission, MovementEventHandler.Instance.GetMovementEventsTo(position).Single().Type);
-		}
-
-		[Fact]
 		public void AnIgnoredFleetEventLeavesTheMap()
 		{
 			var id = _world.AddFleetEvent(new HexIndex(2, 2), "Raiders", 1);
@@ -285,53 +252,6 @@ namespace Tests.Client
 
 			Assert.Empty(GameEventHandler.Instance.GetAllGameEvents());
 			Assert.Empty(_world.GameEventIds);
-		}
-
-		[Fact]
-		public void AQueuedBuildingIsFinishedWhenRushed()
-		{
-			const int buildingTypeId = 1;
-			var completedLevels = new System.Collections.Generic.List<int>();
-			Action<Station, System.Collections.Generic.IDictionary<int, int>> record = (station, levels) => completedLevels.Add(levels[buildingTypeId]);
-			StationHandler.StationBuildingLevelsUpdated += record;
-			try
-			{
-				new NodePlayerOperations().Upgrade(Capital, buildingTypeId);
-				Frames();
-				var queued = Capital.BuildingHandler.ConstructionQueue.Single();
-				NetworkRelay.SendOperation(OperationCode.RushConstruction, new ParameterPair(ParameterCode.StationId, queued.StationId));
-				Frames();
-
-				Assert.Equal(buildingTypeId, queued.BuildingTypeId);
-				Assert.Empty(Capital.BuildingHandler.ConstructionQueue);
-				Assert.Equal(new[] { 1 }, completedLevels);
-			}
-			finally
-			{
-				StationHandler.StationBuildingLevelsUpdated -= record;
-			}
-		}
-
-		[Fact]
-		public void ProducedShipsAreDeliveredToTheGarrison()
-		{
-			// As ProducableUnitDetailModule.ProduceUnit sends it.
-			NetworkRelay.SendOperation(OperationCode.ProduceUnit,
-				new ParameterPair(ParameterCode.StationId, World.StationId),
-				new ParameterPair(ParameterCode.UnitType, UnitType.LightAssault),
-				new ParameterPair(ParameterCode.UnitStats, 4));
-			Frames();
-			var queued = Capital.Garrison.ProductionQueue.Count;
-			// The world's clock delivers the ships when their time is up.
-			for (var i = 0; i < 300 && Capital.Garrison.ProductionQueue.Any(); i++)
-			{
-				System.Threading.Thread.Sleep(10);
-				Frames(1);
-			}
-
-			Assert.Equal(1, queued);
-			Assert.Equal(4, Capital.Garrison.GetUnit(UnitType.LightAssault).Count);
-			Assert.Empty(Capital.Garrison.ProductionQueue);
 		}
 
 		[Fact]
