@@ -123,11 +123,12 @@ namespace Example
 		}
 
 		/// <summary>
-		/// A card row: a card's name, text, type and artwork.
+		/// A card row: a card's name, text, type and artwork, on its image (a card selection slot
+		/// turns its raycasts off).
 		/// </summary>
 		private static GameObject CardItemPrefab()
 		{
-			return _cardItemPrefab ?? (_cardItemPrefab = PlaceholderPrefab.Create("CardItem", typeof(RectTransform), typeof(CardItem)));
+			return _cardItemPrefab ?? (_cardItemPrefab = PlaceholderPrefab.Create("CardItem", typeof(RectTransform), typeof(Image), typeof(CardItem)));
 		}
 
 		/// <summary>
