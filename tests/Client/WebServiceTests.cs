@@ -102,7 +102,8 @@ namespace Tests.Client
 
 			Assert.True(loggedIn.IsSuccess);
 			Assert.True(_web.IsConnected);
-			Assert.Equal(new[] { RoleType.PLAYER }, NetworkRelay.Instance.RolesSupported);
+			// The service's first account is its game master.
+			Assert.Equal(new[] { RoleType.PLAYER, RoleType.GAME_MASTER }, NetworkRelay.Instance.RolesSupported);
 		}
 
 		[Fact]
