@@ -177,20 +177,13 @@ namespace Example
 		{
 			clicks.GetComponent<InputContext>().InputEvents.AddRange(new[]
 			{
-				Key("Left click down", KeyCode.Mouse0, InputState.JustPressed, clicks.Map_LeftClickDown),
-				Key("Left click", KeyCode.Mouse0, InputState.JustReleased, clicks.Map_LeftClick),
-				Key("Right click down", KeyCode.Mouse1, InputState.JustPressed, clicks.Map_RightClickDown),
-				Key("Right click", KeyCode.Mouse1, InputState.JustReleased, clicks.Map_RightClick),
-				Key("Delete", KeyCode.Delete, InputState.JustPressed, clicks.Key_DeletePressed),
-				Key("Escape", KeyCode.Escape, InputState.JustPressed, clicks.Key_EscapePressed),
+				Scenes.Key("Left click down", KeyCode.Mouse0, InputState.JustPressed, clicks.Map_LeftClickDown),
+				Scenes.Key("Left click", KeyCode.Mouse0, InputState.JustReleased, clicks.Map_LeftClick),
+				Scenes.Key("Right click down", KeyCode.Mouse1, InputState.JustPressed, clicks.Map_RightClickDown),
+				Scenes.Key("Right click", KeyCode.Mouse1, InputState.JustReleased, clicks.Map_RightClick),
+				Scenes.Key("Delete", KeyCode.Delete, InputState.JustPressed, clicks.Key_DeletePressed),
+				Scenes.Key("Escape", KeyCode.Escape, InputState.JustPressed, clicks.Key_EscapePressed),
 			});
-		}
-
-		private static InputEvent Key(string name, KeyCode key, InputState state, UnityAction action)
-		{
-			var inputEvent = new InputEvent(name) { keyCode = key, inputState = state };
-			inputEvent.onAction.AddListener(action);
-			return inputEvent;
 		}
 
 		private static MapPrefabs Bodies(ContentType type, params Type[] visuals)

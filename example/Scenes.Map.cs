@@ -186,7 +186,7 @@ namespace Example
 			keyboard.KeyCommands = commands.ToArray();
 		}
 
-		private static InputEvent Key(string name, KeyCode key, InputState state, UnityAction listener)
+		internal static InputEvent Key(string name, KeyCode key, InputState state, UnityAction listener)
 		{
 			var inputEvent = new InputEvent(name) { eventType = InputEventType.Key, keyCode = key, inputState = state };
 			inputEvent.onAction.AddListener(listener);
