@@ -16,6 +16,7 @@ using Assets.UI_Resources.UI_Scripts.Controls;
 using TMPro;
 using Starborne.Commons.Events;
 using Starborne.GameRules.Structures;
+using Starborne.Shared.Commons.Attributes.Cards.Slots;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -116,8 +117,8 @@ namespace Example
 
 		/// <summary>
 		/// The construction panel's station planner: its building queue panel, and its layout with
-		/// a node locator for each building type id of the rules; the layout locks no
-		/// level tiers.
+		/// a node locator for each building type id of the rules and for each station module slot,
+		/// and its module node; the layout locks no level tiers.
 		/// </summary>
 		private static GameObject Planner()
 		{
@@ -134,6 +135,14 @@ namespace Example
 				var locator = Part(layout.gameObject, "Building " + id, typeof(PlannerNodeBuildingLocator)).GetComponent<PlannerNodeBuildingLocator>();
 				locator.BuildingId = id;
 				locator.Id = "b" + id;
+				layout.PlannerNodeLocators.Add(locator);
+			}
+			layout.PlannerModuleNodePrefab = Row("PlannerModuleNode", typeof(PlannerModuleNode)).GetComponent<PlannerModuleNode>();
+			foreach (var slot in Enum.GetValues(typeof(CardSlotIndex)).Cast<CardSlotIndex>().Distinct().Where(slot => slot.ToString().StartsWith("StationModule")))
+			{
+				var locator = Part(layout.gameObject, slot.ToString(), typeof(PlannerNodeModuleLocator)).GetComponent<PlannerNodeModuleLocator>();
+				locator.SlotIndex = slot;
+				locator.Id = "m" + (int)slot;
 				layout.PlannerNodeLocators.Add(locator);
 			}
 			return prefab;

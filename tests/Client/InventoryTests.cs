@@ -244,7 +244,7 @@ namespace Tests.Client
 		{
 			var world = new World();
 			world.Prestige = 50;
-			world.Cards.AddCards(new[] { LoadCrate() });
+			world.Cards.AddCard(101);
 			using (Playing(world))
 			{
 				Buttons.ToggleInventoryPanel();
@@ -266,6 +266,42 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// The construction button's planner: the capital's module slot takes a module from the
+		/// card selection dialog, and its remove button (once the player says yes) destroys it.
+		/// </summary>
+		[Fact]
+		public void AModuleAttachedInThePlannerLeavesTheInventoryAndIsDestroyedWhenRemoved()
+		{
+			var world = new World();
+			world.Cards.AddCard(RefineryModule);
+			using (Playing(world))
+			{
+				var capital = StationHandler.Instance.GetStation(World.StationId);
+				CellSelectionHandler.Instance.SelectStation(0);
+				Buttons.ToggleConstructionPanel();
+				// The frames in which the planner lays its nodes out and shows the station.
+				for (var frame = 0; frame < 10; frame++)
+					EnginePlayer.Frame(0.02f);
+				var node = UnityEngine.Object.FindObjectsOfType<PlannerModuleNode>().First(n => n.gameObject.activeInHierarchy && n.StationModuleSlot != null);
+				node.AddModuleCardButton.onClick.Invoke();
+				var dialog = Shown<SelectCardDialog>();
+				dialog.List.GetComponentInChildren<CardSelectionSlot>().OnPointerClick();
+				dialog.AssignCard();
+				var slot = node.StationModuleSlot.Index;
+				Frames(() => capital.Cards.GetCardInSlot(slot) != null);
+				var afterAttach = new[] { Player.Me.Inventory.GetCardCount(RefineryModule), world.Cards.GetCardCount(RefineryModule) };
+				Frames(() => node.RemoveModuleCardButton.gameObject.activeSelf);
+				node.RemoveModuleCardButton.onClick.Invoke();
+				Shown<GenericDialog>().Confirm();
+				Frames(() => capital.Cards.GetCardInSlot(slot) == null);
+
+				Assert.Equal(new[] { 0, 0 }, afterAttach);
+				Assert.Null(world.StationCardIn(World.StationId, slot));
+				Assert.Equal(0, Player.Me.Inventory.GetCardCount(RefineryModule));
+			}
+		}
+
+		/// <summary>
 		/// The join brings the player's cards and prestige; the avatar button's panel assigns
 		/// another avatar on offer, which the top bar's summary shows; the top bar shows the
 		/// prestige and counts the newbie protection down.
@@ -275,7 +311,7 @@ namespace Tests.Client
 		{
 			var world = new World();
 			world.Prestige = 40;
-			world.Cards.AddCards(new[] { LoadCrate() });
+			world.Cards.AddCard(101);
 			using (Playing(world))
 			{
 				var before = Player.Me.AvatarImageId;
