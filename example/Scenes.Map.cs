@@ -259,9 +259,9 @@ namespace Example
 			widgets.SectorNameContainer = new GameObject("SectorNames").transform;
 			widgets.SectorNameContainer.SetParent(widgets.transform, false);
 			widgets.SectorNamePrefab = MapPrefab("SectorName", typeof(RectTransform), typeof(TextMeshProUGUI));
-			widgets.StarMissionWidget = MapPrefab("StarMissionWidget", typeof(RectTransform), typeof(MissionWidget)).GetComponent<MissionWidget>();
-			widgets.MissionWidget = MapPrefab("MissionWidget", typeof(RectTransform), typeof(MissionWidget)).GetComponent<MissionWidget>();
-			widgets.EventWidget = MapPrefab("EventWidget", typeof(RectTransform), typeof(MissionWidget)).GetComponent<MissionWidget>();
+			widgets.StarMissionWidget = MapPrefab("StarMissionWidget", typeof(RectTransform), typeof(MissionWidget), typeof(MissionWidgetPresenter)).GetComponent<MissionWidget>();
+			widgets.MissionWidget = MapPrefab("MissionWidget", typeof(RectTransform), typeof(MissionWidget), typeof(MissionWidgetPresenter)).GetComponent<MissionWidget>();
+			widgets.EventWidget = MapPrefab("EventWidget", typeof(RectTransform), typeof(MissionWidget), typeof(MissionWidgetPresenter)).GetComponent<MissionWidget>();
 			widgets.StrategicHexWidget = MapPrefab("StrategicHexWidget", typeof(RectTransform), typeof(StrategicHexWidget)).GetComponent<StrategicHexWidget>();
 			widgets.HexStationAnchor = MapPrefab("HexStationAnchor", typeof(RectTransform), typeof(HexStationAnchor)).GetComponent<HexStationAnchor>();
 			widgets.HexStationAnchor.ToolTipConfig.Prefab = Panels().Select(panel => panel.Prefab.GetComponent<ToolTipStation>()).First(tooltip => tooltip);

@@ -22,6 +22,7 @@ using Prosper.ClientObjects.Requests;
 using Prosper.Entities.Outposts;
 using Prosper.GameEvents;
 using Starborne.Commons;
+using Starborne.Commons.Attributes.Calculators;
 using Starborne.Commons.ClientObjects.Requests;
 using Starborne.Commons.Events;
 using Starborne.Commons.Events.Movers;
@@ -45,7 +46,7 @@ namespace GameServerStandIn
 		public const double TraderExchangeRatio = 1;
 
 		/// <summary>
-		/// How long a movement the stand-in starts takes, a ship's production and a construction, in
+		/// How long a movement with no speed takes, a ship's production and a construction, in
 		/// the game's time.
 		/// </summary>
 		public static readonly TimeSpan MovementDuration = TimeSpan.FromMinutes(10);
@@ -249,10 +250,19 @@ namespace GameServerStandIn
 			{
 				Id = _nextMovementId++,
 				DateCreated = StarTime.Now,
-				TotalDuration = Scaled(MovementDuration),
+				TotalDuration = Scaled(TravelTime(mover)),
 			};
 			_movements.Add(started.Id, started);
 			return new MovementsStartedResponse(started);
+		}
+
+		/// <summary>
+		/// How long the mover's trip takes in the game's time: the library's travel time at its
+		/// speed, or MovementDuration for a mover with no speed.
+		/// </summary>
+		private TimeSpan TravelTime(IMover mover)
+		{
+			return mover.Speed > 0 ? TravelTimeCalculator.GetEstimatedTravelTime(NewPlayer(), mover, mover.Position, mover.Destination).GetTravelTime() : MovementDuration;
 		}
 
 		/// <summary>

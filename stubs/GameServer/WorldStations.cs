@@ -34,6 +34,7 @@ using Starborne.Commons.Networking;
 using Starborne.Commons.Responses.Empires;
 using Starborne.Commons.Responses.Stations;
 using Starborne.GameRules.Structures;
+using Starborne.GameRules.Units;
 using Starborne.Players;
 using Starborne.Shared.Commons.Responses;
 using Starborne.Shared.Commons.Responses.Stations;
@@ -598,7 +599,7 @@ namespace GameServerStandIn
 			}
 
 			SetResources(from, ResourcesOf(from) - cargo);
-			var freight = StartMovement(new Freight { Position = PositionOf(from), Destination = PositionOf(to), Cargo = cargo, NoFreighters = 1 });
+			var freight = StartMovement(new Freight { Position = PositionOf(from), Destination = PositionOf(to), Cargo = cargo, NoFreighters = 1, Speed = UnitRules.GetBaseStats(UnitType.Freighter)[Attrib.UNIT_SPD] * GameRules.UnitSpeedModifier });
 			return new Answer(OperationCode.Create)
 				.Raise(new StationResourcesUpdatedResponse { StationId = from, Resources = ResourcesOf(from) })
 				.Raise(freight);
