@@ -126,9 +126,12 @@ namespace GameServerStandIn
 		private const byte AvatarGroupsCode = 21;
 
 		/// <summary>
-		/// The names already taken on this server.
+		/// The names already taken on this server: those its commanders bear.
 		/// </summary>
-		public readonly List<string> TakenNames = new List<string> { "Administrator" };
+		public IEnumerable<string> TakenNames
+		{
+			get { return _commanders.Select(commander => commander.Name).Concat(HasPlayer ? new[] { PlayerName } : new string[0]); }
+		}
 
 		public readonly Dictionary<string, string> AvatarGroupIdByAssetId = new Dictionary<string, string>
 		{
@@ -325,7 +328,6 @@ namespace GameServerStandIn
 			}
 
 			CreatePlayer(name, zoneId, avatar ?? AvatarGroupIdByAssetId.Keys.First());
-			TakenNames.Add(name);
 			return new Answer(OperationCode.AddPlayer);
 		}
 

@@ -83,7 +83,6 @@ namespace GameServerStandIn
 		{
 			var commander = new Player(Guid.Empty, name, false, AvatarGroupIdByAssetId.Keys.First()) { Id = (short)(PlayerId + 1 + _commanders.Count) };
 			_commanders.Add(commander);
-			TakenNames.Add(name);
 			return commander;
 		}
 

@@ -206,7 +206,9 @@ namespace Tests.Client
 		[Fact]
 		public void ATakenCommanderNameShowsTheRefusalAndKeepsTheCreationPanel()
 		{
-			Play(new User(User.SignUpSignInAndJoin(Email, Password, "Administrator")),
+			_world.AddCommander("Deneb");
+
+			Play(new User(User.SignUpSignInAndJoin(Email, Password, "Deneb")),
 				() => UnityEngine.Object.FindObjectsOfType<GenericInfo>().Any(info => info.ToggledOn && info.ContentLabel.text == "Display name is taken, please choose a different name."));
 
 			Assert.False(_world.HasPlayer);

@@ -79,6 +79,7 @@ namespace Tests.Client
 		{
 			var returnCodes = new List<short>();
 			OperationResponse joined = null;
+			_world.AddCommander("Deneb");
 			Enter();
 			NetworkRelay.AddListener(OperationCode.AddPlayer, response => returnCodes.Add(response.ReturnCode));
 			NetworkRelay.AddListener(OperationCode.JoinGame, response => joined = response);
@@ -92,7 +93,7 @@ namespace Tests.Client
 			});
 
 			NetworkRelay.SendOperation(OperationCode.AddPlayer,
-				new ParameterPair(ParameterCode.DisplayName, "Administrator"),
+				new ParameterPair(ParameterCode.DisplayName, "Deneb"),
 				new ParameterPair(ParameterCode.ZoneId, 1),
 				new ParameterPair(ParameterCode.ProfileImageId, "avatar_02"));
 			Frames();
