@@ -176,6 +176,11 @@ namespace GameServerStandIn
 		private bool _rulesHeaderSent;
 
 		/// <summary>
+		/// The preferences each player saved last (SavePlayerPreferences), by player id.
+		/// </summary>
+		private readonly Dictionary<short, PlayerPreferences> _preferencesByPlayer = new Dictionary<short, PlayerPreferences>();
+
+		/// <summary>
 		/// The server lets no one in (down for maintenance): EnterGame is refused.
 		/// </summary>
 		public bool Closed { get; set; }
@@ -234,6 +239,14 @@ namespace GameServerStandIn
 				case OperationCode.WorldLoadComplete:
 					return new[] { session.Joined ? WorldData(session, code) : new Answer(code, ResponseCode.PlayerHasNotJoined, "Join the game first.") };
 				case OperationCode.SavePlayerPreferences:
+					// Kept for the player, and sent back at its next join.
+					object preferences;
+					if (!session.Joined || !parameters.TryGetValue((byte)ParameterCode.PlayerPreferences, out preferences) || !(preferences is PlayerPreferences))
+					{
+						return new[] { new Answer(code, ResponseCode.Failure, "Join the game and send the preferences.") };
+					}
+					_preferencesByPlayer[session.PlayerId] = (PlayerPreferences)preferences;
+					return new[] { new Answer(code) };
 				case OperationCode.RequestCurrentTime:
 				case OperationCode.CHAT_MESSAGE:
 				case OperationCode.ChatMessage:
@@ -345,7 +358,7 @@ namespace GameServerStandIn
 			}
 			return new Answer(OperationCode.JoinGame)
 				.With(ParameterCode.MY_PLAYER_ID, PlayerId)
-				.With(ParameterCode.PLAYER_PREFERENCES_PARAM, new PlayerPreferences(PlayerId));
+				.With(ParameterCode.PLAYER_PREFERENCES_PARAM, _preferencesByPlayer.GetValueOrDefault(PlayerId) ?? new PlayerPreferences(PlayerId));
 		}
 
 		/// <summary>
@@ -374,7 +387,7 @@ namespace GameServerStandIn
 					return answer
 						.With(ParameterCode.IntermediateDataPackage, true)
 						.With(ParameterCode.OutpostsDatabase, StationIds.Concat(_foreignStations.Keys).Select(id => NewStation(id)).ToArray())
-						.With(ParameterCode.BuildingEvents, new BuildingEvent[0])
+						.With(ParameterCode.BuildingEvents, _building == null ? new BuildingEvent[0] : new[] { _building })
 						.With(ParameterCode.UnaffliatedOutposts, _tradePosts.Keys.Select(id => (Outpost)NewTradePost(id)).ToArray())
 						.With(ParameterCode.ClaimsDatabase, Claims())
 						.With(ParameterCode.AlliancesDatabase, Alliances.Select(Copy).ToArray());
@@ -416,6 +429,7 @@ namespace GameServerStandIn
 			station.SetGarrison(new UnitProducer(station));
 			AttachKeptCards(station);
 			ListBuildings(station, BuildingLevels);
+			station.ConstructionRequests.AddRange(_constructionQueue);
 			return station;
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Assets.Code.Components.Interface;
+using Assets.Code.GameStateManagement;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels;
 using Example;
@@ -75,6 +76,31 @@ namespace Tests.Client
 
 			Assert.Equal(1, Capital.BuildingHandler.GetLevel(1));
 			Assert.Equal(1, _world.BuildingLevels[1]);
+		}
+
+		/// <summary>
+		/// An upgrade queued in the planner and under way when the server drops the client is
+		/// still under way once the disconnection dialog's reconnect has joined again.
+		/// </summary>
+		[Fact]
+		public void AConstructionUnderWayIsStillUnderWayAfterAReconnect()
+		{
+			_world.ClockRate = 1;
+			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
+			Buttons.ToggleConstructionPanel();
+			Func<PlannerBuildingNode> node = () => UnityEngine.Object.FindObjectsOfType<PlannerBuildingNode>().FirstOrDefault(n => n.gameObject.activeInHierarchy && n.Handler != null && n.Type.Id == 1);
+			ProgramFixture.Frames(() => node() != null);
+			node().OnClicked();
+			UnityEngine.Object.FindObjectsOfType<StationPlanner>().Single(p => p.gameObject.activeInHierarchy).Layout.DetailPopup.Upgrade();
+			ProgramFixture.Frames(() => Capital.BuildingHandler.Event != null);
+
+			_program.GameServer.DropAll();
+			var reconnect = new User(User.Reconnect());
+			ProgramFixture.Play(reconnect, () => GameStateManager.Instance.GameState == GameState.Disconnected);
+			ProgramFixture.Play(reconnect);
+
+			Assert.Equal(1, Capital.BuildingHandler.Event.BuildingTypeId);
+			Assert.Equal(1, Capital.BuildingHandler.CurrentConstruction.BuildingTypeId);
 		}
 
 		/// <summary>

@@ -12,6 +12,7 @@ using GameServerStandIn;
 using Prosper;
 using Prosper.Attributes.Cards;
 using Prosper.UI;
+using Starborne.Client.Assets.Code.ClientModel.Handlers;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.AchievementReward;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.GlobalResources;
@@ -232,6 +233,32 @@ namespace Tests.Client
 				Assert.Equal(2, Player.Me.Inventory.GetCardCount(101));
 				Assert.Equal(5, Player.Me.Prestige);
 				Assert.Empty(world.Caches);
+			}
+		}
+
+		/// <summary>
+		/// The commodities tab, left for the cards tab after it listed a crate newer than its last
+		/// view, saves the view's time in the player's preferences; the next join, from the server
+		/// list after leaving the game, brings them back.
+		/// </summary>
+		[Fact]
+		public void TheCommoditiesTabsLastViewComesBackWithTheNextJoin()
+		{
+			var world = new World();
+			world.Cards.AddCard(101);
+			using (Playing(world))
+			{
+				Buttons.ToggleInventoryPanel();
+				var inventory = Shown<InventoryPanel>();
+				ClickTab(inventory, inventory.CommodityNavigationItem);
+				ClickTab(inventory, inventory.CardsNavigationItem);
+				var saved = StarbornePrefs.GetLong("commoditiesLastView");
+
+				Play(new User(User.LeaveGame()));
+				Play(new User(User.PickServerAndJoin()));
+
+				Assert.NotEqual(0, saved);
+				Assert.Equal(saved, StarbornePrefs.GetLong("commoditiesLastView"));
 			}
 		}
 
