@@ -252,7 +252,8 @@ namespace GameServerStandIn
 				case OperationCode.ChatMessage:
 					return new[] { new Answer(code) };
 				case OperationCode.GetCommanderPackUsed:
-					return new[] { new Answer(code).With(ParameterCode.CommanderPackUsed, CommanderPackUsed()) };
+					var pack = CommanderPackUsed();
+					return new[] { pack == null ? new Answer(code, ResponseCode.Failure, "The account has no commander pack.") : new Answer(code).With(ParameterCode.CommanderPackUsed, pack) };
 				default:
 					return AnswerPanel(session, code, parameters)
 						?? AnswerSocial(session, code, parameters)
