@@ -2,9 +2,8 @@
 // the support tickets of Tickets.cs; such a
 // service is not rebuilt here): a small HTTP server on this machine that answers the routes the
 // client calls, reading the library's binding models and answering with its response models. It
-// keeps in memory the accounts registered with it, each with its roles (GameMaster for the first
-// account registered, the service's own, and for those its GameMasters setting names), and refuses
-// a wrong password. It takes no money:
+// keeps in memory the accounts registered with it, each with its roles (GameMaster for those its
+// GameMasters setting names), and refuses a wrong password. It takes no money:
 // a purchase it creates always stays unpaid.
 using System;
 using System.Collections.Generic;
@@ -108,8 +107,8 @@ namespace WebServiceStandIn
 		public List<ServerModel> Servers { get; private set; }
 
 		/// <summary>
-		/// The e-mail addresses of further game-master accounts: these, like the first account
-		/// registered, register with the GameMaster role beside User.
+		/// The e-mail addresses of the game-master accounts: these register with the GameMaster
+		/// role beside User.
 		/// </summary>
 		public List<string> GameMasters { get; } = new List<string>();
 
@@ -343,7 +342,7 @@ namespace WebServiceStandIn
 				return Invalid(errors);
 
 			var account = new Account { Id = Guid.NewGuid(), Email = model.Email, Password = model.Password, Roles = new List<RoleType> { RoleType.User } };
-			if (_accounts.Count == 0 || GameMasters.Any(email => string.Equals(email, model.Email, StringComparison.OrdinalIgnoreCase)))
+			if (GameMasters.Any(email => string.Equals(email, model.Email, StringComparison.OrdinalIgnoreCase)))
 				account.Roles.Add(RoleType.GameMaster);
 			_accounts.Add(account);
 

@@ -96,17 +96,6 @@ namespace Tests.Client
 		}
 
 		[Fact]
-		public void ARegisteredAccountLogsInWithItsRoles()
-		{
-			var loggedIn = RegisterAndLogin(Password);
-
-			Assert.True(loggedIn.IsSuccess);
-			Assert.True(_web.IsConnected);
-			// The service's first account is its game master.
-			Assert.Equal(new[] { RoleType.PLAYER, RoleType.GAME_MASTER }, NetworkRelay.Instance.RolesSupported);
-		}
-
-		[Fact]
 		public void AWrongPasswordIsRefused()
 		{
 			var loggedIn = RegisterAndLogin("not-the-password");
