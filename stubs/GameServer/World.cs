@@ -139,7 +139,7 @@ namespace GameServerStandIn
 		public World()
 		{
 			StationPosition = new HexIndex(0, 0);
-			StationResources = new DynamicResource(1000, 1000, 1000, 1000);
+			StationResources = new DynamicResource(5000, 5000, 5000, 5000);
 		}
 
 		/// <summary>

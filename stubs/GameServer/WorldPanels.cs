@@ -3,15 +3,16 @@
 // library's mover of each operation (deployment, assault, raid, scan, recon, sabotage, building or
 // upgrading an outpost, building a station) and their movements listed and cancelled (a cancelled
 // movement's fleets come back as its mover's Cancel says); fleets are created from the garrison
-// and disbanded; buildings are queued and finished when rushed; ships are queued for production;
-// resources are exchanged at the station's trading ratio; notifications are left for the
-// player, listed and dismissed. The world's clock (Tick) completes what falls due: movements
-// arrive, freight lands, a star mission rewards the fleets sent, constructions finish and
-// productions deliver their ships; it runs ClockRate times faster than the rules' time. Each
-// answer raises the events the client's handlers keep their lists from. Notifications go out as
-// copies; a queued construction goes out as the world's own request, whose request time the
-// client matches it by and cannot change. The other station, fleet and freight requests are
-// answered in WorldStations.cs.
+// and disbanded; buildings are queued at any station of the player's and finished when rushed,
+// ships are queued for production there, each at the library's cost, which the station pays,
+// and time; resources are exchanged at the station's trading ratio or with a trader card;
+// notifications are left for the player, listed and dismissed. The world's clock (Tick) completes
+// what falls due: movements arrive, freight lands, a star mission rewards the fleets sent by the
+// game event rules, constructions finish and productions deliver their ships; it runs ClockRate
+// times faster than the rules' time. Each answer raises the events the client's handlers keep
+// their lists from. Notifications go out as copies; a queued construction goes out as the
+// world's own request, whose request time the client matches it by and cannot change. The other
+// station, fleet and freight requests are answered in WorldStations.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +23,7 @@ using Prosper.ClientObjects.Requests;
 using Prosper.Entities.Outposts;
 using Prosper.GameEvents;
 using Starborne.Commons;
+using Starborne.Commons.Attributes;
 using Starborne.Commons.Attributes.Calculators;
 using Starborne.Commons.ClientObjects.Requests;
 using Starborne.Commons.Events;
@@ -34,6 +36,8 @@ using Starborne.Commons.Responses.Stations;
 using Starborne.Shared.Commons.Entities.Events;
 using Starborne.Shared.Commons.Responses;
 using Starborne.Shared.Commons.Responses.Stations;
+using Starborne.GameRules.Structures;
+using Prosper.Attributes.Cards;
 
 namespace GameServerStandIn
 {
@@ -46,12 +50,9 @@ namespace GameServerStandIn
 		public const double TraderExchangeRatio = 1;
 
 		/// <summary>
-		/// How long a movement with no speed takes, a ship's production and a construction, in
-		/// the game's time.
+		/// How long a movement with no speed takes, in the game's time.
 		/// </summary>
 		public static readonly TimeSpan MovementDuration = TimeSpan.FromMinutes(10);
-		public static readonly TimeSpan ShipProductionDuration = TimeSpan.FromMinutes(1);
-		public static readonly TimeSpan ConstructionDuration = TimeSpan.FromMinutes(10);
 
 		/// <summary>
 		/// How many seconds of the game's time pass in a second of the clock: a run need not wait
@@ -82,9 +83,9 @@ namespace GameServerStandIn
 		private readonly List<UnitProductionRequest> _productionQueue = new List<UnitProductionRequest>();
 
 		/// <summary>
-		/// The building event of the construction under way, or null.
+		/// The building event of the construction under way at each station that builds.
 		/// </summary>
-		private BuildingEvent _building;
+		private readonly Dictionary<int, BuildingEvent> _buildingEvents = new Dictionary<int, BuildingEvent>();
 		private int _nextBuildingEventId = 1;
 		private readonly List<PersistentNotification> _notifications = new List<PersistentNotification>();
 		private int _nextMovementId = 1;
@@ -293,39 +294,47 @@ namespace GameServerStandIn
 				var mission = _gameEvents.Values.OfType<StarMission>().FirstOrDefault(kept => kept.Position == movement.To);
 				if (movement.Type == MovementType.CompleteStarMission && mission != null)
 				{
-					due.Raise(EventCode.ClientNotification, new Dictionary<ParameterCode, object> { { (ParameterCode)0, StarMissionReward(mission) } });
+					due.Raise(EventCode.ClientNotification, new Dictionary<ParameterCode, object> { { (ParameterCode)0, StarMissionReward(mission, (CompleteEvent)movement.Mover) } });
 				}
 			}
-			if (_building != null && _building.IsDone)
+			foreach (var stationId in _buildingEvents.Where(building => building.Value.IsDone).Select(building => building.Key).ToList())
 			{
-				FinishConstruction(due);
+				FinishConstruction(due, stationId);
 			}
-			var production = _productionQueue.FirstOrDefault();
-			if (production != null && production.TimeLeft <= TimeSpan.Zero)
+			foreach (var production in StationIds.Select(ProductionOf).Where(head => head != null && head.TimeLeft <= TimeSpan.Zero).ToList())
 			{
-				Deliver(due, production.AmountRemaining);
+				Deliver(due, production.StationId, production.AmountRemaining);
 			}
 			return due.Events;
 		}
 
 		/// <summary>
-		/// The star mission's reward, the least of its range, for the capital's store.
+		/// The star mission's outcome by the library's game event rules: fleets that meet its
+		/// requirements harvest from its reward range as their plasma harvesting against its
+		/// difficulty allows, up to their cargo space, for the capital's store; others harvest
+		/// nothing.
 		/// </summary>
-		private StarMissionRewardReceived StarMissionReward(StarMission mission)
+		private PersistentNotification StarMissionReward(StarMission mission, CompleteEvent performer)
 		{
-			var reward = new StarMissionRewardReceived
+			if (!mission.FulfillsRequirements(performer))
+			{
+				return new PersistentNotification { Id = _nextNotificationId++, OwnerId = PlayerId, Title = "Star mission failed", Message = "Your fleets did not meet the star mission's requirements and harvested nothing." };
+			}
+			performer.Cargo = new Cargo(performer.Formation.CargoCapacity);
+			mission.RewardRange.Apply(performer, mission.GetStatResult(performer));
+			var harvested = performer.Cargo.Resources;
+			StationResources = StationResources + harvested;
+			return new StarMissionRewardReceived
 			{
 				Id = _nextNotificationId++,
 				OwnerId = PlayerId,
 				Title = "Star mission complete",
 				StarMissionPosition = mission.Position,
 				ReturningTo = StationPosition,
-				MetalsGained = mission.RewardRange.MinMetals,
-				GasGained = mission.RewardRange.MinGases,
-				CrystalsGained = mission.RewardRange.MinCrystals,
+				MetalsGained = (int)harvested.Metals,
+				GasGained = (int)harvested.Gases,
+				CrystalsGained = (int)harvested.Crystals,
 			};
-			StationResources = StationResources + mission.RewardRange.MinReward;
-			return reward;
 		}
 
 		/// <summary>
@@ -466,35 +475,59 @@ namespace GameServerStandIn
 		private Answer RequestConstruction(OperationCode code, Dictionary<byte, object> parameters)
 		{
 			var buildingTypeId = GetNumber(parameters, code == OperationCode.RequestConstruction ? ParameterCode.BuildingId : ParameterCode.BuildingTypeId);
-			if (GetNumber(parameters, ParameterCode.StationId) != StationId || !IsNumber(parameters, ParameterCode.ConstructionType) || buildingTypeId < 0)
+			var stationId = GetNumber(parameters, ParameterCode.StationId);
+			if (!StationIds.Contains(stationId) || !IsNumber(parameters, ParameterCode.ConstructionType) || !BuildingRules.GetTypeIds().Contains(buildingTypeId))
 			{
 				return new Answer(code, ResponseCode.Failure, "Name a station of yours, a building and up or down.");
 			}
 			var type = (ConstructionType)GetNumber(parameters, ParameterCode.ConstructionType);
-			int level;
-			BuildingLevels.TryGetValue(buildingTypeId, out level);
-			if (type == ConstructionType.Downgrade && level + _constructionQueue.Where(queued => queued.BuildingTypeId == buildingTypeId).Sum(queued => Step(queued)) <= 0)
+			// The station with its queue, as the library's rules read it.
+			var station = NewStation(stationId);
+			station.ConstructionRequests.AddRange(QueueOf(stationId));
+			if (type == ConstructionType.Downgrade && station.BuildingHandler.GetLevelAfterConstruction(buildingTypeId) <= 0)
 			{
 				return new Answer(code, ResponseCode.Failure, "The building is not built.");
 			}
+			if (type == ConstructionType.Build && !BuildingRules.GetDefinition(buildingTypeId).Required.All(station.BuildingHandler.MeetsRequirements))
+			{
+				return new Answer(code, ResponseCode.Failure, "The station lacks the buildings this one requires.");
+			}
+			var cost = station.BuildingHandler.GetConstructionCost(buildingTypeId, type);
+			if (!station.Affords(cost))
+			{
+				return new Answer(code, ResponseCode.Failure, "The station cannot pay for it.");
+			}
 
-			var request = new ConstructionRequest(NewStation(), type, buildingTypeId, DynamicResource.None);
+			SetResources(stationId, ResourcesOf(stationId) - cost.ExceptDeuterium);
+			var request = new ConstructionRequest(station, type, buildingTypeId, cost);
 			_constructionQueue.Add(request);
-			var answer = new Answer(code).Raise(new ConstructionRequestAddedResponse(request));
-			return _constructionQueue.Count == 1 ? answer.Raise(StartConstruction()) : answer;
+			var answer = new Answer(code)
+				.Raise(new ConstructionRequestAddedResponse(request))
+				.Raise(new StationResourcesUpdatedResponse { StationId = stationId, Resources = ResourcesOf(stationId) });
+			return QueueOf(stationId).Count == 1 ? answer.Raise(StartConstruction(stationId)) : answer;
 		}
 
 		/// <summary>
-		/// Starts the construction at the head of the queue now: its building event, which the clock
-		/// finishes when it falls due.
+		/// The station's constructions, in the queue's order.
 		/// </summary>
-		private BuildingEventAddedResponse StartConstruction()
+		private List<ConstructionRequest> QueueOf(int stationId)
 		{
-			var head = _constructionQueue[0];
-			var started = new BuildingEvent { Id = _nextBuildingEventId++, StationId = StationId, BuildingTypeId = head.BuildingTypeId, DateCreated = StarTime.Now, TotalDuration = Scaled(ConstructionDuration) }.ToBsonDocument();
+			return _constructionQueue.Where(queued => queued.StationId == stationId).ToList();
+		}
+
+		/// <summary>
+		/// Starts the construction at the head of the station's queue now: its building event, which
+		/// the clock finishes when it falls due. It takes the library's construction time at the
+		/// station's levels now, which it is the next to change.
+		/// </summary>
+		private BuildingEventAddedResponse StartConstruction(int stationId)
+		{
+			var head = QueueOf(stationId)[0];
+			var duration = NewStation(stationId).BuildingHandler.GetConstructionTime(head.BuildingTypeId, head.ConstructionType);
+			var started = new BuildingEvent { Id = _nextBuildingEventId++, StationId = stationId, BuildingTypeId = head.BuildingTypeId, DateCreated = StarTime.Now, TotalDuration = Scaled(duration) }.ToBsonDocument();
 			started["cTp"] = (int)head.ConstructionType;
-			_building = BsonSerializer.Deserialize<BuildingEvent>(started);
-			return new BuildingEventAddedResponse(_building);
+			_buildingEvents[stationId] = BsonSerializer.Deserialize<BuildingEvent>(started);
+			return new BuildingEventAddedResponse(_buildingEvents[stationId]);
 		}
 
 		private static int Step(ConstructionRequest request)
@@ -503,80 +536,101 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Finishes the construction at the head of the queue.
+		/// Finishes the construction at the head of the station's queue.
 		/// </summary>
 		private Answer RushConstruction(Dictionary<byte, object> parameters)
 		{
-			if (GetNumber(parameters, ParameterCode.StationId) != StationId || _constructionQueue.Count == 0)
+			var stationId = GetNumber(parameters, ParameterCode.StationId);
+			if (!StationIds.Contains(stationId) || QueueOf(stationId).Count == 0)
 			{
 				return new Answer(OperationCode.RushConstruction, ResponseCode.Failure, "Nothing is being built.");
 			}
-			return FinishConstruction(new Answer(OperationCode.RushConstruction).With(ParameterCode.StationId, StationId));
+			return FinishConstruction(new Answer(OperationCode.RushConstruction).With(ParameterCode.StationId, stationId), stationId);
 		}
 
 		/// <summary>
-		/// The construction at the head of the queue leaves it and the building's level changes;
-		/// the next one starts.
+		/// The construction at the head of the station's queue leaves it and the building's level
+		/// changes; the next one starts.
 		/// </summary>
-		private Answer FinishConstruction(Answer answer)
+		private Answer FinishConstruction(Answer answer, int stationId)
 		{
-			var finished = _constructionQueue[0];
-			_constructionQueue.RemoveAt(0);
-			_building = null;
+			var finished = QueueOf(stationId)[0];
+			_constructionQueue.Remove(finished);
+			_buildingEvents.Remove(stationId);
+			var levels = BuildingLevelsOf(stationId);
 			int level;
-			BuildingLevels.TryGetValue(finished.BuildingTypeId, out level);
-			BuildingLevels[finished.BuildingTypeId] = level + Step(finished);
-			if (_constructionQueue.Count > 0)
+			levels.TryGetValue(finished.BuildingTypeId, out level);
+			levels[finished.BuildingTypeId] = level + Step(finished);
+			if (QueueOf(stationId).Count > 0)
 			{
-				answer.Raise(StartConstruction());
+				answer.Raise(StartConstruction(stationId));
 			}
 
 			return answer
 				.Raise(new ConstructionRequestRemovedResponse(finished))
 				.Raise(new StationBuildingsUpdatedResponse
 				{
-					StationId = StationId,
-					BuildingLevelsById = new Dictionary<int, int> { { finished.BuildingTypeId, BuildingLevels[finished.BuildingTypeId] } }
+					StationId = stationId,
+					BuildingLevelsById = new Dictionary<int, int> { { finished.BuildingTypeId, levels[finished.BuildingTypeId] } }
 				});
 		}
 
 		/// <summary>
-		/// Queues the ships at the capital: the first in the queue starts at once, the rest when the
-		/// one before is done (the clock delivers them).
+		/// Queues the ships at a station of the player's, which pays their cost; they take the
+		/// library's production time. The first in the station's queue starts at once, the rest
+		/// when the one before is done (the clock delivers them).
 		/// </summary>
 		private Answer ProduceUnit(Dictionary<byte, object> parameters)
 		{
 			var type = (UnitType)GetNumber(parameters, ParameterCode.UnitType);
 			var count = GetNumber(parameters, ParameterCode.UnitStats);
-			if (GetNumber(parameters, ParameterCode.StationId) != StationId || !Enum.IsDefined(typeof(UnitType), type) || count <= 0)
+			var stationId = GetNumber(parameters, ParameterCode.StationId);
+			if (!StationIds.Contains(stationId) || !Enum.IsDefined(typeof(UnitType), type) || count <= 0)
 			{
 				return new Answer(OperationCode.ProduceUnit, ResponseCode.Failure, "Name a station of yours, a ship type and how many.");
 			}
+			var station = NewStation(stationId);
+			var unitCost = new UnitStats(new Unit(type, station, 1)).GetCost();
+			if (!station.Affords(unitCost * count))
+			{
+				return new Answer(OperationCode.ProduceUnit, ResponseCode.Failure, "The station cannot pay for that many ships.");
+			}
 
-			var production = new UnitProductionRequest(NewStation(), type, count, (long)Scaled(TimeSpan.FromTicks(ShipProductionDuration.Ticks * count)).TotalMilliseconds, DynamicResource.None);
+			SetResources(stationId, ResourcesOf(stationId) - unitCost * count);
+			var production = new UnitProductionRequest(station, type, count, (long)Scaled(TimeSpan.FromTicks(station.Garrison.GetProductionSpeedAsGameTime(type).Ticks * count)).TotalMilliseconds, unitCost);
 			_productionQueue.Add(production);
 			var answer = new Answer(OperationCode.ProduceUnit)
 				.Raise(EventCode.UnitProductionsAdded, new Dictionary<ParameterCode, object>
 				{
-					{ ParameterCode.StationId, StationId },
+					{ ParameterCode.StationId, stationId },
 					{ ParameterCode.UnitProductionRequest, production },
-				});
-			return _productionQueue.Count == 1 ? answer.Raise(StartProduction()) : answer;
+				})
+				.Raise(new StationResourcesUpdatedResponse { StationId = stationId, Resources = ResourcesOf(stationId) });
+			return ProductionOf(stationId) == production ? answer.Raise(StartProduction(stationId)) : answer;
 		}
 
 		/// <summary>
-		/// Starts the production at the head of the queue now.
+		/// The production at the head of the station's queue, or null.
 		/// </summary>
-		private UnitProductionStartedResponse StartProduction()
+		private UnitProductionRequest ProductionOf(int stationId)
+		{
+			return _productionQueue.FirstOrDefault(queued => queued.StationId == stationId);
+		}
+
+		/// <summary>
+		/// Starts the production at the head of the station's queue now.
+		/// </summary>
+		private UnitProductionStartedResponse StartProduction(int stationId)
 		{
 			var started = StarTime.Now;
-			_productionQueue[0].UpdateTicksStarted(started);
-			return new UnitProductionStartedResponse { StationId = StationId, StartTime = started };
+			ProductionOf(stationId).UpdateTicksStarted(started);
+			return new UnitProductionStartedResponse { StationId = stationId, StartTime = started };
 		}
 
 		/// <summary>
-		/// Sells an amount of one resource for the other at the station's trading ratio (a trader
-		/// card, any card id but -1, trades one to one); the bought amount is rounded down.
+		/// Sells an amount of one resource for the other at the station's trading ratio; the bought
+		/// amount is rounded down. With a trader card of the player's (any card id but -1) it
+		/// trades one to one, up to the card's free trade amount, and the card is spent.
 		/// </summary>
 		private Answer ExchangeResources(Dictionary<byte, object> parameters)
 		{
@@ -585,23 +639,37 @@ namespace GameServerStandIn
 			object value;
 			parameters.TryGetValue((byte)ParameterCode.TradeAmount, out value);
 			var amount = value is double ? (double)value : 0;
-			var ratio = GetNumber(parameters, ParameterCode.CardId) >= 0 ? TraderExchangeRatio : NewStation().Stats[Attrib.Trading_Ratio];
+			var stationId = GetNumber(parameters, ParameterCode.StationID);
+			var cardId = GetNumber(parameters, ParameterCode.CardId);
+			var card = cardId >= 0 ? CardHandler.GetCardWithId(cardId) : null;
+			var freeAmount = card == null ? 0 : card.Effects.Where(effect => effect.TargetAttribute == Attrib.Max_Trade_Amount_For_Free).Sum(effect => effect.Modifier);
 
-			if (GetNumber(parameters, ParameterCode.StationID) != StationId || sell == buy
+			if (!StationIds.Contains(stationId) || sell == buy
 				|| !Enum.IsDefined(typeof(ResourceType), sell) || !Enum.IsDefined(typeof(ResourceType), buy))
 			{
 				return new Answer(OperationCode.ExchangeResources, ResponseCode.Failure, "Name a station of yours and two resources.");
 			}
-			if (amount <= 0 || amount > StationResources[sell])
+			if (cardId >= 0 && (card == null || !Cards.OwnsCard(card.ID) || freeAmount <= 0))
 			{
-				return new Answer(OperationCode.ExchangeResources, ResponseCode.Failure, "The station has not that much to sell.");
+				return new Answer(OperationCode.ExchangeResources, ResponseCode.Failure, "The player has no such trader card.");
+			}
+			if (amount <= 0 || amount > ResourcesOf(stationId)[sell] || (card != null && amount > freeAmount))
+			{
+				return new Answer(OperationCode.ExchangeResources, ResponseCode.Failure, "The station has not that much to sell, or the trader card trades less.");
 			}
 
-			StationResources = StationResources
+			var ratio = card != null ? TraderExchangeRatio : NewStation(stationId).Stats[Attrib.Trading_Ratio];
+			SetResources(stationId, ResourcesOf(stationId)
 				- new DynamicResource(sell, amount)
-				+ new DynamicResource(buy, Math.Floor(amount / ratio));
-			return new Answer(OperationCode.ExchangeResources)
-				.Raise(new StationResourcesUpdatedResponse { StationId = StationId, Resources = StationResources });
+				+ new DynamicResource(buy, Math.Floor(amount / ratio)));
+			var answer = new Answer(OperationCode.ExchangeResources)
+				.Raise(new StationResourcesUpdatedResponse { StationId = stationId, Resources = ResourcesOf(stationId) });
+			if (card != null)
+			{
+				Cards.RemoveCard(card.ID);
+				answer.Raise(EventCode.REMOVE_CARDS, new Dictionary<ParameterCode, object> { { ParameterCode.CARD_ID, new[] { card.ID } } });
+			}
+			return answer;
 		}
 
 		private Answer MarkRead(OperationCode code, Dictionary<byte, object> parameters)

@@ -57,8 +57,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// A station of the player's besides the first: where it stands, its name, its store and
-		/// the ships docked at it.
+		/// A station of the player's besides the first: where it stands, its name, its store,
+		/// the ships docked at it and its building levels.
 		/// </summary>
 		private class OtherStation
 		{
@@ -66,6 +66,7 @@ namespace GameServerStandIn
 			public string Name;
 			public DynamicResource Resources;
 			public readonly Dictionary<UnitType, int> Garrison = new Dictionary<UnitType, int>();
+			public readonly Dictionary<int, int> BuildingLevels = new Dictionary<int, int>();
 		}
 
 		/// <summary>
@@ -192,7 +193,7 @@ namespace GameServerStandIn
 				new ResourceHandler(other.Resources, new DynamicResource(100, 100, 100, 100), 10000));
 			station.SetGarrison(new UnitProducer(station));
 			AttachKeptCards(station);
-			ListBuildings(station, new Dictionary<int, int>());
+			ListBuildings(station, other.BuildingLevels);
 			return station;
 		}
 
@@ -320,6 +321,11 @@ namespace GameServerStandIn
 		private Dictionary<UnitType, int> GarrisonOf(int stationId)
 		{
 			return stationId == StationId ? Garrison : _otherStations[stationId].Garrison;
+		}
+
+		private Dictionary<int, int> BuildingLevelsOf(int stationId)
+		{
+			return stationId == StationId ? BuildingLevels : _otherStations[stationId].BuildingLevels;
 		}
 
 		/// <summary>
@@ -496,7 +502,9 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Raises the station a level, up to the rules' top level.
+		/// Raises the station a level, as the library's Station.CanUpgrade allows (the rules' top
+		/// level and the level its influence yield reaches); the station pays the recipe of the
+		/// level it rises to, as the station panel prices it.
 		/// </summary>
 		private Answer UpgradeStation(Dictionary<byte, object> parameters)
 		{
@@ -505,13 +513,21 @@ namespace GameServerStandIn
 			{
 				return new Answer(OperationCode.UpgradeStation, ResponseCode.Failure, "No such station of yours.");
 			}
-			if (LevelOf(id) >= StationRules.Current.MaxLevel)
+			var station = NewStation(id);
+			if (!station.CanUpgrade())
 			{
-				return new Answer(OperationCode.UpgradeStation, ResponseCode.Failure, "The station is at its top level.");
+				return new Answer(OperationCode.UpgradeStation, ResponseCode.Failure, "The station is at the top level or its influence allows no higher one.");
+			}
+			var cost = StationRules.GetRecipe(station.Level + 1).GetResourceCost();
+			if (!station.Affords(cost))
+			{
+				return new Answer(OperationCode.UpgradeStation, ResponseCode.Failure, "The station cannot pay for the upgrade.");
 			}
 
+			SetResources(id, ResourcesOf(id) - cost.ExceptDeuterium);
 			StationLevels[id] = LevelOf(id) + 1;
 			return new Answer(OperationCode.UpgradeStation)
+				.Raise(new StationResourcesUpdatedResponse { StationId = id, Resources = ResourcesOf(id) })
 				.Raise(new StationLevelUpdatedResponse { StationId = id, Level = StationLevels[id] });
 		}
 
@@ -556,26 +572,31 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Takes the construction at the queue index out of the queue.
+		/// Takes the construction at the queue index out of the station's queue; the station gets
+		/// back the library's refund of it.
 		/// </summary>
 		private Answer StopConstruction(Dictionary<byte, object> parameters)
 		{
 			var index = GetNumber(parameters, ParameterCode.QueueIndex);
-			if (GetNumber(parameters, ParameterCode.StationId) != StationId || index < 0 || index >= _constructionQueue.Count)
+			var stationId = GetNumber(parameters, ParameterCode.StationId);
+			if (!StationIds.Contains(stationId) || index < 0 || index >= QueueOf(stationId).Count)
 			{
 				return new Answer(OperationCode.StopStationConstruction, ResponseCode.Failure, "Name a construction queued at a station of yours.");
 			}
 
-			var stopped = _constructionQueue[index];
-			_constructionQueue.RemoveAt(index);
-			var answer = new Answer(OperationCode.StopStationConstruction).Raise(new ConstructionRequestRemovedResponse(stopped));
+			var stopped = QueueOf(stationId)[index];
+			_constructionQueue.Remove(stopped);
+			SetResources(stationId, ResourcesOf(stationId) + stopped.Refund);
+			var answer = new Answer(OperationCode.StopStationConstruction)
+				.Raise(new ConstructionRequestRemovedResponse(stopped))
+				.Raise(new StationResourcesUpdatedResponse { StationId = stationId, Resources = ResourcesOf(stationId) });
 			if (index > 0)
 			{
 				return answer;
 			}
 			// The construction under way stopped: the next one starts.
-			_building = null;
-			return _constructionQueue.Count > 0 ? answer.Raise(StartConstruction()) : answer;
+			_buildingEvents.Remove(stationId);
+			return QueueOf(stationId).Count > 0 ? answer.Raise(StartConstruction(stationId)) : answer;
 		}
 
 		/// <summary>
@@ -763,73 +784,80 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Delivers the ships the capital's production under way has made so far to its garrison.
+		/// Delivers the ships the station's production under way has made so far to its garrison.
 		/// </summary>
 		private Answer DeliverProduction(Dictionary<byte, object> parameters)
 		{
-			var production = _productionQueue.FirstOrDefault();
-			if (GetNumber(parameters, ParameterCode.STATION_ID) != StationId || production == null || production.Available <= 0)
+			var stationId = GetNumber(parameters, ParameterCode.STATION_ID);
+			var production = StationIds.Contains(stationId) ? ProductionOf(stationId) : null;
+			if (production == null || production.Available <= 0)
 			{
 				return new Answer(OperationCode.PRODUCTION_DELIVER, ResponseCode.Failure, "No ships of yours are ready to deliver.");
 			}
-			return Deliver(new Answer(OperationCode.PRODUCTION_DELIVER), production.Available);
+			return Deliver(new Answer(OperationCode.PRODUCTION_DELIVER), stationId, production.Available);
 		}
 
 		/// <summary>
-		/// Gives the garrison ships of the production under way; a production all delivered is
-		/// complete, and the next one starts.
+		/// Gives the station's garrison ships of its production under way; a production all
+		/// delivered is complete, and the next one starts.
 		/// </summary>
-		private Answer Deliver(Answer answer, int count)
+		private Answer Deliver(Answer answer, int stationId, int count)
 		{
-			var production = _productionQueue[0];
+			var production = ProductionOf(stationId);
 			production.IncreaseDeliveredAmount(count);
-			Garrison[production.UnitType] = DockedAt(StationId, production.UnitType) + count;
-			answer.Raise(EventCode.UnitProductionPartiallyDelivered, new Dictionary<ParameterCode, object> { { ParameterCode.StationId, StationId }, { ParameterCode.DeliveredAmount, count } })
-				.Raise(EventCode.GarrisonChanged, GarrisonCount(StationId, production.UnitType));
+			GarrisonOf(stationId)[production.UnitType] = DockedAt(stationId, production.UnitType) + count;
+			answer.Raise(EventCode.UnitProductionPartiallyDelivered, new Dictionary<ParameterCode, object> { { ParameterCode.StationId, stationId }, { ParameterCode.DeliveredAmount, count } })
+				.Raise(EventCode.GarrisonChanged, GarrisonCount(stationId, production.UnitType));
 			if (production.AmountRemaining > 0)
 			{
 				return answer;
 			}
-			_productionQueue.RemoveAt(0);
-			answer.Raise(EventCode.UnitProductionComplete, new Dictionary<ParameterCode, object> { { ParameterCode.StationId, StationId } });
-			return _productionQueue.Count > 0 ? answer.Raise(StartProduction()) : answer;
+			_productionQueue.Remove(production);
+			answer.Raise(EventCode.UnitProductionComplete, new Dictionary<ParameterCode, object> { { ParameterCode.StationId, stationId } });
+			return ProductionOf(stationId) != null ? answer.Raise(StartProduction(stationId)) : answer;
 		}
 
 		/// <summary>
-		/// Takes the productions at the queue's slots out of the capital's queue; when the one under
-		/// way goes, the next starts.
+		/// Takes the productions at the queue's slots out of the station's queue, which gets back
+		/// the library's refund of each; when the one under way goes, the next starts.
 		/// </summary>
 		private Answer CancelProductions(Dictionary<byte, object> parameters)
 		{
 			var slots = Get<int[]>(parameters, ParameterCode.SLOT_INDEX);
-			if (GetNumber(parameters, ParameterCode.STATION_ID) != StationId || slots == null || slots.Length == 0 || slots.Any(slot => slot < 0 || slot >= _productionQueue.Count))
+			var stationId = GetNumber(parameters, ParameterCode.STATION_ID);
+			var queue = _productionQueue.Where(queued => queued.StationId == stationId).ToList();
+			if (!StationIds.Contains(stationId) || slots == null || slots.Length == 0 || slots.Any(slot => slot < 0 || slot >= queue.Count))
 			{
 				return new Answer(OperationCode.PRODUCTION_CANCEL, ResponseCode.Failure, "Name productions queued at a station of yours.");
 			}
-			var cancelled = slots.Distinct().Select(slot => _productionQueue[slot]).ToList();
+			var cancelled = slots.Distinct().Select(slot => queue[slot]).ToList();
 			_productionQueue.RemoveAll(cancelled.Contains);
+			SetResources(stationId, cancelled.Aggregate(ResourcesOf(stationId), (resources, production) => resources + production.Refund));
 			var answer = new Answer(OperationCode.PRODUCTION_CANCEL)
-				.Raise(EventCode.UnitProductionCancelled, new Dictionary<ParameterCode, object> { { ParameterCode.StationId, StationId }, { ParameterCode.Productions, slots } });
-			return slots.Contains(0) && _productionQueue.Count > 0 ? answer.Raise(StartProduction()) : answer;
+				.Raise(EventCode.UnitProductionCancelled, new Dictionary<ParameterCode, object> { { ParameterCode.StationId, stationId }, { ParameterCode.Productions, slots } })
+				.Raise(new StationResourcesUpdatedResponse { StationId = stationId, Resources = ResourcesOf(stationId) });
+			return slots.Contains(0) && ProductionOf(stationId) != null ? answer.Raise(StartProduction(stationId)) : answer;
 		}
 
 		/// <summary>
-		/// Spends a builder card of the player's on the capital's construction under way, which it
-		/// finishes, as a rush does.
+		/// Spends a builder card of the player's on the station's construction under way, which it
+		/// finishes, as a rush does; a card of another kind, or one the player does not hold, is
+		/// refused.
 		/// </summary>
 		private Answer AssignBuilder(Dictionary<byte, object> parameters)
 		{
 			var card = CardHandler.GetCardWithId(GetNumber(parameters, ParameterCode.CardId));
-			if (GetNumber(parameters, ParameterCode.StationId) != StationId || _constructionQueue.Count == 0)
+			var stationId = GetNumber(parameters, ParameterCode.StationId);
+			if (!StationIds.Contains(stationId) || QueueOf(stationId).Count == 0)
 			{
 				return new Answer(OperationCode.AssignBuilderToActiveConstruction, ResponseCode.Failure, "Nothing is being built.");
 			}
-			if (card == null || !Cards.OwnsCard(card.ID))
+			if (card == null || !Cards.OwnsCard(card.ID) || card.Category != CardCategory.Builder)
 			{
-				return new Answer(OperationCode.AssignBuilderToActiveConstruction, ResponseCode.Failure, "The player has no such card.");
+				return new Answer(OperationCode.AssignBuilderToActiveConstruction, ResponseCode.Failure, "The player has no such builder card.");
 			}
 			Cards.RemoveCard(card.ID);
-			return FinishConstruction(new Answer(OperationCode.AssignBuilderToActiveConstruction))
+			return FinishConstruction(new Answer(OperationCode.AssignBuilderToActiveConstruction), stationId)
 				.Raise(EventCode.REMOVE_CARDS, new Dictionary<ParameterCode, object> { { ParameterCode.CARD_ID, new[] { card.ID } } });
 		}
 

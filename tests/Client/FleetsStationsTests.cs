@@ -79,26 +79,27 @@ namespace Tests.Client
 
 		/// <summary>
 		/// The first fleet picked (as its row's toggle picks it) and sent from the star mission's
-		/// event panel: the clock brings it there and the reward popup tells what it harvested.
+		/// event panel: the clock brings it there, and light assault ships, which the mission's
+		/// rules do not ask for, harvest nothing.
 		/// </summary>
 		[Fact]
-		public void FleetsSentToAStarMissionBringItsRewardPopup()
+		public void FleetsThatDoNotMeetAStarMissionsRulesHarvestNothing()
 		{
 			UnitSelectionHandler.Select(FleetHandler.Instance.WithId(World.FleetId));
 			Buttons.ToggleGameEventPanel(Prosper.Board.Cell.At(StarMission));
 			ProgramFixture.Shown<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanel>().GetComponent<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanelPresenter>().SendFleets();
-			var reward = ProgramFixture.Shown<StarMissionRewardPanel>();
+			ProgramFixture.Frames(() => Prosper.ClientModel.NotificationRelay.GetNotifications().Any(notification => notification.Title == "Star mission failed"));
 
-			Assert.Contains("+100", reward.ResourcesLabel.text);
-			Assert.Empty(_world.Movements);
+			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<StarMissionRewardPanel>(), panel => panel.ToggledOn);
 		}
 
 		/// <summary>
 		/// The selected capital's summary on its cell panel: its name's edit button (a name too
-		/// short is refused) and its upgrade button, up to the rules' top level and no further.
+		/// short is refused) and its upgrade button, while the capital's store pays the recipe
+		/// of the next level and no further.
 		/// </summary>
 		[Fact]
-		public void TheStationSummaryRenamesAndUpgradesTheCapitalUpToTheTopLevel()
+		public void TheStationSummaryRenamesAndUpgradesTheCapitalWhileItsStorePays()
 		{
 			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
 			Func<ActiveStationPanelPresenter> summary = () => UnityEngine.Object.FindObjectsOfType<ActiveStationPanelPresenter>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
@@ -114,18 +115,21 @@ namespace Tests.Client
 				ProgramFixture.Frames(() => ++frames > 10);
 				names.Add(Capital.Name);
 			}
-			var levels = new int[3];
+			var levels = new int[2];
 			for (var i = 0; i < levels.Length; i++)
 			{
 				summary().OnUpgradeClicked();
-				ProgramFixture.Frames(() => Capital.Level > i + 1 || i == 2);
+				ProgramFixture.Frames(() => Capital.Level > i + 1 || i == 1);
 				levels[i] = Capital.Level;
 			}
+			var settle = 0;
+			ProgramFixture.Frames(() => ++settle > 10);
 
 			Assert.Equal(new[] { "Orion's Capital", "Orion Prime" }, names);
 			Assert.Equal("Orion Prime", _world.StationName);
-			Assert.Equal(new[] { 2, 3, 3 }, levels);
-			Assert.Equal(3, _world.LevelOf(World.StationId));
+			// 5000 metal pays level 2's 2000, not then level 3's 4000.
+			Assert.Equal(new[] { 2, 2 }, levels);
+			Assert.Equal(3000, Math.Floor(Capital.CurrentResources.Metals));
 		}
 
 		[Fact]
@@ -188,10 +192,10 @@ namespace Tests.Client
 			panel.AmountSlider.value = 300;
 			presenter.InputExchangeAmount();
 			presenter.InputExchangeRequest();
-			ProgramFixture.Frames(() => Capital.CurrentResources.Metals < 600);
+			ProgramFixture.Frames(() => Capital.CurrentResources.Metals < 4600);
 
 			Assert.Equal(700, Math.Floor(StationHandler.Instance.GetStation(_farReachId).CurrentResources.Metals));
-			Assert.Equal(new[] { 500d, 1100d }, new[] { Math.Floor(Capital.CurrentResources.Metals), Math.Floor(Capital.CurrentResources.Gases) });
+			Assert.Equal(new[] { 4500d, 5100d }, new[] { Math.Floor(Capital.CurrentResources.Metals), Math.Floor(Capital.CurrentResources.Gases) });
 		}
 	}
 }

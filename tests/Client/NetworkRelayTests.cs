@@ -184,7 +184,7 @@ namespace Tests.Client
 			Frames();
 
 			Assert.NotSame(sent, received);
-			Assert.Equal(new object[] { World.StationId, World.EmpireId, sent.Name, new HexIndex(2, 1), 1000d },
+			Assert.Equal(new object[] { World.StationId, World.EmpireId, sent.Name, new HexIndex(2, 1), 5000d },
 				new object[] { received.Id, received.EmpireId, received.Name, received.Position, received.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal] });
 		}
 

@@ -255,8 +255,10 @@ namespace Tests.Client
 		}
 
 		[Fact]
-		public void ResourcesAreExchangedAtTheRatioAndATraderCardTradesOneToOne()
+		public void ResourcesAreExchangedAtTheRatioAndATraderCardHeldTradesOneToOneUpToItsFreeAmount()
 		{
+			// The shipped trader card, free for 500.
+			const int traderCard = 103;
 			// As FreightManagementPanelPresenter.InputExchangeRequest sends it.
 			Action<double, int> exchange = (amount, cardId) => NetworkRelay.SendOperation(OperationCode.ExchangeResources,
 				new ParameterPair(ParameterCode.StationID, World.StationId),
@@ -268,12 +270,17 @@ namespace Tests.Client
 			exchange(300, -1);
 			Frames();
 			var afterRatio = Capital.ResourceHandler.ResourcesLastUpdated;
-			exchange(100, 7);
-			exchange(5000, -1);
+			exchange(100, traderCard);
+			Frames();
+			_world.Cards.AddCard(traderCard);
+			exchange(600, traderCard);
+			exchange(100, traderCard);
+			exchange(100, traderCard);
+			exchange(9000, -1);
 			Frames();
 
-			Assert.Equal(new[] { 700d, 1100d }, new[] { afterRatio[ResourceType.Metal], afterRatio[ResourceType.Gas] });
-			Assert.Equal(new[] { 600d, 1200d }, new[] { Capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal], Capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Gas] });
+			Assert.Equal(new[] { 4700d, 5100d }, new[] { afterRatio[ResourceType.Metal], afterRatio[ResourceType.Gas] });
+			Assert.Equal(new[] { 4600d, 5200d }, new[] { Capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Metal], Capital.ResourceHandler.ResourcesLastUpdated[ResourceType.Gas] });
 		}
 
 		[Fact]
