@@ -292,7 +292,8 @@ namespace GameServerStandIn
 					due.Raise(new StationResourcesUpdatedResponse { StationId = station, Resources = ResourcesOf(station) });
 				}
 				var mission = _gameEvents.Values.OfType<StarMission>().FirstOrDefault(kept => kept.Position == movement.To);
-				if (movement.Type == MovementType.CompleteStarMission && mission != null)
+				// Fleets that do not meet the mission's requirements harvest nothing.
+				if (movement.Type == MovementType.CompleteStarMission && mission != null && mission.FulfillsRequirements((CompleteEvent)movement.Mover))
 				{
 					due.Raise(EventCode.ClientNotification, new Dictionary<ParameterCode, object> { { (ParameterCode)0, StarMissionReward(mission, (CompleteEvent)movement.Mover) } });
 				}
@@ -309,17 +310,12 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The star mission's outcome by the library's game event rules: fleets that meet its
-		/// requirements harvest from its reward range as their plasma harvesting against its
-		/// difficulty allows, up to their cargo space, for the capital's store; others harvest
-		/// nothing.
+		/// The star mission's reward by the library's game event rules, for the capital's store:
+		/// the fleets harvest from its reward range as their plasma harvesting against its
+		/// difficulty allows, up to their cargo space.
 		/// </summary>
-		private PersistentNotification StarMissionReward(StarMission mission, CompleteEvent performer)
+		private StarMissionRewardReceived StarMissionReward(StarMission mission, CompleteEvent performer)
 		{
-			if (!mission.FulfillsRequirements(performer))
-			{
-				return new PersistentNotification { Id = _nextNotificationId++, OwnerId = PlayerId, Title = "Star mission failed", Message = "Your fleets did not meet the star mission's requirements and harvested nothing." };
-			}
 			performer.Cargo = new Cargo(performer.Formation.CargoCapacity);
 			mission.RewardRange.Apply(performer, mission.GetStatResult(performer));
 			var harvested = performer.Cargo.Resources;

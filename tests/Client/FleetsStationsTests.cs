@@ -88,7 +88,10 @@ namespace Tests.Client
 			UnitSelectionHandler.Select(FleetHandler.Instance.WithId(World.FleetId));
 			Buttons.ToggleGameEventPanel(Prosper.Board.Cell.At(StarMission));
 			ProgramFixture.Shown<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanel>().GetComponent<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanelPresenter>().SendFleets();
-			ProgramFixture.Frames(() => Prosper.ClientModel.NotificationRelay.GetNotifications().Any(notification => notification.Title == "Star mission failed"));
+			ProgramFixture.Frames(() => MovementEventHandler.Instance.GetAllMovements().Any());
+			ProgramFixture.Frames(() => !MovementEventHandler.Instance.GetAllMovements().Any());
+			var settle = 0;
+			ProgramFixture.Frames(() => ++settle > 10);
 
 			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<StarMissionRewardPanel>(), panel => panel.ToggledOn);
 		}
