@@ -388,7 +388,7 @@ namespace GameServerStandIn
 					return answer
 						.With(ParameterCode.IntermediateDataPackage, true)
 						.With(ParameterCode.OutpostsDatabase, StationIds.Concat(_foreignStations.Keys).Select(id => NewStation(id)).ToArray())
-						.With(ParameterCode.BuildingEvents, _building == null ? new BuildingEvent[0] : new[] { _building })
+						.With(ParameterCode.BuildingEvents, _buildingEvents.Values.ToArray())
 						.With(ParameterCode.UnaffliatedOutposts, _tradePosts.Keys.Select(id => (Outpost)NewTradePost(id)).ToArray())
 						.With(ParameterCode.ClaimsDatabase, Claims())
 						.With(ParameterCode.AlliancesDatabase, Alliances.Select(Copy).ToArray());
@@ -430,7 +430,7 @@ namespace GameServerStandIn
 			station.SetGarrison(new UnitProducer(station));
 			AttachKeptCards(station);
 			ListBuildings(station, BuildingLevels);
-			station.ConstructionRequests.AddRange(_constructionQueue);
+			station.ConstructionRequests.AddRange(QueueOf(StationId));
 			return station;
 		}
 

@@ -194,6 +194,7 @@ namespace GameServerStandIn
 			station.SetGarrison(new UnitProducer(station));
 			AttachKeptCards(station);
 			ListBuildings(station, other.BuildingLevels);
+			station.ConstructionRequests.AddRange(QueueOf(id));
 			return station;
 		}
 
