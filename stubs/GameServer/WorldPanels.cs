@@ -479,7 +479,6 @@ namespace GameServerStandIn
 			var type = (ConstructionType)GetNumber(parameters, ParameterCode.ConstructionType);
 			// The station with its queue, as the library's rules read it.
 			var station = NewStation(stationId);
-			station.ConstructionRequests.AddRange(QueueOf(stationId));
 			if (type == ConstructionType.Downgrade && station.BuildingHandler.GetLevelAfterConstruction(buildingTypeId) <= 0)
 			{
 				return new Answer(code, ResponseCode.Failure, "The building is not built.");
@@ -513,13 +512,13 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Starts the construction at the head of the station's queue now: its building event, which
-		/// the clock finishes when it falls due. It takes the library's construction time at the
-		/// station's levels now, which it is the next to change.
+		/// the clock finishes when it falls due. It takes the library's construction time for it,
+		/// the first in the station's queue.
 		/// </summary>
 		private BuildingEventAddedResponse StartConstruction(int stationId)
 		{
 			var head = QueueOf(stationId)[0];
-			var duration = NewStation(stationId).BuildingHandler.GetConstructionTime(head.BuildingTypeId, head.ConstructionType);
+			var duration = NewStation(stationId).BuildingHandler.GetConstructionTimeOf(head);
 			var started = new BuildingEvent { Id = _nextBuildingEventId++, StationId = stationId, BuildingTypeId = head.BuildingTypeId, DateCreated = StarTime.Now, TotalDuration = Scaled(duration) }.ToBsonDocument();
 			started["cTp"] = (int)head.ConstructionType;
 			_buildingEvents[stationId] = BsonSerializer.Deserialize<BuildingEvent>(started);
