@@ -11,6 +11,7 @@ using Assets.Code.Components.Interface;
 using Assets.Code.Components.Interface.InputControl;
 using Assets.Code.Components.Interface.ScriptableObjects;
 using Assets.Code.Components.Renderers;
+using Assets.Code.Components.Renderers.CellColor;
 using Assets.Code.GameStateManagement;
 using Assets.Scripts;
 using Assets.UI_Resources.UI_Scripts;
@@ -37,6 +38,8 @@ namespace Example
 	{
 		private static readonly Dictionary<string, GameObject> _mapPrefabs = new Dictionary<string, GameObject>();
 
+		private static Material _layerMaterial;
+
 		/// <summary>
 		/// The map's objects of the Game scene. The map's generator and widget generator read the
 		/// map as they wake and run, so they wake when the scene becomes the active one, once the
@@ -50,10 +53,13 @@ namespace Example
 				new LayerConfig { UseLayer = true, Accessible = true, LayerType = DisplayLayerType.WarMapLayer, ZoomStep = 0.8f, LayerModes = new[] { DisplayModeType.StandardMode, DisplayModeType.PoliticalMode } },
 				new LayerConfig { UseLayer = true, Accessible = true, LayerType = DisplayLayerType.BoardLayer, ZoomStep = 0.2f, LayerModes = new[] { DisplayModeType.StandardMode, DisplayModeType.ExplorationMode, DisplayModeType.ResourceMode, DisplayModeType.PoliticalMode } },
 			};
+			// Every mode has its toggle on the cell information panel.
+			display.ModeConfigs = Enum.GetValues(typeof(DisplayModeType)).Cast<DisplayModeType>().ToDictionary(mode => mode, mode => true);
 			MainCamera();
 			Root("LODManager", typeof(LODManager));
 			Root("MoveOnBoardPointer", typeof(MoveOnBoardPointer));
 			Root("ShaderProperty", typeof(ShaderProperty)).GetComponent<ShaderProperty>().DisplayRadius = 30;
+			var painters = Painters();
 			var generator = Asleep("MapGenerator", typeof(MapGenerator));
 			Generator(generator.GetComponent<MapGenerator>());
 			// The widget generator's fields are its prefabs: no blank children for them.
@@ -69,6 +75,10 @@ namespace Example
 				{
 					generator.SetActive(true);
 					widgets.SetActive(true);
+					foreach (var painter in painters)
+					{
+						painter.SetActive(true);
+					}
 				}
 			};
 			SceneManager.activeSceneChanged += wake;
@@ -80,6 +90,7 @@ namespace Example
 			var trade = Root("TradeRenderer", typeof(TradeRenderer)).GetComponent<TradeRenderer>();
 			trade.TradeNodePrefab = MapPrefab("TradeNode", typeof(TradeNode)).GetComponent<TradeNode>();
 			trade.TradeLinkPrefab = MapPrefab("TradeLink", typeof(FlowRenderer));
+			trade.TradeLinkWidthCurve = new AnimationCurve(new Keyframe(0, 0.2f), new Keyframe(1, 1));
 			var harvest = Root("HarvestRenderer", typeof(HarvestRenderer)).GetComponent<HarvestRenderer>();
 			harvest.HarvestNodePrefab = MapPrefab("HarvestNode", typeof(HarvestNode));
 			harvest.HarvestNodeLinePrefab = MapPrefab("HarvestNodeLine", typeof(HarvestNodeLine));
@@ -105,12 +116,114 @@ namespace Example
 		/// </summary>
 		private static GameObject Asleep(string name, params Type[] components)
 		{
+			return Asleep(name, prefab => { }, components);
+		}
+
+		/// <summary>
+		/// A scene root object that is off when the scene loads, its prefab furnished once, when it
+		/// is made.
+		/// </summary>
+		private static GameObject Asleep(string name, Action<GameObject> furnish, params Type[] components)
+		{
 			if (!_roots.ContainsKey(name))
 			{
 				_roots[name] = PlaceholderPrefab.Create(name, components);
 				_roots[name].SetActive(false);
+				furnish(_roots[name]);
 			}
 			return Root(name, components);
+		}
+
+		/// <summary>
+		/// The cell painters, off at load like the generators (the claim painter paints the map's
+		/// sectors as it starts), the claim painter before the political painter that fades its
+		/// alliance layers. Each layer (a CellPainter child the painter names) is shown in the
+		/// display layers and modes its StateActivation lists; the alliance colours and rivalries
+		/// layers, which the political painter fades in turn, show together with their group in
+		/// political mode.
+		/// </summary>
+		private static GameObject[] Painters()
+		{
+			var board = DisplayLayerType.BoardLayer;
+			var war = DisplayLayerType.WarMapLayer;
+			var standard = DisplayModeType.StandardMode;
+			var exploration = DisplayModeType.ExplorationMode;
+			var resource = DisplayModeType.ResourceMode;
+			var political = DisplayModeType.PoliticalMode;
+			return new[]
+			{
+				Asleep("ClaimPainter", prefab =>
+				{
+					var claims = prefab.GetComponent<ClaimPainter>();
+					Layer(claims.PlayerPainter, Shown(board, standard, resource));
+					Layer(claims.AlliancePainter, Shown(war, standard));
+					Layer(claims.SectorPainter, Shown(board, standard, exploration, resource, political), Shown(war, standard, political));
+					Layer(claims.ConflictPainter, Shown(board, standard, political));
+					var alliances = new GameObject("AllianceLayers");
+					alliances.transform.SetParent(prefab.transform, false);
+					var group = alliances.AddComponent<StateActivatorEnabler>();
+					group.Root = new GameObject("Layers");
+					group.Root.transform.SetParent(alliances.transform, false);
+					Layer(claims.PoliticalAlliancePainter).transform.SetParent(group.Root.transform, false);
+					Layer(claims.TacticalAlliancePainter).transform.SetParent(group.Root.transform, false);
+					Activation(alliances, group, Shown(board, political), Shown(war, political));
+				}, typeof(ClaimPainter)),
+				Asleep("PoliticalPainter", typeof(PoliticalPainter)),
+				Asleep("ExplorationPainter", prefab =>
+				{
+					var exploring = prefab.GetComponent<ExplorationPainter>();
+					exploring.VisionGradientMap = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+					exploring.VisionGradientEnd = 1;
+					exploring.HintGradientIndices = new[] { 4, 5, 6 };
+					exploring.VisionProviderColorIndex = 1;
+					exploring.AlternateVisionProviderColorIndex = 2;
+					exploring.MissionColorIndex = 3;
+					Layer(exploring.Painter, Shown(board, exploration));
+				}, typeof(ExplorationPainter)),
+				Asleep("StructurePainter", prefab => Layer(prefab.GetComponent<StructurePainter>().Painter, Shown(board, standard, resource)), typeof(StructurePainter)),
+				Asleep("HighlightPainter", prefab =>
+				{
+					var highlight = prefab.GetComponent<HighlightPainter>();
+					Layer(highlight.StandardModePainter, Shown(board, standard, resource, political));
+					Layer(highlight.ExplorationModePainter, Shown(board, exploration));
+					Layer(highlight.FocusPainter, Shown(war, standard, political));
+				}, typeof(HighlightPainter)),
+				Asleep("ResourceHighlightPainter", prefab => Layer(prefab.GetComponent<ResourceHighlightPainter>().CellPainter, Shown(board, resource)), typeof(ResourceHighlightPainter)),
+				Asleep("HarvestStructurePainter", prefab => Layer(prefab.GetComponent<HarvestStructurePainter>().CellPainter, Shown(board, standard, resource)), typeof(HarvestStructurePainter)),
+			};
+		}
+
+		/// <summary>
+		/// A painter's layer: drawn by its renderer with the layers' material and faded by its
+		/// StateActivatorMaterial, which its StateActivation turns on where listed (none: the layer
+		/// is faded by other code).
+		/// </summary>
+		private static GameObject Layer(CellPainter layer, params DiplayStateActivationConfig[] shown)
+		{
+			var renderer = layer.gameObject.AddComponent<MeshRenderer>();
+			renderer.sharedMaterial = _layerMaterial ?? (_layerMaterial = new Material(new Shader { name = "CellPainter" }));
+			var fade = layer.gameObject.AddComponent<StateActivatorMaterial>();
+			fade.TransitionDuration = 0.2f;
+			if (shown.Any())
+			{
+				Activation(layer.gameObject, fade, shown);
+			}
+			return layer.gameObject;
+		}
+
+		private static void Activation(GameObject owner, StateActivator activator, params DiplayStateActivationConfig[] shown)
+		{
+			var activation = owner.AddComponent<StateActivation>();
+			activation.StatesConfig = shown.ToList();
+			activation.Activators = new[] { activator };
+		}
+
+		/// <summary>
+		/// The modes of a display layer where a StateActivation turns its layer on.
+		/// </summary>
+		private static DiplayStateActivationConfig Shown(DisplayLayerType layer, params DisplayModeType[] modes)
+		{
+			return new DiplayStateActivationConfig { Layer = layer, Modes = modes.Select(mode => new DiplayStateActivationConfig.ActivationConfig { Mode = mode, StateValue = 1 }).ToList() };
 		}
 
 		/// <summary>
@@ -256,6 +369,9 @@ namespace Example
 			widgets.TimeBeforeUpdate = 0.2f;
 			widgets.ProcessResources = widgets.ProcessEvents = widgets.ProcessProbes = widgets.ProcessStructures = widgets.ProcessStrategicHexes = true;
 			widgets.PlayerCapitalAtAllTimes = true;
+			widgets.StrategicHexNeutralColor = Swatch(Color.gray);
+			widgets.StrategicHexRivalColor = Swatch(Color.red);
+			widgets.StrategicHexAlliedColor = Swatch(Color.green);
 			widgets.SectorNameContainer = new GameObject("SectorNames").transform;
 			widgets.SectorNameContainer.SetParent(widgets.transform, false);
 			widgets.SectorNamePrefab = MapPrefab("SectorName", typeof(RectTransform), typeof(TextMeshProUGUI));
@@ -280,6 +396,13 @@ namespace Example
 			widgets.PointOfInterestGroup = Group<BillboardGroupIcons>(widgets, "PointOfInterestGroup");
 		}
 
+		private static ColorSwatch Swatch(Color color)
+		{
+			var swatch = ScriptableObject.CreateInstance<ColorSwatch>();
+			swatch.Color = color;
+			return swatch;
+		}
+
 		private static T Group<T>(Component owner, string name) where T : BillboardGroup
 		{
 			var group = new GameObject(name);
@@ -288,15 +411,25 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The empire navigator, toggled on in its prefab (it is on the HUD from the start), and
-		/// the search box's scroll view (its content under a viewport) and its row: a button with
-		/// its icon and label.
+		/// The empire navigator and the cell information panel, toggled on in their prefabs (they
+		/// are on the HUD from the start; the panel with its mode toggles, its templates off, the
+		/// context toggle's with its label), and the search box's scroll view (its content under a
+		/// viewport) and its row: a button with its icon and label.
 		/// </summary>
 		private static void FurnishMap(GameObject prefab)
 		{
 			var navigator = prefab.GetComponent<EmpireNavigator>();
 			if (navigator)
 				navigator.ToggledOn = true;
+			var information = prefab.GetComponent<CellInformation>();
+			if (information)
+			{
+				information.ToggledOn = information.DisplayModeConfig = true;
+				new GameObject("Label", typeof(RectTransform), typeof(TextMeshProUGUI)).transform.SetParent(information.ToggleTemplate.transform, false);
+				information.ToggleTemplate.gameObject.SetActive(false);
+				information.ToggleGroupTemplate.SetActive(false);
+				information.ModeConfigToggleTemplate.gameObject.SetActive(false);
+			}
 			var search = prefab.GetComponent<SearchBox>();
 			if (!search)
 				return;

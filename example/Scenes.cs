@@ -48,12 +48,14 @@ namespace Example
 			};
 			// The game scene: the views the loading and playing states and the handlers use. The
 			// disconnection dialog is there from the start, hidden, so it hears the peer drop; the
-			// empire navigator is on the HUD from the start, on a layer of its own.
+			// empire navigator is on the HUD from the start, on a layer of its own; the cell
+			// information panel too, after the map's objects (its presenter reads the camera and
+			// the display state as it wakes).
 			EnginePlayer.SceneBuilders["Game"] = () =>
 			{
 				Root("InputController", typeof(InputController));
-				ScenePanels(new[] { UI_Manager.SortingLayers.Main, UI_Manager.SortingLayers.Exclusive }, new[] { typeof(DisconnectionDialog), typeof(EmpireNavigator) }.Concat(SidePanels).Concat(TopBar).ToArray());
 				MapObjects();
+				ScenePanels(new[] { UI_Manager.SortingLayers.Main, UI_Manager.SortingLayers.Exclusive }, new[] { typeof(DisconnectionDialog), typeof(EmpireNavigator), typeof(CellInformation) }.Concat(SidePanels).Concat(TopBar).ToArray());
 				Root("CellSelectionHandler", typeof(CellSelectionHandler));
 				Root("UI_ButtonHelper", typeof(UI_ButtonHelper));
 				Root("ViewShipScene", typeof(ViewShipScene));

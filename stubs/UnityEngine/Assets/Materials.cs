@@ -48,6 +48,11 @@ namespace UnityEngine
 
 		readonly HashSet<string> keywords = new HashSet<string>();
 
+		public Material(Shader shader)
+		{
+			name = shader.name;
+		}
+
 		public Material(Material source)
 		{
 			name = source.name;

@@ -23,7 +23,7 @@ namespace Prosper.Entities.Outposts
         /// </summary>
         CapitalShipAssembly = 0xD,
 		HabitationDome = 0xC,
-		Trade = 142,
+		Trade = TradePost,
 		Outpost = 133,
 		Capital = 134,
 		Crucible = 135,

@@ -11,11 +11,11 @@ namespace Starborne.Commons.Detection
     public enum VisionLayer      { Structures, Missions, Movement, NeighborhoodWatch, System = Structures,
  Structure = Structures,
  Fleet = Movement,
- Cloaked = 4,
- Normal = 5,
- Hidden = 6,
- LongRange = 7,
- Prospecting = 8 }
+ Normal = Structures,
+ Hidden = Missions,
+ Cloaked = Movement,
+ LongRange = NeighborhoodWatch,
+ Prospecting = Missions }
 
     /// <summary>
     /// A source of vision with a radius and scan strength per layer.

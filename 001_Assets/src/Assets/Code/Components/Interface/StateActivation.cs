@@ -65,6 +65,21 @@ namespace Assets.Code.Components.Interface
         private DiplayStateActivationConfig.ActivationConfig _defaultParams;
         private bool _disabled;
 
+        /// <summary>
+        /// Follows the display state's changes while enabled.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (SingletonSerializedMonoBehaviour<DisplayStateManager>.Instance)
+                SingletonSerializedMonoBehaviour<DisplayStateManager>.Instance.DisplayStateChanged += OnStateChanged;
+        }
+
+        private void OnDisable()
+        {
+            if (SingletonSerializedMonoBehaviour<DisplayStateManager>.Instance)
+                SingletonSerializedMonoBehaviour<DisplayStateManager>.Instance.DisplayStateChanged -= OnStateChanged;
+        }
+
         public void Toggle(bool state)
         {
             // A disabled state forces every activator off whatever the config says.
