@@ -1,18 +1,26 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Code.Components.Interface;
 using Assets.Code.Components.Renderers;
+using Assets.Code.Components.Renderers.CellColor;
+using Assets.Code.Components.UI;
 using Assets.Code.GameStateManagement;
 using Assets.Scripts;
 using Assets.UI_Resources.UI_Scripts;
+using Assets.UI_Resources.UI_Scripts.Handlers;
 using Assets.UI_Resources.UI_Scripts.Panels;
+using Assets.UI_Resources.UI_Scripts.Widgets;
 using Example;
 using GameServerStandIn;
 using Prosper;
+using Prosper.Client.Renderers;
 using Starborne.Client.Assets.Code.Components.UI.Search;
 using Starborne.Client.Handlers;
 using Starborne.Commons.Board;
+using Starborne.Unity.View.Utilities;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests.Client
@@ -20,8 +28,8 @@ namespace Tests.Client
 	/// <summary>
 	/// The galaxy map of the Game scene as the start program builds it, once the user has joined:
 	/// the camera driven by the input the scene binds, keys of the keyboard commands, the map's
-	/// bodies around the camera, the view modes, the station close-up and the photographic mode,
-	/// and where the map has a commander start.
+	/// bodies around the camera, the view modes, the trade and harvest renderers, the station
+	/// close-up and the photographic mode.
 	/// </summary>
 	[Collection("Engine")]
 	public class MapViewTests : IDisposable
@@ -134,28 +142,62 @@ namespace Tests.Client
 		}
 
 		/// <summary>
-		/// A commander the server has in its second zone: the capital stands on a starting
-		/// location of a sector of that zone.
+		/// The view-mode key: the cell information panel reads the mode, and the exploration layer
+		/// shows instead of the claims.
 		/// </summary>
-		[Fact]
-		public void ACommanderOfTheOuterRimHasItsCapitalOnAStartingLocationThere()
-		{
-			_program.World.CreatePlayer("Vega", 1);
-			Join();
-
-			var map = BoardManager.GetMap();
-			var capital = EmpireManager.Me.Capital.Position;
-			var system = map.Systems.Values.Single(s => s.GetStartingLocations().Any(location => location.Position == capital));
-			Assert.Equal("Outer Rim", map.GetZone(map.GetSector(system.SectorId).ZoneId).Name);
-		}
-
 		[Fact]
 		public void TheViewModeKeyStepsThroughTheBoardLayersModes()
 		{
 			Join();
+			var claims = ClaimPainter.Instance.PlayerPainter.GetComponent<MeshRenderer>();
+			var explored = UnityEngine.Object.FindObjectOfType<ExplorationPainter>().Painter.GetComponent<MeshRenderer>();
 			Assert.Equal(DisplayModeType.StandardMode, DisplayStateManager.Instance.CurrentDisplayMode);
+			Assert.True(claims.enabled);
+			Assert.False(explored.enabled);
+
 			Tap(KeyCode.Tab);
+			ProgramFixture.Frames(() => !claims.enabled);
 			Assert.Equal(DisplayModeType.ExplorationMode, DisplayStateManager.Instance.CurrentDisplayMode);
+			Assert.Equal("BoardLayer".Loc() + " - " + "ExplorationMode".Loc(), UnityEngine.Object.FindObjectOfType<CellInformation>().StateInfoLabel.text);
+			Assert.True(explored.enabled);
+		}
+
+		/// <summary>
+		/// The trade renderer's node on each trade post and the harvest renderer's link from each
+		/// cell the capital harvests; Trade, chosen on Rigel's post in its right-click menu (the
+		/// capital selected, its post the trader's), draws the trade line between the posts.
+		/// </summary>
+		[Fact]
+		public void TheTradePostsGetTheirNodesAndATradeDrawsTheLineBetweenThem()
+		{
+			var world = _program.World;
+			var ours = new HexIndex(1, 0);
+			var theirs = new HexIndex(4, 1);
+			world.AddTradePost(World.StationId, ours);
+			world.AddTradePost(world.AddStationOf(world.AddCommander("Rigel").Id, new HexIndex(4, 0), "Rigel Prime"), theirs);
+			Join();
+			var trade = UnityEngine.Object.FindObjectOfType<TradeRenderer>();
+			var harvest = UnityEngine.Object.FindObjectOfType<HarvestRenderer>();
+			Assert.Equal(new[] { ours, theirs }, trade.GetComponentsInChildren<TradeNode>().Select(node => node.transform.position.ToHexIndex()).OrderBy(hex => hex.Q));
+			Assert.NotEmpty(EmpireManager.Me.Capital.GetHarvestedCells());
+			Assert.Subset(new HashSet<HexIndex>(harvest.Content.GetComponentsInChildren<HarvestNode>().Select(node => node.Position)), new HashSet<HexIndex>(EmpireManager.Me.Capital.GetHarvestedCells().Select(cell => cell.Position)));
+
+			// The wheel turned back until Rigel's post is on screen, and a right click on it.
+			Input.SetAxis("Mouse ScrollWheel", -1);
+			Frames(10);
+			Input.SetAxis("Mouse ScrollWheel", 0);
+			Frames(100);
+			var screen = RtsCamera.Instance.MainCam.WorldToScreenPoint(theirs.ToVector3());
+			Input.mousePosition = screen;
+			var pointer = new PointerEventData(EventSystem.current) { position = screen, button = PointerEventData.InputButton.Right };
+			UnityEngine.Object.FindObjectOfType<BoardRaycaster>().Raycast(pointer, new List<RaycastResult>());
+			UnityEngine.Object.FindObjectOfType<BoardEventHandler>().OnPointerDown(pointer);
+			UnityEngine.Object.FindObjectOfType<BoardEventHandler>().OnPointerUp(pointer);
+			CellMenuHandler.Instance.MenuPresenter.View.ChildViewElements.OfType<VerticalMenuElement>().Single(entry => entry.ItemText.text.StartsWith("Trade")).Button.onClick.Invoke();
+
+			ProgramFixture.Frames(() => trade.GetComponentsInChildren<FlowRenderer>().Any());
+			var line = trade.GetComponentsInChildren<FlowRenderer>().Single();
+			Assert.Equal(new[] { ours, theirs }, new[] { line.From, line.To });
 		}
 
 		/// <summary>

@@ -1,13 +1,11 @@
 using System;
-using System.Collections.Generic;
-using Assets.Code.Components.Interface;
+using System.Linq;
+using Assets.UI_Resources.UI_Scripts;
+using Assets.UI_Resources.UI_Scripts.Panels;
+using Example;
+using GameServerStandIn;
 using Prosper;
-using Prosper.Board;
 using Starborne.ClientModel.Handlers;
-using Starborne.Commons.Board;
-using Starborne.Commons.Board.Galaxy;
-using Starborne.Commons.Events;
-using Starborne.Commons.Events.Movers;
 using UnityCode;
 using UnityEngine;
 using Xunit;
@@ -15,60 +13,53 @@ using Xunit;
 namespace Tests.Client
 {
 	/// <summary>
-	/// The arcs the galaxy map shows for fleet movements, as the movement handler learns of them.
+	/// The arcs the Game scene's movement renderer, as the start program builds it, shows for the
+	/// movements the client learns of.
 	/// </summary>
 	[Collection("Engine")]
 	public class MovementArcTests : IDisposable
 	{
-		private readonly GameObject _root = new GameObject("Movements");
-		private readonly GameObject _prefab = new GameObject("Arc");
-		private readonly SimpleMovementRenderer _renderer;
-		private readonly MovementEventHandler _movements = new MovementEventHandler();
+		private static readonly HexIndex FarReach = new HexIndex(3, 0);
+
+		private readonly ProgramFixture _program;
 
 		public MovementArcTests()
 		{
-			CellContentProperties.Init(new List<CellContentType> { new CellContentType { Id = 0, Type = ContentType.Empty } });
-			BoardManager.SetMap(new Map());
-
-			// The prefab stays inactive, as a prefab asset does.
-			_prefab.SetActive(false);
-			_prefab.AddComponent<MeshFilter>();
-			_prefab.AddComponent<MeshRenderer>();
-			var arc = _prefab.AddComponent<SimpleMovement>();
-			arc.FormationWidgetConfig = new ChildViewElement { Use = false };
-			arc.TargetVisuals = new GameObject("Target").transform;
-			arc.TargetVisuals.SetParent(_prefab.transform);
-
-			_renderer = _root.AddComponent<SimpleMovementRenderer>();
-			_renderer.MovementPrefab = arc;
+			var world = new World { ServerId = Guid.NewGuid() };
+			world.AddStation(FarReach, "Far Reach", new DynamicResource(500, 500, 500, 500));
+			_program = new ProgramFixture(world);
+			ProgramFixture.Play(new User(User.SignUpSignInAndJoin("altair@example.com", "secret-1", "Altair")));
 		}
 
 		public void Dispose()
 		{
-			UnityEngine.Object.DestroyImmediate(_root);
-			UnityEngine.Object.DestroyImmediate(_prefab);
+			_program.Dispose();
 		}
 
+		/// <summary>
+		/// Freight sent from the freight panel to the other station: its arc, with the target's
+		/// marker on the station's cell hidden, until it lands.
+		/// </summary>
 		[Fact]
-		public void AFleetMovementGetsItsArcUntilItEnds()
+		public void AMovementGetsItsArcUntilItEnds()
 		{
-			var mover = new SimpleMover { Position = new HexIndex(1, 2), Destination = new HexIndex(4, 0), Type = MovementType.Assault };
-			var movement = new MovementEvent(Player.None, mover) { Id = 7 };
+			UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().ToggleFreightManagementPanel();
+			var panel = ProgramFixture.Shown<FreightManagementPanel>();
+			var presenter = panel.GetComponent<FreightManagementPanelPresenter>();
+			presenter.InputTransferDestination(panel.DropdownTo.value = panel.DropdownTo.options.FindIndex(option => option.text == "Far Reach"));
+			panel.MetalSlider.value = 100;
+			presenter.InputTransferAmounts();
+			presenter.InputTransferRequest();
+			ProgramFixture.Frames(() => MovementEventHandler.Instance.GetMovementEventsTo(FarReach).Any());
 
-			_movements.Add(movement);
-
-			var arc = _renderer.GetArc(movement);
-			Assert.NotNull(arc);
+			var movement = MovementEventHandler.Instance.GetMovementEventsTo(FarReach).Single();
+			var arc = SimpleMovementRenderer.Instance.GetArc(movement);
 			Assert.Same(movement, arc.Movement);
-			// The target cell is empty, so its marker shows there.
-			Assert.True(arc.TargetVisuals.gameObject.activeSelf);
-			Assert.Equal(new HexIndex(4, 0).ToVector3(), arc.TargetVisuals.position);
+			Assert.False(arc.TargetVisuals.gameObject.activeSelf);
 
-			_movements.ClearAllEntries();
-			EnginePlayer.Frame(0.02f);
-
-			Assert.Null(_renderer.GetArc(movement));
-			Assert.True(arc == null);
+			ProgramFixture.Frames(() => !MovementEventHandler.Instance.GetAllMovements().Any());
+			ProgramFixture.Frames(() => arc == null);
+			Assert.Null(SimpleMovementRenderer.Instance.GetArc(movement));
 		}
 	}
 }
