@@ -1,8 +1,9 @@
 // The engine's part of the Game scene's load: the galaxy map's root objects the scene file holds,
 // with the settings and prefabs the scene file gives them: the main camera with its input
-// bindings and keyboard commands, the display layers, the map's generators, renderers and
-// billboards, the close-up's camera and the shader settings. The art is not in the tree: every
-// prefab is a blank placeholder (PlaceholderPrefab) carrying the components the code reads.
+// bindings and keyboard commands, the display layers, the map's generators, renderers, cell
+// painters and billboards, the close-up's camera and the shader settings. The art is not in the
+// tree: every prefab is a blank placeholder (PlaceholderPrefab) carrying the components the code
+// reads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -173,7 +174,6 @@ namespace Example
 				{
 					var exploring = prefab.GetComponent<ExplorationPainter>();
 					exploring.VisionGradientMap = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
-					exploring.VisionGradientEnd = 1;
 					exploring.HintGradientIndices = new[] { 4, 5, 6 };
 					exploring.VisionProviderColorIndex = 1;
 					exploring.AlternateVisionProviderColorIndex = 2;

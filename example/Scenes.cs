@@ -48,9 +48,9 @@ namespace Example
 			};
 			// The game scene: the views the loading and playing states and the handlers use. The
 			// disconnection dialog is there from the start, hidden, so it hears the peer drop; the
-			// empire navigator is on the HUD from the start, on a layer of its own; the cell
-			// information panel too, after the map's objects (its presenter reads the camera and
-			// the display state as it wakes).
+			// empire navigator is on the HUD from the start, on a layer of its own, and so is the
+			// cell information panel, made after the map's objects (its presenter reads the camera
+			// and the display state as it wakes).
 			EnginePlayer.SceneBuilders["Game"] = () =>
 			{
 				Root("InputController", typeof(InputController));
