@@ -11,6 +11,8 @@ using Prosper;
 using Prosper.Board;
 using Prosper.Commons.Managers;
 using Prosper.UI;
+using Starborne.ClientModel.Handlers;
+using Starborne.Commons.Events;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -129,7 +131,7 @@ namespace Tests.Client
 		}
 
 		[Fact]
-		public void AnotherCommandersTradePostOffersTradeAndHisStationCovertOperatives()
+		public void AnotherCommandersTradePostTakesATradeAndHisStationOffersCovertOperatives()
 		{
 			// The wheel turned back until Rigel's hexes are on screen; from the capital, whose trade
 			// post trades.
@@ -140,7 +142,9 @@ namespace Tests.Client
 			Click(_capital);
 
 			Click(_rigelPost, PointerEventData.InputButton.Right);
-			Entry("Trade");
+			Entry("Trade").Button.onClick.Invoke();
+			ProgramFixture.Frames(() => MovementEventHandler.Instance.GetMovementEventsTo(_rigelPost).Any());
+			Assert.Equal(MovementType.Trade, MovementEventHandler.Instance.GetMovementEventsTo(_rigelPost).Single().Type);
 
 			// No operatives yet: the spy entry is there but cannot be clicked; a fake assault goes
 			// from the selected station at a speed of the user's.

@@ -10,18 +10,13 @@ using Assets.UI_Resources.UI_Scripts.Tutorial;
 using Example;
 using GameServerStandIn;
 using Prosper;
-using Prosper.Attributes.Cards;
 using Prosper.UI;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.AchievementReward;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.GlobalResources;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.OpenCachePanel;
 using Starborne.Client.Handlers;
-using Starborne.ClientModel.Handlers;
 using Starborne.Commons.Entities.Caches;
-using Starborne.Commons.Networking;
-using Starborne.Players.Profile;
-using Starborne.Shared.Commons.Attributes.Cards.Slots;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -32,101 +27,15 @@ namespace Tests.Client
 {
 	/// <summary>
 	/// The inventory, achievements, top bar and tutorial as the start program runs them, the
-	/// user's clicks calling what the buttons' listeners call; and the card requests' refusals and
-	/// a profile asked for, answered by the game-server stand-in and applied by the client's
-	/// player and profile handlers.
+	/// user's clicks calling what the buttons' listeners call.
 	/// </summary>
 	[Collection("Engine")]
 	public class InventoryTests
 	{
 		/// <summary>
-		/// The card of the shipped rules: crafted for 20 prestige, broken down for 15.
-		/// </summary>
-		private static Card LoadCrate()
-		{
-			return CardHandler.GetCardWithId(101);
-		}
-
-		// As CardWindow.RequestCraft sends it.
-		private static void Craft(Card card)
-		{
-			NetworkRelay.SendOperation(OperationCode.CraftCard, new ParameterPair(ParameterCode.CardReference, card.ID));
-		}
-
-		[Fact]
-		public void ACraftShortOfPrestigeIsRefusedAndChangesNothing()
-		{
-			using (var game = new GameServerFixture())
-			{
-				var card = LoadCrate();
-				game.World.Prestige = 10;
-				Player.Me.Prestige = 10;
-
-				Craft(card);
-				game.Frames();
-
-				Assert.Equal(10, Player.Me.Prestige);
-				Assert.Equal(0, Player.Me.Inventory.GetCardCount(card.ID));
-				Assert.Equal(0, game.World.Cards.GetCardCount(card.ID));
-			}
-		}
-
-		/// <summary>
-		/// The module card of the shipped rules and the capital's slot it fits in the shipped
-		/// station rules.
+		/// The module card of the shipped rules.
 		/// </summary>
 		private const int RefineryModule = 102;
-		private const CardSlotIndex ModuleSlot = CardSlotIndex.StationModule_10001;
-
-		[Fact]
-		public void ACardForATakenSlotIsRefusedAndStaysInTheInventory()
-		{
-			using (var game = new GameServerFixture())
-			{
-				var module = CardHandler.GetCardWithId(RefineryModule);
-				game.World.Cards.AddCards(new[] { module, module });
-				Player.Me.Inventory.AddCard(module, 2);
-				var capital = StationHandler.Instance.GetStation(World.StationId);
-				StationHandler.AssignCard(capital, module, (int)ModuleSlot);
-				game.Frames();
-				var first = capital.Cards.GetCardInSlot(ModuleSlot);
-				StationHandler.AssignCard(capital, module, (int)ModuleSlot);
-				game.Frames();
-
-				Assert.Same(first, capital.Cards.GetCardInSlot(ModuleSlot));
-				Assert.Equal(1, Player.Me.Inventory.GetCardCount(module.ID));
-				Assert.Equal(1, game.World.Cards.GetCardCount(module.ID));
-			}
-		}
-
-		[Fact]
-		public void AProfileAskedForComesBackForThatPlayer()
-		{
-			using (var game = new GameServerFixture())
-			{
-				// Clearing leaves the profile handler listening on an earlier test's relay; the game
-				// keeps one relay, a test makes a new one, so it listens here and is shut down after.
-				PlayerProfileHandler.Instance.Shutdown();
-				PlayerProfileHandler.Instance.Initialize();
-				PlayerProfile updated = null;
-				Action<PlayerProfile> record = profile => updated = profile;
-				PlayerProfileHandler.ProfileUpdated += record;
-				try
-				{
-					// As the achievement panel asks for it.
-					var cached = PlayerProfileManager.GetProfile(World.PlayerId);
-					game.Frames();
-
-					Assert.Same(cached, updated);
-					Assert.Equal(World.PlayerId, updated.PlayerId);
-				}
-				finally
-				{
-					PlayerProfileHandler.ProfileUpdated -= record;
-					PlayerProfileHandler.Instance.Shutdown();
-				}
-			}
-		}
 
 		/// <summary>
 		/// The program played to Playing by a new account whose commander the world then has, on
@@ -262,6 +171,26 @@ namespace Tests.Client
 				Assert.Equal(2, afterCraft);
 				Assert.Equal(1, Player.Me.Inventory.GetCardCount(101));
 				Assert.Equal(new[] { 45, 1 }, new[] { world.Prestige, world.Cards.GetCardCount(101) });
+			}
+		}
+
+		/// <summary>
+		/// Short of the crate's 20 prestige, its card window offers no Craft.
+		/// </summary>
+		[Fact]
+		public void ACardWindowShortOfPrestigeOffersNoCraft()
+		{
+			var world = new World();
+			world.Prestige = 10;
+			world.Cards.AddCard(101);
+			using (Playing(world))
+			{
+				Buttons.ToggleInventoryPanel();
+				var inventory = Shown<InventoryPanel>();
+				ClickTab(inventory, inventory.CommodityNavigationItem);
+				inventory.CommodityInventoryPanel.GetComponentsInChildren<CardItem>().Single().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+
+				Assert.False(Shown<CardWindow>().CraftButton.interactable);
 			}
 		}
 

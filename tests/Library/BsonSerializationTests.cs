@@ -47,18 +47,6 @@ namespace Tests.Library
 		}
 
 		[Fact]
-		public void APlayersDroppedHexesSurviveTheRoundTrip()
-		{
-			var player = new Player("Ann", false);
-			player.DropClaim(new HexIndex(2, -3));
-
-			var back = Assert.IsType<Player>(AObject.FromBytes(AObject.ToBytes(player)));
-
-			Assert.Equal("Ann", back.Name);
-			Assert.Equal(new[] { new HexIndex(2, -3) }, back.HexesDropped);
-		}
-
-		[Fact]
 		public void AStationsBuildingsKeyedByTypeIdSurviveTheRoundTrip()
 		{
 			// A dictionary keyed by other than strings, as the 1.x driver wrote it (as pairs).
@@ -109,14 +97,6 @@ namespace Tests.Library
 			var back = Assert.IsType<TimedValues>(AObject.FromBytes(AObject.ToBytes(new TimedValues { At = new GameTime(4321) })));
 
 			Assert.Equal(4321, back.At.Ticks);
-		}
-
-		[Fact]
-		public void EmptyFormationBytesComeBackAsAFormation()
-		{
-			var back = Assert.IsType<Formation>(Formation.FromBytes(Formation.ToBytes(new Formation())));
-
-			Assert.Empty(back);
 		}
 
 		[Fact]

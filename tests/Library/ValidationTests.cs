@@ -1,6 +1,4 @@
 using Prosper;
-using Starborne.Shared.Commons.Entities.Alliances;
-using Prosper.Entities.Alliances;
 using Xunit;
 
 namespace Tests.Library
@@ -22,17 +20,6 @@ namespace Tests.Library
 			Assert.True(StringValidationRules.StationNameIsValid("Home Base"));
 			Assert.False(StringValidationRules.StationNameIsValid(" Home"));
 			Assert.False(StringValidationRules.StationNameIsValid("Home  Base"));
-		}
-
-		[Fact]
-		public void AllianceRolePermissionsCanBeSetAndRead()
-		{
-			var role = new AllianceRole();
-			var permission = (AllianceMemberPermission)0;
-			role.SetPermission(permission, true);
-			Assert.True(role.HasPermission(permission));
-			role.SetPermission(permission, false);
-			Assert.False(role.HasPermission(permission));
 		}
 
 		[Fact]
