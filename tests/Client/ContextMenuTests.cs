@@ -31,7 +31,6 @@ namespace Tests.Client
 		private readonly HexIndex _capital;
 		private readonly HexIndex _rigelStation;
 		private readonly HexIndex _rigelPost;
-		private float _clickTime;
 
 		public ContextMenuTests()
 		{
@@ -47,35 +46,12 @@ namespace Tests.Client
 			_program = new ProgramFixture(world);
 			ProgramFixture.Play(new User(User.SignUpSignInAndJoin("vega@example.com", "secret-1", "Vega")));
 			// The camera glides to the capital.
-			Frames(100);
-		}
-
-		private static void Frames(int count)
-		{
-			for (var i = 0; i < count; i++)
-				EnginePlayer.Frame(0.02f);
+			ProgramFixture.Frames(100);
 		}
 
 		public void Dispose()
 		{
 			_program.Dispose();
-		}
-
-		/// <summary>
-		/// A press and release of the button with the pointer on the hex: the engine asks the
-		/// board's raycaster what is under the pointer and hands the board handler the events.
-		/// </summary>
-		private void Click(HexIndex hex, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
-		{
-			var position = RtsCamera.Instance.MainCam.WorldToScreenPoint(hex.ToVector3());
-			Input.mousePosition = position;
-			// Clicks a second apart, so two are never a double click.
-			var pointer = new PointerEventData(EventSystem.current) { position = position, button = button, clickTime = _clickTime += 1 };
-			UnityEngine.Object.FindObjectOfType<BoardRaycaster>().Raycast(pointer, new List<RaycastResult>());
-			var board = UnityEngine.Object.FindObjectOfType<BoardEventHandler>();
-			board.OnPointerDown(pointer);
-			board.OnPointerUp(pointer);
-			EnginePlayer.Frame(0.02f);
 		}
 
 		/// <summary>
@@ -104,7 +80,7 @@ namespace Tests.Client
 		[Fact]
 		public void AClickedCellShowsItsContentsAndItsMenuSeesTheOwnerDropsTheClaimAndLinksToChat()
 		{
-			Click(_capital);
+			ProgramFixture.ClickHex(_capital);
 
 			Assert.Equal(_capital, CellSelector.SelectedCell.Position);
 			var contents = UnityEngine.Object.FindObjectOfType<CellContentPanelPresenter>();
@@ -113,18 +89,18 @@ namespace Tests.Client
 
 			// A hex beside the capital is the player's by its claim, with no structure on it.
 			var beside = new HexIndex(_capital.Q + 1, _capital.R);
-			Click(beside, PointerEventData.InputButton.Right);
+			ProgramFixture.ClickHex(beside, PointerEventData.InputButton.Right);
 			Entry("Owner/See Owner").Button.onClick.Invoke();
 			Assert.True(ProgramFixture.Shown<ProfileWindow>() != null);
 
-			Click(beside, PointerEventData.InputButton.Right);
+			ProgramFixture.ClickHex(beside, PointerEventData.InputButton.Right);
 			Entry("Drop Claim").Button.onClick.Invoke();
 			ProgramFixture.Frames(() => ClaimManager.At(beside).IsReclaimableBy(PlayerManager.Me));
 			Assert.False(CellMenuHandler.Instance.IsOpen());
 			Assert.Equal(new[] { beside }, _program.World.HexesDropped);
 
 			// Dropped, the hex offers the claim back.
-			Click(beside, PointerEventData.InputButton.Right);
+			ProgramFixture.ClickHex(beside, PointerEventData.InputButton.Right);
 			Entry("Reclaim");
 			Entry("Link").Button.onClick.Invoke();
 			Assert.Contains($"[{beside.Q},{beside.R}]", ChatPanelPresenter.Instance.View.ChatInputField.text);
@@ -136,19 +112,19 @@ namespace Tests.Client
 			// The wheel turned back until Rigel's hexes are on screen; from the capital, whose trade
 			// post trades.
 			Input.SetAxis("Mouse ScrollWheel", -1);
-			Frames(10);
+			ProgramFixture.Frames(10);
 			Input.SetAxis("Mouse ScrollWheel", 0);
-			Frames(100);
-			Click(_capital);
+			ProgramFixture.Frames(100);
+			ProgramFixture.ClickHex(_capital);
 
-			Click(_rigelPost, PointerEventData.InputButton.Right);
+			ProgramFixture.ClickHex(_rigelPost, PointerEventData.InputButton.Right);
 			Entry("Trade").Button.onClick.Invoke();
 			ProgramFixture.Frames(() => MovementEventHandler.Instance.GetMovementEventsTo(_rigelPost).Any());
 			Assert.Equal(MovementType.Trade, MovementEventHandler.Instance.GetMovementEventsTo(_rigelPost).Single().Type);
 
 			// No operatives yet: the spy entry is there but cannot be clicked; a fake assault goes
 			// from the selected station at a speed of the user's.
-			Click(_rigelStation, PointerEventData.InputButton.Right);
+			ProgramFixture.ClickHex(_rigelStation, PointerEventData.InputButton.Right);
 			Assert.False(Entry("Covert Operatives/Spy").Button.interactable);
 			Entry("Covert Operatives/Fake assault:/8 hexes per hour");
 		}

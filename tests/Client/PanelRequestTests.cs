@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using Assets.Code.Components.UI.Movements;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels;
 using Assets.UI_Resources.UI_Scripts.Panels.FleetManagement;
+using Assets.UI_Resources.UI_Scripts.Panels.FleetOperations;
 using Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window;
 using Example;
 using GameServerStandIn;
@@ -12,6 +14,9 @@ using Prosper.Handlers;
 using Starborne.Client.Handlers;
 using Starborne.Client.UI;
 using Starborne.ClientModel.Handlers;
+using Starborne.Commons.Events;
+using Starborne.Commons.Events.Movers;
+using UnityEngine.EventSystems;
 using Xunit;
 using static Tests.Client.ProgramFixture;
 
@@ -94,6 +99,54 @@ namespace Tests.Client
 			Assert.Equal(new[] { 6, 4 }, new[] { FleetHandler.Instance.WithId(World.FleetId).Count, made.Count });
 			Assert.Equal(0, capital.Garrison.GetUnit(UnitType.LightAssault).Count);
 			Assert.DoesNotContain(list.ListView.Items, row => row.Fleet == made);
+		}
+
+		/// <summary>
+		/// The capital's first fleet picked in its cell's fleet list, the Deploy operation (found
+		/// by hovering the operations) toggled and Far Reach clicked on the board: the movement
+		/// list's row for the deployment calls it back with its Cancel button.
+		/// </summary>
+		[Fact]
+		public void ADeploymentSentFromTheBoardIsCalledBackFromTheMovementList()
+		{
+			// The server's clock slowed, so the fleet is still under way when the list is read.
+			_world.ClockRate = 1;
+			var farReach = StationHandler.Instance.GetStation(_farReachId);
+			// The camera glides to the capital; the wheel turned back until Far Reach is on screen.
+			UnityEngine.Input.SetAxis("Mouse ScrollWheel", -1);
+			Frames(10);
+			UnityEngine.Input.SetAxis("Mouse ScrollWheel", 0);
+			Frames(100);
+			ClickHex(StationHandler.Instance.GetStation(World.StationId).Position);
+			Func<FleetItem> row = () => UnityEngine.Object.FindObjectsOfType<FleetItem>().SingleOrDefault(item => item.gameObject.activeInHierarchy);
+			Frames(() => row() != null);
+			row().Toggle.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+			row().OnToggle(row().Toggle.isOn);
+			Frames(3);
+			var deploy = FleetOperationItem.GetOpTypeDesription(MovementType.Deployment);
+			var operation = UnityEngine.Object.FindObjectsOfType<FleetOperationItem>().Where(item => item.gameObject.activeInHierarchy).First(item =>
+			{
+				item.OnPointerEnter(null);
+				Frames(30);
+				return item.Panel.InfoLabel.text.Contains(deploy);
+			});
+			operation.Toggle.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+			operation.OnClicked();
+			ClickHex(farReach.Position);
+			Func<MovementEvent> deployment = () => MovementEventHandler.Instance.GetMovementEventsTo(farReach.Position).SingleOrDefault(movement => movement.Type == MovementType.Deployment);
+			Frames(() => deployment() != null);
+			var sent = deployment();
+			Buttons.ToggleMovementListPanel();
+			var list = Shown<MovementListWindow>();
+			Func<MovementListItem> listed = () => list.MovementContainer.GetComponentsInChildren<MovementListItem>().SingleOrDefault(item => item.ID == sent.Id);
+			Frames(() => listed() != null);
+			var offered = listed().CancelButton.gameObject.activeSelf;
+			listed().CancelMovement();
+			Frames(() => listed() == null);
+
+			Assert.True(offered);
+			Assert.Null(deployment());
+			Assert.Equal(new[] { World.FleetId }, MovementEventHandler.Instance.GetAllMovements().Where(movement => movement.Type == MovementType.Return).Select(movement => ((AFormationMover)movement.Mover).Formation.Single().Id));
 		}
 
 		/// <summary>

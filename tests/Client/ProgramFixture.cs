@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using Assets.Code.ClientModel.Handlers;
 using Assets.Code.Components.Interface;
+using Assets.Code.Components.UI;
 using Assets.Code.GameStateManagement;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels.Inventory;
@@ -17,6 +19,7 @@ using Starborne.Client.Assets.Code.Components.Helpers;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
 using Starborne.ClientModel.Handlers;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WebServiceStandIn;
@@ -33,6 +36,8 @@ namespace Tests.Client
 	public sealed class ProgramFixture : IDisposable
 	{
 		private static int _nextPort = 6900;
+
+		private static float _clickTime;
 
 		private readonly GameObject[] _boot;
 		private readonly string _apiUrl = ClientConfig.ApiUrl;
@@ -120,6 +125,15 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// Runs the number of frames.
+		/// </summary>
+		public static void Frames(int count)
+		{
+			for (var i = 0; i < count; i++)
+				EnginePlayer.Frame(0.02f);
+		}
+
+		/// <summary>
 		/// The panel of the type shown, after the frames that show it.
 		/// </summary>
 		public static T Shown<T>() where T : AViewElement
@@ -127,6 +141,28 @@ namespace Tests.Client
 			Func<T> shown = () => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(panel => panel.ToggledOn);
 			Frames(() => shown() != null);
 			return shown();
+		}
+
+		/// <summary>
+		/// A press and release of the button with the pointer on the hex: the engine asks the
+		/// board's raycaster what is under the pointer and hands the board handler the events.
+		/// The hex must be where the camera shows it.
+		/// </summary>
+		public static void ClickHex(HexIndex hex, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
+		{
+			var position = RtsCamera.Instance.MainCam.WorldToScreenPoint(hex.ToVector3());
+			Input.mousePosition = position;
+			// The pointer rests on the hex for a few frames first (a ghost arrow follows it).
+			var raycaster = UnityEngine.Object.FindObjectOfType<BoardRaycaster>();
+			raycaster.Raycast(new PointerEventData(EventSystem.current) { position = position }, new List<RaycastResult>());
+			Frames(3);
+			// Clicks a second apart, so two are never a double click.
+			var pointer = new PointerEventData(EventSystem.current) { position = position, button = button, clickTime = _clickTime += 1 };
+			raycaster.Raycast(pointer, new List<RaycastResult>());
+			var board = UnityEngine.Object.FindObjectOfType<BoardEventHandler>();
+			board.OnPointerDown(pointer);
+			board.OnPointerUp(pointer);
+			EnginePlayer.Frame(0.02f);
 		}
 
 		/// <summary>
