@@ -115,6 +115,20 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// A sign-in the web service refuses: the login panel shows its reason and the client
+		/// stays signed out.
+		/// </summary>
+		[Fact]
+		public void ARefusedSignInShowsTheServicesReason()
+		{
+			Play(new User(User.SignInAndJoin(Email, Password, Commander)),
+				() => UnityEngine.Object.FindObjectsOfType<GenericInfo>().Any(info => info.ToggledOn && info.ContentLabel.text.Contains("The user name or password is incorrect.")));
+
+			Assert.False(WebCoreService.Instance.IsConnected);
+			Assert.Equal(GameState.Login, GameStateManager.Instance.GameState);
+		}
+
+		/// <summary>
 		/// An account the web service names a game master sees the Join as Game Master button;
 		/// joining with it plays its commander as an admin, joining with Join as a player.
 		/// </summary>

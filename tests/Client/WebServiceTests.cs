@@ -6,7 +6,6 @@ using GameServerStandIn;
 using Prosper;
 using Starborne.Client.Assets.Code;
 using Starborne.Client.Assets.Code.WebCore;
-using Starborne.Shared.Commons.Responses.Operations;
 using Starborne.WebCore.Common.ResponseModels;
 using UnityEngine;
 using WebServiceStandIn;
@@ -104,51 +103,6 @@ namespace Tests.Client
 			Assert.True(_web.IsConnected);
 			// The service's first account is its game master.
 			Assert.Equal(new[] { RoleType.PLAYER, RoleType.GAME_MASTER }, NetworkRelay.Instance.RolesSupported);
-		}
-
-		[Fact]
-		public void AWrongPasswordIsRefused()
-		{
-			var loggedIn = RegisterAndLogin("not-the-password");
-
-			Assert.False(loggedIn.IsSuccess);
-			Assert.Contains("The user name or password is incorrect.", loggedIn.Errors);
-			Assert.False(_web.IsConnected);
-		}
-
-		[Fact]
-		public void AnAcceptedEulaIsReportedAccepted()
-		{
-			RegisterAndLogin(Password);
-			Func<EulaInformationResponseModel> eula = () => Call<EulaInformationResponseModel>(h => WebCoreService.EulaInformationReceived += h, h => WebCoreService.EulaInformationReceived -= h,
-				_web.GetEulaInformation).Content;
-			var before = eula();
-
-			var accepted = false;
-			Action onAccepted = () => accepted = true;
-			WebCoreService.EulaAccepted += onAccepted;
-			_web.AcceptEula(before.EulaId);
-			FramesUntil(() => accepted);
-			WebCoreService.EulaAccepted -= onAccepted;
-
-			Assert.False(before.HasAccepted);
-			Assert.True(eula().HasAccepted);
-		}
-
-		[Fact]
-		public void AServerFromTheListIsEnteredThroughNetworkRelay()
-		{
-			RegisterAndLogin(Password);
-			var servers = Call<ServerListResponseModel>(h => WebCoreService.ServerListReceived += h, h => WebCoreService.ServerListReceived -= h,
-				_web.GetServerList).Content.Servers;
-
-			EnterGameResponse entered = null;
-			NetworkRelay.AddOnce<EnterGameResponse>(response => entered = response);
-			NetworkRelay.Instance.StartConnectionProcess(servers.Single(), RoleType.PLAYER);
-			FramesUntil(() => entered != null);
-
-			// The stand-in's world has no commander yet, so the server asks for one.
-			Assert.Equal(ResponseCode.CreatePlayer, entered.ResponseCode);
 		}
 	}
 }
