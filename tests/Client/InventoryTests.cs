@@ -54,21 +54,14 @@ namespace Tests.Client
 	  ""Reward"": { ""Cards"": [101, 101], ""Ships"": { ""LightAssault"": 5 }, ""Prestige"": 25, ""Resources"": { ""Metals"": 300 } },
 	  ""Triggers"": [], ""Requirements"": [] }
 ]");
-			var program = new ProgramFixture(world);
 			try
 			{
-				Play(new User(User.SignUpSignInAndJoin("nova@example.com", "secret-7", "Nova")));
-			}
-			catch
-			{
-				program.Dispose();
-				throw;
+				return Joined(world, "nova@example.com", "secret-7", "Nova");
 			}
 			finally
 			{
 				Directory.Delete(world.RulesFolder, true);
 			}
-			return program;
 		}
 
 		private static UI_ButtonHelper Buttons

@@ -1,129 +1,90 @@
-using System.Collections.Generic;
+using System;
 using System.Linq;
 using Assets.Code.Components.Interface.Controls.ListView;
-using Assets.Code.Components.Interface.ScriptableObjects;
-using Assets.UI_Resources.UI_Scripts.Filters;
-using Prosper.Entities.Stations;
-using Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels;
+using Assets.Code.Components.Interface.Windows.StationManagement;
+using Assets.UI_Resources.UI_Scripts;
+using Assets.UI_Resources.UI_Scripts.Panels;
+using Assets.UI_Resources.UI_Scripts.Panels.Inventory;
+using Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.CachePanel;
+using GameServerStandIn;
+using Prosper;
 using Starborne.Commons.Entities.Caches;
-using TMPro;
-using UnityEngine;
-using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using Xunit;
+using static Tests.Client.ProgramFixture;
 
 namespace Tests.Client
 {
+	/// <summary>
+	/// The lists of the game scene's panels as the start program runs them: the station list
+	/// sorted by a click on a column's header, and the inventory's caches kept by its filters.
+	/// </summary>
+	[Collection("Engine")]
 	public class ListViewTests
 	{
-		private static Station NamedStation(string name)
+		private static ProgramFixture Playing(World world)
 		{
-			var station = new Station();
-			station.SetName(name);
-			return station;
+			world.ServerId = Guid.NewGuid();
+			return Joined(world, "vega@example.com", "secret-1", "Vega");
+		}
+
+		private static UI_ButtonHelper Buttons
+		{
+			get { return UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>(); }
 		}
 
 		/// <summary>
-		/// A player station list with one Name column: header, row and cell prefabs as the
-		/// list style holds them.
+		/// The station list's Name header: the first click sorts the rows descending, the next
+		/// one ascending.
 		/// </summary>
-		private static PlayerStationListView CreateStationList()
-		{
-			var cellPrefab = new GameObject("Cell", typeof(RectTransform));
-			cellPrefab.AddComponent<LayoutElement>();
-			new GameObject("Text", typeof(RectTransform)).AddComponent<TextMeshProUGUI>().transform.SetParent(cellPrefab.transform, false);
-
-			var rowPrefab = new GameObject("Row", typeof(RectTransform));
-			var row = rowPrefab.AddComponent<PlayerStationListViewItem>();
-			row.CellContainer = (RectTransform) rowPrefab.transform;
-
-			var columnPrefab = new GameObject("Column", typeof(RectTransform));
-			var column = columnPrefab.AddComponent<ListViewColumn>();
-			column.ColumnText = columnPrefab.AddComponent<TextMeshProUGUI>();
-			column.LayoutElement = columnPrefab.AddComponent<LayoutElement>();
-
-			var style = ScriptableObject.CreateInstance<Style_ListView>();
-			style.ListViewItem = rowPrefab;
-			style.ColumnCellPrefab = columnPrefab;
-			style.Definitions.Add(new ColumnDefinition { ColumnCode = ColumnCode.Name, ColumnStringID = "Name", ColumnTooltip = "", RowCellPrefab = cellPrefab, Width = 100 });
-
-			var list = new GameObject("List", typeof(RectTransform)).AddComponent<PlayerStationListView>();
-			list.StylingScheme = style;
-			list.ColumnGroup = (RectTransform) new GameObject("Columns", typeof(RectTransform)).transform;
-			list.ListGroup = (RectTransform) new GameObject("Rows", typeof(RectTransform)).transform;
-			return list;
-		}
-
-		private static IEnumerable<string> RowNames(ListView list)
-		{
-			return list.ListGroup.Cast<Transform>().Select(row => row.GetComponent<PlayerStationListViewItem>().Station.Name);
-		}
-
 		[Fact]
-		public void StationListIsFilledInGivenOrderAndSortedByTheClickedColumn()
+		public void TheStationListIsSortedByTheClickedColumn()
 		{
-			var list = CreateStationList();
-
-			list.Initialize(new[] { NamedStation("Beta"), NamedStation("Alpha"), NamedStation("Gamma") });
-			Assert.Equal(new[] { "Beta", "Alpha", "Gamma" }, RowNames(list));
-
-			// The first click on a header sorts descending, the next one ascending.
-			var nameHeader = list.ColumnGroup.GetChild(0).GetComponent<ListViewColumn>();
-			nameHeader.TriggerClicked();
-			Assert.Equal(new[] { "Gamma", "Beta", "Alpha" }, RowNames(list));
-			nameHeader.TriggerClicked();
-			Assert.Equal(new[] { "Alpha", "Beta", "Gamma" }, RowNames(list));
-			Assert.Equal(3, list.Items.Count);
-		}
-
-		/// <summary>
-		/// Cache filters with multi-selection groups, as the filter panel's prefabs set them up.
-		/// </summary>
-		private static CacheInventoryFilters CreateCacheFilters()
-		{
-			var groupPrefab = new GameObject("Group", typeof(RectTransform));
-			var group = groupPrefab.AddComponent<FilterGroup>();
-			group.Label = groupPrefab.AddComponent<TextMeshProUGUI>();
-			group.ToggleGroup = groupPrefab.AddComponent<ToggleGroupCustom>();
-			group.ToggleGroup.allowMultipleSelection = true;
-			group.ToggleGroup.allowSwitchOff = true;
-
-			var togglePrefab = new GameObject("Toggle", typeof(RectTransform));
-			var toggle = togglePrefab.AddComponent<IntegerToggle>();
-			toggle.Label = togglePrefab.AddComponent<TextMeshProUGUI>();
-			toggle.Toggle = togglePrefab.AddComponent<ToggleCustom>();
-
-			var filters = new GameObject("Filters", typeof(RectTransform)).AddComponent<CacheInventoryFilters>();
-			filters.SetupFilters(groupPrefab, togglePrefab, _ => { });
-			return filters;
-		}
-
-		private static void SwitchOn(CacheInventoryFilters filters, string label)
-		{
-			filters.GetComponentsInChildren<IntegerToggle>().Single(t => t.Label.text == label).IsOn = true;
-		}
-
-		[Fact]
-		public void CacheFiltersKeepWhatTheSwitchedOnTogglesAndTheTextAllow()
-		{
-			var filters = CreateCacheFilters();
-			var caches = new object[]
+			var world = new World();
+			world.AddStation(new HexIndex(3, 0), "Beta", DynamicResource.None);
+			world.AddStation(new HexIndex(0, 3), "Alpha", DynamicResource.None);
+			using (Playing(world))
 			{
-				new RandomCache(CacheType.Relic, CacheRarity.Gold, new int[0]),
-				new RandomCache(CacheType.Resource, CacheRarity.Gold, new int[0]),
-				new RandomCache(CacheType.Relic, CacheRarity.Silver, new int[0]),
-				new RandomCache(CacheType.Relic, CacheRarity.Steel, new int[0])
-			};
+				Buttons.ToggleStationManagementPanel();
+				var list = Shown<StationManagementPanel>().ListView;
+				Func<string[]> rows = () => list.Items.Select(row => row.Station.Name).ToArray();
+				var header = list.ColumnGroup.GetComponentsInChildren<ListViewColumn>().Single(column => column.ColumnText.text == "Name");
+				header.TriggerClicked();
+				var descending = rows();
+				header.TriggerClicked();
 
-			// No toggle on: nothing is filtered out.
-			Assert.Equal(4, filters.Filter("", caches).Count());
+				Assert.Equal(new[] { "Vega's Capital", "Beta", "Alpha" }, descending);
+				Assert.Equal(new[] { "Alpha", "Beta", "Vega's Capital" }, rows());
+			}
+		}
 
-			SwitchOn(filters, "Gold");
-			SwitchOn(filters, "Silver");
-			Assert.Equal(3, filters.Filter("", caches).Count());
-			Assert.Equal(2, filters.Filter("relic", caches).Count());
+		/// <summary>
+		/// The caches tab lists every cache until a filter is on: the Gold toggle keeps the gold
+		/// ones, and text typed in the search field those of them whose type or rarity holds it.
+		/// </summary>
+		[Fact]
+		public void CacheFiltersKeepWhatTheSwitchedOnToggleAndTheTextAllow()
+		{
+			var world = new World();
+			world.ReceiveCache(new RandomCache(CacheType.Relic, CacheRarity.Gold, new int[0]));
+			world.ReceiveCache(new RandomCache(CacheType.Resource, CacheRarity.Gold, new int[0]));
+			world.ReceiveCache(new RandomCache(CacheType.Relic, CacheRarity.Silver, new int[0]));
+			using (Playing(world))
+			{
+				Buttons.ToggleInventoryPanel();
+				var inventory = Shown<InventoryPanel>();
+				var caches = inventory.CacheInventoryPanel.GetComponent<CacheInventoryPanel>();
+				ClickTab(inventory, inventory.CacheNavigationItem);
+				Func<int> listed = () => caches.SlotContainer.GetComponentsInChildren<CacheItem>().Length;
+				Frames(() => listed() == 3);
+				var gold = inventory.FilterControl.FilterContainer.GetComponentsInChildren<IntegerToggle>().Single(toggle => toggle.Label.text == "Gold");
+				gold.Toggle.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+				Frames(() => listed() == 2);
+				inventory.FilterControl.SearchField.text = "relic";
+				Frames(() => listed() == 1);
 
-			filters.ResetEverything();
-			Assert.Equal(4, filters.Filter("", caches).Count());
+				Assert.Equal("Gold Relic", caches.SlotContainer.GetComponentInChildren<CacheItem>().CacheText.text);
+			}
 		}
 	}
 }

@@ -53,6 +53,25 @@ namespace Tests.Client
 			_boot = Program.Boot();
 		}
 
+		/// <summary>
+		/// The program played to Playing by a new account that signs up, signs in and creates the
+		/// commander named.
+		/// </summary>
+		public static ProgramFixture Joined(World world, string email, string password, string commander)
+		{
+			var program = new ProgramFixture(world);
+			try
+			{
+				Play(new User(User.SignUpSignInAndJoin(email, password, commander)));
+			}
+			catch
+			{
+				program.Dispose();
+				throw;
+			}
+			return program;
+		}
+
 		public World World { get; private set; }
 
 		public GameServer GameServer { get; private set; }
@@ -85,6 +104,9 @@ namespace Tests.Client
 			}
 			finally
 			{
+				// The board's pointer state as a new process starts with it (a click's release
+				// leaves it without interaction until the next press on the map).
+				BoardEventHandler.HasInteraction = true;
 				EnginePlayer.SceneBuilders.Remove("Login");
 				EnginePlayer.SceneBuilders.Remove("Game");
 				WebService.Stop();
