@@ -16,6 +16,7 @@ using Starborne.Client.UI;
 using Starborne.ClientModel.Handlers;
 using Starborne.Commons.Events;
 using Starborne.Commons.Events.Movers;
+using Starborne.GameRules.Units;
 using UnityEngine.EventSystems;
 using Xunit;
 using static Tests.Client.ProgramFixture;
@@ -58,8 +59,9 @@ namespace Tests.Client
 		/// <summary>
 		/// The fleet list's row for the first fleet sends four of its ten ships to the capital's
 		/// garrison; with the capital selected, the Create Fleet button's dialog makes a fleet of
-		/// them (the light assault ships picked, a name typed, the four on the slider), and its row
-		/// in the list disbands it once the player says yes.
+		/// them (the light assault ships picked, a name typed, the four on the slider), whose
+		/// upkeep the capital pays with the first's; its row in the list disbands it once the
+		/// player says yes.
 		/// </summary>
 		[Fact]
 		public void ShipsSplitOffAFleetMakeANewOneThatIsDisbandedFromItsRow()
@@ -89,6 +91,7 @@ namespace Tests.Client
 			Func<Fleet> created = () => FleetHandler.Instance.GetAll().SingleOrDefault(fleet => fleet.Name == "Second Fleet");
 			Frames(() => created() != null);
 			var made = created();
+			var upkeep = new[] { capital.Upkeep, FleetHandler.Instance.WithId(World.FleetId).Upkeep + made.Upkeep };
 			Buttons.ToggleFleetManagementPanel();
 			list = Shown<FleetManagementPanel>();
 			Frames(() => list.ListView.Items.Any(row => row.Fleet == made));
@@ -98,6 +101,9 @@ namespace Tests.Client
 
 			Assert.Equal(new[] { 6, 4 }, new[] { FleetHandler.Instance.WithId(World.FleetId).Count, made.Count });
 			Assert.Equal(0, capital.Garrison.GetUnit(UnitType.LightAssault).Count);
+			// The capital pays its two fleets' upkeep, with the penalty of fleets docked on it.
+			Assert.Equal(upkeep[1], upkeep[0], 6);
+			Assert.Equal(4 * UnitRules.GetDefinition(UnitType.LightAssault)[Attrib.COST_UPKEEP], made.UpkeepWithoutPenalty);
 			Assert.DoesNotContain(list.ListView.Items, row => row.Fleet == made);
 		}
 
