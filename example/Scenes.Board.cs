@@ -75,6 +75,7 @@ namespace Example
 			selection.OperationsPanel.View.OperationPrefab = PlaceholderPrefab.Create("FleetOperationItem", typeof(RectTransform), typeof(FleetOperationItem));
 			content.GarrisonPanelPrefab = Panel(typeof(GarrisonPanel));
 			content.VisitingFleetsPanelPrefab = Panel(typeof(VisitingFleetsPanel));
+			content.VisitingFleetsPanelPrefab.GetComponent<VisitingFleetsPanel>().VisitingFleetPrefab = Row("VisitingFleet", typeof(FleetItem));
 			content.StationInfoPanelPrefab = Panel(typeof(StationInfoPanel));
 			content.StationCardsPanelPrefab = Panel(typeof(StationCardsPanel));
 			content.StationOrdersPanelPrefab = Panel(typeof(StationSettingsPanel));

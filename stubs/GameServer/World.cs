@@ -367,13 +367,13 @@ namespace GameServerStandIn
 					var fleets = FleetIds.Select(id => NewFleet(id)).ToArray();
 					return answer
 						.With(ParameterCode.Fleet, fleets)
-						.With(ParameterCode.FleetsDatabase, FleetIds.Select(id => NewFleet(id)).ToArray());
+						.With(ParameterCode.FleetsDatabase, FleetIds.Concat(_visitingFleets).Select(id => NewFleet(id)).ToArray());
 				case OperationCode.RequestSpawnpackage:
 					return answer
 						.With(ParameterCode.IntermediateDataPackage, true)
 						.With(ParameterCode.OutpostsDatabase, StationIds.Concat(_foreignStations.Keys).Select(id => NewStation(id)).ToArray())
 						.With(ParameterCode.BuildingEvents, new BuildingEvent[0])
-						.With(ParameterCode.UnaffliatedOutposts, _tradePosts.Keys.Select(id => (Outpost)NewTradePost(id)).ToArray())
+						.With(ParameterCode.UnaffliatedOutposts, _tradePosts.Keys.Concat(_outposts.Keys).Select(NewOutpost).ToArray())
 						.With(ParameterCode.ClaimsDatabase, Claims())
 						.With(ParameterCode.AlliancesDatabase, Alliances.Select(Copy).ToArray());
 				case OperationCode.RequestBattleInfo:
@@ -402,6 +402,8 @@ namespace GameServerStandIn
 			var empire = new Empire(PlayerId) { Id = EmpireId };
 			empire.SetCapital(NewStation(CapitalId));
 			empire.SetOperatives(Operatives);
+			// The world's expansion points are the level its experience stands at.
+			empire.LevelGenerator.SetXP(Starborne.Commons.Entities.LevelGenerator.LevelToXP(ExpansionPoints));
 			return empire;
 		}
 
@@ -427,7 +429,7 @@ namespace GameServerStandIn
 			return NewFleet(FleetId, UnitType.LightAssault, 10, "First Fleet");
 		}
 
-		public Fleet NewFleet(int id, UnitType type, int count, string name)
+		public Fleet NewFleet(int id, UnitType type, int count, string name, short ownerId = PlayerId)
 		{
 			var document = new BsonDocument
 			{
@@ -436,7 +438,7 @@ namespace GameServerStandIn
 				{ "_sId", StationId },
 				{ "count", count },
 				{ "_n", name },
-				{ "pId", (int)PlayerId },
+				{ "pId", (int)ownerId },
 				{ "pos", HexIndex.Pack(StationPosition) },
 			};
 			return BsonSerializer.Deserialize<Fleet>(document);

@@ -21,9 +21,11 @@ namespace GameServerStandIn
 	public partial class World
 	{
 		/// <summary>
-		/// The empire's expansion points, as the game master's deposits left them.
+		/// The empire's expansion points, as the game master's deposits left them; a new empire
+		/// starts with enough for its first stations, since the stand-in's clock earns it no
+		/// experience.
 		/// </summary>
-		public int ExpansionPoints { get; set; }
+		public int ExpansionPoints { get; set; } = 20;
 
 		/// <summary>
 		/// The admin panel's and admin menus' requests; null for an operation the stand-in does not keep.
@@ -173,8 +175,7 @@ namespace GameServerStandIn
 				return new Answer(OperationCode.AdminCreateStation, ResponseCode.Failure, "Name the player and a hex without a station of its.");
 			}
 
-			var id = AddStation((HexIndex)parameters[(byte)ParameterCode.MapPosition], PlayerName + "'s Station " + _nextStationId, DynamicResource.None);
-			return new Answer(OperationCode.AdminCreateStation).Raise(new StationsAddedResponse { Stations = new[] { NewStation(id) } });
+			return new Answer(OperationCode.AdminCreateStation).Raise(NewStationOn((HexIndex)parameters[(byte)ParameterCode.MapPosition]));
 		}
 
 		/// <summary>

@@ -6,8 +6,9 @@
 // and disbanded; buildings are queued and finished when rushed; ships are queued for production;
 // resources are exchanged at the station's trading ratio; notifications are left for the
 // player, listed and dismissed. The world's clock (Tick) completes what falls due: movements
-// arrive, freight lands, a star mission rewards the fleets sent, constructions finish and
-// productions deliver their ships; it runs ClockRate times faster than the rules' time. Each
+// arrive, freight lands, builders build their station or outpost, a star mission rewards
+// the fleets sent, constructions finish and productions deliver their ships; it runs
+// ClockRate times faster than the rules' time. Each
 // answer raises the events the client's handlers keep their lists from. Notifications go out as
 // copies; a queued construction goes out as the world's own request, whose request time the
 // client matches it by and cannot change. The other station, fleet and freight requests are
@@ -236,17 +237,25 @@ namespace GameServerStandIn
 			}
 
 			var mover = MoverByOperation[code](new Formation(fleets.Select(fleet => NewFleet(fleet.Id))), FleetState(fleets.First().Id).Position, (HexIndex)parameters[(byte)ParameterCode.Position]);
+			// An outpost's builders carry the blueprints of the kind asked for.
+			var outpost = mover as BuildOutpost;
+			if (outpost != null)
+			{
+				outpost.Blueprints = (OutpostType)GetNumber(parameters, ParameterCode.OutpostType);
+			}
 			return new Answer(code).Raise(StartMovement(mover));
 		}
 
 		/// <summary>
-		/// Keeps a movement of the player's, started now, and gives the event that tells the client;
-		/// it goes out as the world's own, which crosses the connection as its bytes.
+		/// Keeps a movement of the player's (or of another commander's), started now, and gives the
+		/// event that tells the client; it goes out as the world's own, which crosses the connection
+		/// as its bytes.
 		/// </summary>
-		private MovementsStartedResponse StartMovement(IMover mover)
+		private MovementsStartedResponse StartMovement(IMover mover, Player owner = null)
 		{
-			mover.OwnerId = PlayerId;
-			var started = new MovementEvent(NewPlayer(), mover)
+			owner = owner ?? NewPlayer();
+			mover.OwnerId = owner.Id;
+			var started = new MovementEvent(owner, mover)
 			{
 				Id = _nextMovementId++,
 				DateCreated = StarTime.Now,
@@ -278,11 +287,12 @@ namespace GameServerStandIn
 			{
 				_movements.Remove(movement.Id);
 				due.Raise(new MovementsCompletedResponse { MovementIds = new[] { movement.Id } });
-				foreach (var fleetId in FleetsOf(movement).Where(FleetIds.Contains))
+				foreach (var fleetId in FleetsOf(movement).Where(id => FleetIds.Contains(id) || _visitingFleets.Contains(id)))
 				{
-					FleetState(fleetId).Position = movement.To;
+					(FleetState(fleetId) ?? _fleetStates[fleetId]).Position = movement.To;
 					due.Raise(EventCode.FleetPositionChanged, new Dictionary<ParameterCode, object> { { ParameterCode.FleetId, fleetId }, { ParameterCode.Position, movement.To } });
 				}
+				Build(due, movement);
 				var freight = movement.Mover as Freight;
 				var station = StationAt(movement.To);
 				if (freight != null && station >= 0)

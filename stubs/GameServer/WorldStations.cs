@@ -1,9 +1,10 @@
 // Part of the game-server stand-in: the fleet, station and freight requests of the panels that
 // WorldPanels.cs leaves to it. The world keeps the player's other stations (a station is added as
 // the player's with AddStation), each station's level and settings, which station is the capital,
-// and each fleet's ships, supplier and hex. Ships move between a fleet and the garrison of the
-// station it sits at; a fleet is handed to another station, and a fleet away from the station
-// that supplies it is sent home; a station is upgraded up to the rules' top level; the capital
+// and each fleet's ships, supplier and hex, and other commanders' fleets visiting the player's
+// stations (DockFleetOf). Ships move between a fleet and the garrison of the station it sits at;
+// a fleet is handed to another station, and a fleet away from the station that supplies it (or a
+// visitor) is sent home; a station is upgraded up to the rules' top level; the capital
 // moves once; settings are stored; a queued construction is stopped; resources are freighted
 // between two stations; a builder card finishes the construction under way; the ships produced so
 // far are delivered, and queued productions cancelled. The world also keeps the game events on the
@@ -14,6 +15,7 @@
 // player's trade post to another commander's sets up the trade link between them, kept and listed;
 // the empire's covert operatives are deposited, and one is spent on a spy mission or a fake
 // assault, each sent from a station of the player's toward the target hex.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using MongoDB.Bson;
@@ -32,6 +34,7 @@ using Starborne.Commons.Events;
 using Starborne.Commons.Events.Movers;
 using Starborne.Commons.Networking;
 using Starborne.Commons.Responses.Empires;
+using Starborne.Commons.Responses.Outposts;
 using Starborne.Commons.Responses.Stations;
 using Starborne.GameRules.Structures;
 using Starborne.GameRules.Units;
@@ -49,6 +52,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private class KeptFleet
 		{
+			public short OwnerId = PlayerId;
 			public string Name;
 			public UnitType Type;
 			public int Count;
@@ -79,16 +83,18 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// A trade post: the station it belongs to and its hex.
+		/// A trade post, or an outpost of another kind: the station it belongs to and its hex.
 		/// </summary>
 		private class KeptTradePost
 		{
 			public int StationId;
 			public HexIndex Position;
+			public OutpostType Type = OutpostType.TradePost;
 		}
 
 		private readonly Dictionary<int, ForeignStation> _foreignStations = new Dictionary<int, ForeignStation>();
 		private readonly Dictionary<int, KeptTradePost> _tradePosts = new Dictionary<int, KeptTradePost>();
+		private readonly Dictionary<int, KeptTradePost> _outposts = new Dictionary<int, KeptTradePost>();
 		private readonly List<TradeLink> _tradeLinks = new List<TradeLink>();
 		private int _nextTradePostId = 1;
 
@@ -99,6 +105,7 @@ namespace GameServerStandIn
 		public double Operatives { get; private set; }
 
 		private readonly Dictionary<int, KeptFleet> _fleetStates = new Dictionary<int, KeptFleet>();
+		private readonly List<int> _visitingFleets = new List<int>();
 		private readonly Dictionary<int, OtherStation> _otherStations = new Dictionary<int, OtherStation>();
 		private readonly Dictionary<int, StationSettings> _stationSettings = new Dictionary<int, StationSettings>();
 		private readonly Dictionary<ObjectId, GameEvent> _gameEvents = new Dictionary<ObjectId, GameEvent>();
@@ -145,6 +152,19 @@ namespace GameServerStandIn
 		{
 			var id = _nextStationId++;
 			_foreignStations.Add(id, new ForeignStation { OwnerId = commanderId, Position = position, Name = name });
+			return id;
+		}
+
+		/// <summary>
+		/// Docks a fleet of another commander's at a station of the player's, where it visits; its
+		/// home is the commander's first station (AddStationOf). Returns its id.
+		/// </summary>
+		public int DockFleetOf(short commanderId, int stationId, UnitType type, int count, string name)
+		{
+			var id = _nextFleetId++;
+			var home = _foreignStations.First(station => station.Value.OwnerId == commanderId).Key;
+			_visitingFleets.Add(id);
+			_fleetStates.Add(id, new KeptFleet { OwnerId = commanderId, Name = name, Type = type, Count = count, StationId = home, Position = PositionOf(stationId) });
 			return id;
 		}
 
@@ -240,10 +260,20 @@ namespace GameServerStandIn
 		public ObjectId AddStarMission(HexIndex position, int level)
 		{
 			var reward = new ResourceRangeReward(new DynamicResource(ResourceType.Metal, 100), new DynamicResource(ResourceType.Metal, 300));
-			var mission = new StarMission(_nextGameEventId++, level, position, reward) { Id = ObjectId.GenerateNewId() };
+			var mission = new StarMission(_nextGameEventId++, level, position, reward) { Id = ObjectId.GenerateNewId(), TimerEnd = StarTime.Now + ActiveTime(level) };
 			_gameEvents.Add(mission.Id, mission);
 			Push(EventCode.MissionDiscovered, new Dictionary<ParameterCode, object> { { ParameterCode.Event, new[] { NewGameEvent(mission.Id) } } });
 			return mission.Id;
+		}
+
+		/// <summary>
+		/// How long a game event of the level stays active, by the world's game event rules (the
+		/// active time of the level's group, as GameEventRules.GetFleetEventDurationByDifficulty).
+		/// </summary>
+		private TimeSpan ActiveTime(int level)
+		{
+			var rules = Newtonsoft.Json.JsonConvert.DeserializeObject<GameEventDefinitions>(System.IO.File.ReadAllText(System.IO.Path.Combine(RulesFolder, "GAME_EVENT_DEFINITIONS.json")));
+			return TimeSpan.FromMinutes(rules.FleetEventActiveTimeByGroup[level - 1] * rules.FleetEventDurationModifier);
 		}
 
 		/// <summary>
@@ -286,7 +316,7 @@ namespace GameServerStandIn
 			var mission = kept as StarMission;
 			if (mission != null)
 			{
-				return new StarMission(mission.GameEventID, mission.Level, mission.Position, mission.RewardRange) { Id = mission.Id };
+				return new StarMission(mission.GameEventID, mission.Level, mission.Position, mission.RewardRange) { Id = mission.Id, TimerEnd = mission.TimerEnd };
 			}
 			var fleetEvent = (FleetEvent)kept;
 			var copy = new FleetEvent(fleetEvent.GameEventID, fleetEvent.Name, fleetEvent.Cache, fleetEvent.PlayerId, fleetEvent.GroupIndex, fleetEvent.Level) { Id = fleetEvent.Id };
@@ -463,23 +493,24 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Sends a fleet that is away from the station supplying it back there.
+		/// Sends a fleet that is away from the station supplying it back there: a fleet of the
+		/// player's, or another commander's visiting a station of the player's.
 		/// </summary>
 		private Answer SendFleetHome(Dictionary<byte, object> parameters)
 		{
 			var id = GetNumber(parameters, ParameterCode.FleetId);
-			var fleet = FleetState(id);
+			var fleet = FleetState(id) ?? (_visitingFleets.Contains(id) && StationAt(_fleetStates[id].Position) >= 0 ? _fleetStates[id] : null);
 			if (fleet == null || IsMoving(id))
 			{
-				return new Answer(OperationCode.SendFleetHome, ResponseCode.Failure, "Name a fleet of yours that is not under way.");
+				return new Answer(OperationCode.SendFleetHome, ResponseCode.Failure, "Name a fleet of yours, or a visitor at a station of yours, that is not under way.");
 			}
-			var home = PositionOf(fleet.StationId);
+			var home = _foreignStations.ContainsKey(fleet.StationId) ? _foreignStations[fleet.StationId].Position : PositionOf(fleet.StationId);
 			if (fleet.Position == home)
 			{
 				return new Answer(OperationCode.SendFleetHome, ResponseCode.Failure, "The fleet is at home.");
 			}
 
-			var returning = StartMovement(new ReturnMove(new Formation(NewFleet(id)), fleet.Position, home));
+			var returning = StartMovement(new ReturnMove(new Formation(NewFleet(id)), fleet.Position, home), PlayerWithId(fleet.OwnerId));
 			return new Answer(OperationCode.SendFleetHome).Raise(returning);
 		}
 
@@ -488,8 +519,8 @@ namespace GameServerStandIn
 		/// </summary>
 		private Fleet NewFleet(int id)
 		{
-			var fleet = FleetState(id);
-			var built = NewFleet(id, fleet.Type, fleet.Count, fleet.Name);
+			var fleet = FleetState(id) ?? _fleetStates[id];
+			var built = NewFleet(id, fleet.Type, fleet.Count, fleet.Name, fleet.OwnerId);
 			built.SetSupplier(NewStation(fleet.StationId));
 			built.SetPosition(fleet.Position);
 			return built;
@@ -831,6 +862,68 @@ namespace GameServerStandIn
 			Cards.RemoveCard(card.ID);
 			return FinishConstruction(new Answer(OperationCode.AssignBuilderToActiveConstruction))
 				.Raise(EventCode.REMOVE_CARDS, new Dictionary<ParameterCode, object> { { ParameterCode.CARD_ID, new[] { card.ID } } });
+		}
+
+		/// <summary>
+		/// A build movement has landed: on a hex with no structure its fleets build a station of
+		/// the player's (BuildStation), or an outpost of the blueprints' kind for the station they
+		/// set out from (BuildOutpost), which the player's clients hear of; then they come back as
+		/// the mover's Return says.
+		/// </summary>
+		private void Build(Answer due, MovementEvent movement)
+		{
+			var outpost = movement.Mover as BuildOutpost;
+			if (!(movement.Mover is BuildStation) && outpost == null)
+			{
+				return;
+			}
+			var builtOn = StationAt(movement.To) >= 0 || _foreignStations.Values.Any(station => station.Position == movement.To)
+				|| _tradePosts.Values.Concat(_outposts.Values).Any(post => post.Position == movement.To);
+			var from = StationAt(movement.From);
+			if (!builtOn && outpost == null)
+			{
+				due.Raise(NewStationOn(movement.To));
+			}
+			else if (!builtOn && from >= 0)
+			{
+				var id = _nextTradePostId++;
+				(outpost.Blueprints == OutpostType.TradePost ? _tradePosts : _outposts).Add(id, new KeptTradePost { StationId = from, Position = movement.To, Type = outpost.Blueprints });
+				due.Raise(new OutpostsAddedResponse { Outposts = new[] { NewOutpost(id) } });
+			}
+			var back = movement.Mover.Return();
+			if (back != null)
+			{
+				due.Raise(StartMovement(back));
+			}
+		}
+
+		/// <summary>
+		/// Builds the player a station on the hex; the answer's event tells the client.
+		/// </summary>
+		private StationsAddedResponse NewStationOn(HexIndex position)
+		{
+			var id = AddStation(position, PlayerName + "'s Station " + _nextStationId, DynamicResource.None);
+			return new StationsAddedResponse { Stations = new[] { NewStation(id) } };
+		}
+
+		/// <summary>
+		/// The outpost with the id as the client gets it: a trade post, or the library's outpost
+		/// class of its kind.
+		/// </summary>
+		private Outpost NewOutpost(int id)
+		{
+			if (_tradePosts.ContainsKey(id))
+			{
+				return NewTradePost(id);
+			}
+			var kept = _outposts[id];
+			var station = NewStation(kept.StationId);
+			var built = typeof(Outpost).Assembly.GetTypes()
+				.Where(type => type.IsSubclassOf(typeof(Outpost)) && !type.IsAbstract && type.GetConstructor(new[] { typeof(Station), typeof(HexIndex), typeof(int) }) != null)
+				.Select(type => (Outpost)Activator.CreateInstance(type, station, kept.Position, 1))
+				.First(made => made.OPType == kept.Type);
+			built.Id = id;
+			return built;
 		}
 
 		private static bool IsPosition(Dictionary<byte, object> parameters, ParameterCode code)

@@ -3,10 +3,13 @@ using System.Linq;
 using Assets.Code.Components.Interface;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels;
+using Assets.UI_Resources.UI_Scripts.Panels.BuildStructure;
+using Assets.UI_Resources.UI_Scripts.Panels.FleetManagement;
 using Example;
 using GameServerStandIn;
 using Prosper;
 using Prosper.Entities.Stations;
+using Prosper.GamePieces.Structures;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Utility;
 using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
@@ -29,11 +32,16 @@ namespace Tests.Client
 		private readonly int _farReachId;
 
 		private static readonly HexIndex StarMission = new HexIndex(2, 2);
+		private static readonly HexIndex RigelPrime = new HexIndex(-3, 0);
 
 		public FleetsStationsTests()
 		{
 			_farReachId = _world.AddStation(new HexIndex(3, 0), "Far Reach", new DynamicResource(500, 500, 500, 500));
 			_world.AddStarMission(StarMission, 1);
+			// Another commander's fleet visits the capital.
+			var rigel = _world.AddCommander("Rigel");
+			_world.AddStationOf(rigel.Id, RigelPrime, "Rigel Prime");
+			_world.DockFleetOf(rigel.Id, World.StationId, UnitType.LightAssault, 3, "Rigel's Guard");
 			_program = new ProgramFixture(_world);
 			var user = new User(User.SignUpSignInAndJoin("orion@example.com", "hunter-22", "Orion"));
 			ProgramFixture.Play(user, () => user.Done);
@@ -78,15 +86,47 @@ namespace Tests.Client
 		}
 
 		/// <summary>
-		/// The first fleet picked (as its row's toggle picks it) and sent from the star mission's
-		/// event panel: the clock brings it there and the reward popup tells what it harvested.
+		/// An industrial fleet: the ships produced at the shipyard (the clock delivers them to the
+		/// capital's garrison), then made a fleet in the create dialog: the type picked in its list,
+		/// the name typed, the count slider moved, Create clicked.
+		/// </summary>
+		private static Fleet IndustrialFleet(string name, int count)
+		{
+			const UnitType type = UnitType.Industrial;
+			Buttons.ToggleShipyardPanel();
+			var shipyard = ProgramFixture.Shown<ShipyardPanel>();
+			shipyard.ProducableUnitContainer.GetComponentsInChildren<ProducableUnitModule>().Single(module => module.Data == type).Select();
+			shipyard.ProducableUnitDetailModule.UnitCount.text = count.ToString();
+			shipyard.ProducableUnitDetailModule.CountInputChanged();
+			shipyard.ProducableUnitDetailModule.ProduceUnit();
+			ProgramFixture.Frames(() => Capital.Garrison.GetUnit(type).Count == count);
+			Buttons.ToggleFleetCreationDialog();
+			var dialog = ProgramFixture.Shown<CreateFleetDialog>();
+			var typeIndex = dialog.TypeDropDown.options.FindIndex(option => option.text.StartsWith(Prosper.Localization.Localize.ShipClass(type).ClassName + " ("));
+			dialog.TypeDropDown.value = typeIndex;
+			dialog.TypeSelectionChanged(typeIndex);
+			dialog.FleetNameField.text = name;
+			dialog.UnitCountSlider.value = count;
+			dialog.SetTargetCount((float)count);
+			Assert.True(dialog.ConfirmButton.interactable);
+			dialog.Create();
+			ProgramFixture.Frames(() => FleetHandler.Instance.GetAll().Any(fleet => fleet.Name == name));
+			return FleetHandler.Instance.GetAll().Single(fleet => fleet.Name == name);
+		}
+
+		/// <summary>
+		/// An industrial fleet picked (as its row's toggle picks it) and sent from the star
+		/// mission's event panel, whose Send it meets the requirements for: the clock brings it
+		/// there and the reward popup tells what it harvested.
 		/// </summary>
 		[Fact]
 		public void FleetsSentToAStarMissionBringItsRewardPopup()
 		{
-			UnitSelectionHandler.Select(FleetHandler.Instance.WithId(World.FleetId));
+			UnitSelectionHandler.Select(IndustrialFleet("Harvesters", 2));
 			Buttons.ToggleGameEventPanel(Prosper.Board.Cell.At(StarMission));
-			ProgramFixture.Shown<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanel>().GetComponent<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanelPresenter>().SendFleets();
+			var panel = ProgramFixture.Shown<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanel>();
+			ProgramFixture.Frames(() => panel.SendButton.interactable);
+			panel.GetComponent<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanelPresenter>().SendFleets();
 			var reward = ProgramFixture.Shown<StarMissionRewardPanel>();
 
 			Assert.Contains("+100", reward.ResourcesLabel.text);
@@ -126,6 +166,50 @@ namespace Tests.Client
 			Assert.Equal("Orion Prime", _world.StationName);
 			Assert.Equal(new[] { 2, 3, 3 }, levels);
 			Assert.Equal(3, _world.LevelOf(World.StationId));
+		}
+
+		/// <summary>
+		/// An industrial fleet carrying a station's materials picked, Build > Station on the
+		/// nearest free planet (as the cell menu's entry opens the build panel), and Construct: when
+		/// the fleet lands, a station of the player's stands on the planet, and the fleet returns.
+		/// </summary>
+		[Fact]
+		public void AnIndustrialFleetBuildsAStationOnAPlanet()
+		{
+			var builders = IndustrialFleet("Builders", 14);
+			UnitSelectionHandler.Select(builders);
+			var planet = Enumerable.Range(-4, 9).SelectMany(q => Enumerable.Range(-4, 9).Select(r => Prosper.Board.Cell.At(new HexIndex(q, r))))
+				.Where(cell => XStructureType.CanBePlacedOn(StructureType.Station, cell) && !cell.HasStructure && !cell.HasGameEvent)
+				.OrderBy(cell => cell.Position.DistanceTo(Capital.Position)).First();
+			UnitSelectionHandler.Construct(planet, StructureType.Station);
+			var panel = ProgramFixture.Shown<BuildStructurePanel>();
+			Assert.True(panel.BuildStationStaysButton.interactable);
+			panel.GetComponent<BuildStructurePanelPresenter>().OperateButtonStationClicked(false);
+			ProgramFixture.Frames(() => planet.HasStation);
+			ProgramFixture.Frames(() => !builders.IsMoving && builders.Position == Capital.Position);
+
+			Assert.Equal(Player.Me, planet.Station.Owner);
+			Assert.Equal(3, _world.StationIds.Count());
+		}
+
+		/// <summary>
+		/// The capital's Visitors tab lists another commander's fleet docked there; a right click
+		/// on its row and Yes send it home.
+		/// </summary>
+		[Fact]
+		public void AVisitorAtTheCapitalIsSentHome()
+		{
+			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
+			Buttons.ShowVisitorSubPanel();
+			Func<FleetItem> visitor = () => UnityEngine.Object.FindObjectsOfType<FleetItem>().FirstOrDefault(item => item.gameObject.activeInHierarchy && item.VisitorContainer.activeSelf);
+			ProgramFixture.Frames(() => visitor() != null);
+			Assert.Contains("Rigel's Guard", visitor().Text.text);
+			visitor().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Right });
+			ProgramFixture.Shown<GenericDialog>().Confirm();
+			Func<Fleet> guard = () => FleetHandler.Instance.GetAll().Single(fleet => fleet.Name == "Rigel's Guard");
+			ProgramFixture.Frames(() => guard().Position == RigelPrime);
+
+			Assert.False(guard().IsMoving);
 		}
 
 		[Fact]

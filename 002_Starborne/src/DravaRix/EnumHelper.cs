@@ -65,8 +65,8 @@ namespace DravaRix {
 
 		public static IEnumerable<T> GetValues<T>() where T : struct, IConvertible, IFormattable, IComparable {
 			// Values come in the order Enum.GetValues returns them, sorted by underlying value
-			// rather than by declaration.
-			return (Enum.GetValues(typeof(T)).Cast<T>());
+			// rather than by declaration; an alias's value comes once.
+			return (Enum.GetValues(typeof(T)).Cast<T>().Distinct());
 		}
 
 		public static T[] GetValuesArray<T>() where T : struct, IConvertible, IFormattable, IComparable {

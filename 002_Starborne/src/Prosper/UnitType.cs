@@ -34,7 +34,7 @@ namespace Prosper
         BOMBER = 21,
         INDUSTRIAL = 22,
         SCOUT = 23,
-        Colonizer = 24,
+        Colonizer = Industrial,
         IndustrialFleet = 25,
         Corvette = 26,
         Destroyer = 27,

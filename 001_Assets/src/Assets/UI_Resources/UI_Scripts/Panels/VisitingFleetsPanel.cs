@@ -87,6 +87,11 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
             // The label shows only when no foreign fleet is stationary here.
             GetComponent<VisitingFleetsPanel>().NoVisitorsLabel.gameObject.SetActive(!fleets.Any());
+            // The rows of the last setup go; each visitor gets a row anew.
+            foreach (var row in View.Container.GetComponentsInChildren<FleetItem>(true))
+            {
+                Destroy(row.gameObject);
+            }
             foreach (var fleet in fleets)
             {
                 var fi = View.CreateVisitingFleetItem();

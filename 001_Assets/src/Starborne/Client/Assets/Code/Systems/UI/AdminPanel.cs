@@ -59,6 +59,7 @@ namespace Starborne.Client.Assets.Code.Systems.UI
 			_typeOptions.Clear();
 			var unitTypes = Enum.GetValues(typeof(UnitType))
 				.Cast<UnitType>()
+				.Distinct()
 				.Where(x => x != Prosper.UnitType.None)
 				.Where(x => x != Prosper.UnitType.StationLowTower)
 				.Where(x => x != Prosper.UnitType.StationHighTower)
