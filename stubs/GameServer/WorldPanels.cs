@@ -237,11 +237,15 @@ namespace GameServerStandIn
 			}
 
 			var mover = MoverByOperation[code](new Formation(fleets.Select(fleet => NewFleet(fleet.Id))), FleetState(fleets.First().Id).Position, (HexIndex)parameters[(byte)ParameterCode.Position]);
-			// An outpost's builders carry the blueprints of the kind asked for.
+			// An outpost's builders carry the blueprints of the kind asked for, one the rules define.
 			var outpost = mover as BuildOutpost;
 			if (outpost != null)
 			{
 				outpost.Blueprints = (OutpostType)GetNumber(parameters, ParameterCode.OutpostType);
+				if (Starborne.GameRules.Structures.OutpostRules.GetDefinition(outpost.Blueprints) == null)
+				{
+					return new Answer(code, ResponseCode.Failure, "No such outpost.");
+				}
 			}
 			return new Answer(code).Raise(StartMovement(mover));
 		}

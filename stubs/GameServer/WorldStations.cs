@@ -888,7 +888,16 @@ namespace GameServerStandIn
 			{
 				var id = _nextTradePostId++;
 				(outpost.Blueprints == OutpostType.TradePost ? _tradePosts : _outposts).Add(id, new KeptTradePost { StationId = from, Position = movement.To, Type = outpost.Blueprints });
-				due.Raise(new OutpostsAddedResponse { Outposts = new[] { NewOutpost(id) } });
+				var built = NewOutpost(id);
+				if (built != null)
+				{
+					due.Raise(new OutpostsAddedResponse { Outposts = new[] { built } });
+				}
+				else
+				{
+					// Blueprints of no kind the library builds: nothing stands there.
+					_outposts.Remove(id);
+				}
 			}
 			var back = movement.Mover.Return();
 			if (back != null)
@@ -908,7 +917,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// The outpost with the id as the client gets it: a trade post, or the library's outpost
-		/// class of its kind.
+		/// class of its kind (null for a kind no class is).
 		/// </summary>
 		private Outpost NewOutpost(int id)
 		{
@@ -921,8 +930,11 @@ namespace GameServerStandIn
 			var built = typeof(Outpost).Assembly.GetTypes()
 				.Where(type => type.IsSubclassOf(typeof(Outpost)) && !type.IsAbstract && type.GetConstructor(new[] { typeof(Station), typeof(HexIndex), typeof(int) }) != null)
 				.Select(type => (Outpost)Activator.CreateInstance(type, station, kept.Position, 1))
-				.First(made => made.OPType == kept.Type);
-			built.Id = id;
+				.FirstOrDefault(made => made.OPType == kept.Type);
+			if (built != null)
+			{
+				built.Id = id;
+			}
 			return built;
 		}
 
