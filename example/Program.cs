@@ -7,6 +7,7 @@
 using System;
 using System.Globalization;
 using Assets.Code;
+using Assets.Code.Components.Interface.InputControl;
 using Assets.Code.GameStateManagement;
 using Assets.UI_Resources.UI_Scripts;
 using GameServerStandIn;
@@ -78,13 +79,16 @@ namespace Example
 		/// <summary>
 		/// The boot scene: services that live for the whole run. The panel manager and the UI
 		/// manager are among them: each scene hands its panels to the one panel manager as it
-		/// loads, while the scene before it is still there.
+		/// loads, while the scene before it is still there; so is the input controller, which
+		/// drops its context history as a scene unloads and has started before a scene's views
+		/// assign their input contexts as they wake.
 		/// </summary>
 		public static GameObject[] Boot()
 		{
 			return new[]
 			{
 				Scenes.UiManager(),
+				Scenes.Root("InputController", typeof(InputController)),
 				new GameObject("UI_PanelManager", typeof(UI_PanelManager)),
 				new GameObject("NetworkRelay", typeof(NetworkRelay)),
 				new GameObject("WebCoreService", typeof(WebCoreService)),

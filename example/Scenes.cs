@@ -41,7 +41,6 @@ namespace Example
 		{
 			EnginePlayer.SceneBuilders["Login"] = () =>
 			{
-				Root("InputController", typeof(InputController));
 				// The main layer holds one panel at a time: login, registration, EULA, server list.
 				ScenePanels(new[] { UI_Manager.SortingLayers.Main });
 				new GameObject("MainMenu").AddComponent<MainMenu>();
@@ -53,7 +52,6 @@ namespace Example
 			// and the display state as it wakes).
 			EnginePlayer.SceneBuilders["Game"] = () =>
 			{
-				Root("InputController", typeof(InputController));
 				MapObjects();
 				ScenePanels(new[] { UI_Manager.SortingLayers.Main, UI_Manager.SortingLayers.Exclusive }, new[] { typeof(DisconnectionDialog), typeof(EmpireNavigator), typeof(CellInformation) }.Concat(SidePanels).Concat(TopBar).ToArray());
 				Root("CellSelectionHandler", typeof(CellSelectionHandler));

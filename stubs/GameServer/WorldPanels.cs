@@ -526,13 +526,15 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Starts the construction at the head of the station's queue now: its building event, which
-		/// the clock finishes when it falls due. It takes the library's construction time for it,
-		/// the first in the station's queue.
+		/// the clock finishes when it falls due. It takes the library's construction time at the
+		/// station's levels now (its queue aside), which it is the next to change.
 		/// </summary>
 		private BuildingEventAddedResponse StartConstruction(int stationId)
 		{
 			var head = QueueOf(stationId)[0];
-			var duration = NewStation(stationId).BuildingHandler.GetConstructionTimeOf(head);
+			var station = NewStation(stationId);
+			station.ConstructionRequests.Clear();
+			var duration = station.BuildingHandler.GetConstructionTime(head.BuildingTypeId, head.ConstructionType);
 			var started = new BuildingEvent { Id = _nextBuildingEventId++, StationId = stationId, BuildingTypeId = head.BuildingTypeId, DateCreated = StarTime.Now, TotalDuration = Scaled(duration) }.ToBsonDocument();
 			started["cTp"] = (int)head.ConstructionType;
 			_buildingEvents[stationId] = BsonSerializer.Deserialize<BuildingEvent>(started);
