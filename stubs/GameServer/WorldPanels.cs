@@ -238,6 +238,7 @@ namespace GameServerStandIn
 			}
 
 			var mover = MoverByOperation[code](new Formation(fleets.Select(fleet => NewFleet(fleet.Id))), FleetState(fleets.First().Id).Position, (HexIndex)parameters[(byte)ParameterCode.Position]);
+			var answer = new Answer(code);
 			// An outpost's builders carry the blueprints of the kind asked for, one the rules define.
 			var outpost = mover as BuildOutpost;
 			if (outpost != null)
@@ -248,7 +249,27 @@ namespace GameServerStandIn
 					return new Answer(code, ResponseCode.Failure, "No such outpost.");
 				}
 			}
-			return new Answer(code).Raise(StartMovement(mover));
+			// Builders carry what they build with, loaded as the library's movers load it, from the
+			// station they set out from, which pays for it.
+			if (outpost != null || mover is BuildStation)
+			{
+				var builders = (ACargoMover)mover;
+				var stationId = StationAt(builders.Position);
+				if (stationId < 0)
+				{
+					return new Answer(code, ResponseCode.Failure, "Builders set out from a station of yours.");
+				}
+				builders.Cargo = outpost != null
+					? BuildOutpost.Create(builders.Formation, outpost.Blueprints, builders.Destination, NewStation(stationId)).Cargo
+					: BuildStation.Create(builders.Formation, builders.Destination).Cargo;
+				if (!NewStation(stationId).Affords(builders.Cargo.Resources) || builders.Cargo.IsInsufficient)
+				{
+					return new Answer(code, ResponseCode.Failure, "The station cannot pay for it, or the fleets cannot carry it.");
+				}
+				SetResources(stationId, ResourcesOf(stationId) - builders.Cargo.Resources);
+				answer.Raise(new StationResourcesUpdatedResponse { StationId = stationId, Resources = ResourcesOf(stationId) });
+			}
+			return answer.Raise(StartMovement(mover));
 		}
 
 		/// <summary>
