@@ -165,6 +165,18 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// The inventory's commodities tab, and the card window its one row opens.
+		/// </summary>
+		private static CardWindow OpenTheCommodity()
+		{
+			Buttons.ToggleInventoryPanel();
+			var inventory = Shown<InventoryPanel>();
+			ClickTab(inventory, inventory.CommodityNavigationItem);
+			inventory.CommodityInventoryPanel.GetComponentsInChildren<CardItem>().Single().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+			return Shown<CardWindow>();
+		}
+
+		/// <summary>
 		/// A crate's row in the commodities tab opens the card window, whose craft and break-down
 		/// buttons craft one for its prestige and break one down for its prestige.
 		/// </summary>
@@ -176,11 +188,7 @@ namespace Tests.Client
 			world.Cards.AddCard(101);
 			using (Playing(world))
 			{
-				Buttons.ToggleInventoryPanel();
-				var inventory = Shown<InventoryPanel>();
-				ClickTab(inventory, inventory.CommodityNavigationItem);
-				inventory.CommodityInventoryPanel.GetComponentsInChildren<CardItem>().Single().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
-				var window = Shown<CardWindow>();
+				var window = OpenTheCommodity();
 				window.OnCraftClicked();
 				Frames(() => Player.Me.Prestige == 30);
 				var afterCraft = Player.Me.Inventory.GetCardCount(101);
@@ -205,12 +213,7 @@ namespace Tests.Client
 			world.Cards.AddCard(101);
 			using (Playing(world))
 			{
-				Buttons.ToggleInventoryPanel();
-				var inventory = Shown<InventoryPanel>();
-				ClickTab(inventory, inventory.CommodityNavigationItem);
-				inventory.CommodityInventoryPanel.GetComponentsInChildren<CardItem>().Single().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
-
-				Assert.False(Shown<CardWindow>().CraftButton.interactable);
+				Assert.False(OpenTheCommodity().CraftButton.interactable);
 			}
 		}
 
