@@ -259,10 +259,11 @@ namespace GameServerStandIn
 				{
 					return new Answer(code, ResponseCode.Failure, "Builders set out from a station of yours.");
 				}
+				var station = NewStation(stationId);
 				builders.Cargo = outpost != null
-					? BuildOutpost.Create(builders.Formation, outpost.Blueprints, builders.Destination, NewStation(stationId)).Cargo
+					? BuildOutpost.Create(builders.Formation, outpost.Blueprints, builders.Destination, station).Cargo
 					: BuildStation.Create(builders.Formation, builders.Destination).Cargo;
-				if (!NewStation(stationId).Affords(builders.Cargo.Resources) || builders.Cargo.IsInsufficient)
+				if (!station.Affords(builders.Cargo.Resources) || builders.Cargo.IsInsufficient)
 				{
 					return new Answer(code, ResponseCode.Failure, "The station cannot pay for it, or the fleets cannot carry it.");
 				}
@@ -313,9 +314,9 @@ namespace GameServerStandIn
 			{
 				_movements.Remove(movement.Id);
 				due.Raise(new MovementsCompletedResponse { MovementIds = new[] { movement.Id } });
-				foreach (var fleetId in FleetsOf(movement).Where(id => FleetIds.Contains(id) || _visitingFleets.Contains(id)))
+				foreach (var fleetId in FleetsOf(movement).Where(id => KeptFleetOf(id) != null))
 				{
-					(FleetState(fleetId) ?? _fleetStates[fleetId]).Position = movement.To;
+					KeptFleetOf(fleetId).Position = movement.To;
 					due.Raise(EventCode.FleetPositionChanged, new Dictionary<ParameterCode, object> { { ParameterCode.FleetId, fleetId }, { ParameterCode.Position, movement.To } });
 				}
 				Build(due, movement);

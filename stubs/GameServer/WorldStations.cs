@@ -387,6 +387,14 @@ namespace GameServerStandIn
 			return state;
 		}
 
+		/// <summary>
+		/// What the world keeps of a fleet of the player's or of a visitor's, or null.
+		/// </summary>
+		private KeptFleet KeptFleetOf(int fleetId)
+		{
+			return FleetState(fleetId) ?? (_visitingFleets.Contains(fleetId) ? _fleetStates[fleetId] : null);
+		}
+
 		private bool IsMoving(int fleetId)
 		{
 			return _movements.Values.Any(movement => FleetsOf(movement).Contains(fleetId));
@@ -506,8 +514,9 @@ namespace GameServerStandIn
 		private Answer SendFleetHome(Dictionary<byte, object> parameters)
 		{
 			var id = GetNumber(parameters, ParameterCode.FleetId);
-			var fleet = FleetState(id) ?? (_visitingFleets.Contains(id) && StationAt(_fleetStates[id].Position) >= 0 ? _fleetStates[id] : null);
-			if (fleet == null || IsMoving(id))
+			var fleet = KeptFleetOf(id);
+			// A visitor is sent home only from a station of the player's.
+			if (fleet == null || IsMoving(id) || (fleet.OwnerId != PlayerId && StationAt(fleet.Position) < 0))
 			{
 				return new Answer(OperationCode.SendFleetHome, ResponseCode.Failure, "Name a fleet of yours, or a visitor at a station of yours, that is not under way.");
 			}
@@ -526,7 +535,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private Fleet NewFleet(int id)
 		{
-			var fleet = FleetState(id) ?? _fleetStates[id];
+			var fleet = KeptFleetOf(id);
 			var built = NewFleet(id, fleet.Type, fleet.Count, fleet.Name, fleet.OwnerId);
 			built.SetSupplier(NewStation(fleet.StationId));
 			built.SetPosition(fleet.Position);

@@ -232,8 +232,7 @@ namespace Tests.Client
 				CellSelectionHandler.Instance.SelectStation(0);
 				Buttons.ToggleConstructionPanel();
 				// The frames in which the planner lays its nodes out and shows the station.
-				for (var frame = 0; frame < 10; frame++)
-					EnginePlayer.Frame(0.02f);
+				Frames(10);
 				var node = UnityEngine.Object.FindObjectsOfType<PlannerModuleNode>().First(n => n.gameObject.activeInHierarchy && n.StationModuleSlot != null);
 				node.AddModuleCardButton.onClick.Invoke();
 				var dialog = Shown<SelectCardDialog>();

@@ -22,6 +22,7 @@ using Starborne.Unity.View.Utilities;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Tests.Client.ProgramFixture;
 
 namespace Tests.Client
 {
@@ -56,12 +57,6 @@ namespace Tests.Client
 		public void Dispose()
 		{
 			_program.Dispose();
-		}
-
-		private static void Frames(int count)
-		{
-			for (var i = 0; i < count; i++)
-				EnginePlayer.Frame(0.02f);
 		}
 
 		/// <summary>
