@@ -61,7 +61,9 @@ namespace Example
 			Add(root, typeof(AssetBundleLoader));
 			Add(root, typeof(SystemTemplateManager));
 			Add(root, typeof(CelestialPrefabHandler));
-			Add(root, typeof(RtsCamera), typeof(LODManager));
+			// The input controller starts before the camera's control assigns its context to it.
+			Add(root, typeof(InputController));
+			Scenes.RtsCameraSettings(Add(root, typeof(RtsCamera), typeof(Camera), typeof(LODManager)));
 			// The display switch: a button per state, and on each state's painter a trigger that shows
 			// the painter's layer in that state only.
 			Add(root, typeof(EditorStateHandler));
@@ -110,7 +112,6 @@ namespace Example
 			Add(root, typeof(EventSystem));
 			Add(root, typeof(BoardRaycaster));
 			Add(root, typeof(MoveOnBoardPointer));
-			Add(root, typeof(InputController));
 			Bind(Add(root, typeof(MapClickHandler), typeof(InputContext)).GetComponent<MapClickHandler>());
 			// The right-click menu the map controllers open, and what it uses.
 			Add(root, typeof(ViewElementPool));
@@ -175,6 +176,8 @@ namespace Example
 		/// </summary>
 		private static void Bind(MapClickHandler clicks)
 		{
+			// Merged with the camera's, which the control assigned first, so the camera keeps its input.
+			clicks.GetComponent<InputContext>().MergeWithManager = true;
 			clicks.GetComponent<InputContext>().InputEvents.AddRange(new[]
 			{
 				Scenes.Key("Left click down", KeyCode.Mouse0, InputState.JustPressed, clicks.Map_LeftClickDown),

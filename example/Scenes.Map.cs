@@ -236,6 +236,29 @@ namespace Example
 		{
 			var cameraObject = Root("Main Camera", typeof(Camera), typeof(RtsCamera), typeof(Photographer));
 			cameraObject.tag = "MainCamera";
+			RtsCameraSettings(cameraObject);
+			// Zooming picks the display layer, which only the Game scene has.
+			cameraObject.GetComponent<RtsCameraControl>().AllowAutomaticLayerSelection = true;
+
+			var keyboard = Root("KeyboardInput", typeof(KeyboardInput)).GetComponent<KeyboardInput>();
+			var commands = new List<KeyboardInput.KeyCommand>();
+			for (var station = 0; station < 5; station++)
+			{
+				var index = station;
+				commands.Add(Command(KeyCode.Alpha1 + station, () => UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().GoToStation(index)));
+			}
+			commands.Add(Command(KeyCode.Tab, () => UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().ChangeViewMode()));
+			commands.Add(Command(KeyCode.F3, () => UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().ToggleSearchPanel()));
+			commands.Add(Command(KeyCode.F12, () => GameStateManager.Instance.TogglePhotographicMode()));
+			keyboard.KeyCommands = commands.ToArray();
+		}
+
+		/// <summary>
+		/// The RTS camera and its control on the object, with their scene values and the input
+		/// context the control assigns at start; the Game scene's camera and the map editor's.
+		/// </summary>
+		internal static void RtsCameraSettings(GameObject cameraObject)
+		{
 			var camera = cameraObject.GetComponent<RtsCamera>();
 			camera.MainCam = cameraObject.GetComponent<Camera>();
 			camera.Distance = 20;
@@ -252,7 +275,6 @@ namespace Example
 
 			var control = cameraObject.GetComponent<RtsCameraControl>();
 			control.AllowRotate = control.AllowZoom = control.AllowTilt = control.AllowPan = true;
-			control.AllowAutomaticLayerSelection = true;
 			control.LookAtMapConstrain = true;
 			control.RotateSpeedMouse = 2;
 			control.RotateSpeed = 90;
@@ -285,18 +307,6 @@ namespace Example
 				Key("Zoom Out", KeyCode.PageDown, InputState.Pressed, control.ZoomUp),
 				Key("Zoom In", KeyCode.PageUp, InputState.Pressed, control.ZoomDown),
 			});
-
-			var keyboard = Root("KeyboardInput", typeof(KeyboardInput)).GetComponent<KeyboardInput>();
-			var commands = new List<KeyboardInput.KeyCommand>();
-			for (var station = 0; station < 5; station++)
-			{
-				var index = station;
-				commands.Add(Command(KeyCode.Alpha1 + station, () => UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().GoToStation(index)));
-			}
-			commands.Add(Command(KeyCode.Tab, () => UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().ChangeViewMode()));
-			commands.Add(Command(KeyCode.F3, () => UnityEngine.Object.FindObjectOfType<UI_ButtonHelper>().ToggleSearchPanel()));
-			commands.Add(Command(KeyCode.F12, () => GameStateManager.Instance.TogglePhotographicMode()));
-			keyboard.KeyCommands = commands.ToArray();
 		}
 
 		internal static InputEvent Key(string name, KeyCode key, InputState state, UnityAction listener)

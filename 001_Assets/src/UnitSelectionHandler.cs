@@ -339,7 +339,7 @@ public partial class UnitSelectionHandler
         var formation = Formation;
         // Scout orders need at least one scout in the formation; a single scout among other fleets
         // is enough.
-        if (formation.All(u => u.Type != UnitType.SCOUT))
+        if (formation.All(u => u.Type != UnitType.Scout))
             return;
 
         operationContext.Add("Scan", TooltipObjectHelper.GetTooltipObject(TooltipHelper.ScanToTooltip, Formation, target.Position), UnitMoveHelper.GetMoveAction(SendScan, target));

@@ -420,6 +420,8 @@ namespace GameServerStandIn
 			empire.SetOperatives(Operatives);
 			// The world's expansion points are the level its experience stands at.
 			empire.LevelGenerator.SetXP(Starborne.Commons.Entities.LevelGenerator.LevelToXP(ExpansionPoints));
+			// Its yield is the influence of its stations, as Empire.RecalculateInfluenceYield sums it.
+			empire.LevelGenerator.SetYield(StationIds.Sum(id => NewStation(id).XpYield));
 			return empire;
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Assets.Code.Components.Interface;
+using Assets.Code.Components.UI.Movements;
 using Assets.Code.GameStateManagement;
 using Assets.UI_Resources.UI_Scripts;
 using Assets.UI_Resources.UI_Scripts.Panels;
@@ -12,6 +13,7 @@ using Prosper;
 using Prosper.Entities.Stations;
 using Prosper.GamePieces.Structures;
 using Starborne.Client.Assets.UI_Resources.UI_Scripts.Utility;
+using Starborne.Client.UI_Resources.UI_Scripts.Panels.ShipyardPanel;
 using Starborne.Client.Handlers;
 using Starborne.ClientModel.Handlers;
 using Starborne.Commons.Events;
@@ -142,8 +144,9 @@ namespace Tests.Client
 
 		/// <summary>
 		/// An industrial fleet picked (as its row's toggle picks it) and sent from the star
-		/// mission's event panel, whose Send it meets the requirements for: the clock brings it
-		/// there and the reward popup tells what it harvested.
+		/// mission's event panel, whose Send it meets the requirements for: the movement list names
+		/// the ships under way, the clock brings them there and the reward popup tells what they
+		/// harvested.
 		/// </summary>
 		[Fact]
 		public void FleetsSentToAStarMissionBringItsRewardPopup()
@@ -153,8 +156,14 @@ namespace Tests.Client
 			var panel = ProgramFixture.Shown<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanel>();
 			ProgramFixture.Frames(() => panel.SendButton.interactable);
 			panel.GetComponent<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanelPresenter>().SendFleets();
+			ProgramFixture.Frames(() => MovementEventHandler.Instance.GetAllMovements().Any());
+			Buttons.ToggleMovementListPanel();
+			var list = ProgramFixture.Shown<MovementListWindow>();
+			ProgramFixture.Frames(() => list.MovementContainer.GetComponentInChildren<MovementListItem>() != null);
+			var listed = list.MovementContainer.GetComponentInChildren<MovementListItem>().FleetInfoText.text;
 			var reward = ProgramFixture.Shown<StarMissionRewardPanel>();
 
+			Assert.Contains("2 Industrial", listed);
 			Assert.Contains("+", reward.ResourcesLabel.text);
 		}
 
@@ -252,8 +261,8 @@ namespace Tests.Client
 		}
 
 		/// <summary>
-		/// The shipyard lists the producible ships; Produce queues the count typed, and the
-		/// stand-in's clock delivers them to the garrison.
+		/// The shipyard lists the producible ships and shows the model of the one picked; Produce
+		/// queues the count typed, and the stand-in's clock delivers them to the garrison.
 		/// </summary>
 		[Fact]
 		public void TheShipyardsProduceButtonQueuesShipsTheClockDelivers()
@@ -262,6 +271,8 @@ namespace Tests.Client
 			var panel = ProgramFixture.Shown<ShipyardPanel>();
 			var scout = panel.ProducableUnitContainer.GetComponentsInChildren<ProducableUnitModule>().Single(module => module.Data == UnitType.Scout);
 			scout.Select();
+			var models = ViewShipScene.Instance;
+			var shown = new[] { models.LightAssault, models.LightDefense, models.HeavyAssault, models.HeavyDefense, models.Dreadnought, models.Carrier, models.Bomber, models.Industrial, models.Scout }.Where(model => model.activeSelf).ToArray();
 			var detail = panel.ProducableUnitDetailModule;
 			detail.UnitCount.text = "4";
 			detail.CountInputChanged();
@@ -269,6 +280,7 @@ namespace Tests.Client
 			ProgramFixture.Frames(() => Capital.Garrison.ProductionQueue.Any());
 			ProgramFixture.Frames(() => !Capital.Garrison.ProductionQueue.Any());
 
+			Assert.Equal(new[] { models.Scout }, shown);
 			Assert.Equal("<size=-4>Seeker</size>\nScout", scout.TypeName.text);
 			Assert.Equal(4, Capital.Garrison.GetUnit(UnitType.Scout).Count);
 			Assert.Equal(4, _world.DockedAt(World.StationId, UnitType.Scout));

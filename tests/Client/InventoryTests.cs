@@ -255,7 +255,8 @@ namespace Tests.Client
 		/// <summary>
 		/// The join brings the player's cards and prestige; the avatar button's panel assigns
 		/// another avatar on offer, which the top bar's summary shows; the top bar shows the
-		/// prestige and counts the newbie protection down.
+		/// prestige and counts the newbie protection down, and the empire's XP yield is its
+		/// stations' influence.
 		/// </summary>
 		[Fact]
 		public void TheTopBarShowsTheJoinsPrestigeAndAnAvatarAssignedInItsPanel()
@@ -282,6 +283,9 @@ namespace Tests.Client
 				var protection = UnityEngine.Object.FindObjectOfType<NewbieProtectionPanel>();
 				Assert.True(protection.ToggledOn);
 				Assert.StartsWith("6.23:", protection.CountDownLabel.text);
+				// The empire's experience grows by its stations' influence from the join on.
+				Assert.NotEqual(0, Player.Me.Empire.LevelGenerator.Yield);
+				Assert.Equal(Player.Me.Empire.Stations.Sum(station => station.XpYield), Player.Me.Empire.LevelGenerator.Yield);
 			}
 		}
 

@@ -243,6 +243,22 @@ namespace Tests.Client
 			Assert.Equal(3, toggled.Distinct().Count());
 		}
 
+		/// <summary>
+		/// The editor's camera takes the wheel as the game's camera does.
+		/// </summary>
+		[Fact]
+		public void TheWheelZoomsTheEditorsCamera()
+		{
+			var distance = RtsCamera.Instance.Distance;
+			Input.SetAxis("Mouse ScrollWheel", 1);
+			EnginePlayer.Frame(0.016f);
+			Input.SetAxis("Mouse ScrollWheel", 0);
+			for (var i = 0; i < 10; i++)
+				EnginePlayer.Frame(0.016f);
+
+			Assert.True(RtsCamera.Instance.Distance < distance);
+		}
+
 		private static T Find<T>() where T : Component
 		{
 			return Resources.FindObjectsOfTypeAll(typeof(T)).Cast<T>().First(c => c.transform.root.name != "Prefab assets");

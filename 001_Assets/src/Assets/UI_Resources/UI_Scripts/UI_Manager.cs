@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
 using Assets.Code.Components.Interface;
 using Assets.Code.Components.Interface.ScriptableObjects;
@@ -436,17 +437,17 @@ namespace Assets.UI_Resources.UI_Scripts
 		}
 
 		/// <summary>
-		/// Makes text show tooltip on hover: the tooltip travels escaped in the link id, which
-		/// DecodeTooltip turns back.
+		/// Makes text show tooltip on hover: the tooltip travels in the link id, the quotes and
+		/// brackets its tag cannot hold escaped, which DecodeTooltip turns back.
 		/// </summary>
 		public static string AddTooltip(string text, string tooltip)
 		{
-			return string.Format(TooltipLinkFormat, Uri.EscapeDataString(tooltip ?? string.Empty), text);
+			return string.Format(TooltipLinkFormat, WebUtility.HtmlEncode(tooltip ?? string.Empty), text);
 		}
 
 		public static string DecodeTooltip(string text)
 		{
-			return Uri.UnescapeDataString(text);
+			return WebUtility.HtmlDecode(text);
 		}
 
 		#endregion

@@ -133,7 +133,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             // type; contains* say whether the formation has one.
             bool hasIndustrial = type == MovementType.BuildStation || type == MovementType.BuildOutpost || type == MovementType.UpgradeOutpost;
             bool hasScout = type == MovementType.Scan || type == MovementType.Recon;
-            bool containsIndustrial = formation.Any(f => f.Type == UnitType.Colonizer);
+            bool containsIndustrial = formation.Any(f => f.Type == UnitType.Industrial);
             bool containsScout = formation.Any(f => f.Type == UnitType.Scout);
 
             details.Add(string.Format("fleetOp_{0}", type).Loc());

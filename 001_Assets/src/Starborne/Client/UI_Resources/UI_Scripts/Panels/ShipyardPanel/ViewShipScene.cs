@@ -26,31 +26,31 @@ namespace Starborne.Client.UI_Resources.UI_Scripts.Panels.ShipyardPanel {
             // Every model is hidden first, so an unknown type leaves all of them hidden.
             ResetShips();
             switch (type) {
-                case UnitType.LIGHT_ASSAULT:
+                case UnitType.LightAssault:
                     LightAssault.SetActive(true);
                     break;
-                case UnitType.LIGHT_DEFENSE:
+                case UnitType.LightDefense:
                     LightDefense.SetActive(true);
                     break;
-                case UnitType.HEAVY_ASSAULT:
+                case UnitType.HeavyAssault:
                     HeavyAssault.SetActive(true);
                     break;
-                case UnitType.HEAVY_DEFENSE:
+                case UnitType.HeavyDefense:
                     HeavyDefense.SetActive(true);
                     break;
-                case UnitType.DREADNOUGHT:
+                case UnitType.Dreadnought:
                     Dreadnought.SetActive(true);
                     break;
-                case UnitType.CARRIER:
+                case UnitType.Carrier:
                     Carrier.SetActive(true);
                     break;
-                case UnitType.BOMBER:
+                case UnitType.Bomber:
                     Bomber.SetActive(true);
                     break;
-                case UnitType.INDUSTRIAL:
+                case UnitType.Industrial:
                     Industrial.SetActive(true);
                     break;
-                case UnitType.SCOUT:
+                case UnitType.Scout:
                     Scout.SetActive(true);
                     break;
                 default:
