@@ -177,8 +177,9 @@ namespace Example
 		private static void Bind(MapClickHandler clicks)
 		{
 			// Merged with the camera's, which the control assigned first, so the camera keeps its input.
-			clicks.GetComponent<InputContext>().MergeWithManager = true;
-			clicks.GetComponent<InputContext>().InputEvents.AddRange(new[]
+			var context = clicks.GetComponent<InputContext>();
+			context.MergeWithManager = true;
+			context.InputEvents.AddRange(new[]
 			{
 				Scenes.Key("Left click down", KeyCode.Mouse0, InputState.JustPressed, clicks.Map_LeftClickDown),
 				Scenes.Key("Left click", KeyCode.Mouse0, InputState.JustReleased, clicks.Map_LeftClick),

@@ -110,8 +110,7 @@ namespace Tests.Client
 			generator.transform.Find("_generateMapButton").GetComponent<Button>().onClick.Invoke();
 			Assert.True(generator.IsRunning);
 			generator.Abort();
-			for (var i = 0; i < 10; i++)
-				EnginePlayer.Frame(0.016f);
+			ProgramFixture.Frames(10);
 
 			Assert.False(generator.IsRunning);
 			Assert.Same(before, MapHandler.Instance.Map);
@@ -253,8 +252,7 @@ namespace Tests.Client
 			Input.SetAxis("Mouse ScrollWheel", 1);
 			EnginePlayer.Frame(0.016f);
 			Input.SetAxis("Mouse ScrollWheel", 0);
-			for (var i = 0; i < 10; i++)
-				EnginePlayer.Frame(0.016f);
+			ProgramFixture.Frames(10);
 
 			Assert.True(RtsCamera.Instance.Distance < distance);
 		}
