@@ -183,7 +183,7 @@ namespace Assets.Code.ClientModel.Handlers
             List<IVisionProvider> detectors = area
                 .Where(h => _providers.ContainsKey(h))
                 .SelectMany(h => _providers[h])
-                .Where(p => hexes.Any(h => p.GetScanStrengthAt(layer, h) > 0d))
+                .Where(p => p.Owner == player && hexes.Any(h => p.GetScanStrengthAt(layer, h) > 0d))
                 .ToList();
             return detectors;
         }
