@@ -11,10 +11,10 @@ namespace Assets.Code.ClientModel
     public class ProbeDurationHandler : MonoBehaviour
     {
         /// <summary>
-        /// Time.deltaTime is in seconds, so 5000 here means a sweep about every 5000 seconds, not
-        /// 5.
+        /// Time.deltaTime is in seconds, so the interval is in seconds too: a sweep about every 5
+        /// seconds.
         /// </summary>
-        public float Interval = 5.0f * 1000;
+        public float Interval = 5.0f;
 
         private float _countdown;
 
