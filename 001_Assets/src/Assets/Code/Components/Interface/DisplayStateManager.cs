@@ -92,11 +92,14 @@ namespace Assets.Code.Components.Interface
                 // DisplayModeType value.
                 var enabledModesConfig = JsonConvert.DeserializeObject<bool[]>(modeConfigJson);
 
-                // Skips modes switched off in the saved config; loops forever if every entry is
-                // false.
+                // Skips modes switched off in the saved config; keeps the plain next mode if every
+                // entry is false.
+                var startMode = nextMode;
                 while (!enabledModesConfig[nextMode])
                 {
                     nextMode = (nextMode + 1) % layerModes.Length;
+                    if (nextMode == startMode)
+                        break;
                 }
             }
 
