@@ -59,8 +59,9 @@ namespace Assets.Code.Components.Interface
             else
                 InvokePreFadeInEvent();
 
-            // Stops pending delayed switches that target this component so an older call cannot
-            // override this one.
+            // Stops the running fade (through the fader's Clear) and pending delayed switches that
+            // target this component so an older call cannot override this one.
+            Clear();
             DOTween.Kill(this); // for instant fade jobs
 
             InstantFadeDelayed(fadeOut, callBack);
@@ -77,7 +78,7 @@ namespace Assets.Code.Components.Interface
 
             // The final true argument makes the delay ignore Time.timeScale, so the switch still
             // happens while the game is paused.
-            DOVirtual.DelayedCall(delay, () => { InstantFadeDelayed(fadeOut, callBack); }, true);
+            DOVirtual.DelayedCall(delay, () => { InstantFadeDelayed(fadeOut, callBack); }, true).SetTarget(this);
         }
 
         /// <summary>
