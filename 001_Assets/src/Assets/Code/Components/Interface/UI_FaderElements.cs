@@ -16,15 +16,17 @@ namespace Assets.Code.Components.Interface {
         public Ease     VisualsFadeEase     = Ease.Linear;
         public float    VisualsFadeDuration = 0.3f;
 
+        private Tween _completeCall;
+
         public override void OnValidate () {
         }
 
         /// <summary>
-        /// Kills only the tween sequence; a DelayedCall already queued by Fade is not cancelled by
-        /// this.
+        /// Kills the tween sequence and the DelayedCall already queued by Fade.
         /// </summary>
         public override void Clear () {
             _fadeSequence.Kill(false);
+            _completeCall.Kill(false);
         }
 
 
@@ -79,7 +81,7 @@ namespace Assets.Code.Components.Interface {
 
             // Completion runs on a separate timer of delay plus duration, e.g. 0.2 + 0.3 fires at
             // 0.5 s; the final true makes it ignore Unity's timeScale.
-            DOVirtual.DelayedCall(delay + duration, actionAfterComplete, true);
+            _completeCall = DOVirtual.DelayedCall(delay + duration, actionAfterComplete, true);
         }
 
 
