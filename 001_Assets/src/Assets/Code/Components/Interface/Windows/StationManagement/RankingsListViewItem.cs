@@ -159,8 +159,8 @@ namespace Assets.Code.Components.Interface.Windows.StationManagement
 			Group.alpha = 0;
         }
         /// <summary>
-        /// Fills a row for the weekly alliance ranking. Unlike the total version, a missing
-        /// alliance throws here because aAlliance.Id is read without a check.
+        /// Fills a row for the weekly alliance ranking. Like the total version, a missing
+        /// alliance shows "???" rather than throwing.
         /// </summary>
         public void InitializeForWeeklyAlliances(Style_ListView styleListView, ARanking ranking)
         {
@@ -169,7 +169,7 @@ namespace Assets.Code.Components.Interface.Windows.StationManagement
 			Alliance aAlliance = AllianceManager.GetAlliance(ranking.Id);
 
             _rankLabel.text = ranking.Rank.ToString();
-			_nameLabel.text = Assets.UI_Resources.UI_Scripts.Handlers.UI_LinkFormatHelper.GetAllianceProfileString(aAlliance.Id);
+			_nameLabel.text = aAlliance != null ? Assets.UI_Resources.UI_Scripts.Handlers.UI_LinkFormatHelper.GetAllianceProfileString(aAlliance.Id) : "???";
             _claimLabel.text = ranking.ValuesByCategory[RankingCategory.Claims].ToString();
             _pointLabel.text = ranking.ValuesByCategory[RankingCategory.Points].ToString();
             _strategicPointLabel.text = ranking.ValuesByCategory[RankingCategory.Pmis].ToString();
