@@ -74,7 +74,17 @@ namespace Assets.Code.Components.Interface.Windows.StationManagement
 		{
 			base.OnEnable();
 
-			_durationCards = new List<Card_Mini>();
+			if (_durationCards == null) _durationCards = new List<Card_Mini>();
+
+			// Restores the handlers removed in OnDisable once the row has been initialized.
+			if (_station == null) return;
+
+			StationHandler.StationCardAdded -= OnCardChanged;
+			StationHandler.StationCardRemoved -= OnCardChanged;
+			StationHandler.StationCardAdded += OnCardChanged;
+			StationHandler.StationCardRemoved += OnCardChanged;
+
+			UpdateCardSlots();
 		}
 
 		public override void OnDisable()
