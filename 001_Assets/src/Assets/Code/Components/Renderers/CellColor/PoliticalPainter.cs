@@ -137,10 +137,10 @@ namespace Assets.Code.Components.Renderers.CellColor
                     case AllianceRelationType.Neutral:
                         _politicalAlliancePainterColors[i] = MapWidgetGenerator.Instance.StrategicHexNeutralColor.Color;
                         break;
-                    // Unavailable and Hidden relations leave the previous colour in that slot.
+                    // Unavailable and Hidden relations reset that slot to the transparent default.
                     case AllianceRelationType.Unavailable:
-                        break;
                     case AllianceRelationType.Hidden:
+                        _politicalAlliancePainterColors[i] = _defaultColor32;
                         break;
                     case AllianceRelationType.Rival:
                         _politicalAlliancePainterColors[i] = MapWidgetGenerator.Instance.StrategicHexRivalColor.Color;
