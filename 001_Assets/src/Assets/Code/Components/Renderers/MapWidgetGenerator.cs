@@ -147,6 +147,8 @@ namespace Assets.Code.Components.Renderers
 
 			OutpostHandler.Instance.OutpostsAdded += OnStructuresAddedOrRemoved;
 			OutpostHandler.Instance.OutpostsRemoved += OnStructuresAddedOrRemoved;
+			OutpostHandler.Instance.OutpostLevelChanged += OnStructureAddedOrRemoved;
+			OutpostHandler.Instance.OutpostStateChanged += OnOutpostStateChanged;
 
 			StationHandler.StationsAdded += OnStructuresAddedOrRemoved;
 			StationHandler.StationsRemoved += OnStructuresAddedOrRemoved;
