@@ -50,7 +50,7 @@ public class BoardEventHandler : MonoBehaviour, IPointerEnterHandler, IPointerEx
 				if (!SingletonSerializedMonoBehaviour<UI_Manager>.Instance.PreventCustomLeftClickInteractions) {
 					_left = BoardRaycaster.PointerHexIndex;
 				}
-				else { Debug.Log("Custom Left Click Interactions are Disabled from the UI_Manager"); }
+				else { _left = HexIndex.Unknown; Debug.Log("Custom Left Click Interactions are Disabled from the UI_Manager"); }
 				break;
 			case PointerEventData.InputButton.Right:
 				if (!SingletonSerializedMonoBehaviour<UI_Manager>.Instance.PreventCustomRightClickInteractions)
