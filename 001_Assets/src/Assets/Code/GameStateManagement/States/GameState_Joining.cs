@@ -59,6 +59,11 @@ namespace Assets.Code.GameStateManagement.States
         /// </summary>
         private readonly Action<Dictionary<ParameterCode, object>> _callback;
 
+        /// <summary>
+        /// The running request coroutine, if any
+        /// </summary>
+        private Coroutine _requestRoutine;
+
 		/// <summary>
 		/// Initializes a new instance of the <see cref="GameState_Joining"/> class.
 		/// </summary>
@@ -152,7 +157,7 @@ namespace Assets.Code.GameStateManagement.States
 			LoadEssentials();
             // This class is not a MonoBehaviour, so the coroutine runs on the manager. It is
             // started directly rather than through the coroutine queue.
-            GameStateManager.Instance.StartCoroutine(StartRequestingData());
+            _requestRoutine = GameStateManager.Instance.StartCoroutine(StartRequestingData());
 		}
 
         /// <summary>
@@ -161,7 +166,7 @@ namespace Assets.Code.GameStateManagement.States
         /// <returns></returns>
         private IEnumerator StartRequestingData()
         {
-            yield return GameStateManager.Instance.StartCoroutine(RequestOperationData());
+            yield return RequestOperationData();
             Debug.Log("StartRequestingData: Done");
             Finished();
         }
@@ -229,6 +234,12 @@ namespace Assets.Code.GameStateManagement.States
         /// </summary>
         public void Dispose()
         {
+            if (_requestRoutine != null)
+            {
+                GameStateManager.Instance.StopCoroutine(_requestRoutine);
+                _requestRoutine = null;
+            }
+
             // Must be emptied for the next join. Stale keys would end each wait immediately and
             // make new responses throw as duplicates.
             if (_data != null && _data.Count > 0)
