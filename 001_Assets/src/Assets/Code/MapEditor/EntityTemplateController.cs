@@ -113,10 +113,10 @@ namespace Assets.Code.MapEditor
         public void LoadTemplate(ASystemTemplate template)
         {
             _currentTemplate = template;
-            // The refresh runs against the new template before the selection is cleared.
-            RefreshMap();
+            // The selection is cleared before the refresh runs against the new template.
             _selectedBody = null;
             _selectionIndicator.SetActive(false);
+            RefreshMap();
         }
 
         private void RefreshMap()
@@ -351,7 +351,7 @@ namespace Assets.Code.MapEditor
                 body.Parent.Bodies.Remove(body);
 
             // The selection is cleared so the refresh doesn't try to show a removed body.
-            if (_selectedBody == body)
+            if (_selectedBody != null && !_currentTemplate.GetBodies().Contains(_selectedBody))
                 _selectedBody = null;
 
             RefreshMap();
