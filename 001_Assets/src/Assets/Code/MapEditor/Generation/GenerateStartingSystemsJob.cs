@@ -101,7 +101,7 @@ namespace Assets.Code.MapEditor.Generation
 
           // A sample where even the best rating is double.MaxValue is discarded and a new template
           // is drawn.
-          if (hexesByDistanceFromCentroid.Min(h => RateSystemPosition(h)) == double.MaxValue)
+          if (hexesByDistanceFromCentroid.Count == 0 || hexesByDistanceFromCentroid.Min(h => RateSystemPosition(h)) == double.MaxValue)
             continue;
 
           var bestPos = hexesByDistanceFromCentroid.First();
