@@ -100,6 +100,7 @@ namespace Assets.Code.MapEditor
         public void DisplayMap(Map map)
         {
             Clear();
+            _lastPosition = _hiddenPos;
             _lvdt.enabled = true;
             _lvdt.Start();
             _map = map;
