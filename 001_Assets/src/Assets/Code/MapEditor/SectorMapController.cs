@@ -352,6 +352,13 @@ namespace Assets.Code.MapEditor
 			// The area must be read before removal, while GetSystem can still find the system.
 			var area = _currentMap.GetSystem(systemId).GetArea().ToList();
 			_currentMap.RemoveSystem(systemId);
+			if (_selectedSystem != null && _selectedSystem.ID == systemId)
+			{
+				_selectedSystem = null;
+				_selectionIndicator.SetActive(false);
+				_sectorViewer.gameObject.SetActive(false);
+				_viewer.Highlight(_selectedSystem);
+			}
 			_viewer.RefreshArea(area);
 			MapHandler.MapChanged();
 			RefreshDisplays();
@@ -361,6 +368,13 @@ namespace Assets.Code.MapEditor
 		{
 			var area = _currentMap.GetSectorArea(sectorId).ToList();
 			_currentMap.RemoveSector(sectorId, removeSystems);
+			if (_selectedSystem != null && _currentMap.GetSystem(_selectedSystem.ID) == null)
+			{
+				_selectedSystem = null;
+				_selectionIndicator.SetActive(false);
+				_sectorViewer.gameObject.SetActive(false);
+				_viewer.Highlight(_selectedSystem);
+			}
 			_viewer.RefreshArea(area);
 			RefreshDisplays();
 			MapHandler.MapChanged();
