@@ -39,8 +39,9 @@ namespace Assets.Code.MapEditor
             // reads it.
             _currentMap.Initialize();
             PlacementPainter.ClearMap();
-            // Handlers are added on each Initialize, so calling it again without a successful
-            // placement in between subscribes them twice.
+            // Handlers are removed and added again on each Initialize, so calling it again without
+            // a successful placement in between keeps a single subscription.
+            StopListening();
             StartListening();
             
         }
