@@ -49,6 +49,10 @@ namespace Assets.Code.MapEditor.Templates
 			{
 				// A missing file or folder (both are IOExceptions) starts an empty set and writes
 				// it out at once.
+				if (File.Exists(loadLocation))
+				{
+					throw;
+				}
 				Debug.LogFormat("File not found. Creating file @ {0}", loadLocation);
 				_templates = new Dictionary<int, ASystemTemplate>();
 				Save();
