@@ -14,7 +14,7 @@ namespace Assets.UI_Resources.UI_Scripts.Controls
 
         /// <summary>
         /// Intended as an input field value-changed handler. It throws if the field is not an
-        /// integer field, if the range is inverted, or if the text cannot be parsed.
+        /// integer field or if the range is inverted.
         /// </summary>
         public void OnValueChanged(TMP_InputField inputField)
         {
@@ -61,9 +61,14 @@ namespace Assets.UI_Resources.UI_Scripts.Controls
             if (text.Length == 0)
                 return MinimumValue.ToString(); // return end of current range as a string
 
-            // A lone minus sign, or a value past the int range, fails to parse and throws.
+            // A lone minus sign is kept until more input arrives; a value past the int range
+            // maps to the nearer end of the current range.
             if (!int.TryParse(text, out var parsedInt))
-                throw new ArgumentException($"Could not parse {text} to integer");
+            {
+                if (text == "-")
+                    return text;
+                return (text[0] == '-' ? MinimumValue : MaximumValue).ToString();
+            }
 
             // clamp value between min & max
             return Mathf.Clamp(parsedInt, MinimumValue, MaximumValue).ToString();
