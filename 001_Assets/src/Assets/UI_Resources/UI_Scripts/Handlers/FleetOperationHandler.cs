@@ -366,13 +366,22 @@ namespace Assets.UI_Resources.UI_Scripts.Handlers
 
             Cell fromCellInfo = Cell.At(formation.Position);
             var station  = fromCellInfo.Station;
-            // The station is read at the formation's position. If no station is there, the
-            // CanBuild call fails when BuildableOutposts is non-empty.
-            List<OutpostType> buildableOutpostsForStation = destinationInfo.BuildableOutposts.Where(o => station.CanBuild(o)).ToList();
+            // The station is read at the formation's position. If no station is there, no
+            // outpost type counts as buildable.
+            List<OutpostType> buildableOutpostsForStation = destinationInfo.BuildableOutposts.Where(o => station != null && station.CanBuild(o)).ToList();
 
             // The outpost type in the mover is fixed. The actual type is picked later in the build
-            // panel, so this mover serves only for travel time.
-            _currentMover = BuildOutpost.Create(formation, OutpostType.Purification, destination, station);
+            // panel, so this mover serves only for travel time. With no station a plain mover
+            // stands in, as BuildOutpost.Create reads the supplier's stats.
+            _currentMover = station != null
+                ? (IMover)BuildOutpost.Create(formation, OutpostType.Purification, destination, station)
+                : new SimpleMover() {
+                    Position = formation.Position,
+                    Destination = destination,
+                    Fleets = formation,
+                    Speed = formation.Speed,
+                    Type = MovementType.BuildOutpost
+                };
 
             if (buildableOutpostsForStation.Count == 0) {
 
