@@ -42,9 +42,15 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             DescriptionLabel.text = a.Description;
             SummaryLabel.text = string.Empty;
 
-            // With no reward the reward labels keep whatever the last achievement left in them.
+            // With no reward the reward labels are emptied and the reward roots hidden.
             if (a.Reward == null)
             {
+                PrestigeLabel.text = string.Empty;
+                ExpansionPointsLabel.text = string.Empty;
+                PlatLabel.text = string.Empty;
+                ResourcesLabel.text = string.Empty;
+                CardRewardRoot.SetActive(false);
+                UnitRewardRoot.SetActive(false);
                 return;
             }
 
