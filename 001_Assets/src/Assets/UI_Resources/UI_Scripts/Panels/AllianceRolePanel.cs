@@ -156,8 +156,8 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             this.RoleInfoNameField.characterLimit = 24;
 
             CreatePermissionItems();
-            CreateRoleItems();
             SetButtonInteractability(UserCanEdit);
+            CreateRoleItems();
             SetFormInteractability(false);
             SetButtonVisibilities(false);
         }
@@ -372,12 +372,14 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
             RoleDetailText.text = roleInfo.ToString();
 
-            // Toggles reflect the stored role, not the view model, so pending edits are reset on
-            // every refresh.
-            foreach (var permissionItem in _permissionToggles)
+            // Toggles reflect the view model; states are read first because each toggle change
+            // copies all toggles back into the view model.
+            var states = _permissionToggles
+                .Select(p => _editViewModel.Role.HasPermission((AllianceMemberPermission)p.Value))
+                .ToList();
+            for (int i = 0; i < _permissionToggles.Count; i++)
             {
-                AllianceMemberPermission permission = (AllianceMemberPermission)permissionItem.Value;
-                permissionItem.Toggle.isOn = _selectedRole.HasPermission(permission);
+                _permissionToggles[i].Toggle.isOn = states[i];
             }
         }
 
