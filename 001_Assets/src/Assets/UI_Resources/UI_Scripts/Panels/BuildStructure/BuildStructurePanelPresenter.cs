@@ -353,9 +353,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.BuildStructure
       var upgradeType = OutpostUpgradeType.Upgrade;
       var downgradeType = OutpostUpgradeType.Downgrade;
 
-      // At max level none of these branches run, so the operate labels keep whatever text they had
-      // before.
-      if ( outpost.Level < maxLevel )
+      // At max level only the repair branch can run, so otherwise the operate labels keep whatever
+      // text they had before.
+      if ( outpost.Level < maxLevel || outpost.IsDamaged )
       {
         if ( outpost.IsOperational )
         {
