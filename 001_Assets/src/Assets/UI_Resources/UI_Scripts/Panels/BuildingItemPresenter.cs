@@ -100,7 +100,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
         public void Downgrade()
         {
-            StationHandler.Instance.StartConstruction(_supplier, _building.TypeId, ConstructionType.Upgrade);
+            StationHandler.Instance.StartConstruction(_supplier, _building.TypeId, ConstructionType.Downgrade);
         }
     }
 }
