@@ -71,6 +71,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             // Rush starts disabled and is only made usable in UpdateProgress once the job can be
             // completed.
             RushButton.interactable = false;
+            CancelButton.gameObject.SetActive(true);
             CancelButton.interactable = true;
             BuilderButton.interactable = true;
 
