@@ -47,6 +47,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
         public void Setup(Prosper.Entities.Stations.Station station)
         {
             View.ClearContainer();
+            _buildingItems = new List<BuildingItemPresenter>();
 
             _station = station;
 
