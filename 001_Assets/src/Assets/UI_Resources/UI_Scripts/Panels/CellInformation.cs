@@ -95,8 +95,8 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             if(StarbornePrefs.HasKey("ModeConfig"))
             {
                 String configStr = StarbornePrefs.GetString("ModeConfig");
-                // The saved array is indexed by mode; if the enum later gains values, config[i]
-                // below can run past a shorter stored array.
+                // The saved array is indexed by mode; if the enum later gains values, modes past
+                // the end of a shorter stored array are treated as in the cycle.
                 config = JsonConvert.DeserializeObject<bool[]>(configStr);
             } else
             {
@@ -113,7 +113,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
                 ModeConfigToggle toggle = _modeConfigToggles[i];
                 toggle.Mode = (DisplayModeType) i;
-                toggle.LoopTrough = config[i];
+                toggle.LoopTrough = i < config.Length ? config[i] : true;
 
                 toggle.LeftClickHandler.Button = PointerEventData.InputButton.Left;
                 // Each lambda captures this iteration's toggle, since it is declared inside the
