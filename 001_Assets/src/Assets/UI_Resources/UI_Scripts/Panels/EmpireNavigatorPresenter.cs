@@ -53,6 +53,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
         private int _currentStationIndex = -1;
         private int _currentGroupIndex;
+        private bool _initComplete;
         private const int _stationElementRowCount = 9;
 
         private const string _groupKeyPrefix = "EmpireNavigatorGroup";
@@ -72,6 +73,11 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
         {
             GameStateManager.InitComplete += OnInitComplete;
             CellSelector.CellSelected += Setup;
+
+            if (_initComplete)
+            {
+                OnInitComplete();
+            }
         }
 
         private void OnInitComplete()
@@ -79,6 +85,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             // Reset so the next read of ShortcutStations reloads the bindings from prefs once the
             // game state is ready.
             _shortcutStations = null;
+            _initComplete = true;
 
             StationHandler.StationLevelUpdated += SetupSt;
             StationHandler.StationsAdded += Setup;
@@ -174,9 +181,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
             if (station != null && station.Owner == Player.Me)
             {
-                // This reads the backing field directly, so it throws if ShortcutStations has
-                // never been read since the last reset in OnInitComplete.
-                var alreadyContains = _shortcutStations.ContainsValue(station);
+                // Reading ShortcutStations first reloads the backing field if it was reset in
+                // OnInitComplete, so the direct reads below are safe.
+                var alreadyContains = ShortcutStations.ContainsValue(station);
                 var alreadyBeingRemoved = false;
                 if (alreadyContains)
                 {
@@ -431,9 +438,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
             foreach (NavigatorStationElement stationElement in _stationElements)
             {
-                // Elements that are inactive or disabled are not destroyed here, but they are
-                // still removed from the list below.
-                if (stationElement && stationElement.isActiveAndEnabled && stationElement.gameObject)
+                // Elements that are already destroyed are skipped; all others are destroyed
+                // before being removed from the list below.
+                if (stationElement && stationElement.gameObject)
                 {
                     Destroy(stationElement.gameObject);
                 }
