@@ -299,10 +299,13 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
         private void SetUnitTransfer()
         {
-            // Nothing is sent if the player scrolled back to the original count. _isDirty stays
-            // set, so this check repeats each frame until the next real change.
+            // Nothing is sent if the player scrolled back to the original count, and the
+            // pending change is dropped until the next scroll.
             if (_targetCount == _fleet.Count)
+            {
+                _isDirty = false;
                 return;
+            }
             // The server receives a relative change, not the absolute target. Example: 30 ships
             // scrolled to 35 sends +5.
             var delta = _targetCount - _fleet.Count;
