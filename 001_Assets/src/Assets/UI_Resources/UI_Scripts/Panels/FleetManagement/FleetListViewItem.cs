@@ -91,6 +91,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.FleetManagement {
         private bool _extraContentIsToggled;
         private bool _detailsContentIsToggled;
         private Station[] _suppliers;
+        private bool _wasMoving;
 
         #endregion
 
@@ -111,6 +112,14 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.FleetManagement {
             // Recreated on each enable; UpdateCardSlots fills it again, so an item enabled after
             // Initialize sees an empty list until cards are rebuilt.
             _durationCards = new List<Card_Mini>();
+
+            // Handlers removed in OnDisable are added back when an initialized item is enabled again.
+            if (_fleet != null) {
+                FleetHandler.FleetSupplierSet += OnFleetSupplierChanged;
+                FleetHandler.FleetCardAdded += Cards_CardChanged;
+                FleetHandler.FleetCardRemoved += Cards_CardChanged;
+                StationHandler.StationResourcesUpdated += StationHandler_StationResourcesUpdated;
+            }
         }
 
         public override void OnDisable() {
@@ -275,9 +284,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.FleetManagement {
 
         private void SetupRow() {
             _nameLabel.text = $"<link=\"tooltip({"RMB to edit name"})\">{FleetPrefix + _fleet.Name}</link>";
-            // Called from UpdateItem, so each refresh adds another helper and click handler to the
-            // same label.
-            _nameLabel.gameObject.AddComponent<UI_TMPLinkHelper>();
+            // Called from UpdateItem, so helpers and the click handler are added only once per label.
+            if (_nameLabel.gameObject.GetComponent<UI_TMPLinkHelper>() == null) { _nameLabel.gameObject.AddComponent<UI_TMPLinkHelper>(); }
+            if (_nameLabel.gameObject.GetComponent<CatchPointerClick>() == null)
             _nameLabel.gameObject.AddComponent<CatchPointerClick>().Setup(
                 e => {
                     GenericInputFieldDialog genericInputFieldDialog = SingletonMonoBehaviour<UI_PanelManager>.Instance.ToggleGenericInputFieldDialog();
@@ -289,7 +298,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.FleetManagement {
             _typeLabel.text = _fleet.Type.ShipClass().ClassName;
             _sizeLabel.text = _fleet.Count.ToString();
             _xpLabel.text = UI_Manager.AddTooltip(Xp(_fleet.LevelTerm), XpDetails(_fleet));
-            _xpLabel.gameObject.AddComponent<UI_TMPLinkHelper>();
+            if (_xpLabel.gameObject.GetComponent<UI_TMPLinkHelper>() == null) { _xpLabel.gameObject.AddComponent<UI_TMPLinkHelper>(); }
             _supplierLabel.text = _fleet.Station.Name;
         }
 
@@ -323,7 +332,8 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.FleetManagement {
 
         private void UpdateRow()
         {
-            if(_fleet.IsMoving) {
+            if(_fleet.IsMoving || _wasMoving) {
+                _wasMoving = _fleet.IsMoving;
                 UpdateLocationText();
                 UpdateEta();
             }
@@ -570,6 +580,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.FleetManagement {
         private void OnFleetSupplierChanged(Fleet fleet, Station oldSupplier) {
             // The event fires for any fleet, so only this row's fleet is handled.
             if (fleet == _fleet) {
+                _supplierLabel.text = _fleet.Station.Name;
                 UpdateSetSupplierButton();
             }
         }
