@@ -55,13 +55,12 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window
         /// </summary>
         private void OnCardWasAssigned(ObjectId objectId, int cardId, GameEventState stateWhenAssigned)
         {
-            var assignedEvent = GameEventHandler.Instance.GetById(objectId);
             var card = CardHandler.GetCardWithId(cardId);
 
-            // The message is shown only when this panel's event was the one assigned to, the event
-            // can no longer be found by id because it was finished, and the card was a Charge card
-            // that completed it.
-            if (stateWhenAssigned == GameEventState.Complete && _gameEvent == assignedEvent && assignedEvent == null && card != null
+            // The message is shown only when this panel's event was the one assigned to and the
+            // card was a Charge card that completed it. The answer comes before the event's
+            // removal, so the panel still holds the event here.
+            if (stateWhenAssigned == GameEventState.Complete && _gameEvent != null && _gameEvent.Id == objectId && card != null
                 && card.Category == CardCategory.Charge)
             {
                 UI_PanelManager.Instance.Show<GenericInfo>().Setup($"{Localize.Card(card).Name} successfully completed the event.", null);
