@@ -47,9 +47,10 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.Inventory
 				var genericPanel = UI_PanelManager.Instance.Show<GenericInfo>();
 
 				genericPanel.Setup(sb.ToString());
+				return;
 			}
 
-			// Runs whether or not the request succeeded, after the error panel.
+			// Runs only when the request succeeded.
 			SetupOffers(webCoreResponse.Content.BundleOffers.ToArray());
 		}
 
