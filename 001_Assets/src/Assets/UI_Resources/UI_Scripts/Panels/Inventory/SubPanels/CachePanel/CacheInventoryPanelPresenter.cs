@@ -70,8 +70,8 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.CachePanel {
 
         public void RequestCaches() {
             View.Clear();
-            // The loading dialog is hidden only on success, so a failed GetCaches leaves it
-            // showing.
+            // The loading dialog is hidden when the GetCaches response arrives, whether it
+            // succeeded or failed.
             SingletonSerializedMonoBehaviour<UI_Manager>.Instance.ShowPlaceableLoadingDialog(View.transform, string.Empty);
 
             NetworkRelay.SendOperation(OperationCode.GetCaches, new ParameterPair(
@@ -79,6 +79,10 @@ namespace Assets.UI_Resources.UI_Scripts.Panels.Inventory.SubPanels.CachePanel {
         }
 
         private void OnGetCachesResponse(OperationResponse response) {
+            if (response.ReturnCode != 0) {
+                SingletonSerializedMonoBehaviour<UI_Manager>.Instance.HidePlaceableLoadingDialog();
+                return;
+            }
             if (response.ReturnCode == 0) {
                 var caches = (ACache[]) ParameterCodeExtensions.Get(
                     response.Parameters, ParameterCode.Caches);
