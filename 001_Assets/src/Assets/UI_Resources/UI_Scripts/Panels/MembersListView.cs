@@ -45,12 +45,11 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
             switch (columnCode)
             {
-                // The key is last log-off minus last login, so the sort is by the length of the
-                // last session and not by how recent it was.
+                // The key is the last log-off, so the sort is by how recent the last session was.
                 case ColumnCode.LastConnection:
                     sortedContent = !isDescending
-                        ? _members.OrderBy(i => i.Information.LastLogOff - i.Information.LastLogin)
-                        : _members.OrderByDescending(i => i.Information.LastLogOff - i.Information.LastLogin);
+                        ? _members.OrderBy(i => i.Information.LastLogOff)
+                        : _members.OrderByDescending(i => i.Information.LastLogOff);
                     break;
                 case ColumnCode.Name:
                     sortedContent = !isDescending
