@@ -244,13 +244,14 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
         }
 
         /// <summary>
-        /// Each true call builds a new looping sequence and never kills the one it replaces. Only a
-        /// false call kills a sequence, and only the most recent one.
+        /// Each true call kills the current looping sequence and builds a new one. A false call
+        /// kills the current sequence.
         /// </summary>
         private void WarningPing(bool state)
         {
             if (state)
             {
+                _warningPing.Kill();
                 _warningPing = DOTween.Sequence();
                 _warningPing.SetLoops(-1);
                 WarningPingReset();
@@ -277,11 +278,13 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
         }
 
         /// <summary>
-        /// Adds a single fade-and-grow ring to the existing _ping sequence; it resets itself on
-        /// completion or kill.
+        /// Replaces _ping with a new sequence holding a single fade-and-grow ring; it resets itself
+        /// on completion or kill.
         /// </summary>
         public void Ping()
         {
+            _ping.Kill();
+            _ping = DOTween.Sequence();
             ResetPing();
             
             _ping.Append(PingCanvasGroup.DOFade(0f, PingDuration).SetEase(Ease.OutCubic));
