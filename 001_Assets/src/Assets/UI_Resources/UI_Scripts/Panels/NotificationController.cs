@@ -249,9 +249,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                     case MovementType.Raid:
                         if (move.GetOwner() == Player.Me)
                         {
-                            // This returns from the whole method, not just this movement, so any
-                            // later movements in the same batch get no message.
-                            return;
+                            // Only this movement is skipped; later movements in the same batch
+                            // are still handled.
+                            continue;
                         }
 
                         info = Localize.Notification(NotificationId.RaidIncoming);
@@ -260,7 +260,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                     case MovementType.Assault:
                         if (move.GetOwner() == Player.Me)
                         {
-                            return;
+                            continue;
                         }
 
                         info = Localize.Notification(NotificationId.AttackIncoming);
@@ -271,9 +271,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                         ns.AppendLine(info.GetMessage(cell.Name));
                         break;
                     default:
-                        // Other movement types are not announced here, and this return also skips
-                        // the rest of the batch.
-                        return;
+                        // Other movement types are not announced here; the rest of the batch
+                        // is still handled.
+                        continue;
                 }
 
                 locs.Add(move.To);
@@ -323,9 +323,8 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                         else
                         {
                             info = Localize.Notification(NotificationId.Attacked);
-                            // Appends the raw cell and owner names through an AppendLine overload
-                            // rather than the localized Attacked message.
-                            ns.AppendLine(cell.Name, move.GetOwner().Name);
+                            // Appends the localized Attacked message with the cell and owner names.
+                            ns.AppendLine(info.GetMessage(cell.Name, move.GetOwner().Name));
                         }
 
                         locs.Add(move.To);
@@ -407,9 +406,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                         locs.Add(move.To);
                         break;
                     default:
-                        // As above, an unhandled movement type ends processing of the remaining
-                        // movements.
-                        return;
+                        // An unhandled movement type is skipped; the remaining movements are
+                        // still handled.
+                        continue;
                 }
 
                 var notification = Notification.Notify(type, ns.ToString(), locs.ToArray());
