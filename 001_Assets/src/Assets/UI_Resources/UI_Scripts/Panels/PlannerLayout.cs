@@ -203,10 +203,11 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                 locatorGameObject.transform.SetParent(Container, false);
                 locatorGameObject.AddComponent<RectTransform>();
 
-                var locator = locatorGameObject.AddComponent<PlannerNodeLocator>();
+                var locator = locatorGameObject.AddComponent<PlannerNodeBuildingLocator>();
                 // The locator Id must equal the building key, because runtime lookups and
                 // requirement lines both use this key.
                 locator.Id = GetBuildingNodeKey(type.TypeId);
+                locator.BuildingId = type.TypeId;
                 locator.LocatorType = PlannerNodeLocator.Type.Building;
             }
         }
@@ -500,9 +501,11 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
 
         private void Clear()
         {
-            _plannerNodes.Clear();
             while (_plannerNodes.Count != 0)
                 SingletonMonoBehaviour<ViewElementPool>.Instance.Push(_plannerNodes.Pop());
+            _layoutBuildings.Clear();
+            _layoutOutposts.Clear();
+            _layoutModules.Clear();
         }
 
         private AViewElement SetupBuildingType(BuildingDefinition type)
