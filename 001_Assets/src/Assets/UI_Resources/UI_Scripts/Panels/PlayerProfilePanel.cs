@@ -54,6 +54,10 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                     {
                         _inviteButton.SetActive(true);
                     }
+                    else
+                    {
+                        _inviteButton.SetActive(false);
+                    }
                 }
             }
         }
