@@ -70,6 +70,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             {
                 var sb = new StringBuilder();
 
+                if (_activeStation == null)
+                    return string.Empty;
+
                 StationResourceCalculator calculator = new StationResourceCalculator(_activeStation);
 
                 double conversion = StationRules.GetAttribute(Attrib.ConvertsDeuteriumFromLabor, _activeStation.Level, _activeStation.IsCapital);
@@ -123,6 +126,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             {
                 var sb = new StringBuilder();
 
+                if (_activeStation == null)
+                    return string.Empty;
+
                 StationResourceCalculator calculator = new StationResourceCalculator(_activeStation);
 
                 double conversion = StationRules.GetAttribute(Attrib.ConvertsMetalsFromLabor, _activeStation.Level, _activeStation.IsCapital);
@@ -165,6 +171,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             {
                 var sb = new StringBuilder();
 
+                if (_activeStation == null)
+                    return string.Empty;
+
                 StationResourceCalculator calculator = new StationResourceCalculator(_activeStation);
 
                 double conversion = StationRules.GetAttribute(Attrib.ConvertsGasesFromLabor, _activeStation.Level, _activeStation.IsCapital);
@@ -206,6 +215,9 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
             View.CrystalTooltip.Updater = () =>
             {
                 var sb = new StringBuilder();
+
+                if (_activeStation == null)
+                    return string.Empty;
 
                 StationResourceCalculator calculator = new StationResourceCalculator(_activeStation);
 
