@@ -54,7 +54,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels {
         }
 
         protected void OnDisable() {
-            GameObject.Destroy(_buildingQueue);
+            GameObject.Destroy(_buildingQueue.gameObject);
             _buildingQueue = null;
 
             Starborne.Client.Handlers.StationHandler.StationLevelUpdated -= OnStationLevelChanged;
@@ -188,9 +188,10 @@ namespace Assets.UI_Resources.UI_Scripts.Panels {
         }
 
         /// <summary>
-        /// Fires for any set of stations, so totals are always redrawn without filtering.
+        /// Fires for any set of stations, so totals are redrawn without filtering whenever a station is displayed.
         /// </summary>
         private void OnResourcesUpdated(Station[] stations) {
+            if (_station == null) return;
             UpdateTotals();
         }
 
