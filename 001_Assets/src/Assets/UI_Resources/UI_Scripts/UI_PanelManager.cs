@@ -109,6 +109,7 @@ namespace Assets.UI_Resources.UI_Scripts
 
 			//add exclusive dismiss mask
 			_dismissMasksByLayer.Clear();
+			_soloPanelsByLayer.Clear();
 			// A layer becomes a solo layer only by having an entry in LayerMasks. Every such layer
 			// starts the scene with an empty slot and a mask. A layer listed twice makes the
 			// dictionary Add throw.
