@@ -38,6 +38,7 @@ namespace Assets.UI_Resources.UI_Scripts.Widgets
             }
 
             _movement = movement.Movement;
+            Tooltip.Updater -= TooltipContent;
 
             OperationIcon.sprite = SingletonSerializedMonoBehaviour<UIImageHandler>.Instance.GetOperationSprite(_movement.Mover.Type);
 
@@ -56,7 +57,7 @@ namespace Assets.UI_Resources.UI_Scripts.Widgets
             FleetCount.text = (count >= 10 ? string.Empty : "0") + count;
 
             Tooltip.ToolTipText = TooltipContent();
-            // Each Show adds another subscription; the updater re-reads TimeLeft so the ETA keeps
+            // Each Show keeps a single subscription; the updater re-reads TimeLeft so the ETA keeps
             // counting down while hovered.
             Tooltip.Updater += TooltipContent;
 
@@ -80,9 +81,9 @@ namespace Assets.UI_Resources.UI_Scripts.Widgets
 
             result += "<style=\"ternary\">";
             var time = _movement.TimeLeft;
-            // TotalHours is fractional and formatted "00", so it rounds rather than truncates, and
+            // TotalHours is fractional and truncated to whole hours before formatting "00", and
             // can exceed 24.
-            result += $"\n(ETA: {UI_Manager.Secondary(UI_Manager.Monospace($"{time.TotalHours:00}:{time.Minutes:D2}:{time.Seconds:D2}", 2.5f))})";
+            result += $"\n(ETA: {UI_Manager.Secondary(UI_Manager.Monospace($"{(int) time.TotalHours:00}:{time.Minutes:D2}:{time.Seconds:D2}", 2.5f))})";
 
             foreach (var fleet in movement.Formation)
             {
