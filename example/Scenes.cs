@@ -214,6 +214,7 @@ namespace Example
 			{
 				avatars.Prefab = PlaceholderPrefab.Create("AvatarSlot", typeof(RectTransform), typeof(Toggle), typeof(Image), typeof(AvatarImage));
 				avatars.Prefab.GetComponent<AvatarImage>().SimpleMode = true;
+				avatars.DisplayList.gameObject.AddComponent<ToggleGroup>();
 			}
 			foreach (var avatar in prefab.GetComponentsInChildren<AvatarImage>(true))
 			{

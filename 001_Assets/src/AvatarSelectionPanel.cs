@@ -270,7 +270,7 @@ public class AvatarSelectionPanel : ViewElementFade
         var offset = forward ? 1 : -1;
         // The clamp stays within the visible page. The list index below decides whether the
         // selection should move to the next or previous page.
-        index = Mathf.Clamp(index + offset, 0, DisplayList.childCount - 1);
+        index = Mathf.Clamp(index + offset, 0, DisplayList.GetComponentsInChildren<Toggle>().Length - 1);
 
         // Actually select the next toggle
         DisplayList.GetComponentsInChildren<Toggle>()[index].isOn = true;

@@ -290,6 +290,25 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// Next on the last avatar of a page that the avatars do not fill keeps that avatar
+		/// selected.
+		/// </summary>
+		[Fact]
+		public void NextOnTheLastAvatarOfAShortPageKeepsItSelected()
+		{
+			using (Playing(new World()))
+			{
+				Buttons.ToggleAvatarSelectionPanel();
+				var avatars = Shown<AvatarSelectionPanel>();
+				var last = avatars.DisplayList.GetComponentsInChildren<Toggle>().Last();
+				last.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+				avatars.Next();
+
+				Assert.True(last.isOn);
+			}
+		}
+
+		/// <summary>
 		/// The tutorial's sequence, started once the help panel opened by itself on the first
 		/// login, points at the help panel's buttons one after the other; clicking each goes on,
 		/// and the last finishes it and gives the interface back.
