@@ -90,10 +90,10 @@ public class BuildingDetailPopup : ViewElementFade
     {
         get
         {
-            // Works on a copy with the level raised by one, so cost lookups never change the
+            // Works on a copy set to the level after construction, so cost lookups never change the
             // displayed building.
             Building building = new Building(Building);
-            building.Level += 1;
+            building.Level = NextLevel;
             return building;
         }
     }
