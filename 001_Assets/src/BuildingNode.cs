@@ -128,13 +128,13 @@ public class BuildingNode : MonoBehaviour
 				LinkFrom.UpdateLink(PlannerNodeLink.NodeLinkType.Open);
 				// The child is cut off unless this node is both built and operable; only an open
 				// link carries the update further down the chain.
-				ChildNode.Setup(CanOperateOn && IsBuilt, ChildNode.Module, BuildingPopup);
+				ChildNode.Setup(!(CanOperateOn && IsBuilt), ChildNode.Module, BuildingPopup);
 				ChildNode.UpdateLink();
 			}
 			else
 			{
 				LinkFrom.UpdateLink(PlannerNodeLink.NodeLinkType.Locked);
-				ChildNode.Setup(CanOperateOn && IsBuilt, ChildNode.Module, BuildingPopup);
+				ChildNode.Setup(!(CanOperateOn && IsBuilt), ChildNode.Module, BuildingPopup);
 			}
 		}
 	}
@@ -160,7 +160,7 @@ public class BuildingNode : MonoBehaviour
 
 	public bool CanAfford
 	{
-		get { return Station.Affords(ResourcesToUpgrade.ExceptDeuterium); }
+		get { return Station.Affords((Station.CurrentResources - (-ResourcesToUpgrade)).ExceptDeuterium); }
 	}
 
 	private void SetupNonExisting()
