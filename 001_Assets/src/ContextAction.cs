@@ -113,9 +113,9 @@ public class ContextAction : IContextAction, IContextObject, IHazContextMenu {
     /// </summary>
     /// <returns><c>true</c> if this instance is disabled, <c>false</c> otherwise.</returns>
     public bool IsDisabled() {
-        // With a checker, the action is disabled only when Disabled is set and the checker also
-        // returns true; the checker alone never disables it.
-        if (DisabledChecker != null) return Disabled && DisabledChecker();
+        // With a checker, the action is disabled when Disabled is set or the checker
+        // returns true.
+        if (DisabledChecker != null) return Disabled || DisabledChecker();
         return Disabled;
     }
 
@@ -227,8 +227,8 @@ public class ContextAction<T> : IContextObject, IContextAction, IHazContextMenu 
     /// </summary>
     /// <returns><c>true</c> if this instance is disabled; otherwise, <c>false</c>.</returns>
     public bool IsDisabled() {
-        // Disabled must be true and the checker must agree; a null checker falls back to Disabled.
-        if (DisabledChecker != null) return Disabled && DisabledChecker();
+        // Disabled is true or the checker returns true; a null checker falls back to Disabled.
+        if (DisabledChecker != null) return Disabled || DisabledChecker();
         return Disabled;
     }
 
