@@ -25,9 +25,10 @@ public class DialogContainer : MonoBehaviour
 
     public void ShowLoadingDialog(string message, string resultSuccess, string resultFailure)
     {
-        // Old dialogs are removed before a new one opens. The event itself is not cleared here,
-        // only in OnDisable.
+        // Old dialogs are removed before a new one opens, and their handlers are dropped
+        // from the event as well.
         ClearContainer();
+        OnBooleanResult = null;
 
         gameObject.SetActive(true);
 
