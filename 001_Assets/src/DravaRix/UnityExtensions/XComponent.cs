@@ -356,19 +356,30 @@ namespace DravaRix.UnityExtensions
 
 		/// <summary>
 		/// Starts at each direct child, so the component's own object is skipped; Unity's
-		/// GetComponentsInChildren is expected to clear results on each call, so with several
-		/// children only the last one's components may remain.
+		/// GetComponentsInChildren is expected to clear results on each call, so results is
+		/// cleared once and each child is queried into a separate list whose items are then
+		/// appended to results.
 		/// </summary>
 		public static void GetComponentsInChildrenOnly<T>(this Component comp, List<T> results) where T : Component
 		{
+			results.Clear();
+			var childResults = new List<T>();
 			foreach (var child in comp.transform)
-				((Transform)child).GetComponentsInChildren(results);
+			{
+				((Transform)child).GetComponentsInChildren(childResults);
+				results.AddRange(childResults);
+			}
 		}
 
 		public static void GetComponentsInChildrenOnly<T>(this Component comp, Boolean includeInactive, List<T> results) where T : Component
 		{
+			results.Clear();
+			var childResults = new List<T>();
 			foreach (var child in comp.transform)
-				((Transform)child).GetComponentsInChildren(includeInactive, results);
+			{
+				((Transform)child).GetComponentsInChildren(includeInactive, childResults);
+				results.AddRange(childResults);
+			}
 		}
 
 		#endregion
