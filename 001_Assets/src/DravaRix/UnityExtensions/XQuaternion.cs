@@ -19,7 +19,7 @@ namespace DravaRix.UnityExtensions
 		/// </summary>
 		public static Quaternion Multiply(this Quaternion v, Single amount)
 		{
-			return Quaternion.Slerp(Quaternion.identity, v, amount);
+			return Quaternion.SlerpUnclamped(Quaternion.identity, v, amount);
 		}
 
 		public static Quaternion Inversed(this Quaternion v)
