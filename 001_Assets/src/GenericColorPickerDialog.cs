@@ -63,9 +63,13 @@ using UnityEngine.UI;
 
         public void Confirm()
         {
-            // First() throws if no toggle is active, which happens when Confirm is pressed before
-            // any pick.
-            _onConfirmed?.Invoke(int.Parse(_toggleGroup.ActiveToggles().First().name));
+            // No toggle is active when Confirm is pressed before any pick; the dialog then stays open.
+            var active = _toggleGroup.ActiveToggles().FirstOrDefault();
+            if (active == null)
+            {
+                return;
+            }
+            _onConfirmed?.Invoke(int.Parse(active.name));
             CleanUp();
         }
 
