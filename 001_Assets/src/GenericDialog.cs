@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Confirm or cancel prompt. Setup must run before each showing; both buttons clear the callbacks
-/// after firing, so a second click runs nothing.
+/// before firing, so a second click runs nothing.
 /// </summary>
 public class GenericDialog : ViewElementFade
 {
@@ -35,22 +35,24 @@ public class GenericDialog : ViewElementFade
 
     public void Confirm()
     {
-        if (_onConfirmed != null)
-        {
-            _onConfirmed();
-        }
-        // Cleanup follows the callback, so a callback that reopens this dialog with Setup has its
-        // new callbacks wiped.
+        var onConfirmed = _onConfirmed;
+        // Cleanup precedes the callback, so a callback that reopens this dialog with Setup keeps its
+        // new callbacks.
         CleanUp();
+        if (onConfirmed != null)
+        {
+            onConfirmed();
+        }
     }
     
     public void Cancel()
     {
-        if (_onCancelled != null)
-        {
-            _onCancelled();
-        }
+        var onCancelled = _onCancelled;
         CleanUp();
+        if (onCancelled != null)
+        {
+            onCancelled();
+        }
     }
 
     private void CleanUp()
