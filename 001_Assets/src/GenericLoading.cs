@@ -77,10 +77,13 @@ public class GenericLoading : ViewElementFade
 
         ContentLabel.text = "<style=\"negative\">" + _onFailedText + "</style>";
         DOTween.Kill(this);
-        // With no delay, the failure action is skipped; it runs only on the delayed path, before
-        // dismissal.
+        // The failure action runs before dismissal, at once or after the delay.
         if (_onFailedDelay <= 0f)
         {
+            if (_onFailedAction != null)
+            {
+                _onFailedAction();
+            }
             if (OnDismiss != null)
             {
                 OnDismiss.Invoke();
