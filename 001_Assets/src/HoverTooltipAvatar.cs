@@ -23,6 +23,7 @@ public class HoverTooltipAvatar : MonoBehaviour, IPointerEnterHandler, IPointerE
     private IEnumerator Show()
     {
         yield return null;
+        if (!_hovering) yield break;
         // The text is empty; the content comes from the passed Empire.
         UI_Manager.Instance.ShowHoverTooltip(String.Empty, avatar: Empire, anchoring: Anchoring);
     }
