@@ -49,7 +49,15 @@ public class HttpResponse
             // An empty JSON key is renamed because it cannot become an XML element name in the
             // conversion below.
             var jsonResult = www.text.Replace("\"\":", "\"temp\":");
-            var xmlDoc = JsonConvert.DeserializeXmlNode(jsonResult, "root");
+            System.Xml.XmlDocument xmlDoc = null;
+            try
+            {
+                xmlDoc = JsonConvert.DeserializeXmlNode(jsonResult, "root");
+            }
+            catch (JsonException)
+            {
+                MessageText = www.text;
+            }
 
             if (xmlDoc != null)
             {
