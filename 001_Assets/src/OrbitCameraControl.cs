@@ -181,7 +181,10 @@ public class OrbitCameraControl : SingletonMonoBehaviour<OrbitCameraControl>
     /// </summary>
     public static float ClampAngle(float angle, float min, float max)
     {
-        return Mathf.Clamp(angle % 360, min, max);
+        angle %= 360;
+        if (angle > 180f) angle -= 360f;
+        else if (angle < -180f) angle += 360f;
+        return Mathf.Clamp(angle, min, max);
     }
 
     public void SetTargetPosition(Vector3 pos)
