@@ -39,10 +39,10 @@ public class PrefabInitializer : MonoBehaviour
 
     void Awake()
     {
-        // Select(Instantiate) clones each entry; a null entry, which OnValidate can leave, makes
-        // Instantiate throw.
+        // Select(Instantiate) clones each entry; null entries, which OnValidate can leave, are
+        // skipped because Instantiate throws on them.
         foreach (var instance in
-       ToBeInitalized.Select(Instantiate))
+       ToBeInitalized.Where(c => c != null).Select(Instantiate))
         {
             (instance as IPrefabInitializable).InitPrefab();
             // Destroys the root of the clone's hierarchy, not only the clone's own object.
