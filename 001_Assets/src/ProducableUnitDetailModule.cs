@@ -300,12 +300,10 @@ public class ProducableUnitDetailModule : MonoBehaviour, IModule<UnitType>
     {
         CalculateCaps();
 
-        // Jumps to the affordable count only when it is below the unit's ResourceMax stat;
-        // otherwise the count is left as it is.
-        if (_affordCap < _displayUnit.Stats[Prosper.Attrib.ResourceMax])
-        {
-            UpdateDisplayUnitCount(_affordCap);
-        }
+        // Jumps to the affordable count, lowered to the unit's ResourceMax stat; a unit whose
+        // rules lack that stat reads 0 and is capped by the affordable count alone.
+        var resourceMax = (int)_displayUnit.Stats[Prosper.Attrib.ResourceMax];
+        UpdateDisplayUnitCount(resourceMax > 0 ? Mathf.Min(_affordCap, resourceMax) : _affordCap);
     }
 
     public void CountInputChanged()
