@@ -200,10 +200,12 @@ namespace Prosper.Client.Handlers
             // removed, and the new one is added back only when the packet does not mark it for
             // destruction.
             var claimToUpdate = GetExistingClaimFor(claimUpdate.Claim.Origin);
-            // Unlike the other update paths, this one raises no change event.
+            // Like the other update paths, this one tells listeners which hexes changed.
             RemoveClaim(claimToUpdate);
             if(!claimUpdate.IsToBeDestroyed)
                 AddClaim(claimUpdate.Claim);
+            var indexesChanged = (claimToUpdate?.HexesAffected ?? Enumerable.Empty<HexIndex>()).Concat(claimUpdate.Claim.HexesAffected).Distinct();
+            ClaimProviderChanged?.Invoke(indexesChanged);
         }
 
         /// <summary>
