@@ -9,9 +9,15 @@ public class RefreshLabel : MonoBehaviour {
     {
         _label = GetComponent<TMPro.TextMeshProUGUI>();
 
-        // Subscribes on every enable with no matching unsubscribe, so each enable adds one more
-        // handler.
+        // Subscribes on every enable; the matching unsubscribe happens in OnDisable.
         SingletonSerializedMonoBehaviour<Assets.Code.Components.Interface.DisplayStateManager>.Instance.DisplayStateChanged += OnStateChanged;
+    }
+
+    private void OnDisable()
+    {
+        // The manager may already be gone when the scene unloads.
+        if (SingletonSerializedMonoBehaviour<Assets.Code.Components.Interface.DisplayStateManager>.Instance)
+            SingletonSerializedMonoBehaviour<Assets.Code.Components.Interface.DisplayStateManager>.Instance.DisplayStateChanged -= OnStateChanged;
     }
 
     public void OnStateChanged(Assets.Code.Components.Interface.DisplayLayerType layer, Assets.Code.Components.Interface.DisplayModeType mode)
