@@ -347,7 +347,7 @@ public class SelectCardDialog : ViewElementFade {
 				GameEventHandler.Instance.AssignCard((FleetEvent)_target, SelectedCardSlot.CardItem.Card);
 			}
 		} else if (_target is ConstructionRequest) {
-			if (cardType == CardType.Quest)
+			if (SelectedCardSlot.CardItem.Card.Category == CardCategory.Builder)
 			{
 				StationHandler.AssignBuilderToActiveConstruction((ConstructionRequest)_target, SelectedCardSlot.CardItem.Card);
 			}
