@@ -139,6 +139,7 @@ public class ShipyardPanel : ViewElementFade, IShipyardPanel
 
         foreach (Transform producable in ProducableUnitContainer)
         {
+            ChildViewElements.Remove(producable.GetComponent<ProducableUnitModule>());
             Destroy(producable.gameObject);
         }
     }
