@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Starborne.WebCore.Common.ResponseModels;
 using UnityEngine;
 
@@ -53,7 +54,19 @@ namespace Starborne.Client.Assets.Code.WebCore
                 return new Dictionary<string, string>();
 
             var json = JsonConvert.SerializeObject(model);
-            var dictionary = JsonConvert.DeserializeObject<Dictionary<string, string>>(json);
+            var tokens = JsonConvert.DeserializeObject<Dictionary<string, JToken>>(json, new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
+            var dictionary = new Dictionary<string, string>();
+            foreach (var kvp in tokens)
+            {
+                var array = kvp.Value as JArray;
+                if (array == null)
+                {
+                    dictionary[kvp.Key] = kvp.Value?.ToObject<string>();
+                    continue;
+                }
+                for (var i = 0; i < array.Count; i++)
+                    dictionary[$"{kvp.Key}[{i}]"] = array[i].ToObject<string>();
+            }
             return dictionary;
         }
 
@@ -153,9 +166,18 @@ namespace Starborne.Client.Assets.Code.WebCore
                 return output.ToArray();
             }
 
-            var errorDictionary = JsonConvert.DeserializeObject<Dictionary<string, string>>(text);
-            var modelErrors = errorDictionary.Select(x => x.Value).ToArray();
-            return modelErrors;
+            try
+            {
+                var errorDictionary = JsonConvert.DeserializeObject<Dictionary<string, string>>(text);
+                if (errorDictionary == null)
+                    return new[] { message };
+                var modelErrors = errorDictionary.Select(x => x.Value).ToArray();
+                return modelErrors;
+            }
+            catch (JsonException)
+            {
+                return new[] { message };
+            }
         }
 
         public void UpdateAccessToken(string accessToken)
