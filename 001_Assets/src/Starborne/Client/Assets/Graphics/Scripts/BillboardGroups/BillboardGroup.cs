@@ -118,9 +118,8 @@ namespace Starborne.Client.Assets.Graphics.Scripts.BillboardGroups
 
             if (this.BillboardObjects.Count < this.GroupSize)
             {
-                // Indices are handed out as the current count, so slots are unique only while no
-                // entry has been removed from the dictionary.
-                obj.Index = this.BillboardObjects.Count;
+                // Indices are handed out as the lowest slot that no entry in the dictionary holds.
+                obj.Index = this.FreeIndex();
             }
             else
             {
@@ -134,7 +133,7 @@ namespace Starborne.Client.Assets.Graphics.Scripts.BillboardGroups
                     return;
                 }
 
-                obj.Index = this.BillboardObjects.Count;
+                obj.Index = this.FreeIndex();
             }
 
             this.BillboardObjects.Add(obj.Position, obj);
@@ -193,6 +192,18 @@ namespace Starborne.Client.Assets.Graphics.Scripts.BillboardGroups
             this._vertexDataTextureBytes = null;
             this.BillboardObjects.Clear();
             this.DestroyVertexDataTexture();
+        }
+
+        private int FreeIndex()
+        {
+            HashSet<int> used = new HashSet<int>(this.BillboardObjects.Values.Select(b => b.Index));
+            int index = 0;
+            while (used.Contains(index))
+            {
+                index++;
+            }
+
+            return index;
         }
 
         private void Prune()
