@@ -263,7 +263,11 @@ namespace Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels.Rankings
         private void OnRankingsReceived(OperationResponse response)
         {
             if (response.ReturnCode != ErrorCode.OK)
+            {
+                Ready = true;
+                UpdateLoading();
                 return;
+            }
 
             RankingsPacket packet = response.Parameters.Get<RankingsPacket>(ParameterCode.PAYLOAD);
             TimeOfLastRefresh = StarTime.Now;
