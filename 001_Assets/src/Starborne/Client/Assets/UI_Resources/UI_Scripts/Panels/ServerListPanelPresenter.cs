@@ -105,13 +105,14 @@ namespace Starborne.Client.Assets.UI_Resources.UI_Scripts.Panels {
                     Refresh();
                 };
 
-                // A double click on an unavailable row with nothing selected yet makes Connect
-                // throw.
+                // A double click on an unavailable row with nothing selected yet does not connect.
                 item.OnDoubleClick += () => {
                     if (item.Available) {
                         SelectedServer = itemServer;
                     }
-                    Connect();
+                    if (SelectedServer != null) {
+                        Connect();
+                    }
                 };
             }
 
