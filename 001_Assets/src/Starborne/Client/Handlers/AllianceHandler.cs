@@ -255,6 +255,9 @@ namespace Starborne.Client.Handlers
                     " Alliances has been temporarily disabled", null);
             }
 
+            if (response.ReturnCode != ReturnCode.OK)
+                return;
+
             var alliance = (Alliance) response.Parameters.Get(ParameterCode.AllianceData);
 
             var others = alliance.GetAllianceIdsWithColorSetting()
