@@ -186,8 +186,14 @@ namespace Starborne.Client.Handlers
             WWW www = new WWW(info.RemoteUrl);
             yield return www;
 
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.LogErrorFormat("Download failed: {0} ({1})", info.FileType, www.error);
+                yield break;
+            }
+
             string localFilePath = GetLocalPathOf(info.FileType);
-            // The body is written even if the request failed, and the file is then marked done.
+            // The body is written only when the request succeeded, and the file is then marked done.
             File.WriteAllText(localFilePath, www.text);
             DownloadProgress[info.FileType] = true;
 
