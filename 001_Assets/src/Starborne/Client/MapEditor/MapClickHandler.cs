@@ -107,6 +107,10 @@ namespace Starborne.Client.MapEditor
 
                     OnMapDoubleClick?.Invoke(SelectedHex);
                 }
+                else
+                {
+                    _previousClickTime = Time.time;
+                }
             }
         }
 
