@@ -250,22 +250,20 @@ namespace Starborne.Graphics
         }
         
         /// <summary>
-        /// Takes the first channel whose stored distance is larger, not the largest one, so a
-        /// closer star overwrites that channel and its previous star is lost rather than shifted
-        /// down.
+        /// Takes the channel with the largest stored distance, so empty channels are used first
+        /// and only the farthest stored star is replaced by a closer one.
         /// </summary>
         bool GetIndex(ref int componentIndex,int x, int y, float distance)
         {
-            for (int i = 0; i < _starIndicesCount; i++)
+            var largest = 0;
+            for (int i = 1; i < _starIndicesCount; i++)
             {
-                if(distance<_distanceToClosestStar[x,y][i])
-                {
-                    _distanceToClosestStar[x,y][i]=distance;
-                    componentIndex = i;
-                    return true;
-                }
+                if(_distanceToClosestStar[x,y][i]>_distanceToClosestStar[x,y][largest]) largest = i;
             }
-            return false;
+            if(distance>=_distanceToClosestStar[x,y][largest]) return false;
+            _distanceToClosestStar[x,y][largest]=distance;
+            componentIndex = largest;
+            return true;
         }
         
         /// <summary>
