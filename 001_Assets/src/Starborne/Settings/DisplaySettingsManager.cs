@@ -106,12 +106,14 @@ namespace Starborne.Settings
         private void CreateSettingsFile()
         {
             // Defaults are the current display index, the current screen resolution and windowed
-            // mode. The CurrentResolution and IsWindowed fields are not set here.
+            // mode. The CurrentResolution and IsWindowed fields are set to match.
             DisplaySettings.Add("D_DISPLAY", CurrentDisplayIndex.ToString());
             DisplaySettings.Add("D_RESOLUTION_WIDTH", Screen.currentResolution.width.ToString());
             DisplaySettings.Add("D_RESOLUTION_HEIGHT", Screen.currentResolution.height.ToString());
             DisplaySettings.Add("D_RESOLUTION_REFRESH_RATE", Screen.currentResolution.refreshRate.ToString());
             DisplaySettings.Add("D_WINDOWED_MODE", bool.TrueString);
+            CurrentResolution = Screen.currentResolution;
+            IsWindowed = true;
             Save();
         }
         private void ReadSettingsFile()
