@@ -28,6 +28,8 @@ public class TradeRenderer : MonoBehaviour
         //Destroy all existing trade nodes and lines
         foreach (Transform c in transform)
             Destroy(c.gameObject);
+        _tradeNodes.Clear();
+        _tradeLinks.Clear();
 
         TradeHandler.OnLinkEstablished += UpdateTradeLines;
         TradeHandler.OnLinkUpdated += UpdateTradeLines;
@@ -36,6 +38,9 @@ public class TradeRenderer : MonoBehaviour
         GameStateManager.InitComplete += OnOutpostAdded;
         OutpostHandler.Instance.OutpostsAdded += OnOutpostAdded;
         OutpostHandler.Instance.OutpostsRemoved += OnOutpostRemoved;
+        // Nodes for the outposts already known are built at once, because InitComplete does not
+        // fire again when the component is enabled after the game has loaded.
+        OnOutpostAdded();
     }
 
     private void OnDisable()
