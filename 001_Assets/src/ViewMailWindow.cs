@@ -77,7 +77,7 @@ public class ViewMailWindow : ViewElementFade
 		Setup(mail.TitleVerbose, mail.SenderName, mail.Content);
         // Replies are offered only for player mail; a sender named exactly "System" hides the
         // button.
-        ReplyButton.gameObject.SetActive(!_mail.SenderName.Equals("System"));
+        ReplyButton.gameObject.SetActive(!mail.SenderName.Equals("System"));
     }
 
     public void Setup(CombatReportMessage combatReport)
