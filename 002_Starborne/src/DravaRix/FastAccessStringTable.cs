@@ -66,11 +66,10 @@ namespace DravaRix
 		public int GetHashOf(string value)
 		{
 			Func<string, string, bool> test = EqualityComparer<string>.Default.Equals;
-			// Tries the last hit first, then scans the whole backing array, including slots beyond
-			// _count.
+			// Tries the last hit first, then scans the used slots up to _count.
 			if(_cachedIndex >= 0 && test(_values[_cachedIndex], value))
 				return _hashes[_cachedIndex];
-			for(var i = 0; i < _values.Length; i++)
+			for(var i = 0; i < _count; i++)
 				if(test(_values[i], value))
 					return _hashes[i];
 			return -1;
@@ -80,7 +79,7 @@ namespace DravaRix
 		{
 			if(_cachedIndex >= 0 && predicate(_values[_cachedIndex]))
 				return _hashes[_cachedIndex];
-			for(var i = 0; i < _values.Length; i++)
+			for(var i = 0; i < _count; i++)
 				if(predicate(_values[i]))
 					return _hashes[i];
 			return -1;
@@ -227,6 +226,8 @@ namespace DravaRix
 			_hashes[index] = key;
 			_values[index] = value;
 			_count++;
+			_cachedIndex = -1;
+			_cachedHash = int.MinValue;
 		}
 
 		/// <summary>
@@ -255,7 +256,7 @@ namespace DravaRix
 			if(_count < szbefore >> 2)
 			{
 				var newcount = szbefore;
-				newcount = (newcount | (newcount - 1) >> 31 & 1) << 1;
+				newcount >>= 1;
 				Array.Resize(ref _hashes, newcount);
 				Array.Resize(ref _values, newcount);
 			}
