@@ -117,7 +117,7 @@ namespace DravaRix
 			// covers the new index.
 			if( index >= _list.Length )
 			{
-				var newSize = _resizeFactor( _list.Length );
+				var newSize = _list.Length == 0 ? index + 1 : _resizeFactor( _list.Length );
 
 				// Without this check a resize function that returns a size no larger than its
 				// input would let the write below go out of bounds.
@@ -136,9 +136,8 @@ namespace DravaRix
 
 		public bool Contains( T item )
 		{
-			// Scans the whole array, including freed slots that hold default(T). So searching for
-			// default(T) can match an empty slot.
-			return XArray.IndexOf( _list, item ) >= 0;
+			// Scans only occupied slots below _nextIndex, so freed slots never match.
+			return IndexOfOccupied( item ) >= 0;
 		}
 
 
@@ -173,10 +172,10 @@ namespace DravaRix
 		public void Remove( T item )
 		{
 			// Same scan as Contains. The first match is removed, and the array is searched twice.
-			if( XArray.IndexOf( _list, item ) < 0 )
+			if( IndexOfOccupied( item ) < 0 )
 				throw new ArgumentException( item + " is not in the list but you're trying to remove it" );
 
-			RemoveAt( XArray.IndexOf( _list, item ) );
+			RemoveAt( IndexOfOccupied( item ) );
 		}
 
 
@@ -299,6 +298,8 @@ namespace DravaRix
 					// populate our available indices
 					while( _nextIndex < index )
 						_availableIndices[_numAvailableIndices++] = _nextIndex++;
+
+					_nextIndex++;
 				}
 
 				// there is one more special case we need to take care of, when _nextIndex == index. the call to _nextIndex++ will handle
@@ -330,6 +331,15 @@ namespace DravaRix
 
 
 		#region helpers
+
+		int IndexOfOccupied( T item )
+		{
+			var comparer = EqualityComparer<T>.Default;
+			for( var i = 0; i < _nextIndex; i++ )
+				if( _isSlotOccupied[i] && comparer.Equals( _list[i], item ) )
+					return i;
+			return -1;
+		}
 
 		/// <summary>
 		/// BitArray cannot be resized directly, so its bits are copied into an int buffer that has
