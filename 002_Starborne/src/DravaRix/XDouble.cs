@@ -7,7 +7,7 @@ namespace DravaRix
     {
         public static double Round(this double i, int nearest)
         {
-            return nearest % 10 != 0 && nearest > 0 ? i : (i + nearest / 10) / nearest * nearest;
+            return nearest % 10 != 0 && nearest > 0 ? i : Math.Floor((i + nearest / 2.0) / nearest) * nearest;
         }
 
         public static string ToStringRoman(this double number)
@@ -60,7 +60,7 @@ namespace DravaRix
             // the digit count comes from log10, capped at length.
             int sharps = fixedPoint >= 0
                 ? length - fixedPoint
-                : (1 + (int)Math.Floor(Math.Log(thisValue, 10))).OrAtMost(length);
+                : Math.Max(1, (1 + (int)Math.Floor(Math.Log(thisValue, 10))).OrAtMost(length));
 
             // The leading '#' count is the number of integer digits. For example, with 42.5 and
             // length 3, sharps is 2 and the format is "#0.0", which prints "42.5". The result is
@@ -77,8 +77,8 @@ namespace DravaRix
         public static int RoundToInt(this double thisValue) { return (int)(thisValue + .5); }
         public static double Floor(this double thisValue) { return (int)thisValue; }
         public static int FloorToInt(this double thisValue) { return (int)thisValue; }
-        public static double Ceil(this double thisValue) { var i = (int)thisValue; return i != 0 ? i + 1 : i; }
-        public static int CeilToInt(this double thisValue) { var i = (int)thisValue; return i != 0 ? i + 1 : i; }
+        public static double Ceil(this double thisValue) { var i = (int)thisValue; return i < thisValue ? i + 1 : i; }
+        public static int CeilToInt(this double thisValue) { var i = (int)thisValue; return i < thisValue ? i + 1 : i; }
         public static double Squared(this double thisValue) { return thisValue * thisValue; }
         public static double Sqrt(this double thisValue) { return Math.Sqrt(thisValue); }
         /// <summary>
@@ -158,7 +158,7 @@ namespace DravaRix
         /// For positive input this maps (0, ∞) into (0, 1) without ever reaching 1. For example, 1
         /// maps to 0.5 and 3 maps to 0.75.
         /// </summary>
-        public static double InjectiveClamp(this double thisValue) { return thisValue > 0 ? 1 - (1 / (thisValue + 1)) : -(1 - (1 / (thisValue + 1))); }
+        public static double InjectiveClamp(this double thisValue) { return thisValue > 0 ? 1 - (1 / (thisValue + 1)) : -(1 - (1 / (1 - thisValue))); }
         /// <summary>
         /// The scale factor k = v/(1-v) makes an input of 1 land exactly on valueAtOne. For
         /// example, v = 0.75 gives k = 3, and 3/(3+1) = 0.75.
@@ -179,7 +179,7 @@ namespace DravaRix
         /// This is the same curve stretched over 0..limit. It yields 0 at number 0 and 1 at number
         /// limit, and a is limit/amount.
         /// </summary>
-        public static double Intensify(this double number, double amount, double limit) { if (!(number >= 0 && number <= limit)) throw new ArgumentOutOfRangeException("Number must be normalized between 0 and " + limit + "(limit)"); else if (!(amount > 0)) throw new ArgumentOutOfRangeException("Amount must be greater than 0"); else { amount = limit / amount; return ((amount * amount) + amount) / (limit + amount - number) - amount; } }
+        public static double Intensify(this double number, double amount, double limit) { if (!(number >= 0 && number <= limit)) throw new ArgumentOutOfRangeException("Number must be normalized between 0 and " + limit + "(limit)"); else if (!(amount > 0)) throw new ArgumentOutOfRangeException("Amount must be greater than 0"); else { amount = limit / amount; return ((amount * amount) / limit + amount) / (limit + amount - number) - amount / limit; } }
         /// <summary>
         /// The output is 0 at both ends of the range and rises between them, because the curve
         /// stays below the straight line.
@@ -193,11 +193,11 @@ namespace DravaRix
         public static double JumpAndFly(this double number, double amount) { return 1 - (1 - number).Intensify(amount); }
         public static double JumpAndFly(this double number, double amount, double limit) { return 1 - (limit - number).Intensify(amount, limit); }
         public static double Sink(this double number, double amount) { return (1 - number).Intensify(amount); }
-        public static double Sink(this double number, double amount, double limit) { return (limit - number).Intensify(amount); }
+        public static double Sink(this double number, double amount, double limit) { return (limit - number).Intensify(amount, limit); }
         public static double JumpAndGlide(this double number, double amount) { return 2 - (number + (1 - number).Intensify(amount)) * 2; }
-        public static double JumpAndGlide(this double number, double amount, double limit) { return 2 - (number / limit + (limit - number).Intensify(amount)) * 2; }
+        public static double JumpAndGlide(this double number, double amount, double limit) { return 2 - (number / limit + (limit - number).Intensify(amount, limit)) * 2; }
         public static double FallAndClimb(this double number, double amount) { return number + (1 - number).Intensify(amount); }
-        public static double FallAndClimb(this double number, double amount, double limit) { return number / limit + (limit - number).Intensify(amount); }
+        public static double FallAndClimb(this double number, double amount, double limit) { return number / limit + (limit - number).Intensify(amount, limit); }
 
         /// <summary>
         /// This copies the 8 bytes in the machine's native byte order and advances i past them.
