@@ -67,17 +67,18 @@ namespace DravaRix {
 		/// </summary>
 		public static string ToArrayString<T>(this IEnumerable<T> arr, Func<T, string> predicate, string separator, string start, string end) {
 			if (arr != null) {
-				// Reset the shared builder; every call reuses this one buffer, and the result is
+				// Use a builder local to this call; the result is
 				// copied out by ToString before returning.
-				_builder.Length = 0;
+				var _builder = new StringBuilder();
 				_builder.Append(start);
+				int startLength = _builder.Length;
 				foreach (var item in arr) {
 					// A null conversion appears as the text "null".
 					_builder.Append((predicate(item) ?? "null") + separator);
 				}
 				// Drop the trailing separator. With start "[", separator ", " and items 1, 2 the
 				// buffer holds "[1, 2, " (7 chars) and is cut to "[1, 2".
-				if (_builder.Length > separator.Count()) { _builder.Length -= separator.Count(); }
+				if (_builder.Length > startLength) { _builder.Length -= separator.Count(); }
 				_builder.Append(end);
 				return _builder.ToString();
 			} else {
