@@ -139,7 +139,7 @@ namespace DravaRix
             // d is the number of digits before the decimal point. It comes from fixedPoint when
             // that is given, otherwise from the base-10 logarithm, capped at length. For 12.5 with
             // a length of 3, floor(log10 12.5) + 1 = 2.
-            var d = fixedPoint >= 0 ? (length - fixedPoint) : (XInt.OrAtMost(1 + (int)(System.Math.Floor(System.Math.Log(thisValue, 10d))), length));
+            var d = fixedPoint >= 0 ? (length - fixedPoint) : (Math.Max(0, XInt.OrAtMost(1 + (int)(System.Math.Floor(System.Math.Log(Math.Abs(thisValue), 10d))), length)));
             // The format gets d digit places before the point and is padded with zeros to length
             // digits, and the whole string is padded to length + 1 characters for alignment. For
             // 12.5 the format "#0.0" gives "12.5".
@@ -153,9 +153,9 @@ namespace DravaRix
         /// <param name="thisValue">This value.</param>
         public static float Round(this float thisValue)
         {
-            // The int cast truncates toward zero, so adding 0.5 first rounds halves up for values
-            // at or above zero. For 2.5 the result is 3, and for 2.4 it is 2.
-            return (int)(thisValue + 0.5f);
+            // Flooring after adding 0.5 rounds halves up, for values below zero as well. For 2.5
+            // the result is 3, and for 2.4 it is 2.
+            return (int)Math.Floor(thisValue + 0.5f);
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace DravaRix
         /// <param name="thisValue">This value.</param>
         public static int RoundToInt(this float thisValue)
         {
-            return (int)(thisValue + 0.5f);
+            return (int)Math.Floor(thisValue + 0.5f);
         }
 
         /// <summary>
@@ -175,8 +175,8 @@ namespace DravaRix
         /// <param name="thisValue">This value.</param>
         public static float Floor(this float thisValue)
         {
-            // The int cast truncates toward zero and holds only for values within the int range.
-            return (int)thisValue;
+            // The int cast holds only for values within the int range.
+            return (int)Math.Floor(thisValue);
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace DravaRix
         /// <param name="thisValue">This value.</param>
         public static int FloorToInt(this float thisValue)
         {
-            return (int)thisValue;
+            return (int)Math.Floor(thisValue);
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace DravaRix
         /// <param name="thisValue">This value.</param>
         public static float Ceil(this float thisValue)
         {
-            return (int)(thisValue + 1);
+            return (int)Math.Ceiling(thisValue);
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace DravaRix
         /// <param name="thisValue">This value.</param>
         public static int CeilToInt(this float thisValue)
         {
-            return (int)(thisValue + 1);
+            return (int)Math.Ceiling(thisValue);
         }
 
         /// <summary>
@@ -794,7 +794,7 @@ namespace DravaRix
             // With a = limit/amount, the input 0 still gives 0 and the input limit gives 1. The
             // result therefore spans 0..1, not 0..limit.
             amount = limit / amount;
-            return (amount * amount + amount) / (limit + amount - number) - amount;
+            return ((amount * amount + amount * limit) / (limit + amount - number) - amount) / limit;
         }
 
         /// <summary>
@@ -910,7 +910,7 @@ namespace DravaRix
         /// <param name="limit">The maximum value that number can be.</param>
         public static float Sink(this float number, float amount, float limit)
         {
-            return Intensify(limit - number, amount);
+            return Intensify(limit - number, amount, limit);
         }
 
         /// <summary>
@@ -934,7 +934,7 @@ namespace DravaRix
         /// <param name="limit">The maximum value that number can be.</param>
         public static float JumpAndGlide(this float number, float amount, float limit)
         {
-            return 2 - ((number / limit + Intensify(limit - number, amount)) * 2);
+            return 2 - ((number / limit + Intensify(limit - number, amount, limit)) * 2);
         }
 
         /// <summary>
@@ -956,7 +956,7 @@ namespace DravaRix
         /// <param name="limit">The maximum value that number can be.</param>
         public static float FallAndClimb(this float number, float amount, float limit)
         {
-            return number / limit + Intensify(limit - number, amount);
+            return number / limit + Intensify(limit - number, amount, limit);
         }
 
         /// <summary>
