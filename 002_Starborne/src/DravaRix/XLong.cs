@@ -420,9 +420,10 @@ namespace DravaRix
 
 		public static long Repeat(this long thisValue, long limit)
 		{
-			// thisValue >> 63 is all ones for negatives, adding limit once to move C#'s negative
+			// remainder >> 63 is all ones for negatives, adding limit once to move C#'s negative
 			// remainder into [0, limit), e.g. -3 with 5 gives 2. Assumes limit is positive.
-			return thisValue % limit + ((thisValue >> 63) & limit);
+			var remainder = thisValue % limit;
+			return remainder + ((remainder >> 63) & limit);
 		}
 
 		public static long RepeatBetween(this long thisValue, long min, long max)
