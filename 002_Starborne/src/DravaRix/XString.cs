@@ -584,10 +584,9 @@ namespace DravaRix
             int j;
             for (j = 1, leeway = 1; leeway < sc.Length && j < targetLength; leeway++)
             {
-                // The high byte minus one indexes back into IMPORTANT to recover the original
-                // character. Copying happens in place, in source order, since j never passes
-                // leeway.
-                if ((sc[leeway] & 255) > selected) sc[j++] = IMPORTANT[(sc[leeway] >> 8) - 1];
+                // The original character is copied from str. Copying happens in place, in source
+                // order, since j never passes leeway.
+                if ((sc[leeway] & 255) > selected) sc[j++] = str[leeway];
             }
             for (; j < targetLength; j++)
             {
@@ -630,7 +629,7 @@ namespace DravaRix
             int j;
             for (j = 1, leeway = 1; leeway < sc.Length && j < targetLength; leeway++)
             {
-                if ((sc[leeway] & 255) > selected) sc[j++] = IMPORTANCE[(sc[leeway] >> 8) - 1];
+                if ((sc[leeway] & 255) > selected) sc[j++] = str[leeway];
             }
             for (; j < targetLength; j++)
             {
@@ -1144,12 +1143,13 @@ namespace DravaRix
             // count is captured by the delegate, so each call to this method starts its own count.
             MatchEvaluator matchEval = delegate(Match m)
             {
-                // count only advances once firstMatch has been reached, so earlier matches are
+                // count advances on every match, and matches before firstMatch are
                 // left alone. From then on, every replacementInterval-th match is replaced,
                 // starting with the first counted one. With the default of -1 the counting starts
                 // at -1, so the first match replaced is the second one. A zero interval throws on
                 // the modulo.
-                return count >= firstMatch && (count++ - firstMatch) % replacementInterval == 0 ? replacement : m.Value;
+                var c = count++;
+                return c >= firstMatch && (c - firstMatch) % replacementInterval == 0 ? replacement : m.Value;
             };
             return str.Replace(regexPattern, matchEval);
         }
@@ -1169,7 +1169,8 @@ namespace DravaRix
             var count = 0;
             MatchEvaluator matchEval = delegate (Match m)
             {
-                return count >= firstMatch && (count++ - firstMatch) % replacementInterval == 0 ? replacement : m.Value;
+                var c = count++;
+                return c >= firstMatch && (c - firstMatch) % replacementInterval == 0 ? replacement : m.Value;
             };
             return str.Replace(regexPattern, matchEval, options);
         }
