@@ -39,7 +39,7 @@ namespace DravaRix
 				builder = Math.Ceiling(span.TotalHours / 24) + "d";
 			else if (span.TotalHours > 1)
 				builder = Math.Ceiling(span.TotalMinutes / 60) + "h";
-			else if (span.TotalMinutes > 1)
+			else if (span.TotalMinutes >= 1)
 				builder = Math.Ceiling(span.TotalSeconds / 60) + "m";
 			else if (span.TotalSeconds > 0)
 				builder = span.Seconds + "s";
@@ -53,7 +53,7 @@ namespace DravaRix
 			// Hours come from TotalHours, so days fold into the hour count. For example, 26h30m
 			// gives "26 hours and 30 minutes". Minutes is the 0–59 component, and seconds are
 			// dropped.
-			if (span.TotalHours > 1)
+			if (span.TotalHours >= 1)
 			{
 				var hours = Math.Floor(span.TotalHours);
 				builder.Append(hours + (hours > 1 ? " hours" : " hour") + " and ");
