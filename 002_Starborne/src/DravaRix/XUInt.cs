@@ -27,18 +27,18 @@ namespace DravaRix
 		/// If thisValue is bigger than 1:
 		/// - 1 would be returned.
 		/// Otherwise:
-		/// - 0 would be returned.
+		/// - thisValue would be returned.
 		/// </summary>
-		public static uint Clamp(this uint thisValue) { return (thisValue > 1) ? 1u : 0u; }
+		public static uint Clamp(this uint thisValue) { return (thisValue > 1) ? 1u : thisValue; }
 
 		/// <summary>
 		/// Clamps a value between 0 and the given limit. Limit (max value) is inclusive.
 		/// If thisValue is bigger than the limit:
 		/// - limit would be returned.
 		/// Otherwise:
-		/// - 0 would be returned.
+		/// - thisValue would be returned.
 		/// </summary>
-		public static uint Clamp(this uint thisValue, uint limit) { return (thisValue > limit) ? limit : 0u; }
+		public static uint Clamp(this uint thisValue, uint limit) { return (thisValue > limit) ? limit : thisValue; }
 
 		/// <summary>
 		/// Clamps a value between a minimum and maximum value.
@@ -114,10 +114,12 @@ namespace DravaRix
 		{
 			// The value is shifted to start at min, wrapped by the range width, and then shifted
 			// back. For example, value 12 with min 5 and max 10 gives (7 % 5) + 5 = 7.
+			if (min == max)
+				return min;
 			if (min >= max)
-				return min - (thisValue - max).Repeat(min - max);
+				return min - (uint)((((long)thisValue - max) % (min - max) + (min - max)) % (min - max));
 			else
-				return (thisValue - min).Repeat(max - min) + min;
+				return (uint)((((long)thisValue - min) % (max - min) + (max - min)) % (max - min) + min);
 		}
 
 
