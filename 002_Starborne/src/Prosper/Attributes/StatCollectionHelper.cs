@@ -87,7 +87,7 @@ namespace Prosper.Attributes
 		public StationStats(Entities.Stations.Station station, System.Func<IEnumerable<Effect>> effectGetter)
 		{
 			Context = new StationContext(station);
-			_effects = null;
+			_effects = effectGetter().Where(e => e.Range == EffectRange.Local).GetValidEffectsFor(EffectTarget.Station).ToList();
 		}
 
 		public override IStats GetBaseValues()
