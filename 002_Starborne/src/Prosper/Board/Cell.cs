@@ -103,14 +103,13 @@ namespace Prosper.Board {
         /// <returns>correct cell position given the boundaries of the galaxy.</returns>
         public static Cell AtOrNear(HexIndex position)
         {
-            // Anything outside the bounding box returns the default cell, with id 0 at position
-            // (0,0), instead of being clamped.
+            // Anything outside the bounding box is clamped to length 350 as well.
             if (position.Q < -350 ||
                 position.Q > 350 ||
                 position.R < -350 ||
                 position.R > 350)
             {
-                return new Cell();
+                return new Cell(position.WithMaxLength(350));
             }
 
             // Inside the box but beyond length 350, the position is pulled in to length 350 so it
