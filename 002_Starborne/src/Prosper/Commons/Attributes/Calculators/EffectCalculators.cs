@@ -76,7 +76,7 @@ namespace Prosper.Commons.Attributes.Calculators
                     return PreviousValueMultipliedByModifierScaledWithLevel(Base, Level + 1, A, B);
 
                 case AttributeMethod.PreviousValueScaledBySumOfLevelDividedByModifierAndModifier:
-                    return SumPreviousValueByLevelDoubleUntilB(Base, Level, A, B);
+                    return PreviousValueScaledBySumOfModifierAndLevelDividedByModifier(Base, Level, A, B);
 
                 case AttributeMethod.BaseScaledByFactorialOfModifierDividedByFactorialOfSubtractionOfIncrementedModifierAndLevel:
                     // Level and A are cut down to int; A+1-level must be at least 1 or Factorial
