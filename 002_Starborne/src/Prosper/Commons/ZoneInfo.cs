@@ -17,9 +17,9 @@ namespace Prosper.Commons {
         public int PlayerCapacity { get; set; }
 
         public bool IsFull() {
-            // Full is judged on capacity alone: a capacity of 0 or less means full, whatever
-            // PlayerCount is.
-            return PlayerCapacity <= 0;
+            // A capacity of 0 or less means full, whatever PlayerCount is; otherwise full once
+            // PlayerCount reaches PlayerCapacity.
+            return PlayerCapacity <= 0 || PlayerCount >= PlayerCapacity;
         }
 
     }
