@@ -43,17 +43,17 @@ namespace Prosper
 		}
 
 		/// <summary>
-		/// The returned array is one shared static buffer, so each call overwrites the bytes of the
-		/// previous call. Copy it before calling again if the result must be kept.
+		/// Each call returns a new 32-byte array, so the result may be kept across calls.
 		/// </summary>
 		public static readonly ToBytesMethod ToBytes = (obj) =>
 		{
 			DynamicResource resource = (DynamicResource)obj;
-			Buffer.BlockCopy(BitConverter.GetBytes(resource.Deuterium), 0, _byteBuffer, 0, 8);
-			Buffer.BlockCopy(BitConverter.GetBytes(resource.Metals), 0, _byteBuffer, 8, 8);
-			Buffer.BlockCopy(BitConverter.GetBytes(resource.Gases), 0, _byteBuffer, 16, 8);
-			Buffer.BlockCopy(BitConverter.GetBytes(resource.Crystals), 0, _byteBuffer, 24, 8);
-			return _byteBuffer;
+			byte[] buffer = new byte[32];
+			Buffer.BlockCopy(BitConverter.GetBytes(resource.Deuterium), 0, buffer, 0, 8);
+			Buffer.BlockCopy(BitConverter.GetBytes(resource.Metals), 0, buffer, 8, 8);
+			Buffer.BlockCopy(BitConverter.GetBytes(resource.Gases), 0, buffer, 16, 8);
+			Buffer.BlockCopy(BitConverter.GetBytes(resource.Crystals), 0, buffer, 24, 8);
+			return buffer;
 		};
 
 		/// <summary>
