@@ -16,10 +16,10 @@ namespace Prosper.Entities.Alliances
         public DateTime TimeCreated { get; set; }
 
         /// <summary>
-        /// Stored with ObjectId representation although the value is an int.
+        /// Stored with Int32 representation, matching the int value.
         /// </summary>
         [BsonElement("AllianceTargetId")]
-        [BsonRepresentation(BsonType.ObjectId)]
+        [BsonRepresentation(BsonType.Int32)]
         public int AllianceTargetId { get; set; }
 
         [BsonIgnore]
