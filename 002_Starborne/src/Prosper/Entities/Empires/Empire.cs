@@ -137,6 +137,7 @@ namespace Prosper.Entities.Empires
             // Operatives start at zero and regenerate at one per hour.
             OperativeGenerator = new PointGenerator(0.0) { Points = 0, Yield = 1 };
             HasRelocatedCapital = false;
+            AllianceId = -1;
         }
 
         /// <summary>
