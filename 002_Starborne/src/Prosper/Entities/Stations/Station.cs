@@ -328,8 +328,8 @@ namespace Prosper.Entities.Stations
             }
             foreach (var outpostRequired in req.RequiredOutposts)
             {
-                // SingleOrDefault throws if more than one outpost of the required type exists.
-                var outpost = Outposts.SingleOrDefault(x => x.OPType == outpostRequired);
+                // Any operational outpost of the required type satisfies the requirement.
+                var outpost = Outposts.FirstOrDefault(x => x.OPType == outpostRequired && x.IsOperational);
                 if (outpost == null || !outpost.IsOperational)
                     return false;
             }
