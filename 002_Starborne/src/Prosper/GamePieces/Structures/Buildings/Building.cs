@@ -137,9 +137,9 @@ namespace Prosper.GamePieces.Structures.Buildings
             {
                 double hitPointsForThisLevel = modifer.GetModified(Type.GetAttribute(Attrib.STAT_B_HP, currentLevel));
                 double hitPointsForLastLevel = modifer.GetModified(Type.GetAttribute(Attrib.STAT_B_HP, currentLevel - 1));
-                // A level with the same HP as the level below is returned at once, since no band
-                // can tell them apart.
-                if (hitPointsAfterDamage <= hitPointsForThisLevel && hitPointsAfterDamage > hitPointsForLastLevel || hitPointsForThisLevel == hitPointsForLastLevel)
+                // A level with the same HP as the level below is returned only when the HP is not
+                // below that shared value, since no band can tell them apart.
+                if (hitPointsAfterDamage <= hitPointsForThisLevel && hitPointsAfterDamage > hitPointsForLastLevel || hitPointsForThisLevel == hitPointsForLastLevel && hitPointsAfterDamage >= hitPointsForThisLevel)
                 {
                     return currentLevel;
                 }
