@@ -89,6 +89,29 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// Two levels of a building not yet built, queued in the planner, reserve its
+		/// administration slots once.
+		/// </summary>
+		[Fact]
+		public void TwoQueuedLevelsOfANewBuildingReserveItsSlotsOnce()
+		{
+			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
+			Buttons.ToggleConstructionPanel();
+			Func<PlannerBuildingNode> node = () => UnityEngine.Object.FindObjectsOfType<PlannerBuildingNode>().FirstOrDefault(n => n.gameObject.activeInHierarchy && n.Handler != null && n.Type.Id == 1);
+			ProgramFixture.Frames(() => node() != null);
+			var planner = UnityEngine.Object.FindObjectsOfType<StationPlanner>().Single(p => p.gameObject.activeInHierarchy);
+			var reserved = Capital.BuildingHandler.GetReservedSlotTotal();
+			for (var queued = 1; queued <= 2; queued++)
+			{
+				node().OnClicked();
+				planner.Layout.DetailPopup.Upgrade();
+				ProgramFixture.Frames(() => Capital.BuildingHandler.ConstructionQueue.Count() == queued);
+			}
+
+			Assert.Equal(reserved + node().Type.SlotReservation, Capital.BuildingHandler.GetReservedSlotTotal());
+		}
+
+		/// <summary>
 		/// An industrial fleet: the ships produced at the shipyard (the clock delivers them to the
 		/// capital's garrison), then made a fleet in the create dialog: the type picked in its list,
 		/// the name typed, the count slider moved, Create clicked.

@@ -61,7 +61,7 @@ namespace Prosper.GamePieces.Structures.Buildings
             // Add in all constructions that aren't deployed yet.
             var constructionReserved = ConstructionQueue
                 .Where(c => GetBuilding(c.BuildingTypeId).Level == 0)
-                .Select(c => BuildingRules.GetDefinition(c.BuildingTypeId))
+                .Select(c => c.BuildingTypeId).Distinct().Select(id => BuildingRules.GetDefinition(id))
                 .ToArray();
 
             for (var i = 0; i < constructionReserved.Length; i++)
