@@ -178,6 +178,7 @@ namespace Prosper {
 			if (lineStart == lineEnd) return lineStart == target;
 			var sd = lineEnd - lineStart;
 			var td = target - lineStart;
+			if (td == Zero) return true;
 			var sdd = sd.NormalizedDirection;
 			var tdd = td.NormalizedDirection;
 			return sdd == tdd & td.Length <= sd.Length;
@@ -188,8 +189,8 @@ namespace Prosper {
 		}
 
 		/// <summary>
-		/// Segments overlap only if they run along the same or the opposite direction; the dot
-		/// products then test whether their extents intersect along that direction.
+		/// Segments overlap only if they lie on one line, running along the same or the opposite
+		/// direction; the dot products then test whether their extents intersect along it.
 		/// </summary>
 		public static bool LinesOverlap(HexIndex a1, HexIndex a2, HexIndex b1, HexIndex b2) {
 			if (a1 == Unknown || a2 == Unknown || b1 == Unknown || b2 == Unknown) return false;
@@ -198,6 +199,8 @@ namespace Prosper {
 			var da = (a2 - a1).NormalizedDirection;
 			var db = (b1 - b2).NormalizedDirection;
 			if (da != db && da != -db) return false;
+			var dc = (b1 - a1).NormalizedDirection;
+			if (b1 != a1 && dc != da && dc != -da) return false;
 			if (Dot(da, b1 - a1) >= 0)
 				return Dot(-da, b1 - a2) >= 0 || Dot(-da, b2 - a2) >= 0;
 			else return Dot(da, b2 - a1) >= 0;
@@ -687,6 +690,10 @@ namespace Prosper {
 					i %= l;
 				}
 
+				if (i < 0) {
+					i += l;
+					h >>= -1;
+				}
 				if (i > 0) h += (h.RotatedCw - h).Normalized * i;
 				operand = h;
 			}
@@ -754,11 +761,14 @@ namespace Prosper {
 		}
 
 		/// <summary>
-		/// Orders by ring length only. Different cells of equal length never compare as 0: the
-		/// result is -1 both ways, so the ordering is not antisymmetric.
+		/// Orders by ring length, then by Q and R. Different cells never compare as 0.
 		/// </summary>
 		public int CompareTo(HexIndex other) {
-			return Q == other.Q && R == other.R ? 0 : other.Length < Length ? 1 : -1;
+			if (Q == other.Q && R == other.R) return 0;
+			var c = Length.CompareTo(other.Length);
+			if (c != 0) return c;
+			c = Q.CompareTo(other.Q);
+			return c != 0 ? c : R.CompareTo(other.R);
 		}
 	}
 }
