@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Prosper.GameEvents;
 
 namespace Prosper.Managers
@@ -60,10 +61,10 @@ namespace Prosper.Managers
 		}
 
 		/// <summary>
-		/// The player argument is not passed on, so this returns every game event.
+		/// Returns the game events that the given player may complete.
 		/// </summary>
 		public static IEnumerable<GameEvent> GetAllGameEvents(Player player) {
-			return _handler != null ? _handler.GetAllGameEvents() : null;
+			return _handler != null ? _handler.GetAllGameEvents().Where(e => _handler.IsAllowedToComplete(player, e)) : null;
 		}
 
 		public static IEnumerable<FleetEvent> GetAllFleetEvents(Player player) {
