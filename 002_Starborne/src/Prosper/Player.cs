@@ -315,7 +315,9 @@ namespace Prosper {
             get {
                 // Collects every hex claimed by the empire's claim providers, removes duplicates,
                 // then hides hexes this player has dropped.
-                return EmpireManager.RuledBy(this).ClaimProviders.SelectMany(x => x.HexesAffected).Distinct().Where(x => !HasDropped(x));
+                Empire empire = EmpireManager.RuledBy(this);
+                if (empire == null) return Enumerable.Empty<HexIndex>();
+                return empire.ClaimProviders.SelectMany(x => x.HexesAffected).Distinct().Where(x => !HasDropped(x));
             }
         }
 
@@ -411,7 +413,9 @@ namespace Prosper {
         }
 
         public IEnumerable<Fleet> FleetsStationedAt(HexIndex position) {
-            return Empire.Fleets.Where(x => x.Position == position && !x.IsMoving);
+            Empire empire = Empire;
+            if (empire == null) return new List<Fleet>();
+            return empire.Fleets.Where(x => x.Position == position && !x.IsMoving);
         }
 
         public Player AsObservedBy(Player player) {
