@@ -29,10 +29,10 @@ namespace Prosper {
 
 		public TimeLine(int bufferSize, Func<T, int> getIndex, Func<int> getCurrentIndex) {
 			BufferSize = bufferSize;
-			// Largest power of two not above BufferSize, minus one, used as a mask: for BufferSize
+			// Largest power of two below BufferSize, minus one, used as a mask: for BufferSize
 			// 100 this is 64 - 1 = 63, so a refill runs every 64 ticks, before any _future item
 			// can come within range and be skipped.
-			_refillInterval = (1 << (int) Math.Log(BufferSize, 2)) - 1;
+			_refillInterval = (1 << (int) Math.Log(BufferSize - 1, 2)) - 1;
 			_buffer = new List<T>[BufferSize];
 			_future = new List<T>();
 			_refill = new List<T>();
