@@ -144,8 +144,8 @@ namespace Prosper
 
 		public int CompareTo(UID other)
 		{
-			// Orders by origin and key combined.
-			return OriginNumber - other.OriginNumber + (int) (Key - other.Key);
+			// Orders by origin, then by key.
+			return OriginNumber != other.OriginNumber ? OriginNumber.CompareTo(other.OriginNumber) : Key.CompareTo(other.Key);
 		}
 
 		public static explicit operator UID(byte[] bytes)
