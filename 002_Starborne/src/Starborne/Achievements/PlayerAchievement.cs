@@ -171,14 +171,14 @@ namespace Starborne.Achievements
             DateCompleted = achievement.DateCompleted;
             LastUpdated = achievement.LastUpdated;
             // Every incoming trigger ID must exist locally, or the dictionary lookup throws.
-            // Duplicate local trigger IDs make ToDictionary throw as well.
+            // Triggers are matched by class and ID, since IDs may repeat across classes.
             if (achievement.Triggers.Count > 0)
             {
-                var ownTriggers = Triggers.ToDictionary(t => t.ID, t => t);
+                var ownTriggers = Triggers.ToDictionary(t => new { Type = t.GetType(), t.ID }, t => t);
 
                 foreach (var trigger in achievement.Triggers)
                 {
-                    ownTriggers[trigger.ID].Update(trigger);
+                    ownTriggers[new { Type = trigger.GetType(), trigger.ID }].Update(trigger);
                 }
             }
         }
