@@ -38,6 +38,7 @@ namespace Starborne.Commons.Board.Galaxy {
         /// </summary>
         protected ABody(ABody other)
         {
+            TemplateId = other.TemplateId;
             ContentId = other.ContentId;
             Position = other.Position;
             Radius = other.Radius;
