@@ -10,10 +10,11 @@ namespace Starborne.Commons.Board.Galaxy {
         }
 
         /// <summary>
-        /// ZoneId is not copied; the copy starts with 0.
+        /// Copies the body, including its ZoneId.
         /// </summary>
         public StartingLocation(StartingLocation other) : base(other)
         {
+            ZoneId = other.ZoneId;
 
         }
 
