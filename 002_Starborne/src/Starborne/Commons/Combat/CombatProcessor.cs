@@ -196,7 +196,7 @@ namespace Starborne.Commons.Combat {
 
             var fortressPlayer = PlayerManager.Number(EmpireManager.Get(fortress.EmpireId).RulerID);
 
-           var structurePlayer = PlayerManager.Number(EmpireManager.Get(fortress.EmpireId).RulerID);
+           var structurePlayer = structure.Owner;
 
             PlayerType relation = fortressPlayer.GetRelationsWith(structurePlayer);
             // An NPC structure owner, or an Enemy or None relation, blocks interception.
