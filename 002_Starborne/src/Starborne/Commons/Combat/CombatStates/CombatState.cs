@@ -77,22 +77,22 @@ namespace Starborne.Commons.Combat.CombatStates
             var sizeRatioOfAttackers = 1.0;
             var sizeRatioOfDefenders = 1.0;
 
-            // Each ratio stays at 1.0 when the other side is empty or has no hit points, which
-            // avoids dividing by zero.
+            // Each ratio stays at 1.0 when its own side is empty or the other side has no hit
+            // points, which avoids dividing by zero.
             if (Defenders.Count > 0 && totalAttackerHitPoints > 0)
             {
-                // The ratio is opposing hit points over own hit points: 3000 defender hit points
-                // against 1000 attacker hit points gives attackers 3.0.
-                sizeRatioOfAttackers = totalDefenderHitPoints / totalAttackerHitPoints;
+                // The ratio is own hit points over opposing hit points: 3000 defender hit points
+                // against 1000 attacker hit points gives defenders 3.0.
+                sizeRatioOfDefenders = totalDefenderHitPoints / totalAttackerHitPoints;
             }
 
             if (Attackers.Count > 0 && totalDefenderHitPoints > 0)
             {
-                sizeRatioOfDefenders = totalAttackerHitPoints / totalDefenderHitPoints;
+                sizeRatioOfAttackers = totalAttackerHitPoints / totalDefenderHitPoints;
             }
 
-            // Ratios are clamped to at least 1.0, so only the outnumbered side gets a scale above
-            // one; in the 3000 to 1000 example defenders stay at 1.0.
+            // Ratios are clamped to at least 1.0, so only the stronger side's ratio, used by the
+            // outnumbered side, is above one; in the 3000 to 1000 example attackers stay at 1.0.
             _sizeRatioOfAttackers = sizeRatioOfAttackers < 1.0 ? 1.0 : sizeRatioOfAttackers;
             _sizeRatioOfDefenders = sizeRatioOfDefenders < 1.0 ? 1.0 : sizeRatioOfDefenders;
 
