@@ -40,10 +40,11 @@ namespace Starborne.Commons.Entities.Caches
 
         public override ACache GetCopy()
         {
-            // TemplateId is not copied, unlike the other caches.
+            // TemplateId is copied, like the other caches.
             return new TradeCache(CacheType, CacheRarity, LootTableId, CardsToDrop)
             {
                 _name = _name,
+                TemplateId = TemplateId,
                 CacheLevel = CacheLevel,
                 Prestige = Prestige,
                 Description = Description
