@@ -46,6 +46,7 @@ namespace Starborne.Commons.Entities.Detection
             Radius = radius;
             Date = date;
             Duration = duration;
+            MissionId = -1;
         }
 
         public DateTime GetExpirationDate()
