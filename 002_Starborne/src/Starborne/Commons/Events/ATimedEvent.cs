@@ -103,13 +103,13 @@ namespace Starborne.Commons.Events
 
         /// <summary>
         /// End is recomputed from the shifted start: start 1000, elapsed 200, duration 500 gives
-        /// end at 800 + 300 = 1100 in ticks of the same clock.
+        /// end at 800 + 500 = 1300 in ticks of the same clock.
         /// </summary>
         public void UpdateStartAndElapsed(long start, long elapsed)
         {
             this.TicksStarted = start;
             this.TicksElapsed = elapsed;
-            this.TicksEnd = (this.Start + (this.Duration - TimeSpan.FromTicks(this.TicksElapsed))).Ticks;
+            this.TicksEnd = (this.Start + this.Duration).Ticks;
         }
 
 
