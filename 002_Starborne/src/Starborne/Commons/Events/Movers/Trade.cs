@@ -44,7 +44,7 @@ namespace Starborne.Commons.Events.Movers
         }
         /// <summary>
         /// The return trip reverses the route and uses the speed worked out in advance for the
-        /// return leg. OwnerId is not carried over.
+        /// return leg. OwnerId is carried over.
         /// </summary>
         public IMover Return()
         {
@@ -53,6 +53,7 @@ namespace Starborne.Commons.Events.Movers
                 Position = Destination,
                 Destination = Position,
                 Speed = ReturnSpeed,
+                OwnerId = OwnerId,
                 Reward = Reward,
                 Offering = Offering
             };
