@@ -55,6 +55,7 @@ namespace Starborne.GameRules.Structures {
     public BuildingRules (BuildingRuleDefinitions ruleSet) {
       RootBuildingIndex = ruleSet.RootBuildingIndex;
       DowngradeReturnModifier = ruleSet.DowngradeReturnModifier;
+      BuildingCostModifier = ruleSet.BuildingCostModifier;
       // Ids must be unique or ToDictionary throws.
       Definitions = ruleSet.BuildingTypes.ToDictionary(d => d.Id, d => d.ExtractDefinition());
 
