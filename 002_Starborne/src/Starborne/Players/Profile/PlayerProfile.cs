@@ -45,9 +45,8 @@ namespace Starborne.Players.Profile {
             }
 
 		    foreach (short requirement in achievement.Requirements) {
-                // Indexer throws KeyNotFoundException if a required achievement is not yet in
-                // Achievements.
-                if( ! Achievements[requirement].Complete) {
+                // A required achievement not yet in Achievements counts as not achieved.
+                if( ! HasAchieved(requirement)) {
                     return false;
                 }
 		    }
