@@ -10,9 +10,11 @@ namespace Starborne.Shared.DravaRix.Extensions
         /// </summary>
         public static string Replace(this MatchCollection matches, string source, string replacement)
         {
+            int lengthShift = 0;
             foreach (Match match in matches)
             {
-                source = match.Replace(source, replacement);
+                source = match.Replace(source, replacement, lengthShift);
+                lengthShift += replacement.Length - match.Length;
             }
 
             return source;
