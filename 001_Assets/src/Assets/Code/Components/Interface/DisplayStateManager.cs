@@ -93,9 +93,9 @@ namespace Assets.Code.Components.Interface
                 var enabledModesConfig = JsonConvert.DeserializeObject<bool[]>(modeConfigJson);
 
                 // Skips modes switched off in the saved config; keeps the plain next mode if every
-                // entry is false.
+                // entry is false. Modes past the end of a shorter stored array count as on.
                 var startMode = nextMode;
-                while (!enabledModesConfig[nextMode])
+                while (nextMode < enabledModesConfig.Length && !enabledModesConfig[nextMode])
                 {
                     nextMode = (nextMode + 1) % layerModes.Length;
                     if (nextMode == startMode)
