@@ -123,6 +123,12 @@ namespace Starborne.Client.Assets.Code.ClientModel.Handlers
 
         private void OnAvailablePacksReceived(WebCoreResponse<PacksResponseModel> webCoreResponse)
         {
+            // A failed request has no content to read.
+            if (!webCoreResponse.IsSuccess)
+            {
+                return;
+            }
+
             var packs = webCoreResponse.Content.Packs.Count;
 
             PacksAvailable = packs;
