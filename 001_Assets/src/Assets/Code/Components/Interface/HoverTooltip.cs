@@ -32,6 +32,7 @@ namespace Assets.Code.Components.Interface
             // Waiting one frame lets the exit of the previous element hide its tooltip before this
             // one shows.
             yield return null;
+            if (!_hovering) yield break;
             // The literal NEWLINE in stored text becomes a line break.
             UI_Manager.Instance.ShowHoverTooltip(ToolTipText.Replace("NEWLINE", "\n"), anchoring: Anchoring, minWidth: MinWidth);
         }

@@ -46,6 +46,7 @@ namespace Assets.Code.Components.Interface
         {
             // Deferred one frame so a previous tooltip's hide runs first.
             yield return null;
+            if (!_hovering) yield break;
 
             UI_Manager.Instance.ShowHoverTooltip(content, card: Card, anchoring: Anchoring);
         }
