@@ -27,7 +27,8 @@ public class MouseOrbit : MonoBehaviour
         // Starts from the current orientation so the camera does not snap on the first frame.
         Vector3 angles = transform.eulerAngles;
         rotationYAxis = angles.y;
-        rotationXAxis = angles.x;
+        // Euler x comes as 0..360; a value near 360 is a small negative pitch.
+        rotationXAxis = angles.x > 180f ? angles.x - 360f : angles.x;
 
         // Make the rigid body not change rotation
         if (GetComponent<Rigidbody>())
