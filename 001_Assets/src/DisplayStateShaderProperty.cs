@@ -15,12 +15,18 @@ public class DisplayStateShaderProperty : MonoBehaviour
     private string _secondary = "_Secondary";
     private string _ternary = "_Ternary";
     /// <summary>
-    /// OnEnable runs before Start, so the first colours still come from Start; there is no matching
-    /// unsubscribe on disable.
+    /// OnEnable runs before Start, so the first colours still come from Start; OnDisable
+    /// unsubscribes.
     /// </summary>
     private void OnEnable()
     {
         DisplayStateManager.Instance.DisplayStateChanged += SetShaderProperty;
+    }
+
+    private void OnDisable()
+    {
+        if (DisplayStateManager.Instance)
+            DisplayStateManager.Instance.DisplayStateChanged -= SetShaderProperty;
     }
 
     /// <summary>

@@ -23,6 +23,12 @@ namespace Assets.Code.Components.Interface
             this.OnStateChanged(SingletonSerializedMonoBehaviour<DisplayStateManager>.Instance.CurrentDisplayLayer, SingletonSerializedMonoBehaviour<DisplayStateManager>.Instance.CurrentDisplayMode);
         }
 
+        protected void OnDisable()
+        {
+            if (SingletonSerializedMonoBehaviour<DisplayStateManager>.Instance)
+                SingletonSerializedMonoBehaviour<DisplayStateManager>.Instance.DisplayStateChanged -= this.OnStateChanged;
+        }
+
         public virtual void OnStateChanged(DisplayLayerType layer, DisplayModeType mode)
         {
             // The first matching entry wins. With no match the blend texture becomes null.
