@@ -71,12 +71,12 @@ namespace DravaRix
         }
 
         /// <summary>
-        /// This adds 0.5 and then truncates toward zero, so -1.2 gives 0 rather than -1.
+        /// This adds 0.5 and then floors, so -1.2 gives -1 and 2.5 gives 3.
         /// </summary>
-        public static double Round(this double thisValue) { return (int)(thisValue + .5); }
-        public static int RoundToInt(this double thisValue) { return (int)(thisValue + .5); }
-        public static double Floor(this double thisValue) { return (int)thisValue; }
-        public static int FloorToInt(this double thisValue) { return (int)thisValue; }
+        public static double Round(this double thisValue) { return (int)Math.Floor(thisValue + .5); }
+        public static int RoundToInt(this double thisValue) { return (int)Math.Floor(thisValue + .5); }
+        public static double Floor(this double thisValue) { return (int)Math.Floor(thisValue); }
+        public static int FloorToInt(this double thisValue) { return (int)Math.Floor(thisValue); }
         public static double Ceil(this double thisValue) { var i = (int)thisValue; return i < thisValue ? i + 1 : i; }
         public static int CeilToInt(this double thisValue) { var i = (int)thisValue; return i < thisValue ? i + 1 : i; }
         public static double Squared(this double thisValue) { return thisValue * thisValue; }
@@ -105,11 +105,11 @@ namespace DravaRix
         public static double ClampOutside(this double thisValue, double lowerBound, double upperBound) { return !(thisValue < lowerBound) && !(thisValue > upperBound) ? (thisValue - lowerBound < upperBound - thisValue ? lowerBound : upperBound) : thisValue; }
         public static double NormalBetween(this double thisValue, double min, double max) { return ((thisValue - min) / (max - min)).Clamp(); }
         /// <summary>
-        /// % keeps the sign of the dividend, so negatives get 1 added. For example, -0.25 becomes
-        /// 0.75.
+        /// % keeps the sign of the dividend, so a negative remainder gets 1 added. For example,
+        /// -0.25 becomes 0.75.
         /// </summary>
-        public static double Repeat(this double thisValue) { return thisValue % 1 + (thisValue < 0 ? 1 : 0); }
-        public static double Repeat(this double thisValue, double limit) { return thisValue % limit + (thisValue < 0 ? limit : 0); }
+        public static double Repeat(this double thisValue) { return thisValue % 1 + (thisValue % 1 < 0 ? 1 : 0); }
+        public static double Repeat(this double thisValue, double limit) { return thisValue % limit + (thisValue % limit < 0 ? limit : 0); }
         /// <summary>
         /// This wraps the value into the span from min to max. For example, with min 10 and max 20,
         /// the value 25 becomes 15.
