@@ -359,11 +359,10 @@ namespace DravaRix
         public static float Repeat(this float thisValue)
         {
             // This subtracts the integer part, which truncates toward zero, and then adds 1 when
-            // the value is below zero. The added term is 1 only when value - 0.999999 truncates to
-            // -1 or less, which happens for any value at or below about -0.000001. For 2.3 the
-            // result is 0.3 + 0 = 0.3; for -0.3 it is -0.3 + 1 = 0.7; for -1.3 it is -0.3 + 1 =
-            // 0.7.
-            return thisValue - (int)thisValue + (((int)(thisValue - 0.999999f) >> 31) & 1);
+            // the fraction left is below zero. For 2.3 the result is 0.3; for -0.3 it is -0.3 + 1
+            // = 0.7; for -1.3 it is -0.3 + 1 = 0.7; for -1 it is 0.
+            var fraction = thisValue - (int)thisValue;
+            return fraction < 0 ? fraction + 1 : fraction;
         }
 
         /// <summary>
@@ -374,10 +373,11 @@ namespace DravaRix
         public static float Repeat(this float thisValue, float limit)
         {
             // The C# % operator keeps the sign of the dividend, so a negative value gives a
-            // negative remainder. The same truncation mask then adds one limit to bring that
-            // remainder back into 0..limit. For -0.5 with a limit of 10 the result is -0.5 + 10 =
-            // 9.5; for -15 it is -5 + 10 = 5; for 0.5 the mask is 0 and the result is 0.5.
-            return (thisValue % limit) + limit * (((int)(thisValue - 0.999999f) >> 31) & 1);
+            // negative remainder, and one limit is added to bring it back into 0..limit. For -0.5
+            // with a limit of 10 the result is -0.5 + 10 = 9.5; for -15 it is -5 + 10 = 5; for -20
+            // it is 0; for 0.5 the result is 0.5.
+            var remainder = thisValue % limit;
+            return remainder < 0 ? remainder + limit : remainder;
         }
 
         /// <summary>
