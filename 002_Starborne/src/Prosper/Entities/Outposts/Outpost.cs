@@ -252,8 +252,9 @@ namespace Prosper.Entities.Outposts
                 var a = AttributeAtLevel(Attrib.OP_HITPOINTS, level);
                 var b = AttributeAtLevel(Attrib.OP_HITPOINTS, level - 1);
 
-                // The `a == b` case ends the search when two levels have the same hit points.
-                if (hitPointsAfterDamage <= a && hitPointsAfterDamage > b || a == b)
+                // The `a == b` case ends the search when two levels have the same hit points and
+                // the value is not below them (at level 1 always, as level 0 reads level 1).
+                if (hitPointsAfterDamage <= a && hitPointsAfterDamage > b || a == b && (hitPointsAfterDamage >= a || level == 1))
                     return level;
 
                 level--;
