@@ -430,6 +430,8 @@ namespace DravaRix
 		{
 			// With the bounds reversed, wraps downward from min, so the result stays in (max,
 			// min].
+			if (min == max)
+				return min;
 			if (min >= max)
 				return min - (thisValue - max).Repeat(min - max);
 			return (thisValue - min).Repeat(max - min) + min;
