@@ -118,12 +118,13 @@ namespace Starborne.Achievements.Triggers
             // An empty child list in the saved data leaves the children as they are.
             if (otherCombined.Triggers.Count > 0)
             {
-                // Keyed by this trigger's own children; a saved child id not present here throws
-                // KeyNotFoundException, and duplicate ids throw on building the dictionary.
-                Dictionary<short, AAchievementTrigger> otherTriggerIds = Triggers.ToDictionary(t => t.ID, t => t);
+                // Keyed by this trigger's own children, by class and id, since ids may repeat across
+                // classes; a saved child not present here throws KeyNotFoundException, and
+                // duplicates throw on building the dictionary.
+                var otherTriggerIds = Triggers.ToDictionary(t => new { Type = t.GetType(), t.ID }, t => t);
                 foreach (var childTrigger in otherCombined.Triggers)
                 {
-                    otherTriggerIds[childTrigger.ID].Update(childTrigger);
+                    otherTriggerIds[new { Type = childTrigger.GetType(), childTrigger.ID }].Update(childTrigger);
                 }
             }
         }

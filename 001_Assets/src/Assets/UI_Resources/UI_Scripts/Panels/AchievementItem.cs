@@ -32,7 +32,7 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
         public GameObject Content;
         public GameObject ExtraContent;
         public RectTransform TriggerContainer;
-        public Dictionary<int, AchievementTriggerItem> Triggers;
+        public Dictionary<(System.Type, int), AchievementTriggerItem> Triggers;
 
         [HideInNormalInspector]
         public bool Completed;
@@ -193,18 +193,20 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
         {
             if (Triggers == null)
             {
-                Triggers = new Dictionary<int, AchievementTriggerItem>();
+                Triggers = new Dictionary<(System.Type, int), AchievementTriggerItem>();
             }
-            if (Triggers.ContainsKey(trigger.ID))
+            // Triggers are matched by class and ID, since IDs may repeat across classes.
+            var key = (trigger.GetType(), (int)trigger.ID);
+            if (Triggers.ContainsKey(key))
             {
-                Triggers[trigger.ID].Display(trigger);
+                Triggers[key].Display(trigger);
             }
             else
             {
                 var active = Instantiate(TriggerPrefab);
                 var trig = active.GetComponent<AchievementTriggerItem>();
                 trig.Display(trigger);
-                Triggers.Add(trigger.ID, trig);
+                Triggers.Add(key, trig);
                 trig.transform.SetParent(TriggerContainer, false);
                 // Trigger IDs are used as sibling positions, so display order follows ID order.
                 trig.transform.SetSiblingIndex(trigger.ID); // sort hierarchy
