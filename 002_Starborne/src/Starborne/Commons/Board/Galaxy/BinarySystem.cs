@@ -45,7 +45,7 @@ namespace Starborne.Commons.Board.Galaxy {
         {
             // Stars are copied with new Star(...), and Initialize must run on the copy to link
             // them to it.
-            return new BinarySystem() { Position = this.Position, StarA = new Star(StarA), StarB = new Star(StarB) };
+            return new BinarySystem() { Position = this.Position, StarA = new Star(StarA), StarB = new Star(StarB), TemplateId = this.TemplateId };
         }
         
         public override void SetPosition(HexIndex position)
