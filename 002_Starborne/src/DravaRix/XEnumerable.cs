@@ -6,14 +6,6 @@ using System.Text.RegularExpressions;
 
 namespace DravaRix {
 	public static class XEnumerable {
-		///<summary>
-		/// Gets a StringBuilder for internal usage.
-		/// Call builder.Clear() before use.
-		/// NEVER use the StringBuilder outside of the
-		/// scope of this method.
-		///</summary>
-		private static StringBuilder _builder = new StringBuilder();
-
 		public static IEnumerable<T> And<T>(this IEnumerable<T> arr, params T[] rest) {
 			return arr.Concat(rest);
 		}
@@ -69,18 +61,18 @@ namespace DravaRix {
 			if (arr != null) {
 				// Use a builder local to this call; the result is
 				// copied out by ToString before returning.
-				var _builder = new StringBuilder();
-				_builder.Append(start);
-				int startLength = _builder.Length;
+				var builder = new StringBuilder();
+				builder.Append(start);
+				int startLength = builder.Length;
 				foreach (var item in arr) {
 					// A null conversion appears as the text "null".
-					_builder.Append((predicate(item) ?? "null") + separator);
+					builder.Append((predicate(item) ?? "null") + separator);
 				}
 				// Drop the trailing separator. With start "[", separator ", " and items 1, 2 the
 				// buffer holds "[1, 2, " (7 chars) and is cut to "[1, 2".
-				if (_builder.Length > startLength) { _builder.Length -= separator.Count(); }
-				_builder.Append(end);
-				return _builder.ToString();
+				if (builder.Length > startLength) { builder.Length -= separator.Count(); }
+				builder.Append(end);
+				return builder.ToString();
 			} else {
 				// A null sequence gives the literal "null", without start or end.
 				return "null";

@@ -105,7 +105,6 @@ namespace Prosper
 			}
 		}
 
-		private static readonly byte[] _byteBuffer = new byte[32];
 		public void Write(byte[] bytes, ref int i)
 		{
 			// The caller must leave 32 free bytes starting at i. The index then moves past them,
