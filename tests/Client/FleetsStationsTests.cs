@@ -66,20 +66,33 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// The capital clicked on the map, then the Construction button: the planner's Refinery
+		/// node, found again on each call, once the planner shows it.
+		/// </summary>
+		private static Func<PlannerBuildingNode> RefineryNode()
+		{
+			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
+			Buttons.ToggleConstructionPanel();
+			Func<PlannerBuildingNode> node = () => UnityEngine.Object.FindObjectsOfType<PlannerBuildingNode>().FirstOrDefault(n => n.gameObject.activeInHierarchy && n.Handler != null && n.Type.Id == 1);
+			ProgramFixture.Frames(() => node() != null);
+			return node;
+		}
+
+		private static StationPlanner Planner
+		{
+			get { return UnityEngine.Object.FindObjectsOfType<StationPlanner>().Single(p => p.gameObject.activeInHierarchy); }
+		}
+
+		/// <summary>
 		/// The construction panel's planner: a building's node, its popup's Upgrade, and Rush on
 		/// the queued item.
 		/// </summary>
 		[Fact]
 		public void APlannedUpgradeIsQueuedAndRushed()
 		{
-			// The capital clicked on the map, then the Construction button.
-			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
-			Buttons.ToggleConstructionPanel();
-			Func<PlannerBuildingNode> node = () => UnityEngine.Object.FindObjectsOfType<PlannerBuildingNode>().FirstOrDefault(n => n.gameObject.activeInHierarchy && n.Handler != null && n.Type.Id == 1);
-			ProgramFixture.Frames(() => node() != null);
-			var planner = UnityEngine.Object.FindObjectsOfType<StationPlanner>().Single(p => p.gameObject.activeInHierarchy);
+			var node = RefineryNode();
 			node().OnClicked();
-			planner.Layout.DetailPopup.Upgrade();
+			Planner.Layout.DetailPopup.Upgrade();
 			ProgramFixture.Frames(() => UnityEngine.Object.FindObjectsOfType<BuildingQueueItem>().Any(item => item.gameObject.activeInHierarchy));
 			UnityEngine.Object.FindObjectsOfType<BuildingQueueItem>().First(item => item.gameObject.activeInHierarchy).Rush();
 			ProgramFixture.Frames(() => !Capital.BuildingHandler.ConstructionQueue.Any());
@@ -95,16 +108,12 @@ namespace Tests.Client
 		[Fact]
 		public void TwoQueuedLevelsOfANewBuildingReserveItsSlotsOnce()
 		{
-			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
-			Buttons.ToggleConstructionPanel();
-			Func<PlannerBuildingNode> node = () => UnityEngine.Object.FindObjectsOfType<PlannerBuildingNode>().FirstOrDefault(n => n.gameObject.activeInHierarchy && n.Handler != null && n.Type.Id == 1);
-			ProgramFixture.Frames(() => node() != null);
-			var planner = UnityEngine.Object.FindObjectsOfType<StationPlanner>().Single(p => p.gameObject.activeInHierarchy);
+			var node = RefineryNode();
 			var reserved = Capital.BuildingHandler.GetReservedSlotTotal();
 			for (var queued = 1; queued <= 2; queued++)
 			{
 				node().OnClicked();
-				planner.Layout.DetailPopup.Upgrade();
+				Planner.Layout.DetailPopup.Upgrade();
 				ProgramFixture.Frames(() => Capital.BuildingHandler.ConstructionQueue.Count() == queued);
 			}
 
@@ -148,12 +157,9 @@ namespace Tests.Client
 		public void AConstructionUnderWayIsStillUnderWayAfterAReconnect()
 		{
 			_world.ClockRate = 1;
-			Prosper.UI.CellSelector.SelectCell(Prosper.Board.Cell.At(Capital.Position));
-			Buttons.ToggleConstructionPanel();
-			Func<PlannerBuildingNode> node = () => UnityEngine.Object.FindObjectsOfType<PlannerBuildingNode>().FirstOrDefault(n => n.gameObject.activeInHierarchy && n.Handler != null && n.Type.Id == 1);
-			ProgramFixture.Frames(() => node() != null);
+			var node = RefineryNode();
 			node().OnClicked();
-			UnityEngine.Object.FindObjectsOfType<StationPlanner>().Single(p => p.gameObject.activeInHierarchy).Layout.DetailPopup.Upgrade();
+			Planner.Layout.DetailPopup.Upgrade();
 			ProgramFixture.Frames(() => Capital.BuildingHandler.Event != null);
 
 			_program.GameServer.DropAll();
