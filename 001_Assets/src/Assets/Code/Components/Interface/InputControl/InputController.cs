@@ -26,8 +26,9 @@ namespace Assets.Code.Components.Interface.InputControl
 
     private void Awake()
     {
-      // Subscribed in Awake but the history stack is only created in Start, so an assign or
-      // dismiss raised before Start meets a null stack.
+      // The history stack is created with the subscriptions, so an assign or dismiss raised
+      // before Start already has a stack to use.
+      _contextHistory = new Stack<InputContextInstance>();
       InputContext.AssignContext += InputContext_AssignContext;
       InputContext.DismissContext += InputContext_DismissContext;
       SceneManager.sceneUnloaded += SceneManagerOnSceneUnloaded;
@@ -49,8 +50,6 @@ namespace Assets.Code.Components.Interface.InputControl
         // The default context is applied directly and is never pushed onto the history.
         _inputEventManager.Set(_currentContext.InputEvents, _currentContext.MergeWithManager);
       }
-
-      _contextHistory = new Stack<InputContextInstance>();
     }
 
     private void OnDestroy()
