@@ -174,7 +174,7 @@ public class CreateMailWindow : ViewElementFade
 
 
         NetworkRelay.SendOperation(OperationCode.MessagesCreateMail,
-                                   new ParameterPair(ParameterCode.Sender, recipients),
+                                   new ParameterPair(ParameterCode.MessageRecipientNames, recipients),
                                    new ParameterPair(ParameterCode.Subject, title),
                                    new ParameterPair(ParameterCode.Message, content));
 

@@ -160,7 +160,7 @@ namespace GameServerStandIn
 				case OperationCode.ToggleAllianceAvailability:
 					return new[] { ManageAlliance(session, code, parameters, AllianceOf(session.PlayerId)) };
 				case OperationCode.CreateMail:
-					return new[] { CreateMail(session, Parameter<string[]>(parameters, ParameterCode.Sender), Parameter<string>(parameters, ParameterCode.Subject), Parameter<string>(parameters, ParameterCode.Message)) };
+					return new[] { CreateMail(session, Parameter<string[]>(parameters, ParameterCode.MessageRecipientNames), Parameter<string>(parameters, ParameterCode.Subject), Parameter<string>(parameters, ParameterCode.Message)) };
 				case OperationCode.MessageCollectionRequest:
 					return new[] { MessagePage(session, Convert.ToByte(Parameter<object>(parameters, ParameterCode.MessageFilter)), Parameter<int>(parameters, ParameterCode.MessageAmount), Parameter<int>(parameters, ParameterCode.MessagePage)) };
 				case OperationCode.MessageRead:
