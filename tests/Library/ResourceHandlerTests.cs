@@ -19,5 +19,16 @@ namespace Tests.Library
 			Assert.Equal(0, handler.ResourcesNow.Metals);
 			Assert.Equal(6, handler.ResourcesNow.Gases);
 		}
+
+		[Fact]
+		public void ARaisedCapacityGrantsNothingOfTheTimeSpentAtTheOldCap()
+		{
+			var handler = new ResourceHandler(new DynamicResource(0, 100, 0, 0), new DynamicResource(0, 10, 0, 0), 100);
+			handler.TimeLastUpdated = handler.TimeLastUpdated.AddHours(-5);
+
+			handler.SetCapacity(200);
+
+			Assert.Equal(100, handler.ResourcesNow.Metals, 1);
+		}
 	}
 }

@@ -123,9 +123,10 @@ namespace Prosper.GamePieces.Structures
         /// </summary>
         public void SetCapacity(double capacity)
         {
-            // The new capacity is set first, so the banked amount is clamped to the new limit.
-            Capacity = capacity;
+            // Production so far is banked under the old capacity before the new one is set, as
+            // SetProduction banks it at the old rate.
             UpdateResources();
+            Capacity = capacity;
         }
 
         /// <summary>
