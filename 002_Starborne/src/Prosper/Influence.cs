@@ -12,10 +12,9 @@ namespace Prosper {
 
         public static readonly Influence Radius0Strength0 = new Influence();
         /// <summary>
-        /// Strength 128 is masked to 0 by the 0x38 mask, so this value holds the same Data as
-        /// Radius0Strength0.
+        /// Strength 7 is the most the three strength bits hold.
         /// </summary>
-        public static readonly Influence Radius0MaxStrength = new Influence(0, 128);
+        public static readonly Influence Radius0MaxStrength = new Influence(0, 7);
 
         /// <summary>
         /// How far from the source of the influence the strength is fully applied.
