@@ -27,9 +27,8 @@ namespace Starborne.Achievements.Triggers
             {
                 var context1 = context as Actions.OutpostAttacked;
 
-                // Type is not compared here, so any player outpost attacked counts, as with
-                // AttackOutpost.
-                if (context1 != null && !context1.Target.IsNpc)
+                // Only a player outpost of this trigger's type counts, as in DisableOutpostOfType.
+                if (context1 != null && !context1.Target.IsNpc && context1.Outpost != null && context1.Outpost.OPType == Type)
                 {
                     AddProgress();
                     return true;
