@@ -25,9 +25,16 @@ namespace DravaRix
 		public T Current => List[Index];
 
 		/// <summary>
-		/// shifts the index up by 1 and returns a bool if we have landed at a valid position
+		/// shifts the index up to the next occupied slot and returns a bool if we have landed at a valid position;
+		/// slots freed before or during the iteration are stepped over
 		/// </summary>
-		public bool MoveNext() => ++Index < List.Amount;
+		public bool MoveNext()
+		{
+			while (++Index < List.Capacity)
+				if (List.Contains(Index))
+					return true;
+			return false;
+		}
 
 		public void Reset()
 		{
