@@ -181,9 +181,9 @@ namespace Prosper.Attributes
 				}
 				case EffectType.Multiplier:
 				{
-					// The default of 0 is used here, so the first multiplier effect stores exactly
-					// its own value in place of 1 plus the value.
-					Multipliers[effect.TargetAttribute] += effect.Modifier;
+					// A missing multiplier counts as 1, so an effect of 0.5 stores 1.5, as in
+					// Modifier.Add.
+					Multipliers[effect.TargetAttribute, 1] += effect.Modifier;
 					break;
 				}
 				case EffectType.PercentageModifier:
