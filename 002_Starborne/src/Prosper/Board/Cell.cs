@@ -71,8 +71,7 @@ namespace Prosper.Board {
         /// <returns>Cell object containing the fields found in the array of bytes</returns>
         public static object FromBytes(byte[] bytes)
         {
-            // The id comes back only if the static cache happens to match this position; otherwise
-            // it is 0.
+            // The id is not stored; Cell.At works it out from the position again.
             return Cell.At((HexIndex)HexIndex24.FromBytes(bytes));
         }
 
@@ -243,6 +242,13 @@ namespace Prosper.Board {
             //perform a cache check while the variables are still fresh
             if (_cache._qr == _qr)
                 _id = _cache._id;
+            else
+            {
+                // Ids are the 1-based spiral index, as Cell(int) reads them; the cache keeps this
+                // cell for the next lookup.
+                _id = position.SpiralIndex + 1;
+                _cache = this;
+            }
         }
 
         /// <summary>
@@ -271,6 +277,7 @@ namespace Prosper.Board {
             HexIndex index = new HexIndex(id - 1);
             _q = (short)index.Q;
             _r = (short)index.R;
+            _cache = this;
 
         }
 
