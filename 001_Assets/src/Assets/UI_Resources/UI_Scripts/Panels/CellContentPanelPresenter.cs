@@ -240,9 +240,13 @@ namespace Assets.UI_Resources.UI_Scripts.Panels
                     stationOrdersPanel.Display(null);
                     _currentSubPanel = go;
                     break;
+                case SubPanelType.OutpostDetails:
+                    go = UI_PrefabImporter.Import(View.OutpostInfoPanelPrefab, View.SubPanelContainer);
+                    var outpostInfoPanel = go.GetComponent<OutpostInfoPanel>();
+                    outpostInfoPanel.Setup(_cell.Outpost);
+                    _currentSubPanel = go;
+                    break;
                 default:
-                    // OutpostDetails has no case, so ShowOutpostDetailsSubPanel always ends here
-                    // with this exception.
                     throw new ArgumentOutOfRangeException("type", type, null);
             }
         }
