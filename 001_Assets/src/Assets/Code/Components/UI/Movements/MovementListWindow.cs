@@ -61,7 +61,6 @@ namespace Assets.Code.Components.UI.Movements
 		public override void OnEnable()
 		{
 			base.OnEnable();
-			// The cancel listener is added here but not removed in OnDisable.
 			NetworkRelay.AddListener(Prosper.OperationCode.MovementCancel, OnMovementCancelled);
 			MovementEventHandler.MovementsRemoved += OnMovementsDone;
 			MovementEventHandler.MovementsAdded += OnNewMovements;
@@ -70,6 +69,7 @@ namespace Assets.Code.Components.UI.Movements
 		public override void OnDisable()
 		{
 			base.OnDisable();
+			NetworkRelay.RemoveListener(Prosper.OperationCode.MovementCancel, OnMovementCancelled);
 			MovementEventHandler.MovementsRemoved -= OnMovementsDone;
 			MovementEventHandler.MovementsAdded -= OnNewMovements;
 			Clear();
@@ -205,6 +205,10 @@ namespace Assets.Code.Components.UI.Movements
 		{
 			foreach (MovementEvent movement in movements) {
 				if (movement.Type == MovementType.Return) {
+					continue;
+				}
+				// Only a movement that the current filter lists is added.
+				if (_currentFilter != MovementFilter.All && !movementTypesPerFilter[_currentFilter].Contains(~MovementType.RepairFleet & movement.Type)) {
 					continue;
 				}
 				MovementListItem item = CreateMovementItem(movement);
