@@ -32,8 +32,9 @@ namespace DravaRix
 
 		public FastAccessStringTable(IEnumerable<int> hashes, IEnumerable<string> values, int amount)
 		{
-			// At least one slot is always allocated, so Insert's doubling never starts from a zero
-			// capacity.
+			// The count is the amount given; at least one slot is always allocated, so Insert's
+			// doubling never starts from a zero capacity.
+			_count = amount;
 			if(amount < 1) amount = 1;
 			this._hashes = new int[amount];
 			this._values = new string[amount];
@@ -41,7 +42,6 @@ namespace DravaRix
 			XList.Write<string, string[]>(_values, values, amount);
 			// Sorting both arrays together keeps each value paired with its key.
 			Array.Sort(_hashes, _values);
-			_count = amount;
 		}
 
 		/// <summary>
