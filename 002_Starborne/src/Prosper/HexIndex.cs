@@ -274,7 +274,8 @@ namespace Prosper {
 				p.R = r;
 			}
 
-			var res = rand / 16777216d;
+			// The mixed value stays under 2^16, so the fraction is taken from its low byte.
+			var res = rand / 256d;
 			return (float) (res - (int) res);
 		}
 
