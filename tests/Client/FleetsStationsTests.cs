@@ -197,6 +197,28 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// The movement list open on its Military filter while fleets leave for the star mission:
+		/// their exploration movement is not added to it.
+		/// </summary>
+		[Fact]
+		public void AMovementTheFilterLeavesOutIsNotAddedWhenItStarts()
+		{
+			Buttons.ToggleMovementListPanel();
+			var list = ProgramFixture.Shown<MovementListWindow>();
+			list.Filter(1);
+			UnitSelectionHandler.Select(IndustrialFleet("Harvesters", 2));
+			Buttons.ToggleGameEventPanel(Prosper.Board.Cell.At(StarMission));
+			var panel = ProgramFixture.Shown<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanel>();
+			ProgramFixture.Frames(() => panel.SendButton.interactable);
+			panel.GetComponent<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanelPresenter>().SendFleets();
+			ProgramFixture.Frames(() => MovementEventHandler.Instance.GetAllMovements().Any());
+			ProgramFixture.Frames(3);
+
+			Assert.True(list.isActiveAndEnabled);
+			Assert.Null(list.MovementContainer.GetComponentInChildren<MovementListItem>());
+		}
+
+		/// <summary>
 		/// The selected capital's summary on its cell panel: its name's edit button (a name too
 		/// short is refused) and its upgrade button, while the capital's store pays the recipe
 		/// of the next level and no further.

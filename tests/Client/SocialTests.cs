@@ -185,6 +185,24 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// A mail written in the compose window and sent to another commander is kept for them.
+		/// </summary>
+		[Fact]
+		public void AMailSentFromTheComposeWindowReachesItsRecipient()
+		{
+			Join();
+			Buttons.ToggleCreateMailDialog();
+			var compose = Shown<CreateMailWindow>();
+			compose.RecipientInput.text = "Rigel";
+			compose.TitleInput.text = "Orders";
+			compose.MailContentInput.text = "Hold the rim.";
+			compose.SendMail();
+			Frames(() => _world.RecipientByMessage.Any(pair => pair.Key.Title == "Orders"));
+
+			Assert.Equal(_rigel.Id, _world.RecipientByMessage.Single(pair => pair.Key.Title == "Orders").Value);
+		}
+
+		/// <summary>
 		/// Another commander's chat client: it only keeps what reaches it.
 		/// </summary>
 		private class OtherChatUser : IChatClientListener

@@ -120,6 +120,17 @@ namespace Tests.Library
 		}
 
 		[Fact]
+		public void ExtractedModifiersRaiseAValueByAMultiplierEffectAsTheStatsDo()
+		{
+			var effect = new Effect { Type = EffectType.Multiplier, TargetAttribute = Attrib.PROD_SPG, Modifier = 0.5 };
+
+			var mods = StatModifiers.ExtractModifiers(new[] { effect }, Attrib.PROD_SPG);
+
+			Assert.Equal(150, mods[Attrib.PROD_SPG, 100]);
+			Assert.Equal(new[] { effect }.GetModifier(Attrib.PROD_SPG).GetModified(100), mods[Attrib.PROD_SPG, 100]);
+		}
+
+		[Fact]
 		public void CardRestrictionsFailBelowTheMinimumLevelAndPassAtIt()
 		{
 			var station = new Station();

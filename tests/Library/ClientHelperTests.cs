@@ -26,5 +26,33 @@ namespace Tests.Library
 			Assert.Equal(new[] { 1, 3 }, list);
 			Assert.Equal(new[] { 2, 4 }, disposed);
 		}
+
+		[Fact]
+		public void ASmartListEnumeratesItsItemsPastFreedSlots()
+		{
+			var list = new SmartList<string>();
+			foreach (var name in new[] { "a", "b", "c", "d" })
+				list.Add(name);
+			list.RemoveAt(1);
+
+			var seen = new List<string>();
+			foreach (var name in list)
+			{
+				seen.Add(name);
+				if (name == "a")
+					list.RemoveAt(2);
+			}
+
+			Assert.Equal(new[] { "a", "d" }, seen);
+		}
+
+		[Fact]
+		public void AStringTableMadeFromNothingHoldsNoEntry()
+		{
+			var table = new FastAccessStringTable(new int[0], new string[0], 0);
+
+			Assert.Equal(0, table.Count);
+			Assert.False(table.ContainsKey(0));
+		}
 	}
 }

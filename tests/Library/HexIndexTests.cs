@@ -52,5 +52,25 @@ namespace Tests.Library
 			Assert.False(HexIndex.LinesOverlap(line, new Tuple2<HexIndex>(new HexIndex(5, 0), new HexIndex(7, 0))));
 			Assert.True(HexIndex.LinesOverlap(line, new HexIndex(3, 0)));
 		}
+
+		[Fact]
+		public void ACellAtAPositionHasTheIdThatLeadsBackToIt()
+		{
+			var cell = Prosper.Board.Cell.At(new HexIndex(2, 0));
+
+			Assert.Equal(8, cell.ID);
+			Assert.Equal(cell.Position, Prosper.Board.Cell.WithID(cell.ID).Position);
+			Assert.Equal(20, Prosper.Board.Cell.At(new HexIndex(19)).ID);
+		}
+
+		[Fact]
+		public void RandomValuesSpreadOverZeroToOne()
+		{
+			var values = HexIndex.Zero.GetArea(10).Select(hex => hex.RandomValue(3)).ToList();
+
+			Assert.All(values, value => Assert.InRange(value, 0f, 1f));
+			Assert.Contains(values, value => value < 0.25f);
+			Assert.Contains(values, value => value > 0.75f);
+		}
 	}
 }
