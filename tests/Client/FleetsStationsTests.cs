@@ -172,6 +172,20 @@ namespace Tests.Client
 		}
 
 		/// <summary>
+		/// Two industrial ships picked (as their row's toggle picks them) and sent from the star
+		/// mission's event panel once its Send is offered, until the client knows the movement.
+		/// </summary>
+		private static void SendHarvestersToTheStarMission()
+		{
+			UnitSelectionHandler.Select(IndustrialFleet("Harvesters", 2));
+			Buttons.ToggleGameEventPanel(Prosper.Board.Cell.At(StarMission));
+			var panel = ProgramFixture.Shown<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanel>();
+			ProgramFixture.Frames(() => panel.SendButton.interactable);
+			panel.GetComponent<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanelPresenter>().SendFleets();
+			ProgramFixture.Frames(() => MovementEventHandler.Instance.GetAllMovements().Any());
+		}
+
+		/// <summary>
 		/// An industrial fleet picked (as its row's toggle picks it) and sent from the star
 		/// mission's event panel, whose Send it meets the requirements for: the movement list names
 		/// the ships under way, the clock brings them there and the reward popup tells what they
@@ -180,12 +194,7 @@ namespace Tests.Client
 		[Fact]
 		public void FleetsSentToAStarMissionBringItsRewardPopup()
 		{
-			UnitSelectionHandler.Select(IndustrialFleet("Harvesters", 2));
-			Buttons.ToggleGameEventPanel(Prosper.Board.Cell.At(StarMission));
-			var panel = ProgramFixture.Shown<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanel>();
-			ProgramFixture.Frames(() => panel.SendButton.interactable);
-			panel.GetComponent<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanelPresenter>().SendFleets();
-			ProgramFixture.Frames(() => MovementEventHandler.Instance.GetAllMovements().Any());
+			SendHarvestersToTheStarMission();
 			Buttons.ToggleMovementListPanel();
 			var list = ProgramFixture.Shown<MovementListWindow>();
 			ProgramFixture.Frames(() => list.MovementContainer.GetComponentInChildren<MovementListItem>() != null);
@@ -206,12 +215,7 @@ namespace Tests.Client
 			Buttons.ToggleMovementListPanel();
 			var list = ProgramFixture.Shown<MovementListWindow>();
 			list.Filter(1);
-			UnitSelectionHandler.Select(IndustrialFleet("Harvesters", 2));
-			Buttons.ToggleGameEventPanel(Prosper.Board.Cell.At(StarMission));
-			var panel = ProgramFixture.Shown<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanel>();
-			ProgramFixture.Frames(() => panel.SendButton.interactable);
-			panel.GetComponent<Assets.UI_Resources.UI_Scripts.Panels.GameEvent_Window.GameEventPanelPresenter>().SendFleets();
-			ProgramFixture.Frames(() => MovementEventHandler.Instance.GetAllMovements().Any());
+			SendHarvestersToTheStarMission();
 			ProgramFixture.Frames(3);
 
 			Assert.True(list.isActiveAndEnabled);
